@@ -1,0 +1,28 @@
+using System;
+using System.Web.Http;
+using System.Web.Mvc;
+
+namespace HrmsApi.Areas.HelpPage
+{
+    public class HelpPageAreaRegistration : AreaRegistration
+    {
+        public override string AreaName
+        {
+            get
+            {
+                return "HelpPage";
+            }
+        }
+
+        public override void RegisterArea(AreaRegistrationContext context)
+        {
+            context.MapRoute(
+                "HelpPage_Default1",
+                "Help/{action}/{apiId}",
+                new { controller = "Help", action = "Index",
+                    apiId = UrlParameter.Optional });
+
+            HelpPageConfig.Register(GlobalConfiguration.Configuration);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Web.Http;
+using Focus.HRMS.DS;
+using HrmsApi.Models;
+
+namespace HrmsApi.Controllers
+{
+    public class MasterTypesController : BaseController
+    {
+        public Dictionary<string, int> GetMasterTypes()
+        {
+            MasterModel responses = new MasterModel();
+            Dictionary<string, int> masterTypes = responses.GetMasterTypes();
+            return masterTypes;
+        }
+
+    }
+}

@@ -1,0 +1,41 @@
+using Newtonsoft.Json;
+using System;
+using System.Web.Http;
+using System.Web.Http.Dispatcher;
+using System.Web.Mvc;
+using System.Web.Routing;
+
+namespace HrmsApi
+{
+    /// <summary>
+    /// HTTP Controller Handler
+    /// </summary>
+    public static class WebApiConfig
+    {
+        /// <summary>
+        /// Register Http Route
+        /// </summary>
+        /// <param name="config"></param>
+        /// <param name="config1"></param>
+        public static void Register(RouteCollection config, HttpConfiguration config1)
+        {
+            AreaRegistration.RegisterAllAreas();
+
+
+            // Create route
+            System.Web.Http.RouteCollectionExtensions.MapHttpRoute(config,
+                                                    "DefaultApi",
+                                                    "{controller}/{id}",
+                                                    new { id = RouteParameter.Optional }
+                                                    ).RouteHandler = new MyHttpControllerRouteHandler();
+
+            //This is used to initialize our custom  Controller Selector
+            config1.Services.Replace(typeof(IHttpControllerSelector), new CustomControllerSelector(config1));
+
+            config1.Formatters.JsonFormatter.SerializerSettings = new JsonSerializerSettings
+            {
+                Formatting = Newtonsoft.Json.Formatting.Indented
+            };
+        }
+    }
+}
