@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Focus.HRMS.DS.Repository
+{
+    /// <summary>
+    /// Plain SQL access to the company databases.
+    /// </summary>
+    public interface ICommonMethodsRepository
+    {
+        /// <summary>
+        /// Runs the query on the database of the company with the given code and returns its rows;
+        /// on failure the list is empty and sError holds the message.
+        /// </summary>
+        List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, ref string sError);
+    }
+}

@@ -1,0 +1,62 @@
+using Focus.HRMS.DS.Messages;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Web.Hosting;
+
+namespace Focus.HRMS.DS.Service
+{
+    /// <summary>
+    /// The file store, kept in the folder of the setting FileStorePath: each file as {_id}.dat, with its
+    /// fields and metadata (fileMetaData) in {_id}.json.
+    /// </summary>
+    public class FileSysDBService : IMongoDB
+    {
+        public static string StorePath
+        {
+            get
+            {
+                string path = ConfigurationManager.AppSettings["FileStorePath"] ?? "~/App_Data/FileStore";
+                return path.StartsWith("~") ? HostingEnvironment.MapPath(path) : path;
+            }
+        }
+
+        public FileSystemDBResponse FindAll(FileSystemDBRequest request)
+        {
+            FileSystemDBResponse response = new FileSystemDBResponse();
+            try
+            {
+                List<FileUploadDS> files = new List<FileUploadDS>();
+                if (Directory.Exists(StorePath))
+                {
+                    foreach (string jsonPath in Directory.GetFiles(StorePath, "*.json").OrderBy(p => p, StringComparer.Ordinal))
+                    {
+                        JObject document = JObject.Parse(File.ReadAllText(jsonPath));
+                        JObject fields = request.bIsMetaData ? document["fileMetaData"] as JObject : document;
+                        if (fields == null || !request.Params.All(p => Matches(fields[p.Key], p.Value)))
+                            continue;
+                        FileUploadDS file = document.ToObject<FileUploadDS>();
+                        file.Data = new MemoryStream(File.ReadAllBytes(Path.ChangeExtension(jsonPath, ".dat")));
+                        files.Add(file);
+                    }
+                }
+                response.DataObject = files;
+            }
+            catch (Exception ex)
+            {
+                response.ErrorObject = ex;
+            }
+            return response;
+        }
+
+        private static bool Matches(JToken field, object value)
+        {
+            return field != null && string.Equals(Convert.ToString(((JValue)field).Value, CultureInfo.InvariantCulture),
+                Convert.ToString(value, CultureInfo.InvariantCulture), StringComparison.Ordinal);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Focus.HRMS.DS.Messages;
+
+namespace Focus.HRMS.DS.Service
+{
+    /// <summary>
+    /// The file store.
+    /// </summary>
+    public interface IMongoDB
+    {
+        /// <summary>
+        /// The files whose fields (or metadata fields, with bIsMetaData) hold all the values of Params,
+        /// as a List of FileUploadDS in DataObject.
+        /// </summary>
+        FileSystemDBResponse FindAll(FileSystemDBRequest request);
+    }
+}

@@ -1,0 +1,30 @@
+using Focus.HRMS.DS.Repository;
+using Focus.HRMS.DS.Service;
+using System;
+using System.Collections.Generic;
+
+namespace Focus.HRMS.Infrastructure
+{
+    /// <summary>
+    /// Named registry of the program's services and repositories.
+    /// </summary>
+    public static class Factory
+    {
+        private static readonly Dictionary<string, Func<object>> registry = new Dictionary<string, Func<object>>
+        {
+            { "CommonMethodsRepository", () => new CommonMethodsRepository() },
+            { "FileSysDBService", () => new FileSysDBService() },
+        };
+
+        /// <summary>
+        /// Creates the object registered under the given name.
+        /// </summary>
+        public static T GetObject<T>(string name)
+        {
+            Func<object> create;
+            if (!registry.TryGetValue(name, out create))
+                throw new KeyNotFoundException("No object is registered under the name " + name);
+            return (T)create();
+        }
+    }
+}

@@ -1,0 +1,370 @@
+// Stand-in for SQL Server, used because SQL Server cannot be had here: the T-SQL bridge.
+// T-SQL text is cut into tokens, split into statements, and each statement is rewritten into SQLite's
+// dialect by the passes listed in Rewrites (add new bridges there), plus a few SQLite functions.
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
+
+enum TokKind { Word, Quoted, Str, Num, Punct }
+
+/// <summary>A token; Gap is what preceded it: 0 nothing, 1 a space or comment, 2 a line break.</summary>
+sealed class Tok(TokKind kind, string text, int gap)
+{
+    public readonly TokKind Kind = kind;
+    public readonly string Text = text;
+    public int Gap = gap;
+    public bool Is(string word) => Kind == TokKind.Word && Text.Equals(word, StringComparison.OrdinalIgnoreCase);
+    public bool IsPunct(string p) => Kind == TokKind.Punct && Text == p;
+    public override string ToString() => Text;
+}
+
+enum StmtKind { Ignore, Use, Begin, Commit, Rollback, Sql }
+
+static class TSql
+{
+    /// <summary>The rewrites applied, in order, to every statement before SQLite sees it.</summary>
+    static readonly Action<List<Tok>>[] Rewrites =
+        [StripDbo, RenameWords, ObjectId, ConvertToCast, CastCharToText, DropMax, TopToLimit, Identity];
+
+    /// <summary>function name → SQLite function name (applies to "name(").</summary>
+    static readonly Dictionary<string, string> FunctionRenames = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["isnull"] = "ifnull", ["len"] = "length", ["scope_identity"] = "last_insert_rowid",
+    };
+
+    /// <summary>word → SQLite text.</summary>
+    static readonly Dictionary<string, string> WordReplacements = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["@@identity"] = "last_insert_rowid()",
+    };
+
+    /// <summary>Functions registered on every connection (SQL Server built-ins and the app's dbo functions).</summary>
+    public static void RegisterFunctions(SqliteConnection c)
+    {
+        c.CreateFunction("getdate", () => FormatDate(DateTime.Now));
+        c.CreateFunction("getutcdate", () => FormatDate(DateTime.UtcNow));
+        c.CreateFunction<object, object>("DateToInt", PackDate, isDeterministic: true);
+        c.CreateFunction<object, object>("fCore_DateTimeToInt", PackDate, isDeterministic: true);
+        c.CreateFunction<object, object>("IntToDate", UnpackDate, isDeterministic: true);
+    }
+
+    /// <summary>How dates are stored: ISO text, milliseconds only when there are some.</summary>
+    public static string FormatDate(DateTime d) =>
+        d.ToString(d.Ticks % TimeSpan.TicksPerSecond == 0 ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+
+    public static DateTime ParseDate(object v) =>
+        v is string s && DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out var d) ? d
+        : throw new SqlError($"Conversion failed when converting date and/or time from character string '{v}'.");
+
+    // Integer dates: (year << 16) | (month << 8) | day.
+    static object PackDate(object v)
+    {
+        if (v is null or DBNull) return null;
+        if (v is long) return v;
+        var d = ParseDate(v);
+        return (long)((d.Year << 16) | (d.Month << 8) | d.Day);
+    }
+
+    static object UnpackDate(object v)
+    {
+        if (v is null or DBNull) return null;
+        long n = Convert.ToInt64(v, CultureInfo.InvariantCulture);
+        int y = (int)(n >> 16), m = (int)(n >> 8) & 0xFF, day = (int)n & 0xFF;
+        if (y < 1 || y > 9999 || m < 1 || m > 12 || day < 1 || day > DateTime.DaysInMonth(y, m)) return null;
+        return FormatDate(new DateTime(y, m, day));
+    }
+
+    // ---- tokens and statements ----
+
+    public static List<Tok> Tokenize(string s)
+    {
+        var list = new List<Tok>();
+        int i = 0, gap = 0;
+        char At(int k) => k < s.Length ? s[k] : '\0';
+        while (i < s.Length)
+        {
+            char c = s[i];
+            if (char.IsWhiteSpace(c)) { gap = c == '\n' ? 2 : Math.Max(gap, 1); i++; continue; }
+            if (c == '-' && At(i + 1) == '-') { while (i < s.Length && s[i] != '\n') i++; gap = Math.Max(gap, 1); continue; }
+            if (c == '/' && At(i + 1) == '*')
+            {
+                int e = s.IndexOf("*/", i + 2, StringComparison.Ordinal);
+                i = e < 0 ? s.Length : e + 2; gap = Math.Max(gap, 1); continue;
+            }
+            if ((c == 'N' || c == 'n') && At(i + 1) == '\'') c = s[++i]; // N'…' → '…'
+            int start = i;
+            TokKind kind;
+            if (c == '\'' || c == '[' || c == '"')
+            {
+                char close = c == '[' ? ']' : c;
+                i++;
+                while (i < s.Length && (s[i] != close || At(i + 1) == close)) i += s[i] == close ? 2 : 1;
+                i = Math.Min(i + 1, s.Length);
+                kind = c == '\'' ? TokKind.Str : TokKind.Quoted;
+            }
+            else if (char.IsLetter(c) || c is '_' or '@' or '#')
+            {
+                while (i < s.Length && (char.IsLetterOrDigit(s[i]) || s[i] is '_' or '@' or '#' or '$')) i++;
+                kind = TokKind.Word;
+            }
+            else if (char.IsDigit(c) || (c == '.' && char.IsDigit(At(i + 1))))
+            {
+                while (i < s.Length && (char.IsLetterOrDigit(s[i]) || s[i] == '.'
+                       || ((s[i] is '+' or '-') && (s[i - 1] is 'e' or 'E') && !s[start..i].StartsWith("0x", StringComparison.OrdinalIgnoreCase)))) i++;
+                kind = TokKind.Num;
+            }
+            else
+            {
+                i += At(i + 1) switch { '=' when c is '<' or '>' or '!' or '=' => 2, '>' when c == '<' => 2, '|' when c == '|' => 2, _ => 1 };
+                kind = TokKind.Punct;
+            }
+            list.Add(new Tok(kind, s[start..i], gap));
+            gap = 0;
+        }
+        return list;
+    }
+
+    public static string Join(IEnumerable<Tok> toks)
+    {
+        var sb = new StringBuilder();
+        foreach (var t in toks)
+        {
+            if (sb.Length > 0 && t.Gap > 0) sb.Append(t.Gap == 2 ? '\n' : ' ');
+            sb.Append(t.Text);
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>Splits a script into statements: at lines holding only GO, at ';', and around SET options.</summary>
+    public static IEnumerable<List<Tok>> Split(string script)
+    {
+        foreach (var part in Regex.Split(script, @"^[ \t]*GO[ \t]*\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+        {
+            var cur = new List<Tok>();
+            int depth = 0;
+            foreach (var t in Tokenize(part))
+            {
+                if (t.IsPunct("(")) depth++;
+                else if (t.IsPunct(")")) depth--;
+                if (t.IsPunct(";") && depth <= 0)
+                {
+                    if (cur.Count > 0) yield return cur;
+                    cur = []; depth = 0; continue;
+                }
+                if (cur.Count > 0 && depth <= 0 && StartsStatement(cur, t)) { yield return cur; cur = []; }
+                cur.Add(t);
+            }
+            if (cur.Count > 0) yield return cur;
+        }
+    }
+
+    /// <summary>
+    /// Whether t starts a new statement although no ';' came before it: a SET option statement ends at
+    /// its ON/OFF or at the line's end, and a SET that is not part of an UPDATE starts a statement
+    /// (SqlClient sends "SET FMTONLY ON;select … SET FMTONLY OFF;").
+    /// </summary>
+    static bool StartsStatement(List<Tok> cur, Tok t)
+    {
+        if (cur[0].Is("set")) return t.Gap == 2 || cur[^1].Is("on") || cur[^1].Is("off");
+        return t.Is("set") && !cur.Any(x => x.Is("update")) && !cur[^1].Is("delete");
+    }
+
+    /// <summary>Statements the server handles itself; arg is the database name for USE.</summary>
+    public static StmtKind Classify(List<Tok> st, out string arg)
+    {
+        arg = null;
+        if (st.Count == 0 || st[0].Is("set")) return StmtKind.Ignore;
+        bool tran = st.Count == 1 || st[1].Is("tran") || st[1].Is("transaction") || st[1].Is("work");
+        if (st[0].Is("use") && st.Count > 1)
+        {
+            arg = Join(st.Skip(1)).Trim();
+            if (arg.Length > 1 && arg[0] is '[' or '"') arg = arg[1..^1];
+            return StmtKind.Use;
+        }
+        if (st[0].Is("begin") && st.Count > 1 && tran) return StmtKind.Begin;
+        if (st[0].Is("commit") && tran) return StmtKind.Commit;
+        if (st[0].Is("rollback") && tran) return StmtKind.Rollback;
+        return StmtKind.Sql;
+    }
+
+    public static string Rewrite(List<Tok> stmt)
+    {
+        var t = new List<Tok>(stmt);
+        foreach (var rewrite in Rewrites) rewrite(t);
+        return Join(t);
+    }
+
+    // ---- helpers for the rewrites ----
+
+    static bool IsCall(List<Tok> t, int i, string name) => t[i].Is(name) && i + 1 < t.Count && t[i + 1].IsPunct("(");
+
+    /// <summary>Index of the ')' matching the '(' at open, or -1.</summary>
+    static int Close(List<Tok> t, int open)
+    {
+        for (int i = open, depth = 0; i < t.Count; i++)
+        {
+            if (t[i].IsPunct("(")) depth++;
+            else if (t[i].IsPunct(")") && --depth == 0) return i;
+        }
+        return -1;
+    }
+
+    /// <summary>The comma-separated arguments between the '(' at open and the ')' at close.</summary>
+    static List<List<Tok>> Args(List<Tok> t, int open, int close)
+    {
+        var args = new List<List<Tok>> { new() };
+        for (int i = open + 1, depth = 0; i < close; i++)
+        {
+            if (t[i].IsPunct("(")) depth++;
+            else if (t[i].IsPunct(")")) depth--;
+            if (depth == 0 && t[i].IsPunct(",")) args.Add([]);
+            else args[^1].Add(t[i]);
+        }
+        return args;
+    }
+
+    /// <summary>Replaces count tokens at index by the given ones, keeping the spacing sensible.</summary>
+    static void Replace(List<Tok> t, int index, int count, IEnumerable<Tok> with)
+    {
+        int gap = index < t.Count ? t[index].Gap : 1;
+        var list = with.ToList();
+        t.RemoveRange(index, count);
+        t.InsertRange(index, list);
+        if (list.Count > 0) list[0].Gap = gap;
+        else if (index < t.Count) t[index].Gap = Math.Max(t[index].Gap, gap);
+    }
+
+    static IEnumerable<Tok> Spaced(IEnumerable<Tok> toks) => toks.Select((x, k) => new Tok(x.Kind, x.Text, k == 0 ? 1 : Math.Max(x.Gap, 0)));
+    static IEnumerable<Tok> Toks(string sql) => Spaced(Tokenize(sql));
+
+    // ---- the rewrites ----
+
+    /// <summary>dbo.name → name (and db.dbo.name → name).</summary>
+    static void StripDbo(List<Tok> t)
+    {
+        for (int i = t.Count - 2; i >= 0; i--)
+            if ((t[i].Is("dbo") || t[i].Text.Equals("[dbo]", StringComparison.OrdinalIgnoreCase)) && t[i + 1].IsPunct("."))
+            {
+                int from = i >= 2 && t[i - 1].IsPunct(".") && t[i - 1].Gap == 0 ? i - 2 : i;
+                Replace(t, from, i + 2 - from, []);
+                i = from;
+            }
+    }
+
+    static void RenameWords(List<Tok> t)
+    {
+        for (int i = t.Count - 1; i >= 0; i--)
+        {
+            if (t[i].Kind != TokKind.Word) continue;
+            if (FunctionRenames.TryGetValue(t[i].Text, out var f) && IsCall(t, i, t[i].Text)) t[i] = new Tok(TokKind.Word, f, t[i].Gap);
+            else if (WordReplacements.TryGetValue(t[i].Text, out var w)) Replace(t, i, 1, Toks(w));
+        }
+    }
+
+    /// <summary>object_id('[dbo].name') → the rowid of that table or view in sqlite_master, else NULL.</summary>
+    static void ObjectId(List<Tok> t)
+    {
+        for (int i = t.Count - 2; i >= 0; i--)
+        {
+            if (!IsCall(t, i, "object_id") || Close(t, i + 1) is var close && close < 0) continue;
+            var arg = Join(Args(t, i + 1, close)[0]);
+            Replace(t, i, close - i + 1, Toks("(select rowid from sqlite_master where type in ('table','view') and lower(name) = "
+                + $"replace(replace(replace(lower({arg}),'dbo.',''),'[',''),']',''))"));
+        }
+    }
+
+    /// <summary>convert(type, x[, style]) → cast(x as type).</summary>
+    static void ConvertToCast(List<Tok> t)
+    {
+        for (int i = t.Count - 2; i >= 0; i--)
+        {
+            if (!IsCall(t, i, "convert") || Close(t, i + 1) is var close && close < 0) continue;
+            var args = Args(t, i + 1, close);
+            if (args.Count < 2) continue;
+            Replace(t, i, close - i + 1, Toks($"cast({Join(args[1])} as {Join(args[0])})"));
+        }
+    }
+
+    static readonly HashSet<string> TextTypes = new(StringComparer.OrdinalIgnoreCase)
+        { "varchar", "nvarchar", "char", "nchar", "text", "ntext", "datetime", "datetime2", "date", "smalldatetime", "uniqueidentifier" };
+
+    /// <summary>cast(x as varchar(n)) → cast(x as text); also for date types, which SQLite holds as text.</summary>
+    static void CastCharToText(List<Tok> t)
+    {
+        for (int i = t.Count - 2; i >= 0; i--)
+        {
+            if (!IsCall(t, i, "cast") || Close(t, i + 1) is var close && close < 0) continue;
+            int asAt = -1;
+            for (int j = i + 2, depth = 0; j < close; j++)
+            {
+                if (t[j].IsPunct("(")) depth++;
+                else if (t[j].IsPunct(")")) depth--;
+                else if (depth == 0 && t[j].Is("as")) asAt = j;
+            }
+            if (asAt > 0 && asAt + 1 < close && t[asAt + 1].Kind is TokKind.Word or TokKind.Quoted
+                && TextTypes.Contains(t[asAt + 1].Text.Trim('[', ']')))
+                Replace(t, asAt + 1, close - asAt - 1, Toks("text"));
+        }
+    }
+
+    /// <summary>nvarchar(max) → nvarchar (SQLite wants a number there).</summary>
+    static void DropMax(List<Tok> t)
+    {
+        for (int i = t.Count - 4; i >= 0; i--)
+            if (t[i + 1].IsPunct("(") && t[i + 2].Is("max") && t[i + 3].IsPunct(")")) Replace(t, i + 1, 3, []);
+    }
+
+    /// <summary>select [distinct] top N / top (N) … → select [distinct] … limit N (at the end of that select).</summary>
+    static void TopToLimit(List<Tok> t)
+    {
+        for (int i = t.Count - 1; i >= 0; i--)
+        {
+            if (!t[i].Is("select")) continue;
+            int top = i + 1;
+            if (top < t.Count && (t[top].Is("distinct") || t[top].Is("all"))) top++;
+            if (top + 1 >= t.Count || !t[top].Is("top")) continue;
+            int end = t[top + 1].IsPunct("(") ? Close(t, top + 1) : top + 1;
+            if (end < 0) continue;
+            var count = t[top + 1].IsPunct("(") ? t.GetRange(top + 2, end - top - 2) : [t[top + 1]];
+            Replace(t, top, end - top + 1, []);
+            int stop = top;
+            for (int depth = 0; stop < t.Count; stop++)
+            {
+                if (t[stop].IsPunct("(")) depth++;
+                else if (t[stop].IsPunct(")") && depth-- == 0) break;
+            }
+            t.InsertRange(stop, Toks("limit " + Join(count)));
+        }
+    }
+
+    /// <summary>col int identity(1,1) [primary key] → col INTEGER PRIMARY KEY AUTOINCREMENT.</summary>
+    static void Identity(List<Tok> t)
+    {
+        if (t.Count == 0 || !t[0].Is("create")) return;
+        for (int i = t.Count - 2; i > 0; i--)
+        {
+            if (!IsCall(t, i, "identity") || Close(t, i + 1) is var close && close < 0) continue;
+            int name = i - 1;
+            for (int depth = 0; name > 0; name--)
+            {
+                if (t[name].IsPunct(")")) depth++;
+                else if (t[name].IsPunct("(") && depth-- == 0) break;
+                else if (t[name].IsPunct(",") && depth == 0) break;
+            }
+            name++;
+            for (int j = close + 1, depth = 0; j < t.Count; j++)
+            {
+                if (t[j].IsPunct("(")) depth++;
+                else if (t[j].IsPunct(")") && depth-- == 0) break;
+                else if (t[j].IsPunct(",") && depth == 0) break;
+                else if (t[j].Is("primary") && j + 1 < t.Count && t[j + 1].Is("key"))
+                {
+                    Replace(t, j, j + 2 < t.Count && (t[j + 2].Is("clustered") || t[j + 2].Is("nonclustered")) ? 3 : 2, []);
+                    j--;
+                }
+            }
+            Replace(t, name + 1, close - name, Toks("INTEGER PRIMARY KEY AUTOINCREMENT"));
+        }
+    }
+}
