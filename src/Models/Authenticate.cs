@@ -93,7 +93,6 @@ namespace HrmsApi.Models
                 SessionDTO sessiondto = new SessionDTO();
                 sessiondto.globalPref = new Focus.Web.Mvc.Session.GlobalPref();
                 sessiondto.globalPref.CompId = Convert.ToInt32(Helper.GetCompanyId(objLoginViewModel.CompanyCode));
-                sessiondto.globalPref.UserId = iLoginId;
                 sessiondto.globalPref.UserName = "";
                 sessiondto.globalPref.CompName = "";
                 sessiondto.globalPref.LanguageId = objLoginViewModel.Language;
@@ -115,6 +114,7 @@ namespace HrmsApi.Models
                     if (lstLogin.Count > 0)
                     {
                         iLoginId = objEssMenus.IsFocusUser(lstLogin[1]);
+                        sessiondto.globalPref.UserId = iLoginId;
                         FAppContext.sessionDTO.LoginID = lstLogin[1];
                         FAppContext.sessionDTO.User = objLoginViewModel.LoginName;
                         FAppContext.sessionDTO.CompanyCode = objLoginViewModel.CompanyCode;

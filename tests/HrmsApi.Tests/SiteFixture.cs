@@ -51,15 +51,15 @@ namespace HrmsApi.Tests
             new SqlConnectionStringBuilder(WebConfig("connectionStrings").Elements("add")
                 .Single(e => (string)e.Attribute("name") == "DefaultConnection").Attribute("connectionString").Value) { InitialCatalog = "Focus8" + companyCode }.ConnectionString;
 
-        /// <summary>Runs SQL on the company's database; the arguments are @p0, @p1 …</summary>
-        public void Sql(string companyCode, string sql, params object[] args)
+        /// <summary>Runs SQL on the company's database, the arguments as @p0, @p1 …, and returns the first value it reads.</summary>
+        public object Sql(string companyCode, string sql, params object[] args)
         {
             using var connection = new SqlConnection(ConnectionString(companyCode));
             using var command = new SqlCommand(sql, connection);
             for (int i = 0; i < args.Length; i++)
                 command.Parameters.AddWithValue("@p" + i, args[i] ?? DBNull.Value);
             connection.Open();
-            command.ExecuteNonQuery();
+            return command.ExecuteScalar();
         }
 
         public string LogText() => File.ReadAllText(Path.Combine(Root, "src", "App_Data", "Logs", "HrmsApi.log"));

@@ -16,13 +16,13 @@ namespace HrmsApi.Tests
         [Fact]
         public void VideoCaptureListsTheActiveEmployeesOfTheCompany()
         {
-            site.Sql("010", "insert into vmPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (@p0, @p1, @p2, @p3)", 501, "Asha Rao", "E501", 61);
-            site.Sql("010", "insert into vmPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (@p0, @p1, @p2, @p3)", 502, "Left Already", "E502", 62);
+            site.Sql("010", "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (@p0, @p1, @p2, @p3)", 501, "Asha Rao", "E501", 61);
+            site.Sql("010", "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (@p0, @p1, @p2, @p3)", 502, "Left Already", "E502", 62);
 
             var json = SiteFixture.Json(site.Client().GetAsync("VideoCapture?sCompanyCode=010").Result);
 
             Assert.Equal(1, (int)json["status"]);
-            var employee = Assert.Single(json["records"].Where(e => (int)e["iMasterId"] >= 501));
+            var employee = Assert.Single(json["records"], e => (int)e["iMasterId"] >= 501);
             Assert.Equal("Asha Rao", (string)employee["sName"]);
             Assert.Equal("E501", (string)employee["sCode"]);
             Assert.Equal(36, (int)employee["iCompanyId"]);
@@ -41,7 +41,7 @@ namespace HrmsApi.Tests
                 var json = SiteFixture.Json(site.Client().GetAsync("EmployeeImages?sCompanyCode=010").Result);
 
                 Assert.Equal(1, (int)json["status"]);
-                var record = Assert.Single(json["records"].Where(r => (int)r["iTransId"] == 7001));
+                var record = Assert.Single(json["records"], r => (int)r["iTransId"] == 7001);
                 Assert.Equal(12, (int)record["sDocNo"]);
                 Assert.Equal(501, (int)record["iEmpId"]);
                 var file = Assert.Single(record["fileUploadlist"]);

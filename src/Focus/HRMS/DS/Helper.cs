@@ -1,10 +1,14 @@
+using Focus.HRMS.DS.Repository;
+using Focus.Web.Mvc.Session;
 using System;
+using System.Configuration;
 using System.Globalization;
+using System.Web;
 
 namespace Focus.HRMS.DS
 {
     /// <summary>
-    /// Tolerant conversions shared by the models and controllers.
+    /// Tolerant conversions shared by the models and controllers, and the values of the logged-in session.
     /// </summary>
     public static class Helper
     {
@@ -36,6 +40,82 @@ namespace Focus.HRMS.DS
             if (value == null || value == DBNull.Value)
                 return string.Empty;
             return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public static int GetBoolToInt(bool value)
+        {
+            return value ? 1 : 0;
+        }
+
+        /// <summary>
+        /// The id of the company with the given code (the code read in base 36).
+        /// </summary>
+        public static int GetCompanyId(string sCompanyCode)
+        {
+            return VideoCaptureDS.GetCompanyId(sCompanyCode);
+        }
+
+        /// <summary>
+        /// The code of the company with the given id: the id in base 36, at least three digits.
+        /// </summary>
+        public static string GetCompanyCodeById(int iCompanyId)
+        {
+            const string digits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+            string code = string.Empty;
+            do
+            {
+                code = digits[iCompanyId % 36] + code;
+                iCompanyId /= 36;
+            } while (iCompanyId > 0);
+            return code.PadLeft(3, '0');
+        }
+
+        /// <summary>
+        /// 1 when self-service employees log in with the credentials of the employee master (setting
+        /// UseESSCredentialsfromEmployeeMaster).
+        /// </summary>
+        public static int UseESSCredentialsfromEmployeeMaster()
+        {
+            return GetIntValue(ConfigurationManager.AppSettings["UseESSCredentialsfromEmployeeMaster"]);
+        }
+
+        /// <summary>
+        /// The logged-in session kept by the login under the ASP.NET session's id, or null.
+        /// </summary>
+        private static SessionDTO LoginSession
+        {
+            get { return HttpContext.Current.Session[HttpContext.Current.Session.SessionID] as SessionDTO; }
+        }
+
+        /// <summary>
+        /// The employee id of the login, 0 when nobody is logged in.
+        /// </summary>
+        public static int LoginEmpId
+        {
+            get { return GetIntValue(HttpContext.Current.Session["Empid"]); }
+        }
+
+        /// <summary>
+        /// The ERP user id of the login, 0 when nobody is logged in.
+        /// </summary>
+        public static int LoginUserId
+        {
+            get { return LoginSession == null ? 0 : LoginSession.globalPref.UserId; }
+        }
+
+        public static string LoginUserName
+        {
+            get { return LoginSession == null ? string.Empty : LoginSession.User; }
+        }
+
+        /// <summary>
+        /// Records a login (iStatus 1) or log-out (2) of the given login id in the login log of the session's company.
+        /// </summary>
+        public static void SaveLoginUserDetails(int iLoginId, int iStatus, int iLoginFrom)
+        {
+            CommonMethodsRepository.Query(LoginSession.CompanyCode,
+                "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
+                iLoginId, iStatus, iLoginFrom);
         }
     }
 }

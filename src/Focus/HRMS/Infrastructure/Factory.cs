@@ -1,5 +1,6 @@
 using Focus.HRMS.DS.Repository;
 using Focus.HRMS.DS.Service;
+using Focus.HRMS.Service;
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +15,7 @@ namespace Focus.HRMS.Infrastructure
         {
             { "CommonMethodsRepository", () => new CommonMethodsRepository() },
             { "FileSysDBService", () => new FileSysDBService() },
+            { "GeneralService", () => new GeneralService() },
         };
 
         /// <summary>

@@ -8,6 +8,7 @@ namespace Focus.HRMS.DS.Common
         public enum StatusCodes
         {
             SUCCESS = 1,
+            UNAUTHORIZED = 401,
         }
     }
 }

@@ -21,17 +21,24 @@ namespace Focus.HRMS.DS.Repository
             return builder.ConnectionString;
         }
 
-        public List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, ref string sError)
+        /// <summary>
+        /// Runs SQL on the database of the company with the given code, the values as @p0, @p1 …, and returns the rows
+        /// of its last result.
+        /// </summary>
+        public static List<RowValue> Query(string sCompanyCode, string sQuery, params object[] values)
         {
             List<RowValue> rows = new List<RowValue>();
-            try
+            using (SqlConnection connection = new SqlConnection(GetConnectionString(sCompanyCode)))
+            using (SqlCommand command = new SqlCommand(sQuery, connection))
             {
-                using (SqlConnection connection = new SqlConnection(GetConnectionString(sCompanyCode)))
-                using (SqlCommand command = new SqlCommand(sQuery, connection))
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+                connection.Open();
+                using (SqlDataReader reader = command.ExecuteReader())
                 {
-                    connection.Open();
-                    using (SqlDataReader reader = command.ExecuteReader())
+                    do
                     {
+                        rows.Clear();
                         while (reader.Read())
                         {
                             RowValue row = new RowValue();
@@ -39,16 +46,24 @@ namespace Focus.HRMS.DS.Repository
                                 row[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
                             rows.Add(row);
                         }
-                    }
+                    } while (reader.NextResult());
                 }
+            }
+            return rows;
+        }
+
+        public List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, ref string sError)
+        {
+            try
+            {
+                return Query(sCompanyCode, sQuery);
             }
             catch (Exception ex)
             {
                 sError = ex.Message;
                 Logger.Error(ex);
-                rows.Clear();
+                return new List<RowValue>();
             }
-            return rows;
         }
     }
 }

@@ -1,0 +1,7 @@
+namespace Focus.Common.DataStructs
+{
+    public class IdNamePair
+    {
+        public int ID { get; set; }
+    }
+}
