@@ -13,6 +13,7 @@ namespace HrmsApi
         {
             log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo(Server.MapPath("~/log4net.config")));
             WebApiConfig.Register(RouteTable.Routes, GlobalConfiguration.Configuration);
+            SwaggerApi.SwaggerConfig.Register();
         }
     }
 }

@@ -1,0 +1,30 @@
+using System.Net;
+using Xunit;
+
+namespace HrmsApi.Tests
+{
+    [Collection("site")]
+    public class HelpTests
+    {
+        private readonly SiteFixture site;
+
+        public HelpTests(SiteFixture site) => this.site = site;
+
+        [Fact]
+        public void HelpListsEachApiWithALinkToItsPage()
+        {
+            string html = site.Client().GetStringAsync("Help").Result;
+            Assert.Contains("<a href=\"/Help/Api/GET-VideoCapture_sCompanyCode\">GET VideoCapture?sCompanyCode={sCompanyCode}</a>", html);
+            Assert.Contains("<a href=\"/Help/Api/POST-Log_log\">POST Log?log={log}</a>", html);
+        }
+
+        [Fact]
+        public void HelpApiShowsTheParametersOfTheApiAndAnUnknownIdAnswers404()
+        {
+            string html = site.Client().GetStringAsync("Help/Api/GET-EmployeeImages_sCompanyCode_sHostName").Result;
+            Assert.Contains("<h1>GET EmployeeImages?sCompanyCode={sCompanyCode}&amp;sHostName={sHostName}</h1>", html);
+            Assert.Contains("<td>sHostName</td>", html);
+            Assert.Equal(HttpStatusCode.NotFound, site.Client().GetAsync("Help/Api/GET-NoSuchThing").Result.StatusCode);
+        }
+    }
+}
