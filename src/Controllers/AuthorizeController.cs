@@ -13,6 +13,7 @@ namespace HrmsApi.Controllers
         /// Logs a user in: an ERP user, or with IsEssLogin an employee of self-service. Answers the token in records,
         /// or status 401 with the login status as the error.
         /// </summary>
+        /// <param name="authorizeDS">The login name, password and company code, and whether it is a self-service login.</param>
         public ResponseDS Post(AuthorizeDS authorizeDS)
         {
             ResponseDS response = new ResponseDS();

@@ -20,6 +20,7 @@ namespace HrmsApi.Tests
             var operation = json["paths"]["/VideoCapture"]["get"];
             Assert.Equal("sCompanyCode", (string)operation["parameters"][0]["name"]);
             Assert.Equal("query", (string)operation["parameters"][0]["in"]);
+            Assert.StartsWith("Logs a user in:", (string)json["paths"]["/Authorize"]["post"]["summary"]);
         }
 
         [Fact]
