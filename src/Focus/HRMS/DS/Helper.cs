@@ -80,14 +80,6 @@ namespace Focus.HRMS.DS
         }
 
         /// <summary>
-        /// The logged-in session kept by the login under the ASP.NET session's id, or null.
-        /// </summary>
-        private static SessionDTO LoginSession
-        {
-            get { return HttpContext.Current.Session[HttpContext.Current.Session.SessionID] as SessionDTO; }
-        }
-
-        /// <summary>
         /// The employee id of the login, 0 when nobody is logged in.
         /// </summary>
         public static int LoginEmpId
@@ -100,12 +92,12 @@ namespace Focus.HRMS.DS
         /// </summary>
         public static int LoginUserId
         {
-            get { return LoginSession == null ? 0 : LoginSession.globalPref.UserId; }
+            get { return FAppContext.sessionDTO == null ? 0 : FAppContext.sessionDTO.globalPref.UserId; }
         }
 
         public static string LoginUserName
         {
-            get { return LoginSession == null ? string.Empty : LoginSession.User; }
+            get { return FAppContext.sessionDTO == null ? string.Empty : FAppContext.sessionDTO.User; }
         }
 
         /// <summary>
@@ -113,7 +105,7 @@ namespace Focus.HRMS.DS
         /// </summary>
         public static void SaveLoginUserDetails(int iLoginId, int iStatus, int iLoginFrom)
         {
-            CommonMethodsRepository.Query(LoginSession.CompanyCode,
+            CommonMethodsRepository.Query(FAppContext.sessionDTO.CompanyCode,
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
         }
