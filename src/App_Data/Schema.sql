@@ -46,3 +46,22 @@ create table tPay_FacialRecognition (
     iEmpId int,
     sRemarks nvarchar(500)
 );
+
+-- Geo-tagged attendance punches of the mobile app (GET /Transaction?sEmpId=…&Latitude=…), read by the geofence map.
+create table tPay_EmployeeMapPosition (
+    iPositionId int identity(1,1) primary key,
+    iEmpId int,
+    iDateTime bigint,
+    fLatitude decimal(18,8),
+    fLongitude decimal(18,8),
+    iFlag int,
+    iGeofenceId int,
+    sAdminArea nvarchar(200),
+    sSubAdminArea nvarchar(200),
+    sSubLocality nvarchar(200),
+    sThoroughfare nvarchar(200),
+    sCountryName nvarchar(200),
+    sPostalCode nvarchar(50),
+    iPunchType int,
+    sRemarks nvarchar(500)
+);

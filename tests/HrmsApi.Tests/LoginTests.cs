@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -13,11 +12,6 @@ namespace HrmsApi.Tests
 
         public LoginTests(SiteFixture site) => this.site = site;
 
-        private static JObject Authorize(HttpClient client, string username, string password, string companycode, bool isEssLogin = false) =>
-            SiteFixture.Json(client.PostAsync("Authorize", new StringContent(
-                new JObject { ["username"] = username, ["password"] = password, ["companycode"] = companycode, ["IsEssLogin"] = isEssLogin }.ToString(),
-                Encoding.UTF8, "application/json")).Result);
-
         private int LogRows(string companyCode, int loginId, int status) =>
             Convert.ToInt32(site.Sql(companyCode, "select count(*) from tPay_LoginUserDetails where iLoginId = @p0 and iStatus = @p1", loginId, status));
 
@@ -27,7 +21,7 @@ namespace HrmsApi.Tests
             site.Sql("011", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (@p0, @p1, @p2, @p3)", 801, "meera", "s3cret", 4);
             var client = site.Client();
 
-            var login = Authorize(client, "meera", "s3cret", "011");
+            var login = SiteFixture.Authorize(client, "meera", "s3cret", "011");
 
             Assert.Equal(1, (int)login["status"]);
             Assert.False(string.IsNullOrEmpty((string)login["records"]));
@@ -48,7 +42,7 @@ namespace HrmsApi.Tests
                 601, "Kiran Das", "E601", "kiran", "pw601");
             var client = site.Client();
 
-            Assert.Equal(1, (int)Authorize(client, "kiran", "pw601", "010", isEssLogin: true)["status"]);
+            Assert.Equal(1, (int)SiteFixture.Authorize(client, "kiran", "pw601", "010", isEssLogin: true)["status"]);
             Assert.NotNull(site.Sql("010", "select dFirstLogin from mPay_Employee where iMasterId = 601"));
 
             SiteFixture.Json(client.GetAsync("Login").Result);
@@ -69,12 +63,12 @@ namespace HrmsApi.Tests
                 ("gone", "wrong", true, "WrongPassword"), ("nobody", "pw", true, "UserNotFound"),
             })
             {
-                var answer = Authorize(client, username, password, "010", isEss);
+                var answer = SiteFixture.Authorize(client, username, password, "010", isEss);
                 Assert.Equal(401, (int)answer["status"]);
                 Assert.Equal(status, (string)answer["errors"][0]["message"]);
             }
             // An employee who is no longer active is refused too.
-            Assert.Equal(401, (int)Authorize(client, "gone", "pw602", "010", isEssLogin: true)["status"]);
+            Assert.Equal(401, (int)SiteFixture.Authorize(client, "gone", "pw602", "010", isEssLogin: true)["status"]);
 
             SiteFixture.Json(client.GetAsync("Login").Result);
             Assert.Equal(0, Convert.ToInt32(site.Sql("010", "select count(*) from tPay_LoginUserDetails where iLoginId in (802, 602)")));

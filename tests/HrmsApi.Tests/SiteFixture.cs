@@ -68,6 +68,12 @@ namespace HrmsApi.Tests
         public HttpClient Client() =>
             new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(BaseUrl) };
 
+        /// <summary>Logs the client in through POST /Authorize and returns the answer.</summary>
+        public static JObject Authorize(HttpClient client, string username, string password, string companycode, bool isEssLogin = false) =>
+            Json(client.PostAsync("Authorize", new StringContent(
+                new JObject { ["username"] = username, ["password"] = password, ["companycode"] = companycode, ["IsEssLogin"] = isEssLogin }.ToString(),
+                System.Text.Encoding.UTF8, "application/json")).Result);
+
         public static JObject Json(HttpResponseMessage response)
         {
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
