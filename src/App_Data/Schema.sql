@@ -65,3 +65,75 @@ create table tPay_EmployeeMapPosition (
     iPunchType int,
     sRemarks nvarchar(500)
 );
+
+-- Masters, master types, the employee-information report and analytics dashboards.
+-- The master types, by name.
+create table cCore_MasterTypes (
+    iMasterTypeId int not null primary key,
+    sName nvarchar(100) not null
+);
+
+-- The revisions of the master records of every type, and the field values of each revision.
+create table mCore_MasterRevisions (
+    iMasterTypeId int not null,
+    iMasterId int not null,
+    iRevisionId int not null,
+    primary key (iMasterTypeId, iMasterId, iRevisionId)
+);
+
+create table mCore_MasterFieldValues (
+    iMasterTypeId int not null,
+    iMasterId int not null,
+    iRevisionId int not null,
+    sFieldName nvarchar(100) not null,
+    sValue nvarchar(max),
+    primary key (iMasterTypeId, iMasterId, iRevisionId, sFieldName)
+);
+
+-- The payroll components: iType 2 earning, 3 deduction, 4 loan, 5 leave.
+create table cPay_Components (
+    iComponentId int not null primary key,
+    sName nvarchar(200),
+    iType int
+);
+
+-- The columns of the employee-information report: the employee field, its data-type id, the source its filter
+-- draws values from and the master type it links to; the captions by language.
+create table cPay_EmployeeInfoColumns (
+    iColumnId int not null primary key,
+    sFieldName nvarchar(100) not null,
+    iDataTypeId int,
+    sFilterSource nvarchar(500),
+    iMasterTypeId int,
+    bHidden bit
+);
+
+create table cPay_EmployeeInfoColumnsLanguage (
+    iColumnId int not null,
+    iLanguageId int not null,
+    sCaption nvarchar(200),
+    primary key (iColumnId, iLanguageId)
+);
+
+-- The analytics dashboards, their dashlets (a chart of an analytics query) and the place of each dashlet on a dashboard.
+create table cCore_AnalyticsDashboards (
+    iDashboardId int identity(1,1) primary key,
+    sName nvarchar(200)
+);
+
+create table cCore_AnalyticsDashlets (
+    iDashletId int identity(1,1) primary key,
+    sName nvarchar(200),
+    sChartType nvarchar(50),
+    sQuery nvarchar(max)
+);
+
+create table cCore_AnalyticsDashboardLayout (
+    iDashboardId int not null,
+    iDashletId int not null,
+    iRow int,
+    iColumn int,
+    iWidth int,
+    iHeight int,
+    primary key (iDashboardId, iDashletId)
+);

@@ -54,7 +54,7 @@ namespace HrmsApi.Controllers
             try
             {
                 AnalyticsDashboardModel analyticsDashboardModel = new AnalyticsDashboardModel();
-                analyticsDashboardModel.SaveDashboard(analyticsDashboardDef, errors);
+                analyticsDashboardModel.SaveDashboard(analyticsDashboardDef, ref errors);
                 if (errors!="")
                 {
                     responseDS.errors.Add(new ErrorDS() { message = errors });

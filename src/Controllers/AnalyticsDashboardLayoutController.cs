@@ -37,7 +37,7 @@ namespace HrmsApi.Controllers
             try
             {
                 AnalyticsDashboardModel analyticsDashboardModel = new AnalyticsDashboardModel();
-                analyticsDashboardModel.SaveDashboardLayout(lstanalyticsDashboardLayoutDSS, errors);
+                analyticsDashboardModel.SaveDashboardLayout(lstanalyticsDashboardLayoutDSS, ref errors);
                 if (errors != "")
                 {
                     responseDS.errors.Add(new ErrorDS() { message = errors });

@@ -34,7 +34,7 @@ namespace HrmsApi.Controllers
             try
             {
                 AnalyticsDashboardModel analyticsDashboardModel = new AnalyticsDashboardModel();
-                int iDashletId = analyticsDashboardModel.SaveDashlet(dashletDS, errors);
+                int iDashletId = analyticsDashboardModel.SaveDashlet(dashletDS, ref errors);
                 if (errors != "")
                 {
                     responseDS.errors.Add(new ErrorDS() { message = errors });
@@ -64,7 +64,7 @@ namespace HrmsApi.Controllers
             try
             {
                 AnalyticsDashboardModel analyticsDashboardModel = new AnalyticsDashboardModel();
-                analyticsDashboardModel.RemoveDashlet(iDashletId, errors);
+                analyticsDashboardModel.RemoveDashlet(iDashletId, ref errors);
                 if (errors != "")
                 {
                     responseDS.errors.Add(new ErrorDS() { message = errors });

@@ -35,7 +35,7 @@ namespace HrmsApi.Controllers
         /// empty ReportInfoDS. Each entry in lstColumns has a partner in lstColumnsNames with the
         /// same ID, added in the same order.
         /// </summary>
-        public ReportInfoDS GetEmployeeReportsInfo(int iPayReportId, List<int> lstLayoutFields = null, bool bIsSummary = false)
+        public ReportInfoDS GetEmployeeReportsInfo(int iPayReportId, [FromUri(Name = "lstLayoutFields")] List<int> lstLayoutFields = null, bool bIsSummary = false)
         {
             ReportInfoDS returnDS = new ReportInfoDS();
             ICommonMethodsRepository payRepository = Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository");
@@ -130,7 +130,7 @@ namespace HrmsApi.Controllers
                     // Earning and deduction field names use the position j in their own filtered
                     // list, not the component's ID. Reordering the components changes which column
                     // a name points to.
-                    returnDS.lstColumnsNames.Add(new IdNamePair(m, string.Format("fE{0}_Act", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.DateCalendar));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(m, string.Format("fE{0}_Act", j), string.Empty, MasterDataType.DateCalendar));
                     m++;
                 }
 
@@ -138,7 +138,7 @@ namespace HrmsApi.Controllers
                 for (int j = 0; j < lstPrdPlan.Count; j++)
                 {
                     returnDS.lstColumns.Add(new IdNamePair(n, lstPrdPlan[j].sName, MasterDataType.DateCalendar));  //Active
-                    returnDS.lstColumnsNames.Add(new IdNamePair(n, string.Format("fD{0}_Act", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.DateCalendar));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(n, string.Format("fD{0}_Act", j), string.Empty, MasterDataType.DateCalendar));
                     n++;
                 }
 
@@ -149,7 +149,7 @@ namespace HrmsApi.Controllers
                     // fLVBf{j} with " BF" on the name. Both use the same j, so 6001+j and 8001+j
                     // refer to the same leave type.
                     returnDS.lstColumns.Add(new IdNamePair(o, lstLeaveType[j].sName, MasterDataType.DateCalendar));
-                    returnDS.lstColumnsNames.Add(new IdNamePair(o, string.Format("fLV{0}", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.DateCalendar));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(o, string.Format("fLV{0}", j), string.Empty, MasterDataType.DateCalendar));
                     o++;
                 }
                 // The fixed columns have hard-coded IDs 7001-7008. Layouts saved with these IDs
@@ -177,14 +177,14 @@ namespace HrmsApi.Controllers
                 for (int j = 0; j < lstLeaveType.Count; j++)
                 {
                     returnDS.lstColumns.Add(new IdNamePair(p1, lstLeaveType[j].sName + " BF", MasterDataType.DateCalendar));
-                    returnDS.lstColumnsNames.Add(new IdNamePair(p1, string.Format("fLVBf{0}", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.DateCalendar));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(p1, string.Format("fLVBf{0}", j), string.Empty, MasterDataType.DateCalendar));
                     p1++;
                 }
                 int q = 9001;
                 for (int j = 0; j < lstEventmenu.Count; j++)
                 {
                     returnDS.lstColumns.Add(new IdNamePair(q, lstEventmenu[j].sName + "_Account", MasterDataType.Text));
-                    returnDS.lstColumnsNames.Add(new IdNamePair(q, string.Format("fLN{0}_Account", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.Text));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(q, string.Format("fLN{0}_Account", j), string.Empty, MasterDataType.Text));
                     q++;
                 }
                 // Each earning gets two columns, Currency and Account, so the ID moves on by 2.
@@ -194,9 +194,9 @@ namespace HrmsApi.Controllers
                 for (int j = 0; j < lstDDFans.Count; j++)
                 {
                     returnDS.lstColumns.Add(new IdNamePair(cq, lstDDFans[j].sName + "_Currency", MasterDataType.Text));
-                    returnDS.lstColumnsNames.Add(new IdNamePair(cq, string.Format("fE{0}_Currency", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.Text));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(cq, string.Format("fE{0}_Currency", j), string.Empty, MasterDataType.Text));
                     returnDS.lstColumns.Add(new IdNamePair(cq + 1, lstDDFans[j].sName + "_Account", MasterDataType.Text));
-                    returnDS.lstColumnsNames.Add(new IdNamePair(cq + 1, string.Format("fE{0}_Account", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.Text));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(cq + 1, string.Format("fE{0}_Account", j), string.Empty, MasterDataType.Text));
                     cq = cq + 2;
                 }
                 // Same pairing for deductions. For example, 2 deductions use 11000 to 11003.
@@ -204,9 +204,9 @@ namespace HrmsApi.Controllers
                 for (int j = 0; j < lstPrdPlan.Count; j++)
                 {
                     returnDS.lstColumns.Add(new IdNamePair(dq, lstPrdPlan[j].sName + "_Currency", MasterDataType.Text));
-                    returnDS.lstColumnsNames.Add(new IdNamePair(dq, string.Format("fD{0}_Currency", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.Text));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(dq, string.Format("fD{0}_Currency", j), string.Empty, MasterDataType.Text));
                     returnDS.lstColumns.Add(new IdNamePair(dq + 1, lstPrdPlan[j].sName + "_Account", MasterDataType.Text));
-                    returnDS.lstColumnsNames.Add(new IdNamePair(dq + 1, string.Format("fD{0}_Account", j), lstInfoFilterCols[j].ExtraInfo, MasterDataType.Text));
+                    returnDS.lstColumnsNames.Add(new IdNamePair(dq + 1, string.Format("fD{0}_Account", j), string.Empty, MasterDataType.Text));
                     dq += 2;
                 }
                 // TagName is added last and uses -5, so it is never in the positive ID ranges. The

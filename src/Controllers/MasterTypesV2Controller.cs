@@ -10,7 +10,7 @@ namespace HrmsApi.Controllers
         public Dictionary<string, int> GetMasterTypes()
         {
             MasterModel responses = new MasterModel();
-            Dictionary<string, int> masterTypes = new Dictionary<string, int>();
+            Dictionary<string, int> masterTypes = responses.GetMasterTypes();
             return masterTypes;
         }
 

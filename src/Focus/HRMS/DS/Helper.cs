@@ -109,5 +109,18 @@ namespace Focus.HRMS.DS
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
         }
+
+        /// <summary>
+        /// The code of the logged-in session's company.
+        /// </summary>
+        public static string GetCompanyCode
+        {
+            get
+            {
+                if (FAppContext.sessionDTO == null)
+                    throw new InvalidOperationException("Nobody is logged in.");
+                return FAppContext.sessionDTO.CompanyCode;
+            }
+        }
     }
 }

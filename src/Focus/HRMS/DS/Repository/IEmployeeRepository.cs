@@ -1,0 +1,14 @@
+using Focus.Common.DataStructs;
+using System.Collections.Generic;
+
+namespace Focus.HRMS.DS.Repository
+{
+    public interface IEmployeeRepository
+    {
+        /// <summary>
+        /// The columns of the employee-information report, in column order: ID the data-type id, Name the caption
+        /// in the given language, Tag the field name.
+        /// </summary>
+        List<IdNamePair> LoadEmployeeInformationColumns(int iLanguageId, bool bIncludeHidden);
+    }
+}

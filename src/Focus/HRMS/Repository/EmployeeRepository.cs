@@ -1,0 +1,44 @@
+using Focus.Common.DataStructs;
+using Focus.HRMS.DS;
+using Focus.HRMS.DS.Repository;
+using System.Collections.Generic;
+
+namespace Focus.HRMS.Repository
+{
+    /// <summary>
+    /// The employees of the logged-in session's company.
+    /// </summary>
+    public class EmployeeRepository : IEmployeeRepository
+    {
+        public List<IdNamePair> LoadEmployeeInformationColumns(int iLanguageId, bool bIncludeHidden)
+        {
+            List<IdNamePair> columns = new List<IdNamePair>();
+            List<RowValue> rows = CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                @"select c.iDataTypeId, isnull(l.sCaption, c.sFieldName) sCaption, c.sFieldName
+                from cPay_EmployeeInfoColumns c
+                left join cPay_EmployeeInfoColumnsLanguage l on l.iColumnId = c.iColumnId and l.iLanguageId = @p0
+                where @p1 = 1 or isnull(c.bHidden, 0) = 0
+                order by c.iColumnId", iLanguageId, Helper.GetBoolToInt(bIncludeHidden));
+            rows.ForEach(p => columns.Add(new IdNamePair(Helper.GetIntValue(p["iDataTypeId"]), Helper.GetStringValue(p["sCaption"]), Helper.GetStringValue(p["sFieldName"]))));
+            return columns;
+        }
+
+        /// <summary>
+        /// Every column of the employee-information report, hidden ones too, in column order: ExtraInfo the source
+        /// its filter draws values from, Name the id of the master type it links to.
+        /// </summary>
+        public List<IdNamePair> EmployeeInformationFilterCols()
+        {
+            List<IdNamePair> columns = new List<IdNamePair>();
+            List<RowValue> rows = CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                "select iColumnId, sFilterSource, iMasterTypeId from cPay_EmployeeInfoColumns order by iColumnId");
+            rows.ForEach(p => columns.Add(new IdNamePair
+            {
+                ID = Helper.GetIntValue(p["iColumnId"]),
+                Name = Helper.GetStringValue(p["iMasterTypeId"]),
+                ExtraInfo = Helper.GetStringValue(p["sFilterSource"])
+            }));
+            return columns;
+        }
+    }
+}
