@@ -65,3 +65,118 @@ create table tPay_EmployeeMapPosition (
     iPunchType int,
     sRemarks nvarchar(500)
 );
+
+-- Self-service home: menus and their rights, reporting lines, page layouts and fields, tab rights, the message
+-- board, dashboards and dashlets.
+
+-- The menus; iModuleId is the screen or report behind a menu.
+create table cPay_Menus (
+    iMenuId int not null primary key,
+    sMenuName nvarchar(200),
+    iParentId int,
+    iModuleId int,
+    iSequence int
+);
+
+-- The menus a profile (iTransId) grants.
+create table tuPay_MenuRights (
+    iTransId int not null,
+    iMenuId int not null
+);
+
+-- The profiles of a role (iTransId).
+create table tuPay_Role_Profile (
+    iTransId int not null,
+    iProfileId int not null
+);
+
+-- The rights of a profile (iTransId) on the tabs of a master: iActions above 1 shows the tab.
+create table tuPay_MasterTabRights (
+    iTransId int not null,
+    iModuleId int,
+    iTabId int,
+    iActions int
+);
+
+-- The revisions of the employee master, with the manager each employee reports to.
+create table muPay_Employee (
+    iMasterId int not null,
+    iRevisionId int not null,
+    iReportingTo int,
+    primary key (iMasterId, iRevisionId)
+);
+
+-- The fields of the screens and masters (iTypeId) with their captions in each language, their tab and the table
+-- and column of their values.
+create table vPay_Fields (
+    iFieldId int not null,
+    iTypeId int,
+    iLanguageId int,
+    iTabId int,
+    sGroupCaption nvarchar(200),
+    iTabSequence int,
+    sCaption nvarchar(200),
+    sFieldName nvarchar(100),
+    sTableName nvarchar(100),
+    iDataTypeId int,
+    bTableType bit,
+    bHidden bit
+);
+
+-- The page layouts of a module: iLayoutType 1 the list (main view), 2 the form.
+create table cPay_Layout (
+    iLayoutId int not null primary key,
+    iModuleId int,
+    iLayoutType int,
+    bIsDefault bit
+);
+
+create table cPay_PageViewGroups (
+    iGroupId int not null,
+    iLayoutId int,
+    bIsHideGroup bit
+);
+
+-- The fields placed in the groups of a layout.
+create table cPay_PageViewField (
+    iLayoutId int,
+    iGroupId int,
+    iFieldId int,
+    iColIndex int
+);
+
+-- The message board: items for one employee, or for all (iEmpId 0), shown from iFromDate to iToDate (integer
+-- dates; 0 for no end).
+create table tPay_MessageBoard (
+    iMessageId int not null primary key,
+    sSubject nvarchar(200),
+    sMessage nvarchar(2000),
+    iEmpId int,
+    iFromDate int,
+    iToDate int
+);
+
+-- The dashboards of a user, or of all users (iUserId 0).
+create table cCore_DashBoard (
+    iDashBoardId int not null primary key,
+    sName nvarchar(200),
+    iUserId int,
+    bSetAsDefault bit
+);
+
+-- The dashlets placed on a dashboard for a user, or for all (iUserId 0).
+create table cCore_DashBoardCustomization (
+    iDashBoardId int not null,
+    iUserId int,
+    iDashletId int not null,
+    iSequence int
+);
+
+-- The dashlets: the chart type and the query of the data (first column the x axis, then a column a series; @p0 is
+-- the user's id).
+create table cCore_Dashlets (
+    iDashletId int not null primary key,
+    iModuleId int,
+    iDashletType int,
+    sQuery nvarchar(max)
+);

@@ -46,7 +46,7 @@ namespace HrmsApi.Controllers
                     {
                         if (defaultDashboard.Count() == 0)
                         {
-                            if (objDashboard != null)
+                            if (objDashboard.Length > 0)
                             {
                                 objDashboard[0].bSetAsDefault = true;
                             }

@@ -109,5 +109,58 @@ namespace Focus.HRMS.DS
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
         }
+
+        /// <summary>
+        /// The code of the logged-in session's company.
+        /// </summary>
+        public static string GetCompanyCode
+        {
+            get { return FAppContext.sessionDTO == null ? string.Empty : FAppContext.sessionDTO.CompanyCode; }
+        }
+
+        /// <summary>
+        /// The id of the logged-in session's company.
+        /// </summary>
+        public static int GetCompanyID
+        {
+            get { return FAppContext.sessionDTO == null ? 0 : FAppContext.sessionDTO.globalPref.CompId; }
+        }
+
+        /// <summary>
+        /// Whether the screens use the Vue page layouts (setting IsVue = 1).
+        /// </summary>
+        public static bool IsVue
+        {
+            get { return GetIntValue(ConfigurationManager.AppSettings["IsVue"]) == 1; }
+        }
+
+        /// <summary>
+        /// The page layout (cPay_Layout) that the logged-in employee sees for the module: its default form layout
+        /// (iLayoutType 2); 0 when it has none.
+        /// </summary>
+        public static int getPageLayoutId_LoginEmp(int iModuleId)
+        {
+            System.Collections.Generic.List<RowValue> rows = CommonMethodsRepository.Query(GetCompanyCode,
+                "select iLayoutId from cPay_Layout where iModuleId = @p0 and iLayoutType = 2 and bIsDefault = 1 order by iLayoutId", iModuleId);
+            return rows.Count > 0 ? GetIntValue(rows[0]["iLayoutId"]) : 0;
+        }
+
+        /// <summary>
+        /// The role of the login.
+        /// </summary>
+        public static int GetEmployeeRole()
+        {
+            return FAppContext.sessionDTO == null ? 0 : FAppContext.sessionDTO.globalPref.iRoleId;
+        }
+
+        /// <summary>
+        /// The ERP user linked to the employee, 0 when there is none.
+        /// </summary>
+        public static int GetLoginUserId(int iEmpId)
+        {
+            System.Collections.Generic.List<RowValue> rows = CommonMethodsRepository.Query(GetCompanyCode,
+                "select iUserId from mPay_Employee where iMasterId = @p0", iEmpId);
+            return rows.Count > 0 ? GetIntValue(rows[0]["iUserId"]) : 0;
+        }
     }
 }

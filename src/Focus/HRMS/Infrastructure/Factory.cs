@@ -16,6 +16,7 @@ namespace Focus.HRMS.Infrastructure
             { "CommonMethodsRepository", () => new CommonMethodsRepository() },
             { "FileSysDBService", () => new FileSysDBService() },
             { "GeneralService", () => new GeneralService() },
+            { "EmployeeRepository", () => new EmployeeRepository() },
         };
 
         /// <summary>

@@ -1,0 +1,12 @@
+namespace Focus.DashBoard.DataStructs
+{
+    /// <summary>
+    /// A dashboard's definition.
+    /// </summary>
+    public class DashBoardDef
+    {
+        public int DashBoardId { get; set; }
+
+        public string Name { get; set; }
+    }
+}
