@@ -22,7 +22,8 @@ namespace HrmsApi.Tests
             var json = SiteFixture.Json(site.Client().GetAsync("VideoCapture?sCompanyCode=010").Result);
 
             Assert.Equal(1, (int)json["status"]);
-            var employee = Assert.Single(json["records"], e => (int)e["iMasterId"] >= 501);
+            var employee = Assert.Single(json["records"], e => (int)e["iMasterId"] == 501);
+            Assert.DoesNotContain(json["records"], e => (int)e["iMasterId"] == 502);
             Assert.Equal("Asha Rao", (string)employee["sName"]);
             Assert.Equal("E501", (string)employee["sCode"]);
             Assert.Equal(36, (int)employee["iCompanyId"]);

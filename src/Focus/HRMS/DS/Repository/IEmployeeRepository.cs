@@ -10,5 +10,15 @@ namespace Focus.HRMS.DS.Repository
         /// in the given language, Tag the field name.
         /// </summary>
         List<IdNamePair> LoadEmployeeInformationColumns(int iLanguageId, bool bIncludeHidden);
+
+        /// <summary>
+        /// The role assigned to the employee, 0 when there is none.
+        /// </summary>
+        int GetEmployeeRole(int iEmpId);
+
+        /// <summary>
+        /// The first ERP user (by id) who has the role; iDefaultUserId when none has.
+        /// </summary>
+        int GetUserIdFromRoleId(int iRoleId, int iDefaultUserId);
     }
 }
