@@ -65,3 +65,118 @@ create table tPay_EmployeeMapPosition (
     iPunchType int,
     sRemarks nvarchar(500)
 );
+
+-- Time cards: imported swipes saved as swipe cards, and what they are checked against.
+
+-- The employees' revisions: pay group and last working day (int dates).
+create table muPay_Employee (
+    iMasterId int not null,
+    iRevisionId int not null,
+    iPayGroup int,
+    dLastWorkingDate int,
+    primary key (iMasterId, iRevisionId)
+);
+
+-- The pay groups' revisions: pay frequency and pay-tag set in force from dDateofRevision on.
+create table cPay_PayGroup_Details (
+    iPayGroupId int not null,
+    dDateofRevision int not null,
+    iPayFrequencyId int,
+    iPayTagId int,
+    primary key (iPayGroupId, dDateofRevision)
+);
+
+-- The periods of the pay frequencies.
+create table cuPay_PayFrequencyPeriod_Details (
+    iPayFrequencyPeriodId int not null primary key,
+    iPayFrequencyId int,
+    dFromDate int,
+    dToDate int
+);
+
+-- The pay tags of each tag set, in order, and the employees' values of them.
+create table cPay_PayTags_Details (
+    iPayTagId int not null,
+    iSequence int not null,
+    iModuleId int,
+    iERPModuleId int,
+    primary key (iPayTagId, iSequence)
+);
+
+create table mPay_EmployeeTags (
+    iMasterId int not null,
+    iModuleId int not null,
+    dDateofRevision int not null,
+    sValue nvarchar(100),
+    primary key (iMasterId, iModuleId, dDateofRevision)
+);
+
+-- Weekly offs (iWeekDay 1 Sunday to 7 Saturday) and holidays of the pay groups.
+create table cPay_WeeklyOff (
+    iPayGroupId int not null,
+    iWeekDay int not null,
+    primary key (iPayGroupId, iWeekDay)
+);
+
+create table cPay_Holidays (
+    iPayGroupId int not null,
+    dDate int not null,
+    bOptional bit not null default 0,
+    primary key (iPayGroupId, dDate)
+);
+
+-- The shift of each employee and day.
+create table tPay_ShiftDailyAssignment_Details (
+    iBodyId int identity(1,1) primary key,
+    iEmpId int,
+    iShiftId int,
+    dDateIn int
+);
+
+create table tPay_LeaveApplication (
+    iTransId int identity(1,1) primary key,
+    iEmpId int,
+    dFromDate int,
+    dToDate int,
+    fDuration decimal(10,2),
+    iHalfDay int
+);
+
+-- The next document number of each document-number field.
+create table cPay_DocumentNumber (
+    iTypeId int not null,
+    iFieldId int not null,
+    iNextNo int not null,
+    primary key (iTypeId, iFieldId)
+);
+
+create table tPay_SwipeCard (
+    iTransId int identity(1,1) primary key,
+    sDocNo nvarchar(50),
+    iSwipeType int,
+    iEmpId int,
+    iPayCode int,
+    iPayFrequencyPeriodId int,
+    dFromDate int,
+    dToDate int
+);
+
+create table tPay_SwipeCard_Details (
+    iBodyId int identity(1,1) primary key,
+    iSwipeCardId int,
+    iEmpId int,
+    iShiftId int,
+    dDateIn int,
+    dTimeIn int,
+    dDateOut int,
+    dTimeOut int,
+    iSwipeCodeId int
+);
+
+-- The tags of each swipe, in order.
+create table tPay_SwipeCard_Tags (
+    iBodyId int not null,
+    iPosition int not null,
+    sValue nvarchar(100),
+    primary key (iBodyId, iPosition)
+);

@@ -114,7 +114,7 @@ namespace HrmsApi.Controllers
                         var tagcount = tagdetailslist.Count;
 
                         dDate = min_date;
-                        for (var d = 0; d < noOfDays; d++)
+                        for (var d = 0; d < noofdays; d++)
                         {
                             // A record belongs to the day on which it clocked in, so a shift that
                             // ends the next day stays on its start day.
@@ -598,7 +598,6 @@ namespace HrmsApi.Controllers
                         {
                             int frmdate = 0, todate = 0;
                             var list = new PayFrequencyModel().GetPayFrequencyDates(PayGroupList[pg].iPayFrequencyId);
-                            var noofdays = FPayDate.DateDiff(min_date, max_date, DateInterval.Day);
                             var detailslist = dailypayService.PagTagDetails(PayGroupList[pg].PayCode);
                             var tagcount = detailslist.Count;
                             dDate = min_date;
@@ -610,10 +609,10 @@ namespace HrmsApi.Controllers
                             
                             TempEmployeeList = EmployeeList.Where(p => p.PayCode == PayGroupList[pg].PayCode && p.iPayFrequencyId == PayGroupList[pg].iPayFrequencyId).ToList();
 
-                            // The range is taken again from this group's own employees and then
+                            // The range is taken again from this group's own records and then
                             // clipped to its period, so each group's card has its own dates.
-                            min_date = Convert.ToInt32(TempEmployeeList.Min(p => p.iDateIn));
-                            max_date = Convert.ToInt32(TempEmployeeList.Max(p => p.iDateOut));
+                            min_date = Convert.ToInt32(importswipecardList.Where(p => p.PayCode == PayGroupList[pg].PayCode && p.iPayFrequencyId == PayGroupList[pg].iPayFrequencyId).Min(p => p.iDateIn));
+                            max_date = Convert.ToInt32(importswipecardList.Where(p => p.PayCode == PayGroupList[pg].PayCode && p.iPayFrequencyId == PayGroupList[pg].iPayFrequencyId).Max(p => p.iDateOut));
                             if (list.Count > 0)
                             {
                                 frmdate = list[0];
@@ -623,6 +622,7 @@ namespace HrmsApi.Controllers
                                 if (max_date > todate)
                                     max_date = todate;
                             }
+                            var noofdays = FPayDate.DateDiff(min_date, max_date, DateInterval.Day);
                             for (var i = 0; i < TempEmployeeList.Count; i++)
                             {
                                 if (TempEmployeeList[i].iEmpId != 0)
@@ -668,9 +668,6 @@ namespace HrmsApi.Controllers
                                                         swipeDetail.dDateOut = dateOut;
                                                         swipeDetail.iTagList = datarow[a].TagList;
                                                         swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
-                                                        // The detail list is not created in this branch; any
-                                                        // exception is swallowed by the catch, and the cards
-                                                        // built before it stay in the list.
                                                         TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                         {
                                                             iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -727,8 +724,8 @@ namespace HrmsApi.Controllers
             }
 
             // Only the first card of each pay group is used to read the swipe type. All cards in
-            // one call share the same entry type, so each branch below works over the full card
-            // list.
+            // one call share the same entry type, and each branch below works over the cards of
+            // that pay group, so every card is saved once.
             var swipecardViewByPayCode = TempswipecardView.GroupBy(n => n.iPayCode).Select(g => g.First()).ToList();
 
             for (var k = 0; k < swipecardViewByPayCode.Count; k++)
@@ -760,7 +757,7 @@ namespace HrmsApi.Controllers
                     for (var d = 0; d < TempswipecardView.Count; d++)
                     {
                         // A card with no detail rows is neither saved nor counted.
-                        if (TempswipecardView[d].SwipeCard_DetailsViewList.Count > 0)
+                        if (TempswipecardView[d].iPayCode == swipecardViewByPayCode[k].iPayCode && TempswipecardView[d].SwipeCard_DetailsViewList.Count > 0)
                         {
                             //Filter only imported data
                             TempswipecardView[d].SwipeCard_DetailsViewList = TempswipecardView[d].SwipeCard_DetailsViewList.Where(p => p.isImportValidate).ToList();
@@ -778,6 +775,8 @@ namespace HrmsApi.Controllers
 
                     for (var d = 0; d < TempswipecardView.Count; d++)
                     {
+                        if (TempswipecardView[d].iPayCode != swipecardViewByPayCode[k].iPayCode)
+                            continue;
                         string queryString;
                         string exceptionMessage = string.Empty;
                         // Type 1 finds the existing card by pay group, pay frequency period and
@@ -794,7 +793,7 @@ namespace HrmsApi.Controllers
                             var savecarddetails = swipecardmodel.FindBy(iSwipeCardId, TempswipecardView[d].iEmpId, TempswipecardView[d].dFromDate, TempswipecardView[d].dToDate, swipecardViewByPayCode[k].iSwipeType, 0, 1);
                             var details = savecarddetails.SwipeCard_DetailsViewList;
                             var loopquery = new List<SwipeCard_DetailsView>();
-                            loopquery = savecarddetails.SwipeCard_DetailsViewList;
+                            loopquery = savecarddetails.SwipeCard_DetailsViewList.ToList();
                             // Min and Max throw on an empty sequence, so this path expects the
                             // stored card and the imported card to each have at least one detail
                             // row.
@@ -826,7 +825,7 @@ namespace HrmsApi.Controllers
                                         // Single throws if more than one stored row has the same
                                         // employee, date-in and date-out, so the stored detail
                                         // list must hold at most one such row.
-                                        var row = details.Single(r => sempid == givenlist[g].iEmpId && r.dDateIn == givenlist[g].dDateIn && r.dDateOut == givenlist[g].dDateOut);
+                                        var row = details.Single(r => r.iEmpId.Split('|').Last() == givenlist[g].iEmpId && r.dDateIn == givenlist[g].dDateIn && r.dDateOut == givenlist[g].dDateOut);
                                         if (row != null)
                                         {
                                             // Taking the stored body and card ids makes the save
@@ -867,7 +866,7 @@ namespace HrmsApi.Controllers
                     ICommonMethodsRepository commonMethodsRepository = Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository");
                     var swipecarviewlistsave = new List<SwipeCardView>();
 
-                    TempswipecardView.ForEach(q =>
+                    TempswipecardView.Where(q => q.iPayCode == swipecardViewByPayCode[k].iPayCode).ToList().ForEach(q =>
                         {
                             string queryString;
                             string exceptionMessage = string.Empty;
@@ -925,6 +924,8 @@ namespace HrmsApi.Controllers
 
                     for (var d = 0; d < TempswipecardView.Count; d++)
                     {
+                        if (TempswipecardView[d].iPayCode != swipecardViewByPayCode[k].iPayCode)
+                            continue;
                         string queryString;
                         string exceptionMessage = string.Empty;
                         // Type 3 finds the existing card by pay group and pay frequency period
@@ -939,7 +940,7 @@ namespace HrmsApi.Controllers
                             var savecarddetails = swipecardmodel.FindBy(iSwipeCardId, TempswipecardView[d].iEmpId, TempswipecardView[d].dFromDate, TempswipecardView[d].dToDate, swipecardViewByPayCode[k].iSwipeType, 0, 1);
                             var details = savecarddetails.SwipeCard_DetailsViewList;
                             var loopquery = new List<SwipeCard_DetailsView>();
-                            loopquery = savecarddetails.SwipeCard_DetailsViewList;
+                            loopquery = savecarddetails.SwipeCard_DetailsViewList.ToList();
                             var detailsMinDate = details.Min(p => p.dDateIn);
                             var detailsMaxDate = details.Max(p => p.dDateOut);
                             var givenlist = TempswipecardView[d].SwipeCard_DetailsViewList;

@@ -84,8 +84,8 @@ namespace HrmsApi.Controllers
    int testDate = Convert.ToInt32(minDate);
    int date1 = Convert.ToInt32(max);
    long dDate = testDate;
-   // daycount is the day span of the whole batch before any clipping. Branch 0 loops over daycount
-   // days, while the other branches loop over the clipped diff.
+   // daycount is the day span of the whole batch before any clipping; every branch loops over the
+   // clipped diff.
    var daycount = FPayDate.DateDiff(testDate, date1, DateInterval.Day, false);
 
         // Entry type 0 builds one SwipeCardView per employee per day. The dictionary key is a
@@ -134,10 +134,10 @@ namespace HrmsApi.Controllers
                             int tagcount = objpayrollservice.PagTagDetails(EmployeeList[empin].PayCode).Count;
                                 dDate = testDate;
                                 List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(EmployeeList[empin].iEmpId, testDate, date1);
-                                // Walks daycount consecutive days from the clipped start. One view
+                                // Walks diff consecutive days from the clipped start. One view
                                 // is added per day even when the employee has no swipe that day,
                                 // so dictionaryindex stays in step with the list index.
-                                for (int empdateiterate = 0; empdateiterate < daycount; empdateiterate++)
+                                for (int empdateiterate = 0; empdateiterate < diff; empdateiterate++)
                                 {
                                     weekoff = false;
                                     bool leave = false;
@@ -206,9 +206,6 @@ namespace HrmsApi.Controllers
                                                                     break;
                                                                 }
                                                             }
-                                                            // The detail list is created lazily. A day with no
-                                                            // valid swipes keeps a null
-                                                            // SwipeCard_DetailsViewList.
                                                             if (lstSwipeCardview[dictionaryindex].SwipeCard_DetailsViewList == null)
                                                             {
                                                                 lstSwipeCardview[dictionaryindex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
@@ -777,10 +774,6 @@ namespace HrmsApi.Controllers
                                 dDate = testDate;
                                 // Each pay group fetches the base document number again.
                                 string dt = objGeneralservices.GetDocumentNo(0, 77443);
-                                // Overwrites the group's pay frequency with the lookup for PayCode
-                                // 0. This value drives both the pay-frequency check and
-                                // iPayFrequencyPeriodId.
-                                payfreqid = import.GetPayFrequencyPeriod(testDate, date1, 0);
                                 lstSwipeCardview.Add(new SwipeCardView());
                                 lstSwipeCardview[recordCount].IsValidate = true;
                                 recordCount = recordCount + 1;
@@ -859,10 +852,6 @@ namespace HrmsApi.Controllers
                                                             NewSwipecarddetailsview.dDateOut = iDateOut;
                                                             NewSwipecarddetailsview.iTagList = temport[subcnt].TagList;
                                                             NewSwipecarddetailsview.iSwipeCodeId = iSwipecode.ToString();
-                                                            // The detail list is never created in this branch,
-                                                            // so the first valid swipe throws
-                                                            // NullReferenceException. That is caught below, and
-                                                            // the remaining records end up with no message.
                                                             lstSwipeCardview[recordCount - 1].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView
                                                             {
                                                                 iEmpId = Helper.GetStringValue(TempEmployeeList[Empcnt].iEmpId),

@@ -109,5 +109,37 @@ namespace Focus.HRMS.DS
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
         }
+
+        /// <summary>
+        /// The code of the company the session is logged in to.
+        /// </summary>
+        public static string LoginCompanyCode
+        {
+            get { return FAppContext.sessionDTO.CompanyCode; }
+        }
+
+        /// <summary>
+        /// The payroll preferences of the session's company, as loaded at login.
+        /// </summary>
+        public static Messages.SeetingsResponseMessage GetGlobalPreferencesSettings()
+        {
+            var preferences = new System.Collections.Generic.List<PreferenceValue_DetailsDS>();
+            foreach (RowValue row in FAppContext.sessionDTO.lstPayPreferences ?? new System.Collections.Generic.List<RowValue>())
+                preferences.Add(new PreferenceValue_DetailsDS
+                {
+                    iCategoryId = GetIntValue(row["iCategoryId"]),
+                    iFieldId = GetIntValue(row["iFieldId"]),
+                    iValue = GetIntValue(row["iValue"])
+                });
+            return new Messages.SeetingsResponseMessage { preferenceValue_DetailsDSList = preferences };
+        }
+
+        /// <summary>
+        /// The value of a combo entry "text|value" (or of a plain value) as an integer.
+        /// </summary>
+        public static int GetComboValue(string sCombo)
+        {
+            return GetIntValue(sCombo == null ? null : sCombo.Substring(sCombo.LastIndexOf('|') + 1));
+        }
     }
 }

@@ -16,6 +16,11 @@ namespace Focus.HRMS.Infrastructure
             { "CommonMethodsRepository", () => new CommonMethodsRepository() },
             { "FileSysDBService", () => new FileSysDBService() },
             { "GeneralService", () => new GeneralService() },
+            { "DailyPayrollService", () => new DailyPayrollService() },
+            { "EmployeeRepository", () => new Repository.EmployeeRepository() },
+            { "ImportRepository", () => new Repository.ImportRepository() },
+            { "LeaveApplicationService", () => new LeaveApplicationService() },
+            { "SwipeCardService", () => new SwipeCardService() },
         };
 
         /// <summary>

@@ -10,5 +10,15 @@ namespace Focus.HRMS.Service
             sessionDTO.lstPayPreferences = CommonMethodsRepository.Query(sessionDTO.CompanyCode,
                 "select iCategoryId, iFieldId, iValue from cPay_PreferenceValue_Details");
         }
+
+        /// <summary>
+        /// Reads cPay_DocumentNumber; the saves of the documents move iNextNo on.
+        /// </summary>
+        public string GetDocumentNo(int iTypeId, int iFieldId)
+        {
+            var rows = CommonMethodsRepository.Query(DS.Helper.LoginCompanyCode,
+                "select iNextNo from cPay_DocumentNumber where iTypeId = @p0 and iFieldId = @p1", iTypeId, iFieldId);
+            return rows.Count == 0 ? "1" : DS.Helper.GetIntValue(rows[0]["iNextNo"]).ToString();
+        }
     }
 }

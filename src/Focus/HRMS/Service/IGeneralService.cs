@@ -8,5 +8,11 @@ namespace Focus.HRMS.Service
         /// Loads the payroll preferences of the session's company into the session.
         /// </summary>
         void LoadPayPref(ref SessionDTO sessionDTO);
+
+        /// <summary>
+        /// The next document number of the document-number field iFieldId of type iTypeId, as text; "1" when the
+        /// field has no setting yet.
+        /// </summary>
+        string GetDocumentNo(int iTypeId, int iFieldId);
     }
 }

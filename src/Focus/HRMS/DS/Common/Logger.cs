@@ -24,5 +24,21 @@ namespace Focus.HRMS.DS.Common
         {
             log.Info(message);
         }
+
+        /// <summary>
+        /// An error, with the method that reports it.
+        /// </summary>
+        public static void Error(string message, string method)
+        {
+            log.Error(method + ": " + message);
+        }
+
+        /// <summary>
+        /// An error, with the method, source file and line that report it.
+        /// </summary>
+        public static void Error(string message, string method, string file, int line)
+        {
+            log.Error(method + " (" + file + ":" + line + "): " + message);
+        }
     }
 }

@@ -65,5 +65,23 @@ namespace Focus.HRMS.DS.Repository
                 return new List<RowValue>();
             }
         }
+
+        public object GetSqlSingleValueResult(string sQuery, ref string sError)
+        {
+            try
+            {
+                List<RowValue> rows = Query(Helper.LoginCompanyCode, sQuery);
+                foreach (RowValue row in rows)
+                    foreach (object value in row.Values)
+                        return value;
+                return null;
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                Logger.Error(ex);
+                return null;
+            }
+        }
     }
 }

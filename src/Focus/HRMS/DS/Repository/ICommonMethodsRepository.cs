@@ -12,5 +12,11 @@ namespace Focus.HRMS.DS.Repository
         /// on failure the list is empty and sError holds the message.
         /// </summary>
         List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, ref string sError);
+
+        /// <summary>
+        /// Runs the query on the database of the logged-in company and returns the first value of its first row, null
+        /// when there is none; on failure null, with sError holding the message.
+        /// </summary>
+        object GetSqlSingleValueResult(string sQuery, ref string sError);
     }
 }
