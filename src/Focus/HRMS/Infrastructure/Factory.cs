@@ -19,6 +19,10 @@ namespace Focus.HRMS.Infrastructure
             { "GeneralService", () => new GeneralService() },
             { "EmployeeRepository", () => new EmployeeRepository() },
             { "ComponentsRepository", () => new ComponentsRepository() },
+            { "DailyPayrollService", () => new DailyPayrollService() },
+            { "ImportRepository", () => new Repository.ImportRepository() },
+            { "LeaveApplicationService", () => new LeaveApplicationService() },
+            { "SwipeCardService", () => new SwipeCardService() },
         };
 
         /// <summary>

@@ -1,6 +1,6 @@
 using Focus.Common.DataStructs;
-using Focus.HRMS.DS;
 using Focus.HRMS.DS.Repository;
+using Focus.HRMS.DS;
 using System.Collections.Generic;
 
 namespace Focus.HRMS.Repository
@@ -53,6 +53,13 @@ namespace Focus.HRMS.Repository
             List<RowValue> rows = CommonMethodsRepository.Query(Helper.GetCompanyCode,
                 "select iUserId from mSec_Users where iRoleId = @p0 order by iUserId", iRoleId);
             return rows.Count > 0 ? Helper.GetIntValue(rows[0]["iUserId"]) : iDefaultUserId;
+        }
+
+        public long LastWorkingDate(int iEmpId)
+        {
+            List<RowValue> rows = CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                "select top 1 dLastWorkingDate from muPay_Employee where iMasterId = @p0 order by iRevisionId desc", iEmpId);
+            return rows.Count == 0 ? 0 : Helper.GetIntValue(rows[0]["dLastWorkingDate"]);
         }
     }
 }

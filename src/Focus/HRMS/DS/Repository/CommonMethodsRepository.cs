@@ -70,5 +70,23 @@ namespace Focus.HRMS.DS.Repository
         {
             return GetRowValuesDirect(sQuery, Helper.GetCompanyCode, ref sError);
         }
+
+        public object GetSqlSingleValueResult(string sQuery, ref string sError)
+        {
+            try
+            {
+                List<RowValue> rows = Query(Helper.LoginCompanyCode, sQuery);
+                foreach (RowValue row in rows)
+                    foreach (object value in row.Values)
+                        return value;
+                return null;
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                Logger.Error(ex);
+                return null;
+            }
+        }
     }
 }

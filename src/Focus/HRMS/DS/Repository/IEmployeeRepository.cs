@@ -20,5 +20,10 @@ namespace Focus.HRMS.DS.Repository
         /// The first ERP user (by id) who has the role; iDefaultUserId when none has.
         /// </summary>
         int GetUserIdFromRoleId(int iRoleId, int iDefaultUserId);
+
+        /// <summary>
+        /// The employee's last working day in the latest revision; 0 when none is set.
+        /// </summary>
+        long LastWorkingDate(int iEmpId);
     }
 }
