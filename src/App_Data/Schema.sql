@@ -65,3 +65,42 @@ create table tPay_EmployeeMapPosition (
     iPunchType int,
     sRemarks nvarchar(500)
 );
+
+-- Attendance terminals, mobile devices and geofences.
+create view vPay_Employee as select * from mPay_Employee;
+
+create table cPay_AttendanceStatus (
+    iStatusId int not null primary key,
+    sName nvarchar(100)
+);
+
+-- The punches of the attendance terminals: the employee's code, the day, and the time on 1899-12-30.
+create table tPay_TempSwipedata (
+    sEmpId nvarchar(100),
+    dDate datetime,
+    sTime datetime
+);
+
+-- The company's geofences: a centre and a radius in metres.
+create table cPay_Geofence (
+    iGeofenceId int not null primary key,
+    sName nvarchar(200),
+    fLatitude decimal(18,8),
+    fLongitude decimal(18,8),
+    fRadius decimal(18,2)
+);
+
+create table tPay_DeviceRegistration (
+    iTransId int identity(1,1) primary key,
+    sMachineId nvarchar(200),
+    iEmpId int
+);
+GO
+
+-- A rule procedure of the mobile app (POST /DeviceRegister): the employee's values as key and value rows.
+create procedure pPay_EmployeeRuleValues @iEmpId int
+as
+select 'sName' sKey, sName sValue from mPay_Employee where iMasterId = @iEmpId
+union all select 'sCode', sCode from mPay_Employee where iMasterId = @iEmpId
+union all select 'sDeviceId', sMachineId from tPay_DeviceRegistration where iEmpId = @iEmpId
+GO

@@ -113,7 +113,7 @@ namespace HrmsApi.Controllers
             }
             catch (Exception exc)
             {
-                response.errors.Add(new ErrorDS() { message = errors });
+                response.errors.Add(new ErrorDS() { message = exc.Message });
                 Logger.Error(exc);
             }
             return response;

@@ -1,5 +1,5 @@
 // Stand-in for SQL Server, used because SQL Server cannot be had here: one client connection
-// (PRELOGIN, LOGIN7, SQL batches, sp_executesql RPCs, transaction requests, attention).
+// (PRELOGIN, LOGIN7, SQL batches, sp_executesql and stored-procedure RPCs, transaction requests, attention).
 using System.Net.Sockets;
 
 sealed class Session(TcpClient client, Databases databases, ushort spid)
@@ -115,7 +115,7 @@ sealed class Session(TcpClient client, Databases databases, ushort spid)
         [11] = "sp_prepare", [12] = "sp_execute", [13] = "sp_prepexec", [14] = "sp_prepexecrpc", [15] = "sp_unprepare",
     };
 
-    /// <summary>RPC requests: only sp_executesql is supported (it is what SqlCommand with parameters sends).</summary>
+    /// <summary>RPC requests: sp_executesql (what SqlCommand with parameters sends), or a procedure of the database by name.</summary>
     void Rpc(byte[] data, TdsWriter w)
     {
         var r = new TdsReader(data);
@@ -133,7 +133,11 @@ sealed class Session(TcpClient client, Databases databases, ushort spid)
                 if (!r.End) r.U8();
                 proc = proc.Replace("[", "").Replace("]", "");
                 if (!proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) && !proc.Equals("sys.sp_executesql", StringComparison.OrdinalIgnoreCase))
-                    throw new SqlError($"Could not find stored procedure '{proc}'.");
+                {
+                    var (body, args) = TSql.Procedure(db, proc, ps);
+                    Run(body, args, w, inProc: true);
+                    continue;
+                }
                 if (ps.Count == 0 || ps[0].Value is not string sql) throw new SqlError("sp_executesql expects the statement as its first parameter.");
                 var prms = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
                 foreach (var (name, value) in ps.Skip(2)) prms[name] = value;
@@ -165,6 +169,14 @@ sealed class Session(TcpClient client, Databases databases, ushort spid)
                     case StmtKind.Commit: End(true, w); break;
                     case StmtKind.Rollback: End(false, w); break;
                     default:
+                        if (st[0].Is("exec") || st[0].Is("execute"))
+                        {
+                            var (body, args) = TSql.Exec(db, st, prms);
+                            foreach (var inner in TSql.Split(body))
+                                foreach (var res in db.Execute(TSql.Rewrite(inner), args))
+                                    lastDone = WriteResult(res, w, done);
+                            continue;
+                        }
                         foreach (var res in db.Execute(TSql.Rewrite(st), prms))
                             lastDone = WriteResult(res, w, done);
                         continue;

@@ -25,7 +25,7 @@ static class TSql
 {
     /// <summary>The rewrites applied, in order, to every statement before SQLite sees it.</summary>
     static readonly Action<List<Tok>>[] Rewrites =
-        [StripDbo, RenameWords, ObjectId, ConvertToCast, CastCharToText, DropMax, TopToLimit, Identity];
+        [CreateProcedure, StripDbo, RenameWords, ObjectId, ConvertToCast, CastCharToText, DropMax, TopToLimit, Identity, InformationSchema];
 
     /// <summary>function name → SQLite function name (applies to "name(").</summary>
     static readonly Dictionary<string, string> FunctionRenames = new(StringComparer.OrdinalIgnoreCase)
@@ -45,7 +45,7 @@ static class TSql
         c.CreateFunction("getdate", () => FormatDate(DateTime.Now));
         c.CreateFunction("getutcdate", () => FormatDate(DateTime.UtcNow));
         c.CreateFunction<object, object>("DateToInt", PackDate, isDeterministic: true);
-        c.CreateFunction<object, object>("fCore_DateTimeToInt", PackDate, isDeterministic: true);
+        c.CreateFunction<object, object>("fCore_DateTimeToInt", PackDateTime, isDeterministic: true);
         c.CreateFunction<object, object>("IntToDate", UnpackDate, isDeterministic: true);
     }
 
@@ -366,5 +366,137 @@ static class TSql
             }
             Replace(t, name + 1, close - name, Toks("INTEGER PRIMARY KEY AUTOINCREMENT"));
         }
+    }
+
+    // ---- integer date-times ----
+
+    // The integer date in the high 32 bits, (hour << 16) | (minute << 8) | second in the low ones, as the
+    // site's FPayDateTime.DateTimeToInt packs them; in T-SQL: cast(dbo.DateToInt(@d) as bigint) * 4294967296
+    // + datepart(hour, @d) * 65536 + datepart(minute, @d) * 256 + datepart(second, @d).
+    static object PackDateTime(object v)
+    {
+        if (v is null or DBNull) return null;
+        if (v is long) return v;
+        var d = ParseDate(v);
+        return ((long)((d.Year << 16) | (d.Month << 8) | d.Day) << 32) | (long)((d.Hour << 16) | (d.Minute << 8) | d.Second);
+    }
+
+    // ---- stored procedures ----
+    // "create procedure name @a type [= default], … as statement" keeps its definition in INFORMATION_SCHEMA_ROUTINES
+    // and its parameters in INFORMATION_SCHEMA_PARAMETERS (read as INFORMATION_SCHEMA.ROUTINES and .PARAMETERS);
+    // a call by name (RPC, or EXEC in a batch) runs the statement with the parameters' values.
+
+    static void CreateProcedure(List<Tok> t)
+    {
+        if (t.Count < 3 || !t[0].Is("create") || !(t[1].Is("procedure") || t[1].Is("proc"))) return;
+        var (name, prms, _) = ParseProcedure(t);
+        var sql = new StringBuilder("create table if not exists INFORMATION_SCHEMA_ROUTINES (ROUTINE_NAME text collate nocase primary key, "
+            + "ROUTINE_TYPE text, ROUTINE_DEFINITION text); create table if not exists INFORMATION_SCHEMA_PARAMETERS (SPECIFIC_NAME text "
+            + "collate nocase, ORDINAL_POSITION int, PARAMETER_NAME text, DATA_TYPE text);");
+        sql.Append($"insert into INFORMATION_SCHEMA_ROUTINES values ({Quote(name)}, 'PROCEDURE', {Quote(Join(t))});");
+        for (int i = 0; i < prms.Count; i++)
+            sql.Append($"insert into INFORMATION_SCHEMA_PARAMETERS values ({Quote(name)}, {i + 1}, {Quote(prms[i].Name)}, {Quote(prms[i].Type)});");
+        Replace(t, 0, t.Count, Toks(sql.ToString()));
+    }
+
+    /// <summary>INFORMATION_SCHEMA.name → INFORMATION_SCHEMA_name.</summary>
+    static void InformationSchema(List<Tok> t)
+    {
+        for (int i = t.Count - 3; i >= 0; i--)
+            if (t[i].Is("INFORMATION_SCHEMA") && t[i + 1].IsPunct(".") && t[i + 2].Kind == TokKind.Word)
+                Replace(t, i, 3, [new Tok(TokKind.Word, "INFORMATION_SCHEMA_" + t[i + 2].Text, 1)]);
+    }
+
+    static string Quote(string s) => "'" + s.Replace("'", "''") + "'";
+
+    /// <summary>The name, the parameters (name, type, default or null) and the statement of a create procedure.</summary>
+    static (string Name, List<(string Name, string Type, List<Tok> Default)> Params, List<Tok> Body) ParseProcedure(List<Tok> t)
+    {
+        int i = 2;
+        while (i + 2 < t.Count && t[i + 1].IsPunct(".")) i += 2;
+        int asAt = i + 1;
+        for (int depth = 0; asAt < t.Count && !(depth == 0 && t[asAt].Is("as")); asAt++)
+            depth += t[asAt].IsPunct("(") ? 1 : t[asAt].IsPunct(")") ? -1 : 0;
+        var decl = t.GetRange(i + 1, asAt - i - 1);
+        if (decl.Count > 1 && decl[0].IsPunct("(")) decl = decl.GetRange(1, decl.Count - 2);
+        var prms = new List<(string Name, string Type, List<Tok> Default)>();
+        if (decl.Count > 0)
+            foreach (var p in Args(decl, -1, decl.Count))
+            {
+                int eq = p.FindIndex(x => x.IsPunct("="));
+                prms.Add((p[0].Text, p.Count > 1 ? p[1].Text.Trim('[', ']').ToLowerInvariant() : "",
+                    eq < 0 ? null : p.Skip(eq + 1).TakeWhile(x => !x.Is("output") && !x.Is("out") && !x.Is("readonly")).ToList()));
+            }
+        return (t[i].Text.Trim('[', ']', '"'), prms, t.Skip(asAt + 1).ToList());
+    }
+
+    /// <summary>
+    /// A call of a procedure with arguments named ("@a") or by position (""): its statement and the values of its
+    /// parameters, each converted to its declared type, the defaults filled in.
+    /// </summary>
+    public static (string Body, Dictionary<string, object> Prms) Procedure(Db db, string name, List<(string Name, object Value)> args)
+    {
+        name = name.Replace("[", "").Replace("]", "");
+        name = name[(name.LastIndexOf('.') + 1)..];
+        List<object[]> rows;
+        try
+        {
+            rows = db.Execute("select ROUTINE_DEFINITION from INFORMATION_SCHEMA_ROUTINES where ROUTINE_NAME = @name",
+                new Dictionary<string, object> { ["@name"] = name })[0].Rows;
+        }
+        catch (SqlError) { rows = []; }
+        if (rows.Count == 0) throw new SqlError($"Could not find stored procedure '{name}'.");
+        var (_, declared, body) = ParseProcedure(Tokenize((string)rows[0][0]));
+        var prms = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        for (int i = 0; i < args.Count; i++)
+        {
+            int k = string.IsNullOrEmpty(args[i].Name) ? i : declared.FindIndex(d => d.Name.Equals(args[i].Name, StringComparison.OrdinalIgnoreCase));
+            if (k < 0) throw new SqlError($"{args[i].Name} is not a parameter for procedure {name}.");
+            if (k >= declared.Count) throw new SqlError($"Procedure or function {name} has too many arguments specified.");
+            prms[declared[k].Name] = ToType(args[i].Value, declared[k].Type);
+        }
+        foreach (var d in declared.Where(d => !prms.ContainsKey(d.Name)))
+            prms[d.Name] = d.Default != null ? ToType(Literal(d.Default, null), d.Type)
+                : throw new SqlError($"Procedure or function '{name}' expects parameter '{d.Name}', which was not supplied.");
+        return (Join(body), prms);
+    }
+
+    /// <summary>exec[ute] name [@a =] value, …: the call, its values being literals or the batch's variables.</summary>
+    public static (string Body, Dictionary<string, object> Prms) Exec(Db db, List<Tok> st, IReadOnlyDictionary<string, object> vars)
+    {
+        int i = 1;
+        while (i + 2 < st.Count && st[i + 1].IsPunct(".")) i += 2;
+        var args = new List<(string Name, object Value)>();
+        if (i + 1 < st.Count)
+            foreach (var a in Args(st, i, st.Count))
+            {
+                bool named = a.Count > 2 && a[1].IsPunct("=");
+                args.Add((named ? a[0].Text : "", Literal(named ? a.Skip(2).ToList() : a, vars)));
+            }
+        return Procedure(db, Join(st.GetRange(1, i)), args);
+    }
+
+    static object Literal(List<Tok> v, IReadOnlyDictionary<string, object> vars)
+    {
+        bool negative = v.Count > 1 && v[0].IsPunct("-");
+        var x = v[negative ? 1 : 0];
+        object value = x.Kind switch
+        {
+            TokKind.Str => x.Text[1..^1].Replace("''", "'"),
+            TokKind.Num => long.TryParse(x.Text, out var l) ? l : double.Parse(x.Text, CultureInfo.InvariantCulture),
+            _ when x.Is("null") => null,
+            _ when x.Text.StartsWith('@') => vars != null && vars.TryGetValue(x.Text, out var p) ? p
+                : throw new SqlError($"Must declare the scalar variable \"{x.Text}\"."),
+            _ => throw new SqlError($"Incorrect syntax near '{x.Text}'."),
+        };
+        return !negative ? value : value is long n ? -n : -(double)value;
+    }
+
+    static object ToType(object value, string type)
+    {
+        if (value is not string s) return value;
+        if (type is "int" or "bigint" or "smallint" or "tinyint" or "bit" && long.TryParse(s, out var l)) return l;
+        if (type is "decimal" or "numeric" or "float" or "real" or "money" && double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var d)) return d;
+        return value;
     }
 }

@@ -4,6 +4,8 @@ using System;
 using System.Configuration;
 using System.Globalization;
 using System.Web;
+using System.Data.SqlClient;
+using System.Web.Script.Serialization;
 
 namespace Focus.HRMS.DS
 {
@@ -108,6 +110,55 @@ namespace Focus.HRMS.DS
             CommonMethodsRepository.Query(FAppContext.sessionDTO.CompanyCode,
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
+        }
+
+        /// <summary>
+        /// The company code of the login; without a login, the company of the connection string DefaultConnection.
+        /// </summary>
+        public static string LoginCompanyCode
+        {
+            get
+            {
+                if (FAppContext.sessionDTO != null && !string.IsNullOrEmpty(FAppContext.sessionDTO.CompanyCode))
+                    return FAppContext.sessionDTO.CompanyCode;
+                return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString).InitialCatalog.Substring("Focus8".Length);
+            }
+        }
+
+        /// <summary>
+        /// The object the JSON text describes (JavaScriptSerializer: arrays in an object come as ArrayList).
+        /// </summary>
+        public static T JSONToObject<T>(string json)
+        {
+            return new JavaScriptSerializer().Deserialize<T>(json);
+        }
+
+        /// <summary>
+        /// The value as a long; null, DBNull and values that are not numbers give 0.
+        /// </summary>
+        public static long GetLongValue(object value)
+        {
+            return (long)GetDecimalValue(value);
+        }
+
+        /// <summary>
+        /// The value as a decimal; null, DBNull and values that are not numbers give 0.
+        /// </summary>
+        public static decimal GetDecimalValue(object value)
+        {
+            if (value == null || value == DBNull.Value)
+                return 0;
+            decimal number;
+            if (value is string)
+                return decimal.TryParse((string)value, NumberStyles.Number, CultureInfo.InvariantCulture, out number) ? number : 0;
+            try
+            {
+                return Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
     }
 }

@@ -16,6 +16,8 @@ namespace Focus.HRMS.Infrastructure
             { "CommonMethodsRepository", () => new CommonMethodsRepository() },
             { "FileSysDBService", () => new FileSysDBService() },
             { "GeneralService", () => new GeneralService() },
+            { "Api_TransactionService", () => new Api_TransactionService() },
+            { "LayoutService", () => new LayoutService() },
         };
 
         /// <summary>

@@ -24,5 +24,13 @@ namespace Focus.HRMS.DS.Common
         {
             log.Info(message);
         }
+
+        /// <summary>
+        /// Logs the message as an error of the given method, at the given file and line.
+        /// </summary>
+        public static void Error(string message, string method, string file, int line)
+        {
+            log.Error(string.Format("{0} ({1}, {2}:{3})", message, method, file, line));
+        }
     }
 }

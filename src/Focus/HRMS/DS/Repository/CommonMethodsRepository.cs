@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data.SqlClient;
+using System.Linq;
 
 namespace Focus.HRMS.DS.Repository
 {
@@ -64,6 +65,17 @@ namespace Focus.HRMS.DS.Repository
                 Logger.Error(ex);
                 return new List<RowValue>();
             }
+        }
+
+        public List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError)
+        {
+            return GetRowValuesDirect(sQuery, Helper.LoginCompanyCode, ref sError);
+        }
+
+        public object GetSqlSingleValueResult(string sQuery, ref string sError)
+        {
+            List<RowValue> rows = GetSQLQueryRowsValueList(sQuery, ref sError);
+            return rows.Count == 0 ? null : rows[0].Values.First();
         }
     }
 }

@@ -12,5 +12,17 @@ namespace Focus.HRMS.DS.Repository
         /// on failure the list is empty and sError holds the message.
         /// </summary>
         List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, ref string sError);
+
+        /// <summary>
+        /// Runs the query on the database of the login's company and returns its rows; on failure the list is empty
+        /// and sError holds the message.
+        /// </summary>
+        List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError);
+
+        /// <summary>
+        /// The first value the query reads on the database of the login's company, null when it reads none; on failure
+        /// null, and sError holds the message.
+        /// </summary>
+        object GetSqlSingleValueResult(string sQuery, ref string sError);
     }
 }

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace Focus.HRMS.DS.Service
+{
+    public interface ILayoutService
+    {
+        /// <summary>
+        /// Runs the rule procedure sSPName on the database of the company iCompanyId (0: the login's company), each of
+        /// its parameters taking the value of the input of the same name, and returns its rows as pairs of their first
+        /// (Key) and second (Value) columns.
+        /// </summary>
+        List<KeyValuePair> GetRuleSPValues(List<KeyValuePair> lstInParams, string sSPName, int iCompanyId);
+    }
+}
