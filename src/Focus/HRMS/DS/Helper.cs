@@ -4,6 +4,8 @@ using System;
 using System.Configuration;
 using System.Globalization;
 using System.Web;
+using System.Data.SqlClient;
+using System.Web.Script.Serialization;
 
 namespace Focus.HRMS.DS
 {
@@ -124,6 +126,19 @@ namespace Focus.HRMS.DS
         }
 
         /// <summary>
+        /// The company code of the login; without a login, the company of the connection string DefaultConnection.
+        /// </summary>
+        public static string LoginCompanyCode
+        {
+            get
+            {
+                if (FAppContext.sessionDTO != null && !string.IsNullOrEmpty(FAppContext.sessionDTO.CompanyCode))
+                    return FAppContext.sessionDTO.CompanyCode;
+                return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString).InitialCatalog.Substring("Focus8".Length);
+            }
+        }
+
+        /// <summary>
         /// The id of the logged-in session's company.
         /// </summary>
         public static int GetCompanyID
@@ -169,14 +184,6 @@ namespace Focus.HRMS.DS
         }
 
         /// <summary>
-        /// The code of the company the session is logged in to.
-        /// </summary>
-        public static string LoginCompanyCode
-        {
-            get { return FAppContext.sessionDTO.CompanyCode; }
-        }
-
-        /// <summary>
         /// The payroll preferences of the session's company, as loaded at login.
         /// </summary>
         public static Messages.SeetingsResponseMessage GetGlobalPreferencesSettings()
@@ -198,6 +205,42 @@ namespace Focus.HRMS.DS
         public static int GetComboValue(string sCombo)
         {
             return GetIntValue(sCombo == null ? null : sCombo.Substring(sCombo.LastIndexOf('|') + 1));
+        }
+
+        /// <summary>
+        /// The object the JSON text describes (JavaScriptSerializer: arrays in an object come as ArrayList).
+        /// </summary>
+        public static T JSONToObject<T>(string json)
+        {
+            return new JavaScriptSerializer().Deserialize<T>(json);
+        }
+
+        /// <summary>
+        /// The value as a long; null, DBNull and values that are not numbers give 0.
+        /// </summary>
+        public static long GetLongValue(object value)
+        {
+            return (long)GetDecimalValue(value);
+        }
+
+        /// <summary>
+        /// The value as a decimal; null, DBNull and values that are not numbers give 0.
+        /// </summary>
+        public static decimal GetDecimalValue(object value)
+        {
+            if (value == null || value == DBNull.Value)
+                return 0;
+            decimal number;
+            if (value is string)
+                return decimal.TryParse((string)value, NumberStyles.Number, CultureInfo.InvariantCulture, out number) ? number : 0;
+            try
+            {
+                return Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
     }
 }

@@ -23,6 +23,8 @@ namespace Focus.HRMS.Infrastructure
             { "ImportRepository", () => new Repository.ImportRepository() },
             { "LeaveApplicationService", () => new LeaveApplicationService() },
             { "SwipeCardService", () => new SwipeCardService() },
+            { "Api_TransactionService", () => new Api_TransactionService() },
+            { "LayoutService", () => new LayoutService() },
         };
 
         /// <summary>

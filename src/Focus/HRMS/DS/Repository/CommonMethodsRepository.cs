@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data.SqlClient;
+using System.Linq;
 
 namespace Focus.HRMS.DS.Repository
 {
@@ -68,25 +69,13 @@ namespace Focus.HRMS.DS.Repository
 
         public List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError)
         {
-            return GetRowValuesDirect(sQuery, Helper.GetCompanyCode, ref sError);
+            return GetRowValuesDirect(sQuery, Helper.LoginCompanyCode, ref sError);
         }
 
         public object GetSqlSingleValueResult(string sQuery, ref string sError)
         {
-            try
-            {
-                List<RowValue> rows = Query(Helper.LoginCompanyCode, sQuery);
-                foreach (RowValue row in rows)
-                    foreach (object value in row.Values)
-                        return value;
-                return null;
-            }
-            catch (Exception ex)
-            {
-                sError = ex.Message;
-                Logger.Error(ex);
-                return null;
-            }
+            List<RowValue> rows = GetSQLQueryRowsValueList(sQuery, ref sError);
+            return rows.Count == 0 ? null : rows[0].Values.First();
         }
     }
 }
