@@ -96,7 +96,7 @@ namespace HrmsApi.Controllers
             {
                 apiDS.count = 1;
                 AcknowledgeType result = default(AcknowledgeType);
-                apiDS.records = fieldModel.Save(fields);
+                apiDS.records = result = fieldModel.Save(fields);
                 if (fields.FieldDS.iTransId == 0)
                 {
                     result = fieldModel.AddFieldInPageLayout(fields.DisplayType);

@@ -69,9 +69,8 @@ namespace HrmsApi.Models
             fieldsRequestMessage.fieldsDS.fieldInfoDS.sDefaultValue = fieldmodel.DefaultValue;
             fieldsRequestMessage.fieldsDS.fieldInfoDS.iIntervalValue = fieldmodel.IntervalValue;
             // For data type 8 a non-empty default value fixes the maximum size to its length, e.g.
-            // a default of "ABCDE" gives iMaxSize 5. A null DefaultValue throws here when the type
-            // is 8.
-            if (fieldmodel.DataTypeId == 8 && fieldmodel.DefaultValue.Length > 0)
+            // a default of "ABCDE" gives iMaxSize 5.
+            if (fieldmodel.DataTypeId == 8 && !string.IsNullOrEmpty(fieldmodel.DefaultValue))
             {
                 fieldsRequestMessage.fieldsDS.fieldInfoDS.iMaxSize = fieldmodel.DefaultValue.Length;
             }

@@ -216,7 +216,7 @@ namespace HrmsApi.Models
             Dictionary<string, int> valuelist = new Dictionary<string, int>();
 
             Focus.HRMS.Repository.LayoutRepository _objLayoutRepository = Factory.GetObject<LayoutRepository>("LayoutRepository");
-            return _objLayoutRepository.getMasterBodyData(sTableName, sField1, sField2, null, null);
+            return _objLayoutRepository.getMasterBodyData(sTableName, sField1, sField2, sField3, sField4);
         }
     }
 

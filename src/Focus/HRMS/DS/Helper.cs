@@ -109,5 +109,54 @@ namespace Focus.HRMS.DS
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
         }
+
+        /// <summary>
+        /// The value as a bool: true, a non-zero number, "True" or "1".
+        /// </summary>
+        public static bool GetBoolValue(object value)
+        {
+            if (value is bool)
+                return (bool)value;
+            bool result;
+            if (value is string && bool.TryParse((string)value, out result))
+                return result;
+            return GetIntValue(value) != 0;
+        }
+
+        /// <summary>
+        /// The code of the logged-in session's company.
+        /// </summary>
+        public static string GetCompanyCode
+        {
+            get { return FAppContext.sessionDTO.CompanyCode; }
+        }
+
+        /// <summary>
+        /// The id of the logged-in session's company.
+        /// </summary>
+        public static int GetCompanyID
+        {
+            get { return FAppContext.sessionDTO.globalPref.CompId; }
+        }
+
+        /// <summary>
+        /// The language of the login.
+        /// </summary>
+        public static int GetLanguageId
+        {
+            get { return FAppContext.sessionDTO.globalPref.LanguageId; }
+        }
+
+        /// <summary>
+        /// The company's alternate language: the supported language marked bAlternate; -1 when it has none.
+        /// </summary>
+        public static int GetAlternateLanguageId
+        {
+            get
+            {
+                var rows = CommonMethodsRepository.Query(GetCompanyCode, "select iLanguageId from cCore_LanguageSupported where bAlternate = 1");
+                return rows.Count > 0 ? GetIntValue(rows[0]["iLanguageId"]) : -1;
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Focus.HRMS.DS.Repository;
 using Focus.HRMS.DS.Service;
+using Focus.HRMS.Repository;
 using Focus.HRMS.Service;
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,11 @@ namespace Focus.HRMS.Infrastructure
             { "CommonMethodsRepository", () => new CommonMethodsRepository() },
             { "FileSysDBService", () => new FileSysDBService() },
             { "GeneralService", () => new GeneralService() },
+            { "FieldsService", () => new FieldsService() },
+            { "LayoutService", () => new LayoutService() },
+            { "cPay_PageViewFieldRepository", () => new PageViewFieldRepository() },
+            { "LayoutRepository", () => new LayoutRepository() },
+            { "ComponentsService", () => new ComponentsService() },
         };
 
         /// <summary>

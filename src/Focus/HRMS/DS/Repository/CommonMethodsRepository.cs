@@ -65,5 +65,10 @@ namespace Focus.HRMS.DS.Repository
                 return new List<RowValue>();
             }
         }
+
+        public List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError)
+        {
+            return GetRowValuesDirect(sQuery, Helper.GetCompanyCode, ref sError);
+        }
     }
 }

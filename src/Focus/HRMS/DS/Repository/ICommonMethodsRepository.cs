@@ -12,5 +12,11 @@ namespace Focus.HRMS.DS.Repository
         /// on failure the list is empty and sError holds the message.
         /// </summary>
         List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, ref string sError);
+
+        /// <summary>
+        /// Runs the query on the database of the logged-in session's company and returns its rows; on failure
+        /// the list is empty and sError holds the message.
+        /// </summary>
+        List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError);
     }
 }

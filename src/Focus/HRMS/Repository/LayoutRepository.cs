@@ -1,0 +1,95 @@
+using Focus.HRMS.DS;
+using Focus.HRMS.DS.Repository;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Focus.HRMS.Repository
+{
+    /// <summary>
+    /// Where the layouts' fields take their choices from, on the database of the session's company: the
+    /// table or view of a field's link master (cCore_MasterTypes) or pay tag (cPay_Tags), with its display
+    /// and value columns.
+    /// </summary>
+    public class LayoutRepository
+    {
+        /// <summary>
+        /// The table of the field's link master, with the field's own display and value members.
+        /// </summary>
+        public Dictionary<string, Tuple<string, string>> getExternalDisplayandValueFields(int iFieldId)
+        {
+            return Sources("select M.sTableName, FI.sExternalDisplayMember sDisplayMember, FI.sExternalValueMember sValueMember from cPay_FieldInfo FI"
+                + " inner join cCore_MasterTypes M on M.iMasterTypeId = FI.iLinkMasterId where FI.iFieldId = @p0", iFieldId);
+        }
+
+        /// <summary>
+        /// The table of the master type, with the masters' name and id.
+        /// </summary>
+        public Dictionary<string, Tuple<string, string>> getExternalDisplaymembers2(int iLinkMasterId)
+        {
+            return Sources("select sTableName, 'sName' sDisplayMember, 'iMasterId' sValueMember from cCore_MasterTypes where iMasterTypeId = @p0", iLinkMasterId);
+        }
+
+        /// <summary>
+        /// The table of the field's link master, with the masters' name and id.
+        /// </summary>
+        public Dictionary<string, Tuple<string, string>> getExternalDisplayandValueFields2(int iFieldId)
+        {
+            return Sources("select M.sTableName, 'sName' sDisplayMember, 'iMasterId' sValueMember from cPay_FieldInfo FI"
+                + " inner join cCore_MasterTypes M on M.iMasterTypeId = FI.iLinkMasterId where FI.iFieldId = @p0", iFieldId);
+        }
+
+        /// <summary>
+        /// The table of the field's pay tag, with the tag's display and value columns.
+        /// </summary>
+        public Dictionary<string, Tuple<string, string>> getPayTagsDisplayandValueMembers(int iFieldId)
+        {
+            return Sources("select T.sTableName, T.sDisplayMember, T.sValueMember from cPay_FieldInfo FI"
+                + " inner join cPay_Tags T on T.iTagId = FI.iTagId where FI.iFieldId = @p0", iFieldId);
+        }
+
+        /// <summary>
+        /// The rows of the query as value column → display column.
+        /// </summary>
+        public Dictionary<string, string> getExternalValues(string sDisplayColumn, string sValueColumn, string sQuery)
+        {
+            Dictionary<string, string> values = new Dictionary<string, string>();
+            foreach (RowValue row in CommonMethodsRepository.Query(Helper.GetCompanyCode, sQuery))
+                values[Helper.GetStringValue(row[sValueColumn])] = Helper.GetStringValue(row[sDisplayColumn]);
+            return values;
+        }
+
+        /// <summary>
+        /// The field's default value as stored.
+        /// </summary>
+        public string getsDefaultMember(int iFieldId)
+        {
+            List<RowValue> rows = CommonMethodsRepository.Query(Helper.GetCompanyCode, "select sDefaultValue from cPay_FieldInfo where iFieldId = @p0", iFieldId);
+            return rows.Count > 0 ? rows[0]["sDefaultValue"] as string : null;
+        }
+
+        /// <summary>
+        /// The table's rows as the values of sField2 to sField4 (those given, joined by '|') → the integer in sField1.
+        /// </summary>
+        public Dictionary<string, int> getMasterBodyData(string sTableName, string sField1, string sField2, string sField3, string sField4)
+        {
+            string[] keyFields = new[] { sField2, sField3, sField4 }.Where(f => !string.IsNullOrEmpty(f)).ToArray();
+            string[] columns = new[] { sField1 }.Concat(keyFields).ToArray();
+            Dictionary<string, int> values = new Dictionary<string, int>();
+            foreach (RowValue row in CommonMethodsRepository.Query(Helper.GetCompanyCode, "select " + string.Join(", ", columns) + " from " + sTableName))
+            {
+                string key = keyFields.Length == 0 ? Helper.GetStringValue(row[sField1]) : string.Join("|", keyFields.Select(f => Helper.GetStringValue(row[f])));
+                values[key] = Helper.GetIntValue(row[sField1]);
+            }
+            return values;
+        }
+
+        private static Dictionary<string, Tuple<string, string>> Sources(string sQuery, int iId)
+        {
+            Dictionary<string, Tuple<string, string>> sources = new Dictionary<string, Tuple<string, string>>();
+            foreach (RowValue row in CommonMethodsRepository.Query(Helper.GetCompanyCode, sQuery, iId))
+                sources[Helper.GetStringValue(row["sTableName"])] = Tuple.Create(row["sDisplayMember"] as string, row["sValueMember"] as string);
+            return sources;
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using Focus.HRMS.DS;
+using Focus.HRMS.DS.Repository;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Focus.HRMS.UI.Models
+{
+    /// <summary>
+    /// The masters, fields and field groups of the session's company.
+    /// </summary>
+    public class MastersModel
+    {
+        private readonly int iMasterTypeId;
+
+        public MastersModel()
+        {
+        }
+
+        /// <summary>
+        /// A model of the masters of the given type.
+        /// </summary>
+        public MastersModel(int iMasterTypeId)
+        {
+            this.iMasterTypeId = iMasterTypeId;
+        }
+
+        /// <summary>
+        /// The name of the field; empty when there is no such field.
+        /// </summary>
+        public string GetFieldNameById(int iFieldId)
+        {
+            List<RowValue> rows = CommonMethodsRepository.Query(Helper.GetCompanyCode, "select sFieldName from cCore_Fields where iFieldId = @p0", iFieldId);
+            return rows.Count > 0 ? Helper.GetStringValue(rows[0]["sFieldName"]) : string.Empty;
+        }
+
+        /// <summary>
+        /// The name of the master of this model's type, in the type's table (cCore_MasterTypes); empty when
+        /// there is no such master.
+        /// </summary>
+        public string GetMasterValue(int iMasterId)
+        {
+            string code = Helper.GetCompanyCode;
+            List<RowValue> types = CommonMethodsRepository.Query(code, "select sTableName from cCore_MasterTypes where iMasterTypeId = @p0", iMasterTypeId);
+            if (types.Count == 0)
+                return string.Empty;
+            List<RowValue> rows = CommonMethodsRepository.Query(code, "select sName from " + types[0]["sTableName"] + " where iMasterId = @p0", iMasterId);
+            return rows.Count > 0 ? Helper.GetStringValue(rows[0]["sName"]) : string.Empty;
+        }
+
+        /// <summary>
+        /// The module's field groups of the kind (FieldsGroupType) in the language, as name → group id.
+        /// </summary>
+        public List<KeyValuePair<string, int>> GetGroupValueNamePair(int bGroupType, int iLanguageId, int iModuleId)
+        {
+            return CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                "select iGroupId, sGroupName from cPay_FieldGroups where bGroupType = @p0 and iLanguageId = @p1 and iModuleId = @p2 order by iGroupId",
+                bGroupType, iLanguageId, iModuleId)
+                .Select(r => new KeyValuePair<string, int>(Helper.GetStringValue(r["sGroupName"]), Helper.GetIntValue(r["iGroupId"]))).ToList();
+        }
+    }
+}
