@@ -25,6 +25,10 @@ namespace Focus.HRMS.Infrastructure
             { "SwipeCardService", () => new SwipeCardService() },
             { "Api_TransactionService", () => new Api_TransactionService() },
             { "LayoutService", () => new LayoutService() },
+            { "FieldsService", () => new FieldsService() },
+            { "cPay_PageViewFieldRepository", () => new PageViewFieldRepository() },
+            { "LayoutRepository", () => new LayoutRepository() },
+            { "ComponentsService", () => new ComponentsService() },
         };
 
         /// <summary>

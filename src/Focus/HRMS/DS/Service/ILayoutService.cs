@@ -1,3 +1,4 @@
+using Focus.HRMS.DS.Messages;
 using System.Collections.Generic;
 
 namespace Focus.HRMS.DS.Service
@@ -10,5 +11,11 @@ namespace Focus.HRMS.DS.Service
         /// (Key) and second (Value) columns.
         /// </summary>
         List<KeyValuePair> GetRuleSPValues(List<KeyValuePair> lstInParams, string sSPName, int iCompanyId);
+
+        /// <summary>
+        /// Saves the layout (a new one when iLayoutId is 0) and, in each group its field lists hold fields of,
+        /// puts those fields in place of the group's fields. Answers a LayoutResponseMessage.
+        /// </summary>
+        IResponseMessage Save(LayoutRequestMessage request);
     }
 }

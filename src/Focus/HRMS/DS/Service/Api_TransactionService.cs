@@ -1,8 +1,7 @@
 using Focus.HRMS.DS;
 using Focus.HRMS.DS.Repository;
-using Focus.HRMS.DS.Service;
 
-namespace Focus.HRMS.Service
+namespace Focus.HRMS.DS.Service
 {
     public class Api_TransactionService : IApi_TransactionService
     {
