@@ -65,3 +65,113 @@ create table tPay_EmployeeMapPosition (
     iPunchType int,
     sRemarks nvarchar(500)
 );
+
+-- Screens and transactions: the modules (screens) and menus, the fields and layouts of the layout-driven screens,
+-- the masters that fields link to, list items, payroll results, time cards, and the tables of a layout-driven screen.
+create table cPay_Modules (
+    iModuleId int not null primary key,
+    sModuleName nvarchar(200),
+    iScreenType int
+);
+
+create table cPay_Menus (
+    iMenuId int not null primary key,
+    iModuleId int
+);
+
+-- A field of a module (iTypeId): its column, the table holding it, and whether that is the header (bTableType 0) or a grid (1).
+create table cCore_Fields (
+    iFieldId int not null primary key,
+    iTypeId int,
+    bTableType int,
+    sFieldName nvarchar(100),
+    sTableName nvarchar(100),
+    iDataTypeId int
+);
+
+create table cPay_FieldInfo (
+    iFieldId int not null primary key,
+    iGroupId int,
+    sDefaultValue nvarchar(500),
+    iDisplayControlType int,
+    iFieldOrder int
+);
+
+create view vPay_Fields as
+    select CF.iFieldId, CF.iTypeId, CF.bTableType, CF.sFieldName, CF.sTableName, CF.iDataTypeId,
+           FI.iGroupId, FI.sDefaultValue, FI.iDisplayControlType, FI.iFieldOrder
+    from cCore_Fields CF left join cPay_FieldInfo FI on FI.iFieldId = CF.iFieldId;
+
+create table cPay_Layout (
+    iLayoutId int not null primary key,
+    iLayoutType int,
+    iModuleId int,
+    sLayoutName nvarchar(200),
+    bIsDefault bit
+);
+
+create table cPay_PageViewGroups (
+    iGroupId int not null,
+    iLayoutId int not null,
+    sGroupName nvarchar(100),
+    sCaption nvarchar(200)
+);
+
+create table cPay_PageViewField (
+    iLayoutId int not null,
+    iGroupId int,
+    iFieldId int not null,
+    sCaption nvarchar(200),
+    iRowIndex int,
+    iColIndex int,
+    iRowSpan int,
+    iColSpan int
+);
+
+-- The masters that fields link to (iLinkId): the table (with an alias when conditions use one) and its columns.
+create table cPay_LinkMasters (
+    iLinkId int not null primary key,
+    sTableName nvarchar(200),
+    sValueMember nvarchar(100),
+    sDisplayMember nvarchar(100),
+    sParentMember nvarchar(100)
+);
+
+insert into cPay_LinkMasters (iLinkId, sTableName, sValueMember, sDisplayMember, sParentMember)
+    values (2996, 'mPay_Employee e', 'e.iMasterId', 'e.sName', null);
+
+create table tPay_ListMaster (
+    iTransId int not null primary key,
+    sName nvarchar(200),
+    iListType int
+);
+
+-- Payroll results: the amount of each component of an employee's pay for a pay date (an integer date).
+create table tPay_PayrollResults (
+    iEmpId int not null,
+    iPayDate int not null,
+    iComponentId int not null,
+    sComponent nvarchar(100),
+    fAmount decimal(18,2)
+);
+
+create table tPay_SwipeCard (
+    iTransId int not null primary key,
+    iEmpId int,
+    dFromDate int
+);
+
+-- A layout-driven screen's tables: expense claims (header) and their items (grid).
+create table tPay_ExpenseClaim (
+    iTransId int not null primary key,
+    sDocNo nvarchar(50),
+    iEmpId int,
+    iDate int,
+    sRemarks nvarchar(500)
+);
+
+create table tPay_ExpenseClaimItems (
+    iTransId int not null,
+    sItem nvarchar(200),
+    fAmount decimal(18,2)
+);

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.ComponentModel.DataAnnotations;
 using System.Web.Http;
 
 namespace HrmsApi.Controllers
@@ -7,5 +10,18 @@ namespace HrmsApi.Controllers
     /// </summary>
     public class BaseController : ApiController
     {
+        /// <summary>
+        /// Validates the model by its DataAnnotations (and IValidatableObject), adds each failure to ModelState and
+        /// tells whether it is valid.
+        /// </summary>
+        protected bool TryValidateModel(object model)
+        {
+            List<ValidationResult> results = new List<ValidationResult>();
+            bool isValid = Validator.TryValidateObject(model, new ValidationContext(model), results, true);
+            foreach (ValidationResult result in results)
+                foreach (string member in result.MemberNames.DefaultIfEmpty(string.Empty))
+                    ModelState.AddModelError(member, result.ErrorMessage);
+            return isValid;
+        }
     }
 }

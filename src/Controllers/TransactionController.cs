@@ -207,6 +207,7 @@ namespace HrmsApi.Controllers
                 new List<BodyExtraFieldsDS>();
 
             List<List<ValueNamePair>> lstvaluelistvaluenamepair = new List<List<ValueNamePair>>();
+            List<Action> lstDeleteRows = new List<Action>();
 
             Dictionary<string, object> obj = Helper.JSONToObject<Dictionary<string, object>>(DataSource);
 
@@ -360,10 +361,10 @@ namespace HrmsApi.Controllers
                                 hds.FieldId = header.iFieldId;
                                 hds.FieldValue =
                                 Helper.GetStringValue(kvp[0].Value);
-                            }
 
-                            objRenderBase.lstHeaderExtraFieldsDS.Add(
+                                objRenderBase.lstHeaderExtraFieldsDS.Add(
                                       hds);
+                            }
                         }
 
                         try
@@ -373,9 +374,9 @@ namespace HrmsApi.Controllers
 
                             if (item.bodyPageViewFieldDS != null && item.bodyPageViewFieldDS.Count() > 0 && obj.Where(p => p.Key.Contains(item.bodyPageViewFieldDS[0].sTableName)).Count() > 0)
                             {
-                                lstvaluelistvaluenamepair = new List<List<ValueNamePair>>();
                                 foreach (KeyValuePair<string, object> grid in obj.Where(p => p.Key.Contains(item.bodyPageViewFieldDS[0].sTableName)).ToList())
                                 {
+                                    lstvaluelistvaluenamepair = new List<List<ValueNamePair>>();
                                     ArrayList obj2 = grid.Value as ArrayList;
                                     if (obj2.ToArray().Count() > 0)
                                     {
@@ -420,7 +421,7 @@ namespace HrmsApi.Controllers
                                                     ICommonMethodsRepository>("CommonMethodsRepository");
 
                                                 string sDeleteQuery = string.Format("Delete from {0} where iTransId={1}", sTableNameNew, iIDValue);
-                                                ManagecommonMethods.GetQueryExecute(sDeleteQuery, ref sErrorMsg);
+                                                lstDeleteRows.Add(() => ManagecommonMethods.GetQueryExecute(sDeleteQuery, ref sErrorMsg));
 
                                             }
                                         }
@@ -462,6 +463,7 @@ namespace HrmsApi.Controllers
 
                 if (TryValidateModel(objFrmBaseModel))
                 {
+                    lstDeleteRows.ForEach(deleteRows => deleteRows());
 
                     flag = objRenderBase.getSave(objmodel);
                     rptResponse.count = 1;

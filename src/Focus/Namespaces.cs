@@ -3,3 +3,4 @@ namespace Focus.Security.Web { }
 namespace Focus.Web.Mvc.Focus8.Areas.Common.Controllers { }
 namespace Focus.Web.Focus8.Areas.ESS.Controllers { }
 namespace Focus.Web.Focus8.Areas.Recruit.Models { }
+namespace Focus.HRMS.UI.Filters { }

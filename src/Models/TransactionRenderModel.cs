@@ -25,7 +25,7 @@ namespace HrmsApi.Models
         public AppPageRender GetTransactionModel(int iModuleId, int iRecordId)
         {
             AppPageRender appPageRender = new AppPageRender();
-            ILayoutService _service = Infrastructure.Factory.GetObject<ILayoutService>("LayoutService");
+            ILayoutService _service = Factory.GetObject<ILayoutService>("LayoutService");
             
             return _service.Api_TransactionPageRender(iModuleId, iRecordId);
         }
@@ -35,7 +35,7 @@ namespace HrmsApi.Models
         /// <param name="lstFileUploadDS"></param>
         public void SaveFileUpLoad(List<FileUploadDS> lstFileUploadDS)
         {
-            var objService = Infrastructure.Factory.GetObject<IMongoDB>("FileSysDBService");
+            var objService = Factory.GetObject<IMongoDB>("FileSysDBService");
             string values = string.Empty;
             string GridValues = string.Empty;
             var contentType = string.Empty;

@@ -5,5 +5,12 @@ namespace Focus.HRMS.DS
     /// </summary>
     public class ApiValidation
     {
+        public string Field { get; set; }
+
+        public string DataType { get; set; }
+
+        public string Error { get; set; }
+
+        public string Value { get; set; }
     }
 }

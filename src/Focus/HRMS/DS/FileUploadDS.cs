@@ -26,5 +26,16 @@ namespace Focus.HRMS.DS
         public byte[] DataByteArray { get; set; }
 
         public FileMetaData fileMetaData { get; set; }
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string ContentType { get; set; }
+
+        /// <summary>
+        /// The file's content in base64, as a client posts it with a screen's record.
+        /// </summary>
+        public string sDataByteArray { get; set; }
     }
 }

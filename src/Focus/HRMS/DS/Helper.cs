@@ -1,9 +1,13 @@
 using Focus.HRMS.DS.Repository;
 using Focus.Web.Mvc.Session;
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Web;
+using System.Web.Script.Serialization;
 
 namespace Focus.HRMS.DS
 {
@@ -108,6 +112,77 @@ namespace Focus.HRMS.DS
             CommonMethodsRepository.Query(FAppContext.sessionDTO.CompanyCode,
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
+        }
+
+        /// <summary>
+        /// Reads JSON as JavaScriptSerializer does: objects as Dictionary&lt;string, object&gt;, arrays as ArrayList,
+        /// fractional numbers as decimal.
+        /// </summary>
+        public static T JSONToObject<T>(string json)
+        {
+            return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Deserialize<T>(json);
+        }
+
+        public static string ObjectToJSON(object value)
+        {
+            return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Serialize(value);
+        }
+
+        /// <summary>
+        /// The value under the key, or null when the dictionary or the key is missing.
+        /// </summary>
+        public static object GetDictionaryValue(Dictionary<string, object> dictionary, string key)
+        {
+            object value;
+            return dictionary != null && key != null && dictionary.TryGetValue(key, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// The value of the payroll preference of the session's company (loaded at login), or null when it is not set.
+        /// </summary>
+        public static object GetPreferenceValue(int iCategoryId, int iFieldId)
+        {
+            RowValue row = FAppContext.sessionDTO.lstPayPreferences
+                .FirstOrDefault(p => GetIntValue(p["iCategoryId"]) == iCategoryId && GetIntValue(p["iFieldId"]) == iFieldId);
+            return row == null ? null : row["iValue"];
+        }
+
+        /// <summary>
+        /// The choices of a combo list as CommonController.GetComboList writes them (JSON of ID and Value).
+        /// </summary>
+        public static List<IdValuePair<string>> GetComboListFromString(string sComboList)
+        {
+            return string.IsNullOrEmpty(sComboList) ? new List<IdValuePair<string>>() : JSONToObject<List<IdValuePair<string>>>(sComboList);
+        }
+
+        public static byte[] FromBase64String(string value)
+        {
+            return string.IsNullOrEmpty(value) ? new byte[0] : Convert.FromBase64String(value);
+        }
+
+        /// <summary>
+        /// The folder for uploads on their way to the file store, ending with a separator.
+        /// </summary>
+        public static string GetTempPath
+        {
+            get { return Path.GetTempPath(); }
+        }
+
+        /// <summary>
+        /// The code of the logged-in session's company.
+        /// </summary>
+        public static string GetCompanyCode
+        {
+            get { return FAppContext.sessionDTO.CompanyCode; }
+        }
+
+        /// <summary>
+        /// Data types of the fields (cCore_Fields.iDataTypeId) that link to masters.
+        /// </summary>
+        public enum DataType
+        {
+            ComboMaster = 10,
+            ComboMasterParent = 11,
         }
     }
 }

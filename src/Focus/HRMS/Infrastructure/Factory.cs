@@ -16,6 +16,8 @@ namespace Focus.HRMS.Infrastructure
             { "CommonMethodsRepository", () => new CommonMethodsRepository() },
             { "FileSysDBService", () => new FileSysDBService() },
             { "GeneralService", () => new GeneralService() },
+            { "LayoutService", () => new LayoutService() },
+            { "Api_TransactionService", () => new Api_TransactionService() },
         };
 
         /// <summary>

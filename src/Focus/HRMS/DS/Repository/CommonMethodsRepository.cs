@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data.SqlClient;
+using System.Linq;
 
 namespace Focus.HRMS.DS.Repository
 {
@@ -63,6 +64,54 @@ namespace Focus.HRMS.DS.Repository
                 sError = ex.Message;
                 Logger.Error(ex);
                 return new List<RowValue>();
+            }
+        }
+    
+
+        public object GetSqlSingleValueResult(string sQuery, ref string sError)
+        {
+            try
+            {
+                List<RowValue> rows = Query(Helper.GetCompanyCode, sQuery);
+                return rows.Count == 0 || rows[0].Count == 0 ? null : rows[0].Values.First();
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                Logger.Error(ex);
+                return null;
+            }
+        }
+
+        public int GetQueryExecute(string sQuery, ref string sError)
+        {
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(GetConnectionString(Helper.GetCompanyCode)))
+                using (SqlCommand command = new SqlCommand(sQuery, connection))
+                {
+                    connection.Open();
+                    return command.ExecuteNonQuery();
+                }
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                Logger.Error(ex);
+                return 0;
+            }
+        }
+
+        public object ExecuteToDictionary(string sQuery, ref string sError)
+        {
+            try
+            {
+                return Query(Helper.GetCompanyCode, sQuery).Select(row => new Dictionary<string, object>(row)).ToList();
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                throw;
             }
         }
     }

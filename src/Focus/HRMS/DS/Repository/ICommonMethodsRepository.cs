@@ -12,5 +12,23 @@ namespace Focus.HRMS.DS.Repository
         /// on failure the list is empty and sError holds the message.
         /// </summary>
         List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, ref string sError);
+
+        /// <summary>
+        /// The first value of the query's first row on the session company's database, null when there is none
+        /// or the query fails (sError then holds the message).
+        /// </summary>
+        object GetSqlSingleValueResult(string sQuery, ref string sError);
+
+        /// <summary>
+        /// Runs a statement on the session company's database and returns the rows it changed; on failure 0,
+        /// and sError holds the message.
+        /// </summary>
+        int GetQueryExecute(string sQuery, ref string sError);
+
+        /// <summary>
+        /// The query's rows on the session company's database as a List of Dictionary&lt;string, object&gt;
+        /// (column to value); on failure sError holds the message and the failure is thrown on.
+        /// </summary>
+        object ExecuteToDictionary(string sQuery, ref string sError);
     }
 }
