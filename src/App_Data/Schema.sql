@@ -361,7 +361,8 @@ GO
 create table cPay_Modules (
     iModuleId int not null primary key,
     sModuleName nvarchar(200),
-    bFormCustomizable bit
+    bFormCustomizable bit,
+    iScreenType int
 );
 
 -- The core definition of each field.
@@ -511,4 +512,53 @@ create table cCore_ExtraFieldCaptions (
 create table cCore_LanguageSupported (
     iLanguageId int not null primary key,
     bAlternate bit
+    sCaption nvarchar(200),
+    iRowIndex int,
+    iColIndex int,
+    iRowSpan int,
+    iColSpan int
+);
+
+-- Screens and transactions: the masters that fields link to, list items, payroll results, and the tables of a
+-- layout-driven screen.
+-- The masters that fields link to (iLinkId): the table (with an alias when conditions use one) and its columns.
+create table cPay_LinkMasters (
+    iLinkId int not null primary key,
+    sTableName nvarchar(200),
+    sValueMember nvarchar(100),
+    sDisplayMember nvarchar(100),
+    sParentMember nvarchar(100)
+);
+
+insert into cPay_LinkMasters (iLinkId, sTableName, sValueMember, sDisplayMember, sParentMember)
+    values (2996, 'mPay_Employee e', 'e.iMasterId', 'e.sName', null);
+
+create table tPay_ListMaster (
+    iTransId int not null primary key,
+    sName nvarchar(200),
+    iListType int
+);
+
+-- Payroll results: the amount of each component of an employee's pay for a pay date (an integer date).
+create table tPay_PayrollResults (
+    iEmpId int not null,
+    iPayDate int not null,
+    iComponentId int not null,
+    sComponent nvarchar(100),
+    fAmount decimal(18,2)
+);
+
+-- A layout-driven screen's tables: expense claims (header) and their items (grid).
+create table tPay_ExpenseClaim (
+    iTransId int not null primary key,
+    sDocNo nvarchar(50),
+    iEmpId int,
+    iDate int,
+    sRemarks nvarchar(500)
+);
+
+create table tPay_ExpenseClaimItems (
+    iTransId int not null,
+    sItem nvarchar(200),
+    fAmount decimal(18,2)
 );

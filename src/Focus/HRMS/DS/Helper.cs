@@ -1,8 +1,11 @@
 using Focus.HRMS.DS.Repository;
 using Focus.Web.Mvc.Session;
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Web;
 using System.Data.SqlClient;
 using System.Web.Script.Serialization;
@@ -126,6 +129,60 @@ namespace Focus.HRMS.DS
         }
 
         /// <summary>
+        /// Reads JSON as JavaScriptSerializer does: objects as Dictionary&lt;string, object&gt;, arrays as ArrayList,
+        /// fractional numbers as decimal.
+        /// </summary>
+        public static T JSONToObject<T>(string json)
+        {
+            return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Deserialize<T>(json);
+        }
+
+        public static string ObjectToJSON(object value)
+        {
+            return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Serialize(value);
+        }
+
+        /// <summary>
+        /// The value under the key, or null when the dictionary or the key is missing.
+        /// </summary>
+        public static object GetDictionaryValue(Dictionary<string, object> dictionary, string key)
+        {
+            object value;
+            return dictionary != null && key != null && dictionary.TryGetValue(key, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// The value of the payroll preference of the session's company (loaded at login), or null when it is not set.
+        /// </summary>
+        public static object GetPreferenceValue(int iCategoryId, int iFieldId)
+        {
+            RowValue row = FAppContext.sessionDTO.lstPayPreferences
+                .FirstOrDefault(p => GetIntValue(p["iCategoryId"]) == iCategoryId && GetIntValue(p["iFieldId"]) == iFieldId);
+            return row == null ? null : row["iValue"];
+        }
+
+        /// <summary>
+        /// The choices of a combo list as CommonController.GetComboList writes them (JSON of ID and Value).
+        /// </summary>
+        public static List<IdValuePair<string>> GetComboListFromString(string sComboList)
+        {
+            return string.IsNullOrEmpty(sComboList) ? new List<IdValuePair<string>>() : JSONToObject<List<IdValuePair<string>>>(sComboList);
+        }
+
+        public static byte[] FromBase64String(string value)
+        {
+            return string.IsNullOrEmpty(value) ? new byte[0] : Convert.FromBase64String(value);
+        }
+
+        /// <summary>
+        /// The folder for uploads on their way to the file store, ending with a separator.
+        /// </summary>
+        public static string GetTempPath
+        {
+            get { return Path.GetTempPath(); }
+        }
+
+        /// <summary>
         /// The code of the logged-in session's company.
         /// </summary>
         public static string GetCompanyCode
@@ -221,14 +278,6 @@ namespace Focus.HRMS.DS
         }
 
         /// <summary>
-        /// The object the JSON text describes (JavaScriptSerializer: arrays in an object come as ArrayList).
-        /// </summary>
-        public static T JSONToObject<T>(string json)
-        {
-            return new JavaScriptSerializer().Deserialize<T>(json);
-        }
-
-        /// <summary>
         /// The value as a long; null, DBNull and values that are not numbers give 0.
         /// </summary>
         public static long GetLongValue(object value)
@@ -274,6 +323,15 @@ namespace Focus.HRMS.DS
                 var rows = CommonMethodsRepository.Query(GetCompanyCode, "select iLanguageId from cCore_LanguageSupported where bAlternate = 1");
                 return rows.Count > 0 ? GetIntValue(rows[0]["iLanguageId"]) : -1;
             }
+        }
+
+        /// <summary>
+        /// Data types of the fields (cCore_Fields.iDataTypeId) that link to masters.
+        /// </summary>
+        public enum DataType
+        {
+            ComboMaster = 10,
+            ComboMasterParent = 11,
         }
     }
 }

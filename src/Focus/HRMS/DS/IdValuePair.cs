@@ -1,3 +1,4 @@
+
 namespace Focus.HRMS.DS
 {
     /// <summary>
@@ -10,5 +11,6 @@ namespace Focus.HRMS.DS
         public T Value { get; set; }
 
         public string sID { get; set; }
+
     }
 }

@@ -20,5 +20,12 @@ namespace Focus.HRMS.DS
         public List<PageViewFieldDS> headerPageViewFieldDS { get; set; }
 
         public List<PageViewFieldDS> bodyPageViewFieldDS { get; set; }
+
+        public LayoutDS()
+        {
+            headerPageViewFieldDS = new List<PageViewFieldDS>();
+            bodyPageViewFieldDS = new List<PageViewFieldDS>();
+        }
+
     }
 }

@@ -1,3 +1,4 @@
+
 namespace Focus.HRMS.DS
 {
     /// <summary>
@@ -46,5 +47,10 @@ namespace Focus.HRMS.DS
         /// 1 for the program's own standard fields (ids 75000 to 90000).
         /// </summary>
         public int bInternalStdField { get; set; }
+
+        public string sFieldName { get; set; }
+
+        public string sTableName { get; set; }
+
     }
 }

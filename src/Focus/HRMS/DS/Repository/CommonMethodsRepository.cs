@@ -77,5 +77,37 @@ namespace Focus.HRMS.DS.Repository
             List<RowValue> rows = GetSQLQueryRowsValueList(sQuery, ref sError);
             return rows.Count == 0 ? null : rows[0].Values.First();
         }
+
+        public int GetQueryExecute(string sQuery, ref string sError)
+        {
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(GetConnectionString(Helper.GetCompanyCode)))
+                using (SqlCommand command = new SqlCommand(sQuery, connection))
+                {
+                    connection.Open();
+                    return command.ExecuteNonQuery();
+                }
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                Logger.Error(ex);
+                return 0;
+            }
+        }
+
+        public object ExecuteToDictionary(string sQuery, ref string sError)
+        {
+            try
+            {
+                return Query(Helper.GetCompanyCode, sQuery).Select(row => new Dictionary<string, object>(row)).ToList();
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                throw;
+            }
+        }
     }
 }

@@ -24,5 +24,17 @@ namespace Focus.HRMS.DS.Repository
         /// when there is none; on failure null, with sError holding the message.
         /// </summary>
         object GetSqlSingleValueResult(string sQuery, ref string sError);
+
+        /// <summary>
+        /// Runs a statement on the session company's database and returns the rows it changed; on failure 0,
+        /// and sError holds the message.
+        /// </summary>
+        int GetQueryExecute(string sQuery, ref string sError);
+
+        /// <summary>
+        /// The query's rows on the session company's database as a List of Dictionary&lt;string, object&gt;
+        /// (column to value); on failure sError holds the message and the failure is thrown on.
+        /// </summary>
+        object ExecuteToDictionary(string sQuery, ref string sError);
     }
 }

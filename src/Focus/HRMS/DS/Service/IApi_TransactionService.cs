@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Focus.HRMS.DS.Service
 {
     public interface IApi_TransactionService
@@ -8,5 +10,17 @@ namespace Focus.HRMS.DS.Service
         /// has that code.
         /// </summary>
         int SetAttendanceUpload(string sCardCode, long dDateTime, long tTime);
+
+        /// <summary>
+        /// Records a geo-tagged attendance punch of the employee and returns its id.
+        /// </summary>
+        long SetEmployeeMapPosition(int iEmpId, long iDateTime, decimal Latitude, decimal Longitude, int iFlag, int iGeofencId,
+            string AdminArea, string SubAdminArea, string SubLocality, string Thoroughfare, string CountryName, string PostalCode,
+            int iPunchType, string sRemarks);
+
+        /// <summary>
+        /// The screens (modules) of the company.
+        /// </summary>
+        List<TransactionScreens> GetScreens();
     }
 }
