@@ -3,6 +3,9 @@
 # (stubs/SqlServer), fastcgi-mono-server4 serving src/, and nginx in front of it.
 #   ./site.sh start [--fresh]   build, then start; --fresh empties the database folder first
 #   ./site.sh stop              stop what start started, by its process ids
+# The chatbot's stand-ins start too: the ERP engine (stubs/ErpEngine, TCP 8010) and the ERP server
+# (stubs/ErpServer, on the port of the FocusServer setting; it writes what is posted to it to
+# $RUN_DIR/erpserver-posts.txt).
 # Settings (environment): HTTP_PORT (default 8080), FASTCGI_PORT (9000), RUN_DIR (./run).
 # The SQL Server port is the one the connection strings in src/Web.config name.
 set -e
@@ -14,7 +17,7 @@ SQL_PORT=$(sed -n 's/.*name="DefaultConnection" connectionString="Data Source=12
 export MONO_IOMAP=all
 
 stop() {
-    for name in nginx fastcgi sqlserver; do
+    for name in nginx fastcgi sqlserver erpengine erpserver; do
         if [ -f "$RUN_DIR/$name.pid" ]; then
             kill "$(cat "$RUN_DIR/$name.pid")" 2>/dev/null || true
             rm -f "$RUN_DIR/$name.pid"
@@ -42,6 +45,16 @@ start() {
         --schema "$ROOT/src/App_Data/Schema.sql" >"$RUN_DIR/sqlserver.log" 2>&1 &
     echo $! >"$RUN_DIR/sqlserver.pid"
     wait_port "$SQL_PORT" sqlserver
+
+    dotnet build -nologo -v q "$ROOT/stubs/ErpEngine/ErpEngine.csproj" -o "$RUN_DIR/erpengine-bin" >>"$RUN_DIR/build.log"
+    dotnet build -nologo -v q "$ROOT/stubs/ErpServer/ErpServer.csproj" -o "$RUN_DIR/erpserver-bin" >>"$RUN_DIR/build.log"
+    dotnet "$RUN_DIR/erpengine-bin/ErpEngine.dll" --port 8010 >"$RUN_DIR/erpengine.log" 2>&1 &
+    echo $! >"$RUN_DIR/erpengine.pid"
+    wait_port 8010 erpengine
+    ERP_PORT=$(sed -n 's/.*key="FocusServer" value="http:\/\/127\.0\.0\.1:\([0-9]*\)".*/\1/p' "$ROOT/src/Web.config")
+    dotnet "$RUN_DIR/erpserver-bin/ErpServer.dll" --port "$ERP_PORT" --out "$RUN_DIR/erpserver-posts.txt" >"$RUN_DIR/erpserver.log" 2>&1 &
+    echo $! >"$RUN_DIR/erpserver.pid"
+    wait_port "$ERP_PORT" erpserver
 
     fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:"$FASTCGI_PORT" \
         /printlog=true /loglevels=Standard >"$RUN_DIR/fastcgi.log" 2>&1 &

@@ -21,6 +21,9 @@ namespace HrmsApi
         {
             AreaRegistration.RegisterAllAreas();
 
+            // Routes take paths that name a folder of the site too: the site runs from its source folder, where the
+            // folder VelmeTra (the code of VelmeTraController's handlers) would otherwise hide POST /VelmeTra.
+            config.RouteExistingFiles = true;
 
             // Create route
             System.Web.Http.RouteCollectionExtensions.MapHttpRoute(config,

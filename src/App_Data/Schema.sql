@@ -65,3 +65,123 @@ create table tPay_EmployeeMapPosition (
     iPunchType int,
     sRemarks nvarchar(500)
 );
+
+-- The chatbot: the employees' chatbot history, the Dialogflow agent settings (their key file in the file store),
+-- the common master fields, the dynamic Cube.js schema (members as JSON by name), and what the fulfilment's
+-- receivables answers read: vouchers (header, lines, references, item lines, line tags), the tags the ERP engine
+-- lists, and their masters.
+create table tPay_ChatbotHistory (
+    iHistoryId int identity(1,1) primary key,
+    iEmpId int,
+    sModuleName nvarchar(100),
+    sQuestion nvarchar(max),
+    sAnswer nvarchar(max),
+    dDate datetime
+);
+
+create table cPay_DialogflowSettings (
+    iSettingId int not null primary key,
+    bIsDialogflowCX bit,
+    sProjectId nvarchar(200),
+    sAgentId nvarchar(200),
+    sLocation nvarchar(100),
+    sLanguageCode nvarchar(20),
+    FileUploadGUID nvarchar(50)
+);
+
+create table cCore_CommonMasterFields (
+    iMasterTypeId int not null,
+    iFieldId int not null,
+    sFieldName nvarchar(100),
+    sCaption nvarchar(200),
+    iDataType int
+);
+
+create table cPay_DynamicSchemaCube (
+    iCubeId int not null primary key,
+    sName nvarchar(100),
+    sSql nvarchar(max),
+    sMeasures nvarchar(max),
+    sDimensions nvarchar(max),
+    sSegments nvarchar(max),
+    sJoins nvarchar(max)
+);
+
+-- Dates are integers, (year << 16) | (month << 8) | day; the voucher type's high byte is its group (0x0D00 sales).
+create table tCore_Header_0 (
+    iHeaderId int not null primary key,
+    iVoucherType int,
+    sVoucherNo nvarchar(50),
+    iDate int,
+    bUpdateFA bit,
+    bUpdateStocks bit,
+    bSuspended bit
+);
+
+-- A voucher line: iBookNo the account it is posted to, iCode the other account; mAmount2 and mAmount1 their sides.
+create table tCore_Data_0 (
+    iBodyId int not null primary key,
+    iHeaderId int,
+    iTransactionId int,
+    iType int,
+    iCode int,
+    iBookNo int,
+    iFaTag int,
+    iInvTag int,
+    mAmount1 decimal(18,2),
+    mAmount2 decimal(18,2),
+    mOriginalAmount decimal(18,2),
+    iDueDate int,
+    bSuspendUpdateFA bit
+);
+
+-- Bill references: iRefType 0 the bill itself (iRef its reference), others its adjustments.
+create table tCore_Refrn_0 (
+    iRef int,
+    iRefType int,
+    iBodyId int,
+    iCode int,
+    mAmount decimal(18,2),
+    mBaseAmount decimal(18,2),
+    iDueDate int
+);
+
+create table tCore_Indta_0 (
+    iBodyId int not null,
+    iProduct int,
+    fQuantity decimal(18,4),
+    mRate decimal(18,2),
+    mGross decimal(18,2)
+);
+
+create table tCore_Data_Tags_0 (
+    iBodyId int not null,
+    iTagId int not null,
+    iTagValue int
+);
+
+-- The tags the ERP engine lists (its master table is mCore_ followed by the name); bFaTag and bInvTag mark the
+-- tags that voucher lines carry in iFaTag and iInvTag.
+create table cCore_Tags (
+    iTagId int not null primary key,
+    sName nvarchar(100),
+    bFaTag bit,
+    bInvTag bit
+);
+
+insert into cCore_Tags (iTagId, sName, bFaTag, bInvTag) values (1, 'Account', 0, 0);
+insert into cCore_Tags (iTagId, sName, bFaTag, bInvTag) values (2, 'Product', 0, 0);
+
+-- iAccountType 1, 2 and 35 are cash and bank accounts; a master with children (iParentId) is a group.
+create table mCore_Account (
+    iMasterId int not null primary key,
+    sName nvarchar(200),
+    iParentId int,
+    iAccountType int
+);
+
+create table mCore_Product (
+    iMasterId int not null primary key,
+    sName nvarchar(200),
+    iParentId int
+);

@@ -33,6 +33,7 @@ namespace HrmsApi.Controllers
 
             int iEmpId = Helper.GetIntValue(iMasterId) > 0 ? Helper.GetIntValue(iMasterId) : Helper.LoginEmpId;
             response.records =DL.GetChatbotHistory(iEmpId, sModuleName);
+            response.status = 1;
             return response;
         }
 
@@ -93,6 +94,7 @@ namespace HrmsApi.Controllers
             }
 
             response.records = _model;
+            response.status = 1;
             return response;
         }
 
@@ -106,6 +108,7 @@ namespace HrmsApi.Controllers
             
             dynamicSchemaCubeDss = DL.GetSchema(Helper.GetCompanyCode);
             response.records = dynamicSchemaCubeDss;
+            response.status = 1;
             return response;
         }
 
@@ -162,6 +165,7 @@ namespace HrmsApi.Controllers
                 }
                 IDashboardRepository DL = Factory.GetObject<IDashboardRepository>("DashboardRepository"); ;
                 errors = DL.GetQueryResultSet(lstMeasures, lstDimensions, lstSegments, sChartType, lstTimeDimensions, lstFilters, SIntentName);
+                responseDS.status = 1;
             }
             catch (Exception) { }
             responseDS.records = errors;

@@ -82,9 +82,8 @@ namespace VelmeTra
                             MaxJsonLength = Int32.MaxValue 
                           }.Serialize(objData);
               
-              // ContentLength must equal the encoded byte count. ASCII encoding turns any
-              // non-ASCII character in the question or rows into '?'.
-              bData = Encoding.ASCII.GetBytes(sLogMessage);
+              // ContentLength must equal the encoded byte count.
+              bData = Encoding.UTF8.GetBytes(sLogMessage);
               Http.ContentType = "application/json; charset=UTF-8";
               Http.ContentLength = bData.Length;
               using (Stream stream = Http.GetRequestStream())

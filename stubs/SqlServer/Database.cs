@@ -141,5 +141,10 @@ sealed class Db : IDisposable
 
     SqlError Error() => new(raw.sqlite3_errmsg(H).utf8_to_string());
 
+    /// <summary>The declared type of a table column of that name, or null.</summary>
+    public string ColumnType(string column) =>
+        Execute("select p.type from sqlite_master m join pragma_table_info(m.name) p where m.type = 'table' and p.name = @c collate nocase limit 1",
+            new Dictionary<string, object> { ["@c"] = column })[0].Rows.FirstOrDefault()?[0] as string;
+
     public void Dispose() => conn.Dispose();
 }

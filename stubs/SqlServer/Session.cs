@@ -155,7 +155,7 @@ sealed class Session(TcpClient client, Databases databases, ushort spid)
         int lastDone = -1;
         try
         {
-            foreach (var st in TSql.Split(sql))
+            foreach (var st in TSql.Split(TSql.XmlVariables(sql)))
             {
                 switch (TSql.Classify(st, out var arg))
                 {
@@ -166,7 +166,10 @@ sealed class Session(TcpClient client, Databases databases, ushort spid)
                     case StmtKind.Rollback: End(false, w); break;
                     default:
                         foreach (var res in db.Execute(TSql.Rewrite(st), prms))
+                        {
+                            TSql.TypeExpressions(st, res, db.ColumnType);
                             lastDone = WriteResult(res, w, done);
+                        }
                         continue;
                 }
                 lastDone = w.Done(done, Tds.DoneMore, 0, 0);

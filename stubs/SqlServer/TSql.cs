@@ -367,4 +367,103 @@ static class TSql
             Replace(t, name + 1, close - name, Toks("INTEGER PRIMARY KEY AUTOINCREMENT"));
         }
     }
+
+    // ---- declared types of expression columns ----
+
+    static readonly HashSet<string> TypeKeepingFunctions = new(StringComparer.OrdinalIgnoreCase) { "sum", "avg", "min", "max", "abs", "isnull", "ifnull" };
+
+    /// <summary>
+    /// SQL Server types an expression column from what it computes, where SQLite declares no type: the outer
+    /// select's expression columns that sum, avg, min, max, abs, isnull or parentheses make of a column take that
+    /// column's declared type (a derived table's column, the type of its expression there), so that sum(mAmount)
+    /// comes back as the decimal it is in SQL Server. columnType gives a table column's declared type by name.
+    /// </summary>
+    public static void TypeExpressions(List<Tok> stmt, Result res, Func<string, string> columnType)
+    {
+        if (res.Names == null || res.DeclTypes.All(d => d != null)) return;
+        int first = stmt.FindIndex(x => x.Is("select"));
+        var items = first < 0 ? null : SelectItems(stmt, first);
+        if (items == null || items.Count != res.Names.Length) return;
+        var aliases = new Dictionary<string, List<Tok>>(StringComparer.OrdinalIgnoreCase);
+        for (int i = 0; i < stmt.Count; i++)
+            if (stmt[i].Is("select"))
+                foreach (var (expr, alias) in SelectItems(stmt, i))
+                    if (alias != null) aliases.TryAdd(alias, expr);
+        for (int i = 0; i < items.Count; i++)
+            res.DeclTypes[i] ??= TypeOf(items[i].Expr, aliases, columnType, 0);
+    }
+
+    /// <summary>The items of the select list that starts at the select token at index start, each with its alias.</summary>
+    static List<(List<Tok> Expr, string Alias)> SelectItems(List<Tok> t, int start)
+    {
+        var items = new List<(List<Tok>, string)>();
+        var cur = new List<Tok>();
+        int i = start + 1;
+        if (i < t.Count && (t[i].Is("distinct") || t[i].Is("all"))) i++;
+        if (i < t.Count && t[i].Is("top")) i = t[i + 1].IsPunct("(") ? Close(t, i + 1) + 1 : i + 2;
+        for (int depth = 0; i < t.Count; i++)
+        {
+            if (t[i].IsPunct("(")) depth++;
+            else if (t[i].IsPunct(")") && --depth < 0) break;
+            if (depth == 0 && (t[i].Is("from") || t[i].Is("where") || t[i].Is("union") || t[i].Is("group") || t[i].Is("order") || t[i].Is("into"))) break;
+            if (depth == 0 && t[i].IsPunct(",")) { items.Add(Item(cur)); cur = []; }
+            else cur.Add(t[i]);
+        }
+        if (cur.Count > 0) items.Add(Item(cur));
+        return items;
+    }
+
+    static (List<Tok>, string) Item(List<Tok> item)
+    {
+        int n = item.Count;
+        if (n >= 3 && item[n - 2].Is("as")) return (item.GetRange(0, n - 2), item[n - 1].Text.Trim('[', ']', '"'));
+        if (n >= 2 && item[n - 1].Kind is TokKind.Word or TokKind.Quoted && !item[n - 1].Is("end")
+            && !item[n - 2].IsPunct(".") && (item[n - 2].IsPunct(")") || item[n - 2].Kind is TokKind.Word or TokKind.Quoted))
+            return (item.GetRange(0, n - 1), item[n - 1].Text.Trim('[', ']', '"'));
+        return (item, null);
+    }
+
+    static string TypeOf(List<Tok> e, Dictionary<string, List<Tok>> aliases, Func<string, string> columnType, int depth)
+    {
+        if (e.Count == 0 || depth > 8) return null;
+        if (e[0].IsPunct("(") && Close(e, 0) == e.Count - 1) return TypeOf(e.GetRange(1, e.Count - 2), aliases, columnType, depth + 1);
+        if (e.Count > 2 && e[0].Kind == TokKind.Word && TypeKeepingFunctions.Contains(e[0].Text) && e[1].IsPunct("(") && Close(e, 1) == e.Count - 1)
+        {
+            var arg = Args(e, 1, e.Count - 1)[0];
+            return TypeOf(arg.Count > 0 && arg[0].Is("distinct") ? arg.Skip(1).ToList() : arg, aliases, columnType, depth + 1);
+        }
+        bool column = e.Count == 1 || (e.Count == 3 && e[1].IsPunct("."));
+        if (!column || e[^1].Kind is not (TokKind.Word or TokKind.Quoted)) return null;
+        var name = e[^1].Text.Trim('[', ']', '"');
+        return aliases.TryGetValue(name, out var expr) && !(expr.Count == e.Count && expr.Zip(e).All(p => p.First.Text == p.Second.Text))
+            ? TypeOf(expr, aliases, columnType, depth + 1) ?? columnType(name)
+            : columnType(name);
+    }
+
+    // ---- xml variables ----
+
+    static readonly Regex XmlDeclare = new(@"declare\s+(@\w+)\s+xml\s+set\s+\1\s*=\s*N?'((?:[^']|'')*)'\s*", RegexOptions.IgnoreCase);
+
+    /// <summary>
+    /// A batch that declares xml variables and sets them to a literal ("DECLARE @x xml set @x = '&lt;H I="1"/&gt;…'")
+    /// and then joins "@x.nodes('/H') as T (C)" on "T.C.value('@I[1]', 'INT')": the declarations go, and each
+    /// such join takes a derived table of the literal's H elements, one column C_I per attribute I.
+    /// </summary>
+    public static string XmlVariables(string batch)
+    {
+        var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        batch = XmlDeclare.Replace(batch, m => { values[m.Groups[1].Value] = m.Groups[2].Value.Replace("''", "'"); return ""; });
+        foreach (var (name, xml) in values)
+        {
+            batch = Regex.Replace(batch, Regex.Escape(name) + @"\.nodes\s*\(\s*N?'\s*/?\s*(\w+)\s*'\s*\)\s+(?:as\s+)?(\w+)\s*\(\s*(\w+)\s*\)", m =>
+            {
+                var nodes = System.Xml.Linq.XElement.Parse("<r>" + xml + "</r>").Elements(m.Groups[1].Value).ToList();
+                var attributes = nodes.SelectMany(n => n.Attributes().Select(a => a.Name.LocalName)).Distinct().DefaultIfEmpty("I").ToList();
+                string Row(System.Xml.Linq.XElement n) => "select " + string.Join(", ", attributes.Select(a =>
+                    (n?.Attribute(a) is { } v ? "'" + v.Value.Replace("'", "''") + "'" : "null") + " as " + m.Groups[3].Value + "_" + a));
+                return "(" + (nodes.Count == 0 ? Row(null) + " where 1 = 0" : string.Join(" union all ", nodes.Select(Row))) + ") as " + m.Groups[2].Value;
+            }, RegexOptions.IgnoreCase);
+        }
+        return values.Count == 0 ? batch : Regex.Replace(batch, @"(\w+)\.(\w+)\.value\s*\(\s*N?'@(\w+)\[1\]'\s*,\s*N?'(\w+)'\s*\)", "cast($1.$2_$3 as $4)", RegexOptions.IgnoreCase);
+    }
 }

@@ -276,7 +276,7 @@ namespace VelmeTra.Models
 
                                 // Experience is expressed as a relative range on the joining date
                                 // that ends now.
-                                timeDimensionList.Add(new TimeDimension { dateRange = string.Format("from {0} {1} ago to now", sValue, dateRange), dimension = "MuPay_Employee.dDateofJoining" });
+                                timeDimensionList.Add(new TimeDimension { dateRange = string.Format("from {0} {1} ago to now", sValue, sUnit), dimension = "MuPay_Employee.dDateofJoining" });
                             }
 
                         }

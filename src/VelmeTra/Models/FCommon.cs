@@ -333,6 +333,20 @@ namespace VelmeTra.Models
             return TagNames;
         }
 
+        /// <summary>
+        /// The value of an intent parameter as text, "" when it is missing; a value that is not a string (a list,
+        /// a number) is its text as RemoveAPostophies reads it: a list's first item, "" for an empty list.
+        /// </summary>
+        public static string ExtractEntity(IDictionary<string, object> Parameters, string key)
+        {
+            object obj = null;
+            if (!Parameters.TryGetValue(key, out obj) || obj == null)
+                return "";
+            if (obj is string)
+                return (string)obj;
+            return RemoveAPostophies(Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
 
 
 

@@ -220,10 +220,9 @@ namespace VelmeTra.Models
             }
 
             String sCon = System.Configuration.ConfigurationManager.ConnectionStrings["DefaultConnectionF"].ToString();
-            // Builds the per-company database name from three base-36 digits offset from '0', e.g.
-            // company 1 gives "Focus8001" and 45 gives "Focus8019"; digits past 9 land on ':' and
-            // beyond rather than letters, and ids of 46656 or more overflow the first digit.
-            String sDB = String.Format("Focus8{0}{1}{2}", (char)(iCompId / (36 * 36) + 48), (char)((iCompId / 36) % 36 + 48), (char)(iCompId % 36 + 48));
+            // The per-company database name: "Focus8" and the company code, the id in base 36 (1 gives
+            // "Focus8001", 46 gives "Focus801A").
+            String sDB = String.Format("Focus8{0}", Focus.HRMS.DS.Helper.GetCompanyCodeById(iCompId));
             // The configured connection string must contain the text "Focus8010" for the company
             // database to be substituted; without it every company connects to the same database.
             sCon = sCon.Replace("Focus8010", sDB);

@@ -244,7 +244,7 @@ namespace VelmeTra.Models
                     }
 
                     strQuery2 = string.Format(" from tCore_Data_0 d ");
-                    strQuery1 = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateFA=1 and h.bSuspended=0 and d.iType=0", DataSet == "sales" ? 3328 : 768);
+                    strQuery1 = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateFA=1 and h.bSuspended=0 and d.iType=0", DataSet.ToLower() == "sales" ? 3328 : 768);
                     iFlagWhere = 0;
                     fHFCondition = true;
 
@@ -253,7 +253,7 @@ namespace VelmeTra.Models
                 case "delivery note":
                 case "material receipts":
                     strQuery2 = string.Format(" from tCore_Data_0 d ");
-                    strQuery1 = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateStocks=1 and h.bSuspended=0 and d.iType=0 ", DataSet == "stock transfers" ? 3072 : (DataSet == "delivery note" ? 6144 : 1280));
+                    strQuery1 = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateStocks=1 and h.bSuspended=0 and d.iType=0 ", DataSet.ToLower() == "stock transfers" ? 3072 : (DataSet.ToLower() == "delivery note" ? 6144 : 1280));
                     iFlagWhere = 0;
                     fHFCondition = true;
                     fStock = true;
@@ -267,7 +267,7 @@ namespace VelmeTra.Models
                 case "sales quotations":
                     strQuery2 = string.Format(" from tCore_Data_0 d ");
                     strQuery1 = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bSuspended=0  and d.iType=0 {1}"
-                        , DataSet == "purchase orders" ? 2560 : (DataSet == "sales orders" ? 5632 : (DataSet == "purchase quotations" ? 2304 : (DataSet == "sales quotations" ? 7424 : (DataSet == "pdp" ? 7168 : (DataSet == "pdr" ? 5888 : 0))))), DataSet == "pdp" || DataSet == "pdr" ? "" : "");
+                        , DataSet.ToLower() == "purchase orders" ? 2560 : (DataSet.ToLower() == "sales orders" ? 5632 : (DataSet.ToLower() == "purchase quotations" ? 2304 : (DataSet.ToLower() == "sales quotations" ? 7424 : (DataSet.ToLower() == "pdp" ? 7168 : (DataSet.ToLower() == "pdr" ? 5888 : 0))))), DataSet == "pdp" || DataSet == "pdr" ? "" : "");
                     iFlagWhere = 0;
                     fHFCondition = true;
 
@@ -360,7 +360,7 @@ namespace VelmeTra.Models
                 case "rate":
                     strVarDec += (strDataRef = "(i.mRate)");
                     fKeyTable = true;
-                    obj2.ColumnInfo[0].strHeading = "Quantity";
+                    obj2.ColumnInfo[0].strHeading = "Rate";
                     break;
                 case "when":
                     strVarDec += (strDataRef = "h.iDate");

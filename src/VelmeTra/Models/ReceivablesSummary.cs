@@ -276,7 +276,7 @@ namespace VelmeTra.Models
                     DataStr = string.Format(" from tCore_Data_0 d ");
                     // The mask 0xff00 keeps the voucher-type group byte, and each dataset is
                     // compared with its own group value.
-                    StrCond = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateStocks=1 and h.bSuspended=0 and d.iType=0 ", DataSet == "stock transfers" ? 0xc00 : DataSet == "delivery note" ? 0x1800 : 0x500);
+                    StrCond = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateStocks=1 and h.bSuspended=0 and d.iType=0 ", DataSet.ToLower() == "stock transfers" ? 0xc00 : DataSet.ToLower() == "delivery note" ? 0x1800 : 0x500);
                     dfillType = 0;
                     bJoin = true;
                     bGetQuantity = true;
@@ -289,7 +289,7 @@ namespace VelmeTra.Models
                 case "sales quotations":
                     DataStr = string.Format(" from tCore_Data_0 d ");
                     // An unlisted dataset falls back to group 0; the {1} argument is always empty.
-                    StrCond = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bSuspended=0  and d.iType=0 {1}", DataSet == "purchase orders" ? 0xa00 : DataSet == "sales orders" ? 0x1600 : DataSet == "purchase quotations" ? 0x900 : DataSet == "sales quotations" ? 0x1D00 : DataSet == "pdp" ? 0x1c00 : DataSet == "pdr" ? 0x1700 : 0, DataSet=="pdp" || DataSet == "pdr"?"":"");
+                    StrCond = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bSuspended=0  and d.iType=0 {1}", DataSet.ToLower() == "purchase orders" ? 0xa00 : DataSet.ToLower() == "sales orders" ? 0x1600 : DataSet.ToLower() == "purchase quotations" ? 0x900 : DataSet.ToLower() == "sales quotations" ? 0x1D00 : DataSet.ToLower() == "pdp" ? 0x1c00 : DataSet.ToLower() == "pdr" ? 0x1700 : 0, DataSet=="pdp" || DataSet == "pdr"?"":"");
                     dfillType = 0;
                     bJoin = true;
                     break;
@@ -314,7 +314,7 @@ namespace VelmeTra.Models
                         bReceivable = false;
                     }
                     DataStr = string.Format(" from tCore_Data_0 d ");
-                    StrCond = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateFA=1 and h.bSuspended=0 and d.iType=0 ", DataSet == "sales" ? 0xd00 : 0x300);
+                    StrCond = string.Format(" where (h.iVoucherType&0xff00)={0} and h.bUpdateFA=1 and h.bSuspended=0 and d.iType=0 ", DataSet.ToLower() == "sales" ? 0xd00 : 0x300);
                     dfillType = 0;
                     bJoin = true;
                     break;
@@ -750,11 +750,10 @@ namespace VelmeTra.Models
                                 GroupByStr += "(h.iDate&0xffffff00)";
                                 break;
                             case "quarterly average":
-                                // Quarter buckets come from integer division of the masked
-                                // year-month value by 3, then multiplying by 3 again.
-                                GroupByStr += "(((h.iDate&0xffffff00)/3)*3)";
+                                // A quarter is the year and (month - 1) / 3.
+                                GroupByStr += "((h.iDate&0xffff0000)+((h.iDate&0xff00)-256)/768)";
                                 break;
-                            case "weekly averagee":
+                            case "weekly average":
                                 GroupByStr +="(h.iDate/7)*7";
                                 break;
                             case "yearly average":
@@ -802,7 +801,6 @@ namespace VelmeTra.Models
                         }
                     }
                     StringBuilder strQuery = new StringBuilder();
-                    strQuery.Append(fromStr);
                     // The DECLARE text goes first and its literal is closed here, before the
                     // select, so the whole batch runs as one command.
                     strQuery.Append(getxmlstr);
@@ -810,15 +808,14 @@ namespace VelmeTra.Models
                     {
                         strQuery.Append("'");
                     }
+                    strQuery.Append(fromStr);
                     strQuery.Append(SelQueryStr);
                     strQuery.Append(DataStr);
                     strQuery.Append(StrJoin);
                     strQuery.Append(StrCond);
                     strQuery.Append(GroupByStr);
-                    strQuery.Append(OrderStr);
-                    // The HAVING text comes after ORDER BY here, so a thresholded query that also
-                    // has an order clause ends up with the clauses out of order.
                     strQuery.Append(condStr);
+                    strQuery.Append(OrderStr);
                     if (fromStr != "")
                     {
                         strQuery.Append(")a ");
@@ -837,9 +834,9 @@ namespace VelmeTra.Models
                         connection.Open();
                         try
                         {
-                            SqlDataReader reader = command.ExecuteReader();
                             int resCount = 50;
                             result.DataRows = new object[resCount][];
+                            SqlDataReader reader = command.ExecuteReader();
                             // Up to 50 rows are read; any further rows the query returns are
                             // dropped from both the text and the chart data.
                             for (i = 0; i < resCount && reader.Read(); ++i)
@@ -970,12 +967,11 @@ namespace VelmeTra.Models
                     {
                         strQuery.Append("'");
                     }
-                    // String.Replace returns a new string, and these results are discarded, so
-                    // SelQueryStr is left unchanged.
-                    SelQueryStr.Replace("sum", "");
-                    SelQueryStr.Replace("count", "");
-                    SelQueryStr.Replace("max", "");
-                    SelQueryStr.Replace("min", "");
+                    // The aggregates are taken out of the select, so the query gives the rows behind the summary.
+                    SelQueryStr = SelQueryStr.Replace("sum", "");
+                    SelQueryStr = SelQueryStr.Replace("count", "");
+                    SelQueryStr = SelQueryStr.Replace("max", "");
+                    SelQueryStr = SelQueryStr.Replace("min", "");
                     strQuery.Append(SelQueryStr);
                     strQuery.Append(DataStr);
                     strQuery.Append(StrJoin);

@@ -26,5 +26,10 @@ namespace Focus.HRMS.DS
         public byte[] DataByteArray { get; set; }
 
         public FileMetaData fileMetaData { get; set; }
+
+        /// <summary>
+        /// The file's name.
+        /// </summary>
+        public string Name { get; set; }
     }
 }

@@ -109,5 +109,76 @@ namespace Focus.HRMS.DS
                 "insert into tPay_LoginUserDetails (iLoginId, iStatus, iLoginFrom, dDate) values (@p0, @p1, @p2, getdate())",
                 iLoginId, iStatus, iLoginFrom);
         }
+
+        // ---- the chatbot (MobileDialogflow, VelmeTra) ----
+
+        /// <summary>
+        /// The code of the logged-in session's company, empty when nobody is logged in.
+        /// </summary>
+        public static string GetCompanyCode
+        {
+            get { return FAppContext.sessionDTO == null ? string.Empty : FAppContext.sessionDTO.CompanyCode; }
+        }
+
+        /// <summary>
+        /// The JSON text as a T (JavaScriptSerializer: objects become Dictionary&lt;string, object&gt;, arrays ArrayList).
+        /// </summary>
+        public static T JSONToObject<T>(string sJson)
+        {
+            return new System.Web.Script.Serialization.JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Deserialize<T>(sJson);
+        }
+
+        /// <summary>
+        /// The value under the key, null when the dictionary lacks it.
+        /// </summary>
+        public static object GetDictionaryValue(System.Collections.Generic.Dictionary<string, object> values, string sKey)
+        {
+            object value;
+            return values != null && values.TryGetValue(sKey, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// The server's temporary folder, ending with a separator.
+        /// </summary>
+        public static string GetTempPath
+        {
+            get { return System.IO.Path.GetTempPath(); }
+        }
+
+        /// <summary>
+        /// The rest of the stream as bytes.
+        /// </summary>
+        public static byte[] StreamToByteArray(System.IO.Stream stream)
+        {
+            using (System.IO.MemoryStream memory = new System.IO.MemoryStream())
+            {
+                stream.CopyTo(memory);
+                return memory.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The master name that a chatbot entity value carries. Entity values of masters are the company code, an
+        /// underscore, then the name's UTF-8 bytes, each as two letters A-P (its high and low four bits), which
+        /// keeps any name a valid entity value; a value without the company's prefix is the name itself.
+        /// </summary>
+        public static string GetDecodedItemValuefromAlphabets(string sValue, string sCompanyCode)
+        {
+            string sItem = sValue ?? string.Empty;
+            if (!sItem.StartsWith(sCompanyCode + "_", StringComparison.OrdinalIgnoreCase))
+                return sItem;
+            sItem = sItem.Substring(sCompanyCode.Length + 1);
+            if (sItem.Length % 2 != 0)
+                return sItem;
+            byte[] bytes = new byte[sItem.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                int high = char.ToUpperInvariant(sItem[2 * i]) - 'A', low = char.ToUpperInvariant(sItem[2 * i + 1]) - 'A';
+                if (high < 0 || high > 15 || low < 0 || low > 15)
+                    return sItem;
+                bytes[i] = (byte)((high << 4) | low);
+            }
+            return System.Text.Encoding.UTF8.GetString(bytes);
+        }
     }
 }

@@ -16,6 +16,8 @@ namespace Focus.HRMS.Infrastructure
             { "CommonMethodsRepository", () => new CommonMethodsRepository() },
             { "FileSysDBService", () => new FileSysDBService() },
             { "GeneralService", () => new GeneralService() },
+            { "DashboardRepository", () => new DashboardRepository() },
+            { "PayBatchRepository", () => new PayBatchRepository() },
         };
 
         /// <summary>

@@ -58,5 +58,13 @@ namespace Focus.HRMS.DS.Service
             return field != null && string.Equals(Convert.ToString(((JValue)field).Value, CultureInfo.InvariantCulture),
                 Convert.ToString(value, CultureInfo.InvariantCulture), StringComparison.Ordinal);
         }
+
+        public FileSystemDBResponse FindFile(Dictionary<string, object> Params, bool bIsMetaData)
+        {
+            FileSystemDBResponse response = FindAll(new FileSystemDBRequest { Params = Params, bIsMetaData = bIsMetaData });
+            List<FileUploadDS> files = response.DataObject as List<FileUploadDS>;
+            response.DataObject = files == null ? null : files.FirstOrDefault();
+            return response;
+        }
     }
 }

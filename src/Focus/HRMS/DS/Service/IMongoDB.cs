@@ -12,5 +12,11 @@ namespace Focus.HRMS.DS.Service
         /// as a List of FileUploadDS in DataObject.
         /// </summary>
         FileSystemDBResponse FindAll(FileSystemDBRequest request);
+
+        /// <summary>
+        /// The first file whose fields (or metadata fields, with bIsMetaData) hold all the values of Params, as a
+        /// FileUploadDS in DataObject; DataObject is null when there is none.
+        /// </summary>
+        FileSystemDBResponse FindFile(System.Collections.Generic.Dictionary<string, object> Params, bool bIsMetaData);
     }
 }

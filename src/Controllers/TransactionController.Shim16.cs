@@ -1,0 +1,4 @@
+namespace HrmsApi.Controllers
+{
+    public class TransactionController : BaseController { }
+}

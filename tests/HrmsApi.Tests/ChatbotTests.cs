@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Web;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace HrmsApi.Tests
+{
+    /// <summary>
+    /// The mobile chatbot's endpoints (MobileDialogflow) and the Dialogflow fulfilment (VelmeTra), with the
+    /// ERP engine and ERP server stand-ins that site.sh starts.
+    /// </summary>
+    [Collection("site")]
+    public class ChatbotTests
+    {
+        private readonly SiteFixture site;
+
+        public ChatbotTests(SiteFixture site) => this.site = site;
+
+        private static StringContent JsonBody(JObject body) => new StringContent(body.ToString(), Encoding.UTF8, "application/json");
+
+        /// <summary>A client logged in as a new self-service employee of company 010.</summary>
+        private HttpClient LoggedIn(int employeeId)
+        {
+            site.Sql("010", "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus, sLoginName, sPassword, iRoleId, iUserId) values (@p0, @p1, @p2, 61, @p3, 'pw', 2, 0)",
+                employeeId, "Chat " + employeeId, "E" + employeeId, "chat" + employeeId);
+            var client = site.Client();
+            Assert.Equal(1, (int)SiteFixture.Authorize(client, "chat" + employeeId, "pw", "010", isEssLogin: true)["status"]);
+            return client;
+        }
+
+        /// <summary>Posts a webhook request of the session to the fulfilment address and answers its reply text.</summary>
+        private string Fulfil(string address, string session, JObject parameters)
+        {
+            var request = new JObject
+            {
+                ["session"] = "projects/hr-agent/agent/sessions/010^" + session,
+                ["queryResult"] = new JObject { ["queryText"] = "question " + session, ["parameters"] = parameters, ["intent"] = new JObject { ["displayName"] = "Ask" } },
+            };
+            var reply = SiteFixture.Json(site.Client().PostAsync(address, JsonBody(request)).Result);
+            Assert.Equal("Focus", (string)reply["source"]);
+            return (string)reply["fulfillmentText"];
+        }
+
+        /// <summary>What the fulfilment posted to the ERP server stand-in for the session.</summary>
+        private JObject Posted(string session)
+        {
+            string posts = Path.Combine(Environment.GetEnvironmentVariable("RUN_DIR") ?? Path.Combine(site.Root, "run"), "erpserver-posts.txt");
+            return File.ReadAllLines(posts).Select(JObject.Parse).Single(p => ((string)p["SessionId"]).EndsWith("^" + session));
+        }
+
+        private static int FocusDate(int year, int month, int day) => (year << 16) | (month << 8) | day;
+
+        /// <summary>A sales voucher of one line, posted to the account.</summary>
+        private void Sale(int id, string number, int date, int account, decimal amount)
+        {
+            site.Sql("010", "insert into tCore_Header_0 (iHeaderId, iVoucherType, sVoucherNo, iDate, bUpdateFA, bUpdateStocks, bSuspended) values (@p0, 3329, @p1, @p2, 1, 1, 0)", id, number, date);
+            site.Sql("010", "insert into tCore_Data_0 (iBodyId, iHeaderId, iType, iCode, iBookNo, mAmount1, mAmount2, bSuspendUpdateFA) values (@p0, @p0, 0, 16999, @p1, 0, @p2, 0)", id, account, amount);
+        }
+
+        [Fact]
+        public void ChatbotHistoryIsTheLoggedInEmployeesOrTheGivenOnes()
+        {
+            var client = LoggedIn(16101);
+            site.Sql("010", "insert into tPay_ChatbotHistory (iEmpId, sModuleName, sQuestion, sAnswer, dDate) values (16101, 'Leave', 'Leaves left?', 'Five.', '2024-03-02 09:00:00')");
+            site.Sql("010", "insert into tPay_ChatbotHistory (iEmpId, sModuleName, sQuestion, sAnswer, dDate) values (16101, 'Payroll', 'Net pay?', '1200.', '2024-03-01 09:00:00')");
+            site.Sql("010", "insert into tPay_ChatbotHistory (iEmpId, sModuleName, sQuestion, sAnswer, dDate) values (16102, 'Leave', 'Holidays?', 'Two.', '2024-03-01 09:00:00')");
+
+            var own = SiteFixture.Json(client.GetAsync("MobileDialogflow?iMasterId=").Result);
+            var other = SiteFixture.Json(client.GetAsync("MobileDialogflow?iMasterId=16102").Result);
+
+            Assert.Equal(1, (int)own["status"]);
+            Assert.Equal(new[] { "Net pay?", "Leaves left?" }, own["records"].Select(r => (string)r["sQuestion"]));
+            Assert.Equal("Five.", (string)own["records"][1]["sAnswer"]);
+            Assert.Equal("Holidays?", (string)Assert.Single(other["records"])["sQuestion"]);
+        }
+
+        [Fact]
+        public void DialogflowSettingsComeWithTheMasterFieldsAndTheLastSettingsKeyFileCopiedToTheTempFolder()
+        {
+            var client = LoggedIn(16201);
+            string store = site.AppSetting("FileStorePath"), id = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(store);
+            File.WriteAllText(Path.Combine(store, id + ".dat"), "{\"type\":\"service_account\"}");
+            File.WriteAllText(Path.Combine(store, id + ".json"), new JObject { ["_id"] = id, ["Name"] = "agent16201.json" }.ToString());
+            site.Sql("010", "insert into cPay_DialogflowSettings (iSettingId, bIsDialogflowCX, sProjectId, FileUploadGUID) values (16201, 0, 'es-old', 'none')");
+            site.Sql("010", "insert into cPay_DialogflowSettings (iSettingId, bIsDialogflowCX, sProjectId, FileUploadGUID) values (16202, 0, 'es-new', @p0)", id);
+            site.Sql("010", "insert into cPay_DialogflowSettings (iSettingId, bIsDialogflowCX, sProjectId, FileUploadGUID) values (16203, 1, 'cx', 'none')");
+            site.Sql("010", "insert into cCore_CommonMasterFields (iMasterTypeId, iFieldId, sFieldName, sCaption, iDataType) values (16201, 1, 'sName', 'Name', 1)");
+            try
+            {
+                var json = SiteFixture.Json(client.GetAsync("MobileDialogflow?sCompCode=010&IsDialogflowCX=false").Result);
+
+                Assert.Equal(1, (int)json["status"]);
+                var settings = json["records"]["lstDialogFlowDS"];
+                Assert.Equal(new[] { "es-old", "es-new" }, settings.Select(s => (string)s["sProjectId"]));
+                Assert.Equal("agent16201.json", (string)settings[1]["sAttachment"]);
+                string path = (string)json["Message"];
+                Assert.Equal(path, (string)settings[1]["FilePath"]);
+                Assert.Equal("{\"type\":\"service_account\"}", File.ReadAllText(path));
+                File.Delete(path);
+                Assert.Contains(json["records"]["lstMasterFields"], f => (int)f["iMasterTypeId"] == 16201 && (string)f["sCaption"] == "Name");
+            }
+            finally
+            {
+                foreach (string file in Directory.GetFiles(store, id + ".*"))
+                    File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void SchemaListsTheCompanysCubesWithTheirMembers()
+        {
+            var client = LoggedIn(16301);
+            site.Sql("010", "insert into cPay_DynamicSchemaCube (iCubeId, sName, sSql, sMeasures, sDimensions) values (16301, 'Cube16301', 'select * from mPay_Employee', @p0, @p1)",
+                "{\"count\":{\"type\":\"count\"}}", "{\"sName\":{\"sql\":\"${CUBE}.sName\",\"type\":\"string\"}}");
+
+            var json = SiteFixture.Json(client.GetAsync("MobileDialogflow").Result);
+
+            Assert.Equal(1, (int)json["status"]);
+            var cube = Assert.Single(json["records"], c => (string)c["name"] == "Cube16301");
+            Assert.Equal("count", (string)cube["measures"]["count"]["type"]);
+            Assert.Equal("${CUBE}.sName", (string)cube["dimensions"]["sName"]["sql"]);
+        }
+
+        [Fact]
+        public void QueryOfAnIntentAnswersItsResultSetOnTheSchema()
+        {
+            var client = LoggedIn(16401);
+            site.Sql("010", "insert into cPay_DynamicSchemaCube (iCubeId, sName, sSql, sMeasures, sDimensions, sSegments) values (16401, 'Staff16401', 'select * from mPay_Employee where iMasterId between 16402 and 16499', @p0, @p1, @p2)",
+                "{\"count\":{\"type\":\"count\"}}", "{\"sName\":{\"type\":\"string\"},\"iEmployeeStatus\":{\"sql\":\"${CUBE}.iEmployeeStatus\",\"type\":\"number\"}}",
+                "{\"active\":{\"sql\":\"${CUBE}.iEmployeeStatus = 61\"}}");
+            foreach (var (id, name, status) in new[] { (16402, "Ann", 61), (16403, "Ben", 61), (16404, "Cyd", 62), (16405, "Dan", 61) })
+                site.Sql("010", "insert into mPay_Employee (iMasterId, sName, iEmployeeStatus) values (@p0, @p1, @p2)", id, name, status);
+            JObject Query(JObject query) => JObject.Parse((string)SiteFixture.Json(client.PostAsync("MobileDialogflow", JsonBody(query)).Result)["records"]);
+
+            var byStatus = Query(new JObject
+            {
+                ["sIntentName"] = "headcount", ["lstMeasures"] = new JArray("Staff16401.count"), ["lstDimensions"] = new JArray("Staff16401.iEmployeeStatus"),
+                ["lstFilters"] = new JArray(new JObject { ["member"] = "Staff16401.sName", ["operator"] = "notEquals", ["values"] = new JArray("Dan") }),
+            });
+            var active = Query(new JObject
+            {
+                ["sIntentName"] = "names", ["lstDimensions"] = new JArray("Staff16401.sName"), ["lstSegments"] = new JArray("Staff16401.active"),
+                ["lstFilters"] = new JArray(new JObject { ["member"] = "Staff16401.sName", ["operator"] = "contains", ["values"] = new JArray("n") }),
+            });
+            var unknown = Query(new JObject { ["sIntentName"] = "x", ["lstMeasures"] = new JArray("Nowhere.count") });
+
+            Assert.Equal("headcount", (string)byStatus["intent"]);
+            Assert.Equal(new[] { (61, 2), (62, 1) }, byStatus["data"].Select(r => ((int)r["Staff16401.iEmployeeStatus"], (int)r["Staff16401.count"])));
+            Assert.Equal(new[] { "Ann", "Ben", "Dan" }, active["data"].Select(r => (string)r["Staff16401.sName"]));
+            Assert.Equal("Unknown member Nowhere.count", (string)unknown["error"]);
+        }
+
+        [Fact]
+        public void EmployeeQuestionPostsItsCubeJsQueryToTheErpServer()
+        {
+            // The department entity value: the company code, then the name's UTF-8 bytes as pairs of letters A-P.
+            string department = "010_" + string.Concat(Encoding.UTF8.GetBytes("Sales & Co").Select(b => $"{(char)('A' + (b >> 4))}{(char)('A' + (b & 15))}"));
+
+            string reply = Fulfil("VelmeTra", "t16501", new JObject
+            {
+                ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("department", "experience"),
+                ["Department"] = department, ["threshold"] = "greater than", ["duration"] = new JObject { ["amount"] = 5, ["unit"] = "year" },
+            });
+
+            Assert.Equal("CubeJs Query  \n", reply);
+            var query = JObject.Parse(HttpUtility.UrlDecode((string)Posted("t16501")["DataRows"][0][0]));
+            Assert.Equal(new[] { "MPay_Employee.sName", "VmCore_Department.sName" }, query["dimensions"].Select(d => (string)d));
+            Assert.Contains(query["filters"], f => (string)f["dimension"] == "VmCore_Department.sName" && (string)f["operator"] == "equals" && (string)f["values"][0] == "Sales & Co");
+            Assert.Equal("from 5 year ago to now", (string)query["timeDimensions"][0]["dateRange"]);
+        }
+
+        [Fact]
+        public void ReceivablesSummaryTotalsTheAccountsSales()
+        {
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (16601, 'Cust16601', 0)");
+            Sale(16601, "SV16601", FocusDate(2024, 3, 15), 16601, 1500.50m);
+            Sale(16602, "SV16602", FocusDate(2024, 4, 2), 16601, 2000m);
+
+            string reply = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", "t16601", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "Sales", ["Account"] = "Cust16601" });
+
+            Assert.Contains("3,500.50", reply);
+            var posted = Posted("t16601");
+            Assert.Equal(3500.50m, (decimal)posted["DataRows"][0][0]);
+            Assert.Contains("d.iBookNo=16601", (string)posted["DataQuery"]);
+        }
+
+        [Fact]
+        public void ReceivablesDetailedListsTheAccountsSalesDocuments()
+        {
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (16701, 'Cust16701', 0)");
+            Sale(16701, "SV16701", FocusDate(2024, 3, 15), 16701, 1500.50m);
+            Sale(16702, "SV16702", FocusDate(2024, 4, 2), 16701, 2000m);
+
+            string reply = Fulfil("VelmeTra?bReceivable=true&iFlag=0", "t16701", new JObject { ["DataSet"] = new JArray("sales"), ["Account"] = new JArray("Cust16701") });
+
+            Assert.Equal("SV16701 Dated 15-3-2024 Amount     1,500.50  \nSV16702 Dated 2-4-2024 Amount     2,000.00  \n", reply);
+            Assert.Equal("Document No.", (string)Posted("t16701")["ColumnInfo"][0]["strHeading"]);
+        }
+
+        [Fact]
+        public void AGroupOfAccountsStandsForTheAccountsUnderIt()
+        {
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (16801, 'Region16801', 0)");
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (16802, 'Branch16802', 16801)");
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (16803, 'Cust16803', 16802)");
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (16804, 'Cust16804', 16801)");
+            Sale(16801, "SV16801", FocusDate(2024, 5, 1), 16803, 100m);
+            Sale(16802, "SV16802", FocusDate(2024, 5, 2), 16804, 250m);
+
+            string total = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", "t16801", new JObject { ["DataSet"] = "sales", ["Account"] = "Region16801" });
+            string accounts = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", "t16802",
+                new JObject { ["DisplayValue"] = "are there", ["DataSet"] = "sales", ["TagNames"] = "Account", ["Account"] = "Region16801" });
+            string documents = Fulfil("VelmeTra?bReceivable=true&iFlag=0", "t16803", new JObject { ["DataSet"] = "sales", ["Account"] = "Branch16802" });
+
+            Assert.Contains("350.00", total);
+            Assert.Equal("2  \n", accounts);
+            Assert.StartsWith("SV16801 Dated 1-5-2024", documents);
+            Assert.DoesNotContain("SV16802", documents);
+        }
+    }
+}
