@@ -23,5 +23,14 @@ namespace HrmsApi.Controllers
                     ModelState.AddModelError(member, result.ErrorMessage);
             return isValid;
         }
+
+        /// <summary>
+        /// The fields that the masters of each master type of the company have in common, by master type.
+        /// </summary>
+        [NonAction]
+        public System.Collections.Generic.List<Focus.HRMS.DS.CommonMasterFieldDS> GetCommonMasterFields(string sCompCode)
+        {
+            return Focus.HRMS.DS.CommonMasterFieldDS.GetCommonMasterFields(sCompCode);
+        }
     }
 }

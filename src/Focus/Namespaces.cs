@@ -4,3 +4,17 @@ namespace Focus.Web.Mvc.Focus8.Areas.Common.Controllers { }
 namespace Focus.Web.Focus8.Areas.Recruit.Models { }
 namespace Focus.HRMS.UI.Filters { }
 namespace Focus.AccountMgmt.BL { }
+
+// The chatbot (MobileDialogflowController and VelmeTra) imports these.
+namespace FWebControls { }
+namespace Focus.Masters.BusinessLogic { }
+namespace Focus.HRMS.Repository.ModelRepository { }
+namespace Focus.HRMS.DataAccess { }
+namespace Focus.HRMS.Service.ViewModels { }
+namespace Focus.AccountMgmt.BusinessLogic { }
+namespace Focus.AccountMgmt.DataStructures { }
+namespace Focus.Security.BusinessLogic { }
+namespace Focus.Company.DataStructures { }
+namespace Focus.Company.BusinessLogic { }
+namespace Focus.Printing { }
+namespace Focus.Transactions.BL { }

@@ -159,7 +159,7 @@ sealed class Session(TcpClient client, Databases databases, ushort spid)
         int lastDone = -1;
         try
         {
-            foreach (var st in TSql.Split(sql))
+            foreach (var st in TSql.Split(TSql.XmlVariables(sql)))
             {
                 switch (TSql.Classify(st, out var arg))
                 {
@@ -178,7 +178,10 @@ sealed class Session(TcpClient client, Databases databases, ushort spid)
                             continue;
                         }
                         foreach (var res in db.Execute(TSql.Rewrite(st), prms))
+                        {
+                            TSql.TypeExpressions(st, res, db.ColumnType);
                             lastDone = WriteResult(res, w, done);
+                        }
                         continue;
                 }
                 lastDone = w.Done(done, Tds.DoneMore, 0, 0);

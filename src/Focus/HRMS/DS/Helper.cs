@@ -196,6 +196,18 @@ namespace Focus.HRMS.DS
         }
 
         /// <summary>
+        /// The rest of the stream as bytes.
+        /// </summary>
+        public static byte[] StreamToByteArray(System.IO.Stream stream)
+        {
+            using (System.IO.MemoryStream memory = new System.IO.MemoryStream())
+            {
+                stream.CopyTo(memory);
+                return memory.ToArray();
+            }
+        }
+
+        /// <summary>
         /// The company code of the login; without a login, the company of the connection string DefaultConnection.
         /// </summary>
         public static string LoginCompanyCode
@@ -332,6 +344,30 @@ namespace Focus.HRMS.DS
         {
             ComboMaster = 10,
             ComboMasterParent = 11,
+        }
+
+        /// <summary>
+        /// The master name that a chatbot entity value carries. Entity values of masters are the company code, an
+        /// underscore, then the name's UTF-8 bytes, each as two letters A-P (its high and low four bits), which
+        /// keeps any name a valid entity value; a value without the company's prefix is the name itself.
+        /// </summary>
+        public static string GetDecodedItemValuefromAlphabets(string sValue, string sCompanyCode)
+        {
+            string sItem = sValue ?? string.Empty;
+            if (!sItem.StartsWith(sCompanyCode + "_", StringComparison.OrdinalIgnoreCase))
+                return sItem;
+            sItem = sItem.Substring(sCompanyCode.Length + 1);
+            if (sItem.Length % 2 != 0)
+                return sItem;
+            byte[] bytes = new byte[sItem.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                int high = char.ToUpperInvariant(sItem[2 * i]) - 'A', low = char.ToUpperInvariant(sItem[2 * i + 1]) - 'A';
+                if (high < 0 || high > 15 || low < 0 || low > 15)
+                    return sItem;
+                bytes[i] = (byte)((high << 4) | low);
+            }
+            return System.Text.Encoding.UTF8.GetString(bytes);
         }
     }
 }

@@ -29,6 +29,8 @@ namespace Focus.HRMS.Infrastructure
             { "cPay_PageViewFieldRepository", () => new PageViewFieldRepository() },
             { "LayoutRepository", () => new LayoutRepository() },
             { "ComponentsService", () => new ComponentsService() },
+            { "DashboardRepository", () => new DashboardRepository() },
+            { "PayBatchRepository", () => new PayBatchRepository() },
         };
 
         /// <summary>

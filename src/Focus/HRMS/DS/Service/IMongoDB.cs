@@ -18,5 +18,11 @@ namespace Focus.HRMS.DS.Service
         /// the answer's DataObject is the stored file's id.
         /// </summary>
         FileSystemDBResponse UploadFile(FileSystemDBRequest request);
+
+        /// <summary>
+        /// The first file whose fields (or metadata fields, with bIsMetaData) hold all the values of Params, as a
+        /// FileUploadDS in DataObject; DataObject is null when there is none.
+        /// </summary>
+        FileSystemDBResponse FindFile(System.Collections.Generic.Dictionary<string, object> Params, bool bIsMetaData);
     }
 }
