@@ -512,11 +512,6 @@ create table cCore_ExtraFieldCaptions (
 create table cCore_LanguageSupported (
     iLanguageId int not null primary key,
     bAlternate bit
-    sCaption nvarchar(200),
-    iRowIndex int,
-    iColIndex int,
-    iRowSpan int,
-    iColSpan int
 );
 
 -- Screens and transactions: the masters that fields link to, list items, payroll results, and the tables of a
