@@ -531,7 +531,7 @@ create table cPay_LinkMasters (
 );
 
 insert into cPay_LinkMasters (iLinkId, sTableName, sValueMember, sDisplayMember, sParentMember)
-    values (2996, 'mPay_Employee e', 'e.iMasterId', 'e.sName', null);
+    values (2996, 'vPay_EmployeeCombo e', 'e.iMasterId', 'e.sName', null);
 
 create table tPay_ListMaster (
     iTransId int not null primary key,
@@ -561,4 +561,113 @@ create table tPay_ExpenseClaimItems (
     iTransId int not null,
     sItem nvarchar(200),
     fAmount decimal(18,2)
+);
+
+-- Leave: applications, balances, groups, encashment and return from leave.
+
+-- The employee master's record status (5 deleted) and whether the record is a group of employees; the day each
+-- revision is in force from and the joining day (int dates).
+alter table mPay_Employee add iStatus int;
+
+alter table mPay_Employee add bGroup bit;
+
+alter table muPay_Employee add iRevisionDate int;
+
+alter table muPay_Employee add dDateofJoining int;
+
+create view vPay_EmployeeRevisions as select iMasterId, iRevisionId, iRevisionDate from muPay_Employee;
+
+-- Each revision of each employee, with the master's fields.
+create view vaPay_Employee as
+select m.iMasterId, m.sName, m.iEmployeeStatus, m.iStatus, m.bGroup, r.iRevisionId, r.iRevisionDate, r.iPayGroup, r.dLastWorkingDate
+from mPay_Employee m inner join muPay_Employee r on r.iMasterId = m.iMasterId;
+
+-- The employees as the combo lists (link 2996) show them, with the day of their first revision.
+create view vPay_EmployeeCombo as
+select m.iMasterId, m.sName, (select min(r.iRevisionDate) from muPay_Employee r where r.iMasterId = m.iMasterId) iRevisionDate
+from mPay_Employee m;
+
+-- The employees' names by language.
+create table mPay_EmployeeLanguage (
+    iMasterId int not null,
+    iLanguageId int not null,
+    sName nvarchar(200),
+    primary key (iMasterId, iLanguageId)
+);
+
+-- The employee statuses are list items of type 9074, iReferenceValue their kind.
+alter table tPay_ListMaster add iTypeId int;
+
+alter table tPay_ListMaster add iReferenceValue int;
+
+-- The pay groups, and the leave template of each revision.
+create table cPay_PayGroup (
+    iPayGroupId int not null primary key
+);
+
+alter table cPay_PayGroup_Details add iLeaveId int;
+
+-- The leave templates and their leave groups: each group (iLeaveDetailsId) grants iTotalLeaves days of a leave
+-- component from dDateOfRevision on, may leave weekly offs and public holidays out of the days taken, and may be
+-- encashed.
+create table cPay_Leave (
+    iTemplateId int not null primary key
+);
+
+create table cPay_Leave_Details (
+    iLeaveDetailsId int not null primary key,
+    iTemplateId int not null,
+    iComponentId int not null,
+    dDateOfRevision int not null,
+    iExcludeWeeklyOffs int,
+    iExcludePublicHolidays int,
+    iTotalLeaves int,
+    bEncashable bit
+);
+
+create table cPay_ComponentsLanguage (
+    iComponentId int not null,
+    iLanguageId int not null,
+    primary key (iComponentId, iLanguageId)
+);
+
+-- The leave applications: document number (field 76868), date, leave component and group, and the applicant's
+-- other entries.
+alter table tPay_LeaveApplication add sDocNo nvarchar(50);
+
+alter table tPay_LeaveApplication add dDate int;
+
+alter table tPay_LeaveApplication add iLeaveType int;
+
+alter table tPay_LeaveApplication add iLeaveGroupType int;
+
+alter table tPay_LeaveApplication add iPaymentType int;
+
+alter table tPay_LeaveApplication add sContactNumber nvarchar(50);
+
+alter table tPay_LeaveApplication add iSubEmployee int;
+
+alter table tPay_LeaveApplication add sAddress nvarchar(500);
+
+alter table tPay_LeaveApplication add sReasonForLeave nvarchar(500);
+
+alter table tPay_LeaveApplication add bIsExcelPlugIn bit;
+
+-- The leave encashments (document number field 76869) of the pay periods, with the days encashed of each leave
+-- component.
+create table tPay_LeaveEncashment (
+    iTransId int identity(1,1) primary key,
+    sDocNo nvarchar(50),
+    iEmpId int,
+    dDate int,
+    iPayFrequencyPeriodId int,
+    iPaymentType int,
+    sRemarks nvarchar(500)
+);
+
+create table tPay_LeaveEncashment_Details (
+    iTransId int not null,
+    iLeaveType int not null,
+    fEncash decimal(10,2),
+    primary key (iTransId, iLeaveType)
 );

@@ -79,7 +79,7 @@ namespace HrmsApi.Controllers
 
                 List<ValueNamePair> model = lstLeaveGroup.Where(x => x.Id == leaveDetails[0].Key.ToString()).ToList();
                 leaves.LeaveType = model[0].Value;
-                paydates = _PayFrequency_PeriodRepository.GetPayFrequencyID(Convert.ToInt32(model[0].Value3), Convert.ToInt64(leaves.FromDate));
+                paydates = _PayFrequency_PeriodRepository.GetPayFrequencyID(Convert.ToInt32(new AirticketEncashController().GetPayFRequencyId(Convert.ToInt32(leaves.EmpId), Convert.ToInt64(leaves.FromDate), 0)), Convert.ToInt64(leaves.FromDate));
                 leaves.ToDate = leaves.FromDate;
                 int count = 0;
                 float DateDiff = FPayDate.DateDiff(paydates[1], paydates[2], DateInterval.Day,false);
@@ -89,7 +89,7 @@ namespace HrmsApi.Controllers
                     errorinsert.Add(new Tuple<int, string>(0, "Leaves are more than selected month working days"));
                     return errorinsert;
                 }
-                if (Helper.GetBoolValue(model[0].Value1))
+                if (Helper.GetBoolValue(model[0].Value1) || Helper.GetBoolValue(model[0].Value2))
                 {
 
                     while (i < Convert.ToInt64(leaveDetails[0].Value))
@@ -98,60 +98,60 @@ namespace HrmsApi.Controllers
                         Int64 ToDate = Convert.ToInt64(leaves.ToDate);
                         int iComponentId = Convert.ToInt32(model[0].Value3);
                         int EmpId = Convert.ToInt32(leaves.EmpId);
-                        weeklyOffs = _EmployeeRepository.getWeeklyOffs(EmpId, ToDate, ToDate, payrollCalculationDetailsId, iComponentId, 0, null);
-                        publicHoliday = _EmployeeRepository.getPublicHolidays(EmpId, ToDate, ToDate, payrollCalculationDetailsId, iComponentId, 0, null);
+                        weeklyOffs = Helper.GetBoolValue(model[0].Value1) ? _EmployeeRepository.getWeeklyOffs(EmpId, ToDate, ToDate, payrollCalculationDetailsId, iComponentId, 0, null) : new List<long>();
+                        publicHoliday = Helper.GetBoolValue(model[0].Value2) ? _EmployeeRepository.getPublicHolidays(EmpId, ToDate, ToDate, payrollCalculationDetailsId, iComponentId, 0, null) : new List<long>();
                         if (weeklyOffs.Count() > 0 && publicHoliday.Count() > 0)
                         {
                             if ((weeklyOffs[0] == FromDate))
                             {
-                                leaves.FromDate = (FromDate + 1).ToString();
+                                leaves.FromDate = FPayDate.GetNextDay(FromDate).ToString();
                                 leaves.ToDate = leaves.FromDate;
                                 count++;
                             }
                             else
                             {
-                                leaves.ToDate = (ToDate + 1).ToString();
+                                leaves.ToDate = FPayDate.GetNextDay(ToDate).ToString();
                             }
                         }
                         else if (weeklyOffs.Count() > 0)
                         {
                             if ((weeklyOffs[0] == FromDate))
                             {
-                                leaves.FromDate = (FromDate + 1).ToString();
+                                leaves.FromDate = FPayDate.GetNextDay(FromDate).ToString();
                                 leaves.ToDate = leaves.FromDate;
                                 count++;
                             }
                             else
                             {
-                                leaves.ToDate = (ToDate + 1).ToString();
+                                leaves.ToDate = FPayDate.GetNextDay(ToDate).ToString();
                             }
                         }
                         else if (publicHoliday.Count() > 0)
                         {
                             if ((publicHoliday[0] == FromDate))
                             {
-                                leaves.FromDate = (FromDate + 1).ToString();
+                                leaves.FromDate = FPayDate.GetNextDay(FromDate).ToString();
                                 leaves.ToDate = leaves.FromDate;
                                 count++;
                             }
                             else
                             {
-                                leaves.ToDate = (ToDate + 1).ToString();
+                                leaves.ToDate = FPayDate.GetNextDay(ToDate).ToString();
                             }
                         }
                         else
                         {
-                            leaves.ToDate = (ToDate + 1).ToString();
+                            leaves.ToDate = FPayDate.GetNextDay(ToDate).ToString();
                             i++;
                         }
                     }
-                    leaves.ToDate = (Convert.ToInt64(leaves.ToDate) - 1).ToString();
+                    leaves.ToDate = FPayDate.GetPreviousDay(Convert.ToInt64(leaves.ToDate)).ToString();
 
 
                 }
                 else
                 {
-                    leaves.ToDate = (Convert.ToInt64(leaves.FromDate) + Convert.ToInt64(leaveDetails[0].Value) - 1).ToString();
+                    leaves.ToDate = FPayDate.DateToInt(FPayDate.IntToDate(Convert.ToInt64(leaves.FromDate)).Value.AddDays(Convert.ToInt64(leaveDetails[0].Value) - 1)).ToString();
                 }
                 if (Convert.ToInt64(leaves.ToDate) > paydates[2])
                 {
@@ -165,7 +165,7 @@ namespace HrmsApi.Controllers
                 leavereqest.componentId = leaveDetails[0].Key;
                 leavereqest.NoOfLeaves = leaveDetails[0].Value;
                 lstLeavesDates.Add(leavereqest);
-                leaves.FromDate = (Convert.ToInt64(leaves.ToDate) + 1).ToString();
+                leaves.FromDate = FPayDate.GetNextDay(Convert.ToInt64(leaves.ToDate)).ToString();
             }
             for (int iLeaveIndex = 0; iLeaveIndex < lstLeavesDates.Count(); iLeaveIndex++)
             {
@@ -208,7 +208,7 @@ namespace HrmsApi.Controllers
                     objValuePair = (LeaveApplicationView)leaveApplication.GetInnerLoad(vNameFormLoad);
                     if (objValuePair.LeaveApplication_DetailsViewList[0].fUsedNow < lstLeavesDates[iLeaveIndex].NoOfLeaves)
                     {
-                        errorinsert.Add(new Tuple<int, string>(lstLeavesDates[iLeaveIndex].componentId, " can not be more than " + objValuePair.LeaveApplication_DetailsViewList[0].iTotalLeaves));
+                        errorinsert.Add(new Tuple<int, string>(lstLeavesDates[iLeaveIndex].componentId, " can not be more than " + objValuePair.LeaveApplication_DetailsViewList[0].fUsedNow));
                     }
                     if (errorinsert.Count() == 0)
                     {

@@ -73,7 +73,7 @@ namespace HrmsApi.Controllers
                         {
                             if (emptyError.ErrorMessage != null)
                             {
-                                returnValues.Add(lineno, emptyError.ErrorMessage);
+                                returnValues.Add(lineno++, emptyError.ErrorMessage);
                             }
                         }
                     }
@@ -87,7 +87,7 @@ namespace HrmsApi.Controllers
                 {
                     foreach (ValidationResult validation in results)
                     {
-                        returnValues.Add(lineno, validation.ErrorMessage);
+                        returnValues.Add(lineno++, validation.ErrorMessage);
 
                     }
                 }
@@ -97,7 +97,7 @@ namespace HrmsApi.Controllers
             {
                 foreach (ValidationResult validation in results)
                 {
-                    returnValues.Add(lineno, validation.ErrorMessage);
+                    returnValues.Add(lineno++, validation.ErrorMessage);
 
                 }
             }

@@ -244,5 +244,18 @@ namespace HrmsApi.Models
         {
             return FPayDate.IntToDate(MonthStart(iDate)).Value.ToString("MMMM yyyy", CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The leave groups, with their settings and the employee's balance, of the employee's leave component at the
+        /// date; the JSON names them iEmpId, iLeaveType (0 or none: every component) and dDate (an int date).
+        /// </summary>
+        public ResponseDS GetLeaveGroup(string json)
+        {
+            Dictionary<string, object> parameters = Helper.JSONToObject<Dictionary<string, object>>(json);
+            List<LeaveGroup_DetailsDs> groups = Factory.GetObject<ILeave_DetailsRepository>("Leave_DetailsRepository").FindBy_LeaveGrouping(null,
+                Helper.GetIntValue(Helper.GetDictionaryValue(parameters, "iEmpId")), Helper.GetIntValue(Helper.GetDictionaryValue(parameters, "iLeaveType")),
+                Helper.GetIntValue(Helper.GetDictionaryValue(parameters, "dDate")));
+            return new ResponseDS { count = groups.Count, records = groups, status = 1 };
+        }
     }
 }

@@ -29,6 +29,10 @@ namespace Focus.HRMS.Infrastructure
             { "cPay_PageViewFieldRepository", () => new PageViewFieldRepository() },
             { "LayoutRepository", () => new LayoutRepository() },
             { "ComponentsService", () => new ComponentsService() },
+            { "LeaveApplicationRepository", () => new LeaveApplicationRepository() },
+            { "PayFrequency_PeriodRepository", () => new PayFrequency_PeriodRepository() },
+            { "Leave_DetailsRepository", () => new Leave_DetailsRepository() },
+            { "LeavesPreferenceService", () => new LeavesPreferenceService() },
         };
 
         /// <summary>

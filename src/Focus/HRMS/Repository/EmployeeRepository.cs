@@ -61,5 +61,21 @@ namespace Focus.HRMS.Repository
                 "select top 1 dLastWorkingDate from muPay_Employee where iMasterId = @p0 order by iRevisionId desc", iEmpId);
             return rows.Count == 0 ? 0 : Helper.GetIntValue(rows[0]["dLastWorkingDate"]);
         }
+
+        /// <summary>
+        /// The weekly offs of the time cards' calendar (SwipeCardModel.WeeklyOffList).
+        /// </summary>
+        public List<long> getWeeklyOffs(int iEmpId, long dFromDate, long dToDate, int iPayrollCalculationDetailsId, int iPayGroupId, int iLeaveTypeId, string sCompanyCode = null)
+        {
+            return new Focus.HRMS.UI.Models.SwipeCardModel().WeeklyOffList(iEmpId, dFromDate, dToDate, 0, iPayGroupId, iLeaveTypeId, sCompanyCode);
+        }
+
+        /// <summary>
+        /// The public holidays of the time cards' calendar (SwipeCardModel.PublicHolidaysList).
+        /// </summary>
+        public List<long> getPublicHolidays(int iEmpId, long dFromDate, long dToDate, int iPayrollCalculationDetailsId, int iPayGroupId, int iLeaveTypeId, string sCompanyCode = null)
+        {
+            return new Focus.HRMS.UI.Models.SwipeCardModel().PublicHolidaysList(iEmpId, dFromDate, dToDate, 0, iPayGroupId, iLeaveTypeId, sCompanyCode);
+        }
     }
 }

@@ -25,5 +25,19 @@ namespace Focus.HRMS.DS.Repository
         /// The employee's last working day in the latest revision; 0 when none is set.
         /// </summary>
         long LastWorkingDate(int iEmpId);
+
+        /// <summary>
+        /// The days from dFromDate through dToDate that fall on the weekly offs of the pay group, or of the employee's
+        /// pay group when iPayGroupId is 0, in the database of sCompanyCode (null: the logged-in company).
+        /// iPayrollCalculationDetailsId and iLeaveTypeId do not narrow the list.
+        /// </summary>
+        List<long> getWeeklyOffs(int iEmpId, long dFromDate, long dToDate, int iPayrollCalculationDetailsId, int iPayGroupId, int iLeaveTypeId, string sCompanyCode = null);
+
+        /// <summary>
+        /// The public holidays (not the optional ones) from dFromDate through dToDate of the pay group, or of the
+        /// employee's pay group when iPayGroupId is 0, in the database of sCompanyCode (null: the logged-in company).
+        /// iPayrollCalculationDetailsId and iLeaveTypeId do not narrow the list.
+        /// </summary>
+        List<long> getPublicHolidays(int iEmpId, long dFromDate, long dToDate, int iPayrollCalculationDetailsId, int iPayGroupId, int iLeaveTypeId, string sCompanyCode = null);
     }
 }
