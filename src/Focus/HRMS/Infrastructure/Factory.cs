@@ -31,6 +31,10 @@ namespace Focus.HRMS.Infrastructure
             { "ComponentsService", () => new ComponentsService() },
             { "DashboardRepository", () => new DashboardRepository() },
             { "PayBatchRepository", () => new PayBatchRepository() },
+            { "LeaveApplicationRepository", () => new LeaveApplicationRepository() },
+            { "PayFrequency_PeriodRepository", () => new PayFrequency_PeriodRepository() },
+            { "Leave_DetailsRepository", () => new Leave_DetailsRepository() },
+            { "LeavesPreferenceService", () => new LeavesPreferenceService() },
         };
 
         /// <summary>
