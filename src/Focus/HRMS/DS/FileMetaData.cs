@@ -10,5 +10,15 @@ namespace Focus.HRMS.DS
         public int TransId { get; set; }
 
         public int iType { get; set; }
+
+        public string Id { get; set; }
+
+        public string CreatedBy { get; set; }
+
+        public string CreatedDate { get; set; }
+
+        public string ContentType { get; set; }
+
+        public string iFieldId { get; set; }
     }
 }

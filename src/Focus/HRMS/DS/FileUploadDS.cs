@@ -26,5 +26,9 @@ namespace Focus.HRMS.DS
         public byte[] DataByteArray { get; set; }
 
         public FileMetaData fileMetaData { get; set; }
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
     }
 }

@@ -122,5 +122,34 @@ namespace Focus.HRMS.DS
                 return FAppContext.sessionDTO.CompanyCode;
             }
         }
+
+        /// <summary>
+        /// The language of the login (0 the base language).
+        /// </summary>
+        public static int GetLanguageId
+        {
+            get { return FAppContext.sessionDTO == null ? 0 : FAppContext.sessionDTO.globalPref.LanguageId; }
+        }
+
+        /// <summary>
+        /// The id of the logged-in session's company.
+        /// </summary>
+        public static int GetCompanyID
+        {
+            get { return GetCompanyId(GetCompanyCode); }
+        }
+
+        /// <summary>
+        /// The value as a boolean: true, "true" or a number other than 0; null and DBNull give false.
+        /// </summary>
+        public static bool GetBoolValue(object value)
+        {
+            bool result;
+            if (value is bool)
+                return (bool)value;
+            if (value is string && bool.TryParse((string)value, out result))
+                return result;
+            return GetIntValue(value) != 0;
+        }
     }
 }

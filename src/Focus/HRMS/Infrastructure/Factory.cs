@@ -19,6 +19,9 @@ namespace Focus.HRMS.Infrastructure
             { "GeneralService", () => new GeneralService() },
             { "EmployeeRepository", () => new EmployeeRepository() },
             { "ComponentsRepository", () => new ComponentsRepository() },
+            { "CandidateService", () => new CandidateService() },
+            { "LayoutRepository", () => new LayoutRepository() },
+            { "InitiateTrainingEvaluationRepository", () => new InitiateTrainingEvaluationRepository() },
         };
 
         /// <summary>
@@ -30,6 +33,30 @@ namespace Focus.HRMS.Infrastructure
             if (!registry.TryGetValue(name, out create))
                 throw new KeyNotFoundException("No object is registered under the name " + name);
             return (T)create();
+        }
+
+        private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>
+        {
+            { "EmployeeTranPromoIncreamentService", typeof(EmployeeTranPromoIncreamentService) },
+        };
+
+        /// <summary>
+        /// Creates the object registered under the given name with the given constructor arguments.
+        /// </summary>
+        public static T GetObject<T>(string name, object[] args)
+        {
+            Type type;
+            if (!types.TryGetValue(name, out type))
+                throw new KeyNotFoundException("No object is registered under the name " + name);
+            return (T)Activator.CreateInstance(type, args);
+        }
+
+        /// <summary>
+        /// Creates an object of the type itself.
+        /// </summary>
+        public static T GetObject<T>() where T : new()
+        {
+            return new T();
         }
     }
 }

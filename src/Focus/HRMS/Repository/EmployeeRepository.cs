@@ -1,7 +1,10 @@
 using Focus.Common.DataStructs;
 using Focus.HRMS.DS;
 using Focus.HRMS.DS.Repository;
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace Focus.HRMS.Repository
 {
@@ -39,6 +42,56 @@ namespace Focus.HRMS.Repository
                 ExtraInfo = Helper.GetStringValue(p["sFilterSource"])
             }));
             return columns;
+        }
+
+        public EmployeeRevisionDS GetLatestRevision(int iEmployeeId)
+        {
+            List<RowValue> rows = CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                "select * from mPay_EmployeeRevisions where iMasterId = @p0 and iRevisionId = (select max(iRevisionId) from mPay_EmployeeRevisions where iMasterId = @p0)",
+                iEmployeeId);
+            if (rows.Count == 0)
+                return null;
+            EmployeeRevisionDS revision = new EmployeeRevisionDS
+            {
+                iMasterId = iEmployeeId,
+                iRevisionId = Helper.GetIntValue(rows[0]["iRevisionId"]),
+                iRevisionDate = Helper.GetIntValue(rows[0]["iRevisionDate"]),
+                iBranchId = Helper.GetIntValue(rows[0]["iBranchId"]),
+                iDepartmentId = Helper.GetIntValue(rows[0]["iDepartmentId"]),
+                iDesignationId = Helper.GetIntValue(rows[0]["iDesignationId"]),
+                iGradeId = Helper.GetIntValue(rows[0]["iGradeId"]),
+            };
+            revision.Components = CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                    "select iComponentId, fAmount from mPay_EmployeeRevisionComponents where iMasterId = @p0 and iRevisionId = @p1", iEmployeeId, revision.iRevisionId)
+                .ToDictionary(p => Helper.GetIntValue(p["iComponentId"]), p => Convert.ToDecimal(p["fAmount"] ?? 0m, CultureInfo.InvariantCulture));
+            return revision;
+        }
+
+        public void SaveRevision(EmployeeRevisionDS revision)
+        {
+            CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                @"insert into mPay_EmployeeRevisions (iMasterId, iRevisionId, iRevisionDate, iBranchId, iDepartmentId, iDesignationId, iGradeId)
+                values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                revision.iMasterId, revision.iRevisionId, revision.iRevisionDate, revision.iBranchId, revision.iDepartmentId, revision.iDesignationId, revision.iGradeId);
+            foreach (KeyValuePair<int, decimal> component in revision.Components)
+                CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                    "insert into mPay_EmployeeRevisionComponents (iMasterId, iRevisionId, iComponentId, fAmount) values (@p0, @p1, @p2, @p3)",
+                    revision.iMasterId, revision.iRevisionId, component.Key, component.Value);
+        }
+
+        public int SaveTranPromoIncrement(EmployeeTranPromoIncreamentDS change, int iRevisionId, int iCreatedBy)
+        {
+            return Helper.GetIntValue(CommonMethodsRepository.Query(Helper.GetCompanyCode,
+                @"insert into tPay_EmpTranPromoIncrement (iEmployeeId, iType, dEffectiveDate, iRevisionId, sRemarks, iCreatedBy, dCreatedDate)
+                values (@p0, @p1, @p2, @p3, @p4, @p5, getdate()); select scope_identity() as iTransId",
+                change.iEmployeeId, change.iType, change.dEffectiveDate, iRevisionId, change.sRemarks, iCreatedBy)[0]["iTransId"]);
+        }
+
+        public List<int> GetUnknownComponents(IEnumerable<int> componentIds)
+        {
+            HashSet<int> known = new HashSet<int>(CommonMethodsRepository.Query(Helper.GetCompanyCode, "select iComponentId from cPay_Components")
+                .Select(p => Helper.GetIntValue(p["iComponentId"])));
+            return componentIds.Where(p => !known.Contains(p)).ToList();
         }
     }
 }

@@ -65,5 +65,25 @@ namespace Focus.HRMS.DS.Repository
                 return new List<RowValue>();
             }
         }
+
+        public List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, out string sError, object[] values)
+        {
+            sError = string.Empty;
+            try
+            {
+                return Query(sCompanyCode, sQuery, values ?? new object[0]);
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                Logger.Error(ex);
+                return new List<RowValue>();
+            }
+        }
+
+        public List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError)
+        {
+            return GetRowValuesDirect(sQuery, Helper.GetCompanyCode, ref sError);
+        }
     }
 }

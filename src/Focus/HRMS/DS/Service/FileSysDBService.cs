@@ -58,5 +58,38 @@ namespace Focus.HRMS.DS.Service
             return field != null && string.Equals(Convert.ToString(((JValue)field).Value, CultureInfo.InvariantCulture),
                 Convert.ToString(value, CultureInfo.InvariantCulture), StringComparison.Ordinal);
         }
+
+        public FileSystemDBResponse UploadFile(FileSystemDBRequest request)
+        {
+            FileSystemDBResponse response = new FileSystemDBResponse();
+            try
+            {
+                FileUploadDS file = (FileUploadDS)request.DataObject;
+                string id = Guid.NewGuid().ToString("N");
+                byte[] content;
+                if (file.Data != null)
+                {
+                    using (MemoryStream memoryStream = new MemoryStream())
+                    {
+                        file.Data.CopyTo(memoryStream);
+                        content = memoryStream.ToArray();
+                    }
+                }
+                else
+                    content = file.DataByteArray ?? new byte[0];
+                JObject document = JObject.FromObject(file);
+                document.Remove("DataByteArray");
+                document.AddFirst(new JProperty("_id", id));
+                Directory.CreateDirectory(StorePath);
+                File.WriteAllBytes(Path.Combine(StorePath, id + ".dat"), content);
+                File.WriteAllText(Path.Combine(StorePath, id + ".json"), document.ToString());
+                response.DataObject = id;
+            }
+            catch (Exception ex)
+            {
+                response.ErrorObject = ex;
+            }
+            return response;
+        }
     }
 }

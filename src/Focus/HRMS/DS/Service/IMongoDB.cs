@@ -12,5 +12,11 @@ namespace Focus.HRMS.DS.Service
         /// as a List of FileUploadDS in DataObject.
         /// </summary>
         FileSystemDBResponse FindAll(FileSystemDBRequest request);
+
+        /// <summary>
+        /// Stores the FileUploadDS of DataObject (its Data, else its DataByteArray) with its fields and metadata;
+        /// the answer's DataObject is the stored file's id.
+        /// </summary>
+        FileSystemDBResponse UploadFile(FileSystemDBRequest request);
     }
 }

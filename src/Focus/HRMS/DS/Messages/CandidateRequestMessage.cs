@@ -1,0 +1,7 @@
+namespace Focus.HRMS.DS.Messages
+{
+    public class CandidateRequestMessage
+    {
+        public CandidateDS candidateDS { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Focus.Security.DataStructs
+{
+    public enum ScreenViewType
+    {
+        MainView = 1,
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace HrmsApi.Tests
+{
+    /// <summary>
+    /// The public methods of the models that take no arguments or only text, called through GET /Transaction by reflection.
+    /// </summary>
+    [Collection("site")]
+    public class ModelsByReflectionTests
+    {
+        private readonly SiteFixture site;
+        private readonly HttpClient client;
+
+        public ModelsByReflectionTests(SiteFixture site)
+        {
+            this.site = site;
+            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 15301, 'models15301', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 15301)");
+            client = site.Client();
+            Assert.Equal(1, (int)SiteFixture.Authorize(client, "models15301", "pw", "010")["status"]);
+        }
+
+        private JToken Call(string className, string methodName, string csvParams = null)
+        {
+            var json = SiteFixture.Json(client.GetAsync("Transaction?sNamespace=HrmsApi.Models&sAssemblyName=HrmsApi&sClassName=" + className
+                + "&sMethodName=" + methodName + (csvParams == null ? "" : "&csvParams=" + csvParams)).Result);
+            Assert.Equal(1, (int)json["status"]);
+            return json["records"];
+        }
+
+        private void Sql(string sql, params object[] args) => site.Sql("010", sql, args);
+
+        [Fact]
+        public void JobRecruitmentListsOpeningsPositionsRoundsRecruitersFieldsAndLanguages()
+        {
+            Sql("insert into mPay_JobOpening (iJobOpeningId, sName, iPositionId, sLocation, iRequired) values (15311, 'Opening 15311', 15312, 'Chennai', 1)");
+            Sql("insert into mPay_Position (iPositionId, sName) values (15312, 'Accountant 15312')");
+            Sql("insert into mPay_InterviewRound (iRoundId, sName) values (15313, 'Technical 15313')");
+            Sql("insert into mPay_Recruiter (iRecruiterId, sName) values (15314, 'Meena 15314')");
+            Sql("insert into cPay_CandidateFields (iFieldId, iDataTypeId, sFieldName, sCaption) values (15315, 0, 'sMobileNo', 'Mobile 15315')");
+            Sql("insert into cPay_JobOpeningReportFields (iFieldId, sFieldName, sCaption) values (15316, 'sLocation', 'Location 15316')");
+            Sql("insert into cCore_LanguageSupported (iLanguageId, sDescription) values (15317, 'Marathi 15317')");
+
+            Assert.Equal("Opening 15311", (string)Call("JobRecruitment", "GetJobOpeningList")["15311"]);
+            Assert.Equal("Accountant 15312", (string)Call("JobRecruitment", "GetPositionList")["15312"]);
+            Assert.Equal("Technical 15313", (string)Call("JobRecruitment", "GetRoundList")["15313"]);
+            Assert.Equal("Meena 15314", (string)Call("JobRecruitment", "GetRecuritmentList")["15314"]);
+            var field = new JObject { ["Item1"] = 0, ["Item2"] = "sMobileNo", ["Item3"] = "Mobile 15315" };
+            Assert.Equal(field, Call("JobRecruitment", "GetFieldsData")["15315"]);
+            Assert.Equal(field, Call("JobRecruitment", "GetJobOpeningData")["15315"]);
+            Assert.Equal(new JObject { ["Item1"] = "sLocation", ["Item2"] = "Location 15316" }, Call("JobRecruitment", "GetJobOpeningReportFieldsList")["15316"]);
+            Assert.Equal("Marathi 15317", (string)Call("JobRecruitment", "GetLanguagesList", "010")["15317"]);
+        }
+
+        [Fact]
+        public void MasterTypesListsModulesTheirRenamedLabelsAndTheAssessmentYears()
+        {
+            Sql("insert into cPay_Modules (iModuleId, sModuleName) values (15321, 'Expense claims 15321')");
+            Sql("insert into cPay_RenameLabels (iModuleId, iFieldId, sFieldName, sCaption) values (15321, 15322, 'sNarration', 'Purpose')");
+            Sql("insert into mPay_AssessmentMaster (iMasterId, sName) values (15323, '2024-2025')");
+
+            Assert.Equal("Expense claims 15321", (string)Call("MasterTypes", "GetModuleTypes")["15321"]);
+            Assert.Equal(new JObject { ["iModuleId"] = 15321, ["sModuleName"] = "Expense claims 15321", ["iFieldId"] = 15322, ["sFieldName"] = "sNarration", ["sCaption"] = "Purpose" },
+                Call("MasterTypes", "GetEachModuleFieldData").Single(p => (int)p["iModuleId"] == 15321));
+            Assert.Equal("2024-2025", (string)Call("MasterTypes", "GetAssessmentMaster")["15323"]);
+        }
+
+        [Fact]
+        public void UsersModelGivesTheUsersWithoutTheGroupsAndTheRoles()
+        {
+            Sql("insert into mSec_Roles (iRoleId, sRoleName) values (15331, 'Approvers 15331')");
+            Sql("insert into mSec_UserGroups (iGroupId, sName) values (15332, 'Group 15332')");
+
+            var records = Call("UsersModel", "GetUsersAndRoles");
+
+            Assert.Equal("models15301", (string)records["Users"].Single(p => (int)p["ID"] == 15301)["Name"]);
+            Assert.DoesNotContain(records["Users"], p => (string)p["Name"] == "Group 15332");
+            Assert.Equal("Approvers 15331", (string)records["Roles"].Single(p => (int)p["ID"] == 15331)["Name"]);
+        }
+
+        [Fact]
+        public void ProfileModelGroupsTheListScreensByApplicationAndGivesTheCompanyId()
+        {
+            Sql("insert into cCore_MasterTypes (iMasterTypeId, sName) values (15341, 'Cost centre 15341'), (15342, 'Project 15342'), (15343, 'Ledger 15343')");
+            Sql("insert into cPay_MasterTypeApps (iMasterTypeId, iModuleId, iAppId, sAppName, bERPModule) values (15341, 15340, 15340, 'Payroll 15340', 0), (15342, 15340, 15340, 'Payroll 15340', 0), (15343, 15340, 15349, 'Finance 15349', 1)");
+
+            var app = Call("ProfileModel", "GetListMasters").Single(p => (int)p["iTypeId"] == 15340);
+
+            Assert.Equal("Payroll 15340", (string)app["ModuleName"]);
+            Assert.Equal(new[] { "Cost centre 15341", "Project 15342" }, app["cutomizationscrrenlst"].Select(p => (string)p["sScreenName"]));
+            Assert.Equal(36, (int)Call("ProfileModel", "GetCompanyId"));
+        }
+    }
+}
