@@ -18,3 +18,10 @@ namespace Focus.Company.DataStructures { }
 namespace Focus.Company.BusinessLogic { }
 namespace Focus.Printing { }
 namespace Focus.Transactions.BL { }
+// Imported by the user, profile, authorisation and master models.
+namespace Focus.Export { }
+namespace Focus.RD.DataStructs { }
+namespace Focus.Templates.DataStructs { }
+namespace Focus.Company.DataStructs { }
+namespace Focus8W.Areas.Messages.Models.Templates { }
+namespace HrmsApi.Custom { }

@@ -1,3 +1,4 @@
+
 namespace Focus.HRMS.DS
 {
     /// <summary>
@@ -21,5 +22,9 @@ namespace Focus.HRMS.DS
         public string Value3 { get; set; }
 
         public string Value4 { get; set; }
+
+        public string Value { get; set; }
+
+        public string Id { get; set; }
     }
 }

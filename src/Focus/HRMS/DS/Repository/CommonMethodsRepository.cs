@@ -109,5 +109,20 @@ namespace Focus.HRMS.DS.Repository
                 throw;
             }
         }
+
+        public List<RowValue> GetRowValuesDirect(string sQuery, string sCompanyCode, out string sError, object[] values)
+        {
+            sError = string.Empty;
+            try
+            {
+                return Query(sCompanyCode, sQuery, values ?? new object[0]);
+            }
+            catch (Exception ex)
+            {
+                sError = ex.Message;
+                Logger.Error(ex);
+                return new List<RowValue>();
+            }
+        }
     }
 }

@@ -39,5 +39,25 @@ namespace Focus.HRMS.DS.Repository
         /// iPayrollCalculationDetailsId and iLeaveTypeId do not narrow the list.
         /// </summary>
         List<long> getPublicHolidays(int iEmpId, long dFromDate, long dToDate, int iPayrollCalculationDetailsId, int iPayGroupId, int iLeaveTypeId, string sCompanyCode = null);
+
+        /// <summary>
+        /// The employee's latest revision with its salary components; null when the employee has none.
+        /// </summary>
+        EmployeeRevisionDS GetLatestRevision(int iEmployeeId);
+
+        /// <summary>
+        /// Adds the revision with its salary components.
+        /// </summary>
+        void SaveRevision(EmployeeRevisionDS revision);
+
+        /// <summary>
+        /// Records an increment, transfer or promotion and the revision it made; returns the record's id.
+        /// </summary>
+        int SaveTranPromoIncrement(EmployeeTranPromoIncreamentDS change, int iRevisionId, int iCreatedBy);
+
+        /// <summary>
+        /// The ids among the given ones that are no payroll component.
+        /// </summary>
+        List<int> GetUnknownComponents(IEnumerable<int> componentIds);
     }
 }
