@@ -1,7 +1,8 @@
 -- The company database (Focus8 followed by the company code) in its plainest working form:
 -- only the tables and columns that the site's code reads or writes.
 
--- The employee master, with each employee's self-service login and the ERP user linked to the employee.
+-- The employee master, with each employee's self-service login and the ERP user linked to the employee; iStatus 5 marks
+-- a deleted record, bGroup a group of employees.
 create table mPay_Employee (
     iMasterId int not null primary key,
     sName nvarchar(200),
@@ -12,17 +13,35 @@ create table mPay_Employee (
     iRoleId int,
     iUserId int,
     bLocked bit,
-    dFirstLogin datetime
+    dFirstLogin datetime,
+    iStatus int,
+    bGroup bit
 );
 
 create view vmPay_Employee as select * from mPay_Employee;
 
--- The ERP users.
+-- The ERP users (iPasswordPolicy the policy of mSec_PasswordPolicy, iGroupId the user's group).
 create table mSec_Users (
     iUserId int not null primary key,
     sLoginName nvarchar(100) not null,
     sPassword nvarchar(100),
-    iRoleId int
+    iRoleId int,
+    sEmail nvarchar(200),
+    sMobile nvarchar(50),
+    sPhone nvarchar(50),
+    sEmailPwd nvarchar(500),
+    sDomainUser nvarchar(200),
+    sSecurityQues nvarchar(500),
+    sSecurityAnswer nvarchar(500),
+    iPasswordPolicy int,
+    iGroupId int,
+    iLockedTill int,
+    iNoOfInvalidAttempts int,
+    iOutletId int,
+    iCounterId int,
+    sAssignedRoleIds nvarchar(500),
+    sDomainRestrictions nvarchar(max),
+    imPhoto varbinary(max)
 );
 
 -- The login log: iStatus 1 for a login, 2 for a log-out.
@@ -163,14 +182,20 @@ create table tuPay_MasterTabRights (
     iActions int
 );
 
--- The revisions of the employee master: the manager each employee reports to, the pay group and the last working
--- day (int dates).
+-- The revisions of the employee master, each in force from iRevisionDate: the manager each employee reports to, the
+-- pay group, the last working day, the joining day (int dates), branch, department, designation and grade.
 create table muPay_Employee (
     iMasterId int not null,
     iRevisionId int not null,
     iReportingTo int,
     iPayGroup int,
     dLastWorkingDate int,
+    iRevisionDate int,
+    dDateofJoining int,
+    iBranchId int,
+    iDepartmentId int,
+    iDesignationId int,
+    iGradeId int,
     primary key (iMasterId, iRevisionId)
 );
 
@@ -218,6 +243,7 @@ create table cPay_PayGroup_Details (
     dDateofRevision int not null,
     iPayFrequencyId int,
     iPayTagId int,
+    iLeaveId int,
     primary key (iPayGroupId, dDateofRevision)
 );
 
@@ -274,7 +300,17 @@ create table tPay_LeaveApplication (
     dFromDate int,
     dToDate int,
     fDuration decimal(10,2),
-    iHalfDay int
+    iHalfDay int,
+    sDocNo nvarchar(50),
+    dDate int,
+    iLeaveType int,
+    iLeaveGroupType int,
+    iPaymentType int,
+    sContactNumber nvarchar(50),
+    iSubEmployee int,
+    sAddress nvarchar(500),
+    sReasonForLeave nvarchar(500),
+    bIsExcelPlugIn bit
 );
 
 -- The next document number of each document-number field.
@@ -532,7 +568,9 @@ insert into cPay_LinkMasters (iLinkId, sTableName, sValueMember, sDisplayMember,
 create table tPay_ListMaster (
     iTransId int not null primary key,
     sName nvarchar(200),
-    iListType int
+    iListType int,
+    iTypeId int,
+    iReferenceValue int
 );
 
 -- Payroll results: the amount of each component of an employee's pay for a pay date (an integer date).
@@ -681,16 +719,6 @@ create table mCore_Product (
 
 -- Leave: applications, balances, groups, encashment and return from leave.
 
--- The employee master's record status (5 deleted) and whether the record is a group of employees; the day each
--- revision is in force from and the joining day (int dates).
-alter table mPay_Employee add iStatus int;
-
-alter table mPay_Employee add bGroup bit;
-
-alter table muPay_Employee add iRevisionDate int;
-
-alter table muPay_Employee add dDateofJoining int;
-
 create view vPay_EmployeeRevisions as select iMasterId, iRevisionId, iRevisionDate from muPay_Employee;
 
 -- Each revision of each employee, with the master's fields.
@@ -711,17 +739,10 @@ create table mPay_EmployeeLanguage (
     primary key (iMasterId, iLanguageId)
 );
 
--- The employee statuses are list items of type 9074, iReferenceValue their kind.
-alter table tPay_ListMaster add iTypeId int;
-
-alter table tPay_ListMaster add iReferenceValue int;
-
 -- The pay groups, and the leave template of each revision.
 create table cPay_PayGroup (
     iPayGroupId int not null primary key
 );
-
-alter table cPay_PayGroup_Details add iLeaveId int;
 
 -- The leave templates and their leave groups: each group (iLeaveDetailsId) grants iTotalLeaves days of a leave
 -- component from dDateOfRevision on, may leave weekly offs and public holidays out of the days taken, and may be
@@ -746,28 +767,6 @@ create table cPay_ComponentsLanguage (
     iLanguageId int not null,
     primary key (iComponentId, iLanguageId)
 );
-
--- The leave applications: document number (field 76868), date, leave component and group, and the applicant's
--- other entries.
-alter table tPay_LeaveApplication add sDocNo nvarchar(50);
-
-alter table tPay_LeaveApplication add dDate int;
-
-alter table tPay_LeaveApplication add iLeaveType int;
-
-alter table tPay_LeaveApplication add iLeaveGroupType int;
-
-alter table tPay_LeaveApplication add iPaymentType int;
-
-alter table tPay_LeaveApplication add sContactNumber nvarchar(50);
-
-alter table tPay_LeaveApplication add iSubEmployee int;
-
-alter table tPay_LeaveApplication add sAddress nvarchar(500);
-
-alter table tPay_LeaveApplication add sReasonForLeave nvarchar(500);
-
-alter table tPay_LeaveApplication add bIsExcelPlugIn bit;
 
 -- The leave encashments (document number field 76869) of the pay periods, with the days encashed of each leave
 -- component.
@@ -848,20 +847,8 @@ create table cPay_JobOpeningReportFields (
     sCaption nvarchar(200)
 );
 
--- Each employee's revisions, each in force from iRevisionDate (an integer date): branch, department, designation,
--- grade, and the amounts of the salary components; and the increments (iType 1), transfers (2) and promotions (3)
--- applied, with the revision each made.
-create table mPay_EmployeeRevisions (
-    iMasterId int not null,
-    iRevisionId int not null,
-    iRevisionDate int not null,
-    iBranchId int,
-    iDepartmentId int,
-    iDesignationId int,
-    iGradeId int,
-    primary key (iMasterId, iRevisionId)
-);
-
+-- The amounts of the salary components of each revision of an employee (muPay_Employee); and the increments (iType 1),
+-- transfers (2) and promotions (3) applied, with the revision each made.
 create table mPay_EmployeeRevisionComponents (
     iMasterId int not null,
     iRevisionId int not null,
@@ -881,25 +868,7 @@ create table tPay_EmpTranPromoIncrement (
     dCreatedDate datetime
 );
 
--- The ERP users' details (iPasswordPolicy the policy of mSec_PasswordPolicy, iGroupId the user's group), and the
--- groups of users.
-alter table mSec_Users add sEmail nvarchar(200);
-alter table mSec_Users add sMobile nvarchar(50);
-alter table mSec_Users add sPhone nvarchar(50);
-alter table mSec_Users add sEmailPwd nvarchar(500);
-alter table mSec_Users add sDomainUser nvarchar(200);
-alter table mSec_Users add sSecurityQues nvarchar(500);
-alter table mSec_Users add sSecurityAnswer nvarchar(500);
-alter table mSec_Users add iPasswordPolicy int;
-alter table mSec_Users add iGroupId int;
-alter table mSec_Users add iLockedTill int;
-alter table mSec_Users add iNoOfInvalidAttempts int;
-alter table mSec_Users add iOutletId int;
-alter table mSec_Users add iCounterId int;
-alter table mSec_Users add sAssignedRoleIds nvarchar(500);
-alter table mSec_Users add sDomainRestrictions nvarchar(max);
-alter table mSec_Users add imPhoto varbinary(max);
-
+-- The groups of ERP users.
 create table mSec_UserGroups (
     iGroupId int not null primary key,
     sName nvarchar(100) not null

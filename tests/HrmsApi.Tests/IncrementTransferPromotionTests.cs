@@ -27,7 +27,7 @@ namespace HrmsApi.Tests
         private void Employee(int id)
         {
             site.Sql("010", "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (@p0, @p1, @p2, 61)", id, "Ravi " + id, "E" + id);
-            site.Sql("010", "insert into mPay_EmployeeRevisions values (@p0, 1, @p1, 1, 2, 3, 4)", id, Date(2024, 4, 1));
+            site.Sql("010", "insert into muPay_Employee (iMasterId, iRevisionId, iRevisionDate, iBranchId, iDepartmentId, iDesignationId, iGradeId) values (@p0, 1, @p1, 1, 2, 3, 4)", id, Date(2024, 4, 1));
             site.Sql("010", "insert into cPay_Components (iComponentId, sName, iType) select 15201, 'Basic 15201', 2 where not exists (select 1 from cPay_Components where iComponentId = 15201)");
             site.Sql("010", "insert into cPay_Components (iComponentId, sName, iType) select 15202, 'HRA 15202', 2 where not exists (select 1 from cPay_Components where iComponentId = 15202)");
             site.Sql("010", "insert into mPay_EmployeeRevisionComponents values (@p0, 1, 15201, 20000), (@p0, 1, 15202, 8000)", id);
@@ -42,7 +42,7 @@ namespace HrmsApi.Tests
         }
 
         private object Revision(int id, int revision, string column) =>
-            site.Sql("010", "select " + column + " from mPay_EmployeeRevisions where iMasterId = @p0 and iRevisionId = @p1", id, revision);
+            site.Sql("010", "select " + column + " from muPay_Employee where iMasterId = @p0 and iRevisionId = @p1", id, revision);
 
         private decimal Amount(int id, int revision, int component) =>
             Convert.ToDecimal(site.Sql("010", "select fAmount from mPay_EmployeeRevisionComponents where iMasterId = @p0 and iRevisionId = @p1 and iComponentId = @p2", id, revision, component));
@@ -80,7 +80,7 @@ namespace HrmsApi.Tests
                 new JObject { ["iEmployeeId"] = 15221, ["iType"] = 4, ["dEffectiveDate"] = Date(2025, 4, 1), ["iBranchId"] = 5 },
             })
                 Assert.Equal(0, Post(client, change));
-            Assert.Equal(1, Convert.ToInt32(site.Sql("010", "select count(*) from mPay_EmployeeRevisions where iMasterId = 15221")));
+            Assert.Equal(1, Convert.ToInt32(site.Sql("010", "select count(*) from muPay_Employee where iMasterId = 15221")));
         }
     }
 }

@@ -23,8 +23,5 @@ namespace Focus.HRMS.DS
 
         public string Value4 { get; set; }
 
-        public string Value { get; set; }
-
-        public string Id { get; set; }
     }
 }

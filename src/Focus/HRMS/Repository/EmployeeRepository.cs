@@ -84,7 +84,7 @@ namespace Focus.HRMS.Repository
         public EmployeeRevisionDS GetLatestRevision(int iEmployeeId)
         {
             List<RowValue> rows = CommonMethodsRepository.Query(Helper.GetCompanyCode,
-                "select * from mPay_EmployeeRevisions where iMasterId = @p0 and iRevisionId = (select max(iRevisionId) from mPay_EmployeeRevisions where iMasterId = @p0)",
+                "select * from muPay_Employee where iMasterId = @p0 and iRevisionId = (select max(iRevisionId) from muPay_Employee where iMasterId = @p0)",
                 iEmployeeId);
             if (rows.Count == 0)
                 return null;
@@ -107,8 +107,10 @@ namespace Focus.HRMS.Repository
         public void SaveRevision(EmployeeRevisionDS revision)
         {
             CommonMethodsRepository.Query(Helper.GetCompanyCode,
-                @"insert into mPay_EmployeeRevisions (iMasterId, iRevisionId, iRevisionDate, iBranchId, iDepartmentId, iDesignationId, iGradeId)
-                values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                @"insert into muPay_Employee (iMasterId, iRevisionId, iRevisionDate, iBranchId, iDepartmentId, iDesignationId, iGradeId,
+                    iReportingTo, iPayGroup, dLastWorkingDate, dDateofJoining)
+                select @p0, @p1, @p2, @p3, @p4, @p5, @p6, iReportingTo, iPayGroup, dLastWorkingDate, dDateofJoining from muPay_Employee
+                where iMasterId = @p0 and iRevisionId = (select max(iRevisionId) from muPay_Employee where iMasterId = @p0)",
                 revision.iMasterId, revision.iRevisionId, revision.iRevisionDate, revision.iBranchId, revision.iDepartmentId, revision.iDesignationId, revision.iGradeId);
             foreach (KeyValuePair<int, decimal> component in revision.Components)
                 CommonMethodsRepository.Query(Helper.GetCompanyCode,
