@@ -786,3 +786,259 @@ create table tPay_LeaveEncashment_Details (
     fEncash decimal(10,2),
     primary key (iTransId, iLeaveType)
 );
+
+-- Timesheets, overtime, pay frequencies, gross values, payroll components, shift assignment and reports.
+
+-- Columns these add to the tables above: the periods' names and locks, the pay groups' daily-input template and
+-- overtime priority, the components' abbreviations, the swipes' attendance status and leave group, the shifts'
+-- assignment document and day out, the employees' pay batch, designation and photo, the list master's codes.
+alter table cuPay_PayFrequencyPeriod_Details add sPeriodName nvarchar(100);
+alter table cuPay_PayFrequencyPeriod_Details add iLock int;
+alter table cPay_PayGroup_Details add iDailyInputId int;
+alter table cPay_PayGroup_Details add iPriorityId int;
+alter table cPay_Components add sAbbreviation nvarchar(50);
+alter table tPay_SwipeCard_Details add iHiddenStatus int;
+alter table tPay_SwipeCard_Details add sLeaveGroupName nvarchar(100);
+alter table tPay_ShiftDailyAssignment_Details add iShiftAssignmentId int;
+alter table tPay_ShiftDailyAssignment_Details add dDateOut int;
+alter table muPay_Employee add iPayBatchId int;
+alter table mPay_Employee add iDesignation int;
+alter table mPay_Employee add iPhoto varbinary(max);
+alter table tPay_ListMaster add sCode nvarchar(50);
+alter table tPay_ListMaster add sDescription nvarchar(500);
+
+-- The values of daily-input components on a swipe.
+create table tPay_SwipeCard_DailyInputs (
+    iBodyId int not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iBodyId, iComponentId)
+);
+
+-- The program settings (one row).
+create table cPay_Settings (
+    iDailyPayrollEntryType int,
+    bIsMultiSwipe int,
+    bAllowFILO int
+);
+
+-- The shifts: start and end times as (hour << 16) | (minute << 8) | second.
+create table cPay_Shifts (
+    iShiftId int not null primary key,
+    sName nvarchar(100),
+    iTimeIn int,
+    iTimeOut int
+);
+
+-- The CTC-matrix shifts: the shifts of each revision, and the tag values (by ERP module) an employee needs for it.
+create table cPay_CtcMatrixShift (
+    iCtcMatrixShiftId int not null,
+    dDateofRevision int not null,
+    iShiftId int not null,
+    primary key (iCtcMatrixShiftId, dDateofRevision, iShiftId)
+);
+
+create table cPay_CtcMatrix (
+    iCtcMatrixShiftId int not null,
+    iERPModuleId int not null,
+    sTagValue nvarchar(100),
+    primary key (iCtcMatrixShiftId, iERPModuleId)
+);
+
+-- The payroll tags, in their order: the field of each (iModuleId) and its module in the ERP.
+create table cPay_PayrollTags (
+    iSequence int not null primary key,
+    iModuleId int,
+    iERPModuleId int
+);
+
+-- The overtime priorities of the pay groups: the kinds of overtime they pay, in order.
+create table cPay_Priority_OverTime (
+    iPriorityId int not null,
+    iSequence int not null,
+    sType nvarchar(50),
+    primary key (iPriorityId, iSequence)
+);
+
+-- Overtime forms (bCompOff 1: granting compensatory off) and timesheet top-ups of daily-input components.
+create table tPay_OTForm (
+    iTransId int identity(1,1) primary key,
+    iEmpId int,
+    dDate int,
+    fHours decimal(10,2),
+    bCompOff bit
+);
+
+create table tPay_TimeSheetTopUp (
+    iEmpId int not null,
+    dDate int not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iEmpId, dDate, iComponentId)
+);
+
+-- Daily payroll inputs made from the timesheets, a record per employee and pay period with a detail per day, and
+-- their roll-up into the monthly payroll of the period, a row per employee and tag combination (sTags).
+create table tPay_DailyPayroll (
+    iTransId int identity(1,1) primary key,
+    iEmpId int,
+    iPayGroupId int,
+    iPayFrequencyPeriodId int,
+    dFromDate int,
+    dToDate int,
+    iEntryType int,
+    sOTType nvarchar(50)
+);
+
+create table tPay_DailyPayroll_Details (
+    iBodyId int identity(1,1) primary key,
+    iTransId int,
+    dDate int,
+    iShiftId int,
+    fWorkedHours decimal(10,2),
+    fNormalHours decimal(10,2),
+    fOTHours decimal(10,2),
+    fHolidayOTHours decimal(10,2),
+    fPresent decimal(4,2),
+    fLeave decimal(4,2),
+    fCompOff decimal(10,2),
+    sTags nvarchar(500)
+);
+
+create table tPay_DailyPayroll_Inputs (
+    iBodyId int not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iBodyId, iComponentId)
+);
+
+create table tPay_MonthlyPayroll (
+    iEmpId int not null,
+    iPayFrequencyPeriodId int not null,
+    sTags nvarchar(500) not null,
+    iPayGroupId int,
+    fWorkedHours decimal(10,2),
+    fNormalHours decimal(10,2),
+    fOTHours decimal(10,2),
+    fHolidayOTHours decimal(10,2),
+    fPresentDays decimal(6,2),
+    fLeaveDays decimal(6,2),
+    fCompOff decimal(10,2),
+    sBatchCode nvarchar(50),
+    primary key (iEmpId, iPayFrequencyPeriodId, sTags)
+);
+
+create table tPay_MonthlyPayroll_Inputs (
+    iEmpId int not null,
+    iPayFrequencyPeriodId int not null,
+    sTags nvarchar(500) not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iEmpId, iPayFrequencyPeriodId, sTags, iComponentId)
+);
+
+-- The employees' salary: the value of each component from dDateofRevision on.
+create table tPay_EmployeeSalary (
+    iEmpId int not null,
+    iComponentId int not null,
+    dDateofRevision int not null,
+    fValue decimal(18,2),
+    primary key (iEmpId, iComponentId, dDateofRevision)
+);
+
+-- Shift-assignment documents (iType 1 a weekly plan) and their weekly plans (iWeekDay1 Sunday to iWeekDay7 Saturday).
+create table tPay_ShiftAssignment (
+    iTransId int identity(1,1) primary key,
+    sDocNo nvarchar(50),
+    iType int,
+    dFromDate int,
+    dToDate int
+);
+
+create table tPay_ShiftWeeklyAssignment_Details (
+    iBodyId int identity(1,1) primary key,
+    iShiftAssignmentId int,
+    iEmpId int,
+    iWeekDay1 int,
+    iWeekDay2 int,
+    iWeekDay3 int,
+    iWeekDay4 int,
+    iWeekDay5 int,
+    iWeekDay6 int,
+    iWeekDay7 int
+);
+
+-- The pay settings, by name.
+create table cPay_PaySettings (
+    sName nvarchar(100) not null primary key,
+    sValue nvarchar(200)
+);
+
+-- The system parameters (iType 1 PT, 2 PF, 3 ESI, 4 ETDS, 5 gratuity) and their revisions, each revision's
+-- details as XML.
+create table cPay_SystemParameters (
+    iSysParameterId int identity(1,1) primary key,
+    iType int,
+    sName nvarchar(100),
+    sDescription nvarchar(500)
+);
+
+create table cPay_SystemParameter_Revisions (
+    iRevisionId int identity(1,1) primary key,
+    iSysParameterId int,
+    dDateOfRevision int,
+    dDateOfApplicable int,
+    sData nvarchar(max)
+);
+
+-- The templates of the components by type (as cPay_Components.iType) and the revisions of their components, each
+-- revision's details as XML.
+create table cPay_Templates (
+    iTemplateId int identity(1,1) primary key,
+    iType int,
+    sName nvarchar(100),
+    sDescription nvarchar(500),
+    bDefault bit
+);
+
+create table cPay_Template_Details (
+    iDetailsId int identity(1,1) primary key,
+    iTemplateId int,
+    iComponentId int,
+    dDateOfRevision int,
+    dDateOfApplicable int,
+    sData nvarchar(max)
+);
+
+-- The pay frequencies and their revisions; their periods are in cuPay_PayFrequencyPeriod_Details.
+create table cPay_PayFrequency (
+    iPayFrequencyId int identity(1,1) primary key,
+    sName nvarchar(100),
+    bDefault bit
+);
+
+create table cPay_PayFrequency_Details (
+    iPayFrequencyDetailsId int identity(1,1) primary key,
+    iPayFrequencyId int,
+    dDateofApplicable int,
+    dDateofRevision int,
+    iFrequencies int
+);
+
+-- The print layouts of the modules, the options of the message board's polls, and the designations.
+create table cPay_PrintLayouts (
+    iLayoutId int not null primary key,
+    iModuleId int,
+    sName nvarchar(200)
+);
+
+create table tPay_MessageBoardPollOptions (
+    iOptionId int not null primary key,
+    iMessageId int,
+    sOption nvarchar(200)
+);
+
+create table mPay_Designation (
+    iMasterId int not null primary key,
+    sName nvarchar(200)
+);

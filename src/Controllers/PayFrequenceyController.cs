@@ -19,6 +19,8 @@ namespace HrmsApi.Controllers
                                                 "LeaveApplicationRepository");
 
             string query = string.Format("select iPayFrequencyPeriodId PayFrequencyPeriodId,sPeriodName PeriodName,dFromDate FromDate,dToDate ToDate from cuPay_PayFrequencyPeriod_Details where iLock is Null or iLock!=1");
+            lstPayFrequencydates = _LeaveApplicationRepository.GetPayFrequencyPeriods(query);
+            lstPayFrequencydates.ForEach(p => lstPayFrequencey.Add(new LeavePayFrequency { PayFrequencyPeriodId = p.Item1, PeriodName = p.Item2, FromDate = p.Item3.ToString(), ToDate = p.Item4.ToString() }));
             return lstPayFrequencey;
         }
     }

@@ -74,8 +74,8 @@ namespace HrmsApi.Controllers
                             iShiftId = p.iShiftId,
                             iHiddenStatus = p.iHiddenStatus,
                             sLeaveGroupName = p.sLeaveGroupName,
-                            strFromDate = Focus.HRMS.DS.Helper.GetShortDateByFormat(p.dDateIn, "dd/mm/yyyy"),
-                            strToDate = Focus.HRMS.DS.Helper.GetShortDateByFormat(p.dDateOut, "dd/mm/yyyy"),
+                            strFromDate = Focus.HRMS.DS.Helper.GetShortDateByFormat(p.dDateIn, "dd-mm-yyyy"),
+                            strToDate = Focus.HRMS.DS.Helper.GetShortDateByFormat(p.dDateOut, "dd-mm-yyyy"),
                             DailyInputs = p.DailyInputs,
                             iTagList = p.iTagList
                         });

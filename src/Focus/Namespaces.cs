@@ -18,3 +18,5 @@ namespace Focus.Company.DataStructures { }
 namespace Focus.Company.BusinessLogic { }
 namespace Focus.Printing { }
 namespace Focus.Transactions.BL { }
+namespace Focus.Transactions.DataStructs { }
+namespace Focus.HRMS.DS.Request { }

@@ -157,7 +157,7 @@ namespace HrmsApi.Models
                 {
                     loanDS = loanDS,
                     iTemplateId = iTemplateId,
-                    iLoanDetailsId = iTemplateId,
+                    iLoanDetailsId = 0,
                     iComponentId = iComponentId
                 }) as LoanResponseMessage;
                 try

@@ -257,5 +257,52 @@ namespace HrmsApi.Models
                 Helper.GetIntValue(Helper.GetDictionaryValue(parameters, "dDate")));
             return new ResponseDS { count = groups.Count, records = groups, status = 1 };
         }
+
+        /// <summary>
+        /// For each employee of csvEmp (ids, comma-separated) that exists: the values of his salary components in
+        /// force on iDate (tPay_EmployeeSalary, the latest revision on or before it), fGross the sum of the earnings
+        /// among them, and dicComponents the value of each component of csvComponents (ids; 0 when he has none).
+        /// </summary>
+        public List<EmpGrossAndOtherComponentsDs> GetEmpGrossAndOtherComponentValue(string csvEmp, string csvComponents, long iDate)
+        {
+            List<int> lstComponents = Helper.GetStringValue(csvComponents).Split(',').Select(c => Helper.GetIntValue(c.Trim())).Where(c => c > 0).Distinct().ToList();
+            List<EmpGrossAndOtherComponentsDs> lstValues = new List<EmpGrossAndOtherComponentsDs>();
+            foreach (int iEmpId in Helper.GetStringValue(csvEmp).Split(',').Select(e => Helper.GetIntValue(e.Trim())).Where(e => e > 0).Distinct())
+            {
+                List<RowValue> employee = CommonMethodsRepository.Query(Helper.LoginCompanyCode, "select sCode from mPay_Employee where iMasterId = @p0", iEmpId);
+                if (employee.Count == 0)
+                    continue;
+                List<RowValue> salary = CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                    @"select s.iComponentId, s.fValue, c.iType from tPay_EmployeeSalary s left join cPay_Components c on c.iComponentId = s.iComponentId
+                      where s.iEmpId = @p0 and s.dDateofRevision = (select max(x.dDateofRevision) from tPay_EmployeeSalary x
+                          where x.iEmpId = s.iEmpId and x.iComponentId = s.iComponentId and x.dDateofRevision <= @p1)", iEmpId, iDate);
+                lstValues.Add(new EmpGrossAndOtherComponentsDs
+                {
+                    iEmpId = iEmpId,
+                    sEmpCode = Helper.GetStringValue(employee[0]["sCode"]),
+                    fGross = salary.Where(r => Helper.GetIntValue(r["iType"]) == (int)ComponentType.Earning).Sum(r => Helper.GetDecimalValue(r["fValue"])),
+                    dicComponents = lstComponents.ToDictionary(c => c, c => salary.Where(r => Helper.GetIntValue(r["iComponentId"]) == c).Sum(r => Helper.GetDecimalValue(r["fValue"])))
+                });
+            }
+            return lstValues;
+        }
+
+        /// <summary>
+        /// The periods of the pay frequency of the pay group's latest revision, in date order.
+        /// </summary>
+        public List<PayPeriodDS> PayFrequencyUsingPaygroup(int iPaygroup)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select iPayFrequencyPeriodId, sPeriodName, dFromDate, dToDate from cuPay_PayFrequencyPeriod_Details
+                  where iPayFrequencyId = (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc)
+                  order by dFromDate", iPaygroup)
+                .Select(r => new PayPeriodDS
+                {
+                    iPayFrequencyPeriodId = Helper.GetIntValue(r["iPayFrequencyPeriodId"]),
+                    sPeriodName = Helper.GetStringValue(r["sPeriodName"]),
+                    dFromDate = Helper.GetIntValue(r["dFromDate"]),
+                    dToDate = Helper.GetIntValue(r["dToDate"])
+                }).ToList();
+        }
     }
 }

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using LoggerDS = Focus.HRMS.DS.Common.Logger;
+using Infrastructure = Focus.HRMS.Infrastructure;
 
 
 namespace HrmsApi.Models
@@ -215,7 +216,7 @@ namespace HrmsApi.Models
                     // empty list still goes through the delete and monthly steps.
                     if ((SwipeCardDS.swipeCardDetailsList != null) && (SwipeCardDS.swipeCardDetailsList.Count > 0))
                     {
-                        oTagDS = TagDetailsRepository.FinPayrollTags(out sMessage).ToList();
+                        oTagDS = TagDetailsRepository.FinPayrollTags(ref sMessage).ToList();
                         SwipeCardDS.TagsList = oTagDS;
 
                         SummaryReportModel objsummary = new SummaryReportModel();
@@ -367,7 +368,7 @@ namespace HrmsApi.Models
         /// <param name="dToDate"></param>
         /// <param name="SRC_BackupDays"></param>
         /// <returns></returns>
-        public Dictionary<string, int> GetShiftIdList(int EmpId,long dFromdate,long dToDate,int SRC_BackupDays)
+        public Dictionary<string, int> GetShiftIdList(int EmpId,long dFromdate,long dToDate,int SRC_BackupDays = 0)
         {
             IShiftAssignmentService objService = Infrastructure.Factory.GetObject<IShiftAssignmentService>("ShiftAssignmentService");
             

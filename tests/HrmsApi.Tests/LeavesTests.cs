@@ -41,9 +41,9 @@ namespace HrmsApi.Tests
             site.Sql(Company, "insert into cPay_WeeklyOff (iPayGroupId, iWeekDay) values (@p0, 1), (@p0, 7)", id);
             site.Sql(Company, "insert into cPay_Holidays (iPayGroupId, dDate, bOptional) values (@p0, @p1, 0)", id, holiday);
             if (calendarMonths)
-                site.Sql(Company, "insert into cuPay_PayFrequencyPeriod_Details values (@p0, @p1, @p2, @p3), (@p4, @p1, @p5, @p6)", id, id + 5, D(3, 1), D(3, 31), id + 1, D(4, 1), D(4, 30));
+                site.Sql(Company, "insert into cuPay_PayFrequencyPeriod_Details (iPayFrequencyPeriodId, iPayFrequencyId, dFromDate, dToDate) values (@p0, @p1, @p2, @p3), (@p4, @p1, @p5, @p6)", id, id + 5, D(3, 1), D(3, 31), id + 1, D(4, 1), D(4, 30));
             else
-                site.Sql(Company, "insert into cuPay_PayFrequencyPeriod_Details values (@p0, @p1, @p2, @p3), (@p4, @p1, @p5, @p6)", id, id + 5, D(2, 21), D(3, 20), id + 1, D(3, 21), D(4, 20));
+                site.Sql(Company, "insert into cuPay_PayFrequencyPeriod_Details (iPayFrequencyPeriodId, iPayFrequencyId, dFromDate, dToDate) values (@p0, @p1, @p2, @p3), (@p4, @p1, @p5, @p6)", id, id + 5, D(2, 21), D(3, 20), id + 1, D(3, 21), D(4, 20));
         }
 
         private void Employee(int id, string name, int payGroup, int status = 61, int revisionDate = 0, int lastWorkingDate = 0)

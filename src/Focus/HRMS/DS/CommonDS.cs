@@ -10,5 +10,7 @@ namespace Focus.HRMS.DS
         public string Value { get; set; }
 
         public string Value1 { get; set; }
+
+        public string Value2 { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace Focus.HRMS.DS
         public int iType { get; set; }
 
         public string sName { get; set; }
+
+        public int iComponentID { get; set; }
     }
 }

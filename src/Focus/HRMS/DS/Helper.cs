@@ -278,7 +278,8 @@ namespace Focus.HRMS.DS
                     iFieldId = GetIntValue(row["iFieldId"]),
                     iValue = GetIntValue(row["iValue"])
                 });
-            return new Messages.SeetingsResponseMessage { preferenceValue_DetailsDSList = preferences };
+            return new Messages.SeetingsResponseMessage { preferenceValue_DetailsDSList = preferences,
+                settingsDS = ((Messages.SeetingsResponseMessage)Infrastructure.Factory.GetObject<Service.ISeetingsService>("SeetingsService").FindAll(new Messages.SeetingsRequestMessage())).settingsDS };
         }
 
         /// <summary>
@@ -368,6 +369,24 @@ namespace Focus.HRMS.DS
                 bytes[i] = (byte)((high << 4) | low);
             }
             return System.Text.Encoding.UTF8.GetString(bytes);
+        }
+
+        /// <summary>
+        /// The packed date formatted with the date pattern sFormat (dd the day, mm or MM the month, yyyy the year);
+        /// empty when it is no valid date.
+        /// </summary>
+        public static string GetShortDateByFormat(long dDate, string sFormat)
+        {
+            DateTime? date = FPayDate.IntToDate(dDate);
+            return date == null ? string.Empty : date.Value.ToString(sFormat.Replace("mm", "MM"), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// All payroll components of the login's company (cPay_Components).
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<ComponentsDS> GetAllPayrollComponents()
+        {
+            return ((Messages.ComponentsResMessage)new HRMS.Service.ComponentsService().FindAll(new Messages.RequestMessage())).lstData;
         }
     }
 }

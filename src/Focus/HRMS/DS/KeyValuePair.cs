@@ -5,5 +5,7 @@ namespace Focus.HRMS.DS
         public string Key { get; set; }
 
         public string Value { get; set; }
+
+        public int iType { get; set; }
     }
 }

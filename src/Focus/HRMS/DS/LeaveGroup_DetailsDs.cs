@@ -1,3 +1,4 @@
+
 namespace Focus.HRMS.DS
 {
     /// <summary>
@@ -27,5 +28,11 @@ namespace Focus.HRMS.DS
         {
             get { return iTotalLeaves - fUsed; }
         }
+
+        public int iSequenceId { get; set; }
+
+        public int iTemplateId { get; set; }
+
+        public int iLeavesDetailsId { get; set; }
     }
 }

@@ -16,5 +16,9 @@ namespace Focus.HRMS.DS
         public string iCompareWith { get; set; }
 
         public string sValue { get; set; }
+
+        public int iRuleConditionDetId { get; set; }
+
+        public int iRuleConditionId { get; set; }
     }
 }

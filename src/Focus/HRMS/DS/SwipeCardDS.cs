@@ -22,5 +22,21 @@ namespace Focus.HRMS.DS
         public long dFromDate { get; set; }
         public long dToDate { get; set; }
         public List<SwipeCard_DetailsDS> swipeCardDetailsList { get; set; }
+
+        /// <summary>
+        /// The card's first day, as the timesheet sends it (dFromDate).
+        /// </summary>
+        public long dDateIn { get; set; }
+
+        /// <summary>
+        /// The first and last day as text, day-month-year ("dd-MM-yyyy").
+        /// </summary>
+        public string strFromDate { get; set; }
+        public string strToDate { get; set; }
+
+        /// <summary>
+        /// The payroll tags the rows' tags stand for, by position.
+        /// </summary>
+        public List<TagDetailsDS> TagsList { get; set; }
     }
 }

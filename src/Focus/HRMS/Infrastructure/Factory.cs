@@ -35,6 +35,27 @@ namespace Focus.HRMS.Infrastructure
             { "PayFrequency_PeriodRepository", () => new PayFrequency_PeriodRepository() },
             { "Leave_DetailsRepository", () => new Leave_DetailsRepository() },
             { "LeavesPreferenceService", () => new LeavesPreferenceService() },
+            { "TagDetailsRepository", () => new TagDetailsRepository() },
+            { "OTFormRepository", () => new OTFormRepository() },
+            { "ShiftDailyAssignment_DetailsRepository", () => new ShiftDailyAssignment_DetailsRepository() },
+            { "PayGroup_DetailsRepository", () => new PayGroup_DetailsRepository() },
+            { "Priority_OverTimeRepository", () => new Priority_OverTimeRepository() },
+            { "SwipeCard_DetailsRepository", () => new SwipeCard_DetailsRepository() },
+            { "EtdsMappingFieldsRepository", () => new EtdsMappingFieldsRepository() },
+            { "SwipeCardRepository", () => new SwipeCardRepository() },
+            { "ShiftAssignmentService", () => new ShiftAssignmentService() },
+            { "ShiftMastersService", () => new ShiftMastersService() },
+            { "SeetingsService", () => new SeetingsService() },
+            { "ListMasterService", () => new ListMasterService() },
+            { "ETDSService", () => new ETDSService() },
+            { "EmployeeService", () => new EmployeeService() },
+            { "ImportService", () => new ImportService() },
+            { "LoanService", () => new LoanService() },
+            { "SystemParametersService", () => new SystemParametersService() },
+            { "PayFrequencyService", () => new PayFrequencyService() },
+            { "MonthlyInputService", () => new MonthlyInputService() },
+            { "MessageBoardService", () => new MessageBoardService() },
+            { "EarningService", () => new EarningService() },
         };
 
         /// <summary>
@@ -46,6 +67,15 @@ namespace Focus.HRMS.Infrastructure
             if (!registry.TryGetValue(name, out create))
                 throw new KeyNotFoundException("No object is registered under the name " + name);
             return (T)create();
+        }
+
+        /// <summary>
+        /// Creates the object registered under the name of T (of an interface, without its leading I).
+        /// </summary>
+        public static T GetObject<T>()
+        {
+            string name = typeof(T).Name;
+            return GetObject<T>(typeof(T).IsInterface && name.StartsWith("I") ? name.Substring(1) : name);
         }
     }
 }

@@ -2,6 +2,7 @@ using Focus.Common.DataStructs;
 using Focus.HRMS.DS.Repository;
 using Focus.HRMS.DS;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Focus.HRMS.Repository
 {
@@ -76,6 +77,68 @@ namespace Focus.HRMS.Repository
         public List<long> getPublicHolidays(int iEmpId, long dFromDate, long dToDate, int iPayrollCalculationDetailsId, int iPayGroupId, int iLeaveTypeId, string sCompanyCode = null)
         {
             return new Focus.HRMS.UI.Models.SwipeCardModel().PublicHolidaysList(iEmpId, dFromDate, dToDate, 0, iPayGroupId, iLeaveTypeId, sCompanyCode);
+        }
+
+        private readonly string sCompanyCode;
+
+        public EmployeeRepository() : this(null)
+        {
+        }
+
+        /// <summary>
+        /// The employees of the company with the given code (null: the logged-in company) for the methods below.
+        /// </summary>
+        public EmployeeRepository(string sCompanyCode)
+        {
+            this.sCompanyCode = sCompanyCode;
+        }
+
+        private List<RowValue> Query(string sQuery, params object[] values)
+        {
+            return CommonMethodsRepository.Query(sCompanyCode ?? Helper.LoginCompanyCode, sQuery, values);
+        }
+
+        public Dictionary<int, List<TimeSheetDS>> GetLstTopUpList(List<int> lstEmpIds, long dFromDate, long dToDate)
+        {
+            return Query("select iEmpId, dDate, iComponentId, fValue from tPay_TimeSheetTopUp where dDate between @p0 and @p1 order by dDate", dFromDate, dToDate)
+                .Select(r => new TimeSheetDS
+                {
+                    iEmpId = Helper.GetIntValue(r["iEmpId"]),
+                    dDate = Helper.GetIntValue(r["dDate"]),
+                    iComponentId = Helper.GetIntValue(r["iComponentId"]),
+                    fValue = Helper.GetDecimalValue(r["fValue"])
+                })
+                .Where(t => lstEmpIds.Contains(t.iEmpId)).GroupBy(t => t.iEmpId).ToDictionary(g => g.Key, g => g.ToList());
+        }
+
+        /// <summary>
+        /// The employee's header fields as pairs: iMasterId, sCode, sName and the pay group (iPayGroup) of the latest
+        /// revision; none when there is no such employee.
+        /// </summary>
+        public List<KeyValuePair> EmployeeInformation(int iMasterId)
+        {
+            List<KeyValuePair> fields = new List<KeyValuePair>();
+            foreach (RowValue row in Query(@"select e.iMasterId, e.sCode, e.sName,
+                    (select top 1 r.iPayGroup from muPay_Employee r where r.iMasterId = e.iMasterId order by r.iRevisionId desc) iPayGroup
+                    from mPay_Employee e where e.iMasterId = @p0", iMasterId))
+                foreach (string sKey in new[] { "iMasterId", "sCode", "sName", "iPayGroup" })
+                    fields.Add(new KeyValuePair { Key = sKey, Value = Helper.GetStringValue(row[sKey]) });
+            return fields;
+        }
+
+        /// <summary>
+        /// The options of the message-board polls shown to the employee (items for the employee or for all).
+        /// </summary>
+        public List<PollOptionsDS> GetPollOptionsItems(int iEmpId)
+        {
+            return Query(@"select o.iOptionId, o.iMessageId, o.sOption from tPay_MessageBoardPollOptions o
+                           inner join tPay_MessageBoard m on m.iMessageId = o.iMessageId where m.iEmpId in (0, @p0) order by o.iMessageId, o.iOptionId", iEmpId)
+                .Select(r => new PollOptionsDS
+                {
+                    iOptionId = Helper.GetIntValue(r["iOptionId"]),
+                    iMessageId = Helper.GetIntValue(r["iMessageId"]),
+                    sOption = Helper.GetStringValue(r["sOption"])
+                }).ToList();
         }
     }
 }

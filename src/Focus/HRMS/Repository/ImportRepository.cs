@@ -37,5 +37,17 @@ namespace Focus.HRMS.Repository
             }
             return count;
         }
+
+        public Dictionary<int, string> GetEmployeeListUsingPayGroup(int iPayGroup, long dToDate, long dFromDate, int iPayBatchId)
+        {
+            Dictionary<int, string> employees = new Dictionary<int, string>();
+            foreach (RowValue row in CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select e.iMasterId, e.sName from mPay_Employee e inner join muPay_Employee r on r.iMasterId = e.iMasterId
+                  and r.iRevisionId = (select max(iRevisionId) from muPay_Employee where iMasterId = e.iMasterId)
+                  where r.iPayGroup = @p0 and (@p1 = 0 or r.iPayBatchId = @p1) and (isnull(r.dLastWorkingDate, 0) = 0 or r.dLastWorkingDate >= @p2)
+                  order by e.iMasterId", iPayGroup, iPayBatchId, dFromDate))
+                employees[Helper.GetIntValue(row["iMasterId"])] = Helper.GetStringValue(row["sName"]);
+            return employees;
+        }
     }
 }

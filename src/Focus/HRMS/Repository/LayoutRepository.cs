@@ -11,7 +11,7 @@ namespace Focus.HRMS.Repository
     /// table or view of a field's link master (cCore_MasterTypes) or pay tag (cPay_Tags), with its display
     /// and value columns.
     /// </summary>
-    public class LayoutRepository
+    public class LayoutRepository : ILayoutRepository
     {
         /// <summary>
         /// The table of the field's link master, with the field's own display and value members.
@@ -90,6 +90,24 @@ namespace Focus.HRMS.Repository
             foreach (RowValue row in CommonMethodsRepository.Query(Helper.GetCompanyCode, sQuery, iId))
                 sources[Helper.GetStringValue(row["sTableName"])] = Tuple.Create(row["sDisplayMember"] as string, row["sValueMember"] as string);
             return sources;
+        }
+
+        public List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid, string sDateFormat)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select iPayFrequencyPeriodId, dFromDate, dToDate from cuPay_PayFrequencyPeriod_Details
+                  where iPayFrequencyId = case when @p1 > 0 then @p1 else
+                      (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc) end
+                  order by dFromDate", iFieldid, iPayfrequencyid)
+                .Select(r => new SwipeCardDS
+                {
+                    iPayCode = iFieldid,
+                    iPayFrequencyPeriodId = Helper.GetIntValue(r["iPayFrequencyPeriodId"]),
+                    dFromDate = Helper.GetIntValue(r["dFromDate"]),
+                    dToDate = Helper.GetIntValue(r["dToDate"]),
+                    strFromDate = Helper.GetShortDateByFormat(Helper.GetIntValue(r["dFromDate"]), sDateFormat),
+                    strToDate = Helper.GetShortDateByFormat(Helper.GetIntValue(r["dToDate"]), sDateFormat)
+                }).ToList();
         }
     }
 }

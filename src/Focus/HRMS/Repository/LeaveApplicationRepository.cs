@@ -35,5 +35,12 @@ namespace Focus.HRMS.Repository
             return CommonMethodsRepository.Query(Helper.GetCompanyCode, sQuery).Select(p => Tuple.Create(
                 Helper.GetStringValue(p["Id"]), Helper.GetStringValue(p["Name"]), Helper.GetStringValue(p["LastWorkingDate"]))).ToList();
         }
+
+        public List<Tuple<string, string, long, long>> GetPayFrequencyPeriods(string sQuery)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode, sQuery)
+                .Select(r => Tuple.Create(Helper.GetStringValue(r["PayFrequencyPeriodId"]), Helper.GetStringValue(r["PeriodName"]),
+                    Helper.GetLongValue(r["FromDate"]), Helper.GetLongValue(r["ToDate"]))).ToList();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Focus.HRMS.DS;
 using Focus.HRMS.DS.Repository;
+using Focus.HRMS.UI.Models;
 using System.Collections.Generic;
 
 namespace Focus.HRMS.Repository
@@ -19,6 +20,11 @@ namespace Focus.HRMS.Repository
                 period.Add(Helper.GetIntValue(rows[0]["dToDate"]));
             }
             return period;
+        }
+
+        public List<int> GetPayFrequencyPeriod(int iPayFrequencyPeriodId)
+        {
+            return new PayFrequencyModel().GetPayFrequencyDates(iPayFrequencyPeriodId);
         }
     }
 }

@@ -1,5 +1,8 @@
+using Focus.HRMS.DS;
+using Focus.HRMS.DS.Messages;
 using Focus.HRMS.DS.Repository;
 using Focus.Web.Mvc.Session;
+using System.Linq;
 
 namespace Focus.HRMS.Service
 {
@@ -19,6 +22,16 @@ namespace Focus.HRMS.Service
             var rows = CommonMethodsRepository.Query(DS.Helper.LoginCompanyCode,
                 "select iNextNo from cPay_DocumentNumber where iTypeId = @p0 and iFieldId = @p1", iTypeId, iFieldId);
             return rows.Count == 0 ? "1" : DS.Helper.GetIntValue(rows[0]["iNextNo"]).ToString();
+        }
+
+        public IResponseMessage GetPaySettings(GeneralRequestMessage request)
+        {
+            return new GeneralResponseMessage
+            {
+                objReturn = CommonMethodsRepository.Query(Helper.LoginCompanyCode, "select sName, sValue from cPay_PaySettings order by sName")
+                    .Select(r => new ValueNamePair { Name = Helper.GetStringValue(r["sName"]), Value = Helper.GetStringValue(r["sValue"]) }).ToList(),
+                Acknowledge = AcknowledgeType.Success
+            };
         }
     }
 }

@@ -1,3 +1,4 @@
+using Focus.HRMS.DS.Messages;
 using Focus.Web.Mvc.Session;
 
 namespace Focus.HRMS.Service
@@ -14,5 +15,10 @@ namespace Focus.HRMS.Service
         /// field has no setting yet.
         /// </summary>
         string GetDocumentNo(int iTypeId, int iFieldId);
+
+        /// <summary>
+        /// The company's pay settings (cPay_PaySettings) as name and value pairs, in a GeneralResponseMessage's objReturn.
+        /// </summary>
+        IResponseMessage GetPaySettings(GeneralRequestMessage request);
     }
 }

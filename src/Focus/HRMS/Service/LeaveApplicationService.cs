@@ -23,5 +23,21 @@ namespace Focus.HRMS.Service
                     iHalfDay = Helper.GetIntValue(r["iHalfDay"])
                 }).ToList();
         }
+
+        public List<LeaveApplicationDS> NewLeaveApplicationDetails(List<int> lstEmpIds, long dFromDate, long dToDate)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select iEmpId, dFromDate, dToDate, fDuration, iHalfDay from tPay_LeaveApplication
+                  where dFromDate <= @p1 and dToDate >= @p0 order by iEmpId, dFromDate", dFromDate, dToDate)
+                .Where(r => lstEmpIds.Contains(Helper.GetIntValue(r["iEmpId"])))
+                .Select(r => new LeaveApplicationDS
+                {
+                    iEmpId = Helper.GetIntValue(r["iEmpId"]),
+                    dFromDate = Helper.GetIntValue(r["dFromDate"]),
+                    dToDate = Helper.GetIntValue(r["dToDate"]),
+                    fDuration = (float)Helper.GetDecimalValue(r["fDuration"]),
+                    iHalfDay = Helper.GetIntValue(r["iHalfDay"])
+                }).ToList();
+        }
     }
 }

@@ -1,6 +1,12 @@
 using Focus.HRMS.DS;
+using Focus.HRMS.DS.Common;
+using Focus.HRMS.DS.Messages;
+using Focus.HRMS.DS.Repository;
 using Focus.HRMS.DS.Service;
+using Focus.HRMS.UI.Models;
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Focus.HRMS.Service
 {
@@ -28,6 +34,90 @@ namespace Focus.HRMS.Service
         public bool IsOptionalHoliday(List<long> lstOptionalHolidays, long dDate)
         {
             return lstOptionalHolidays != null && lstOptionalHolidays.Contains(dDate);
+        }
+
+        /// <summary>
+        /// A new card takes the next time-card document number unless it has one, and the time-card entry type; a
+        /// stored one keeps its document number and type.
+        /// </summary>
+        public IResponseMessage Save(SwipeCardRequestMessage request)
+        {
+            SwipeCardDS card = request.swipecardDS;
+            SwipeCardModel model = new SwipeCardModel();
+            try
+            {
+                SwipeCardView stored = card.iTransId > 0 ? model.FindBy(card.iTransId, 0, 0, 0, 0, 0, 0) : null;
+                if (card.iTransId > 0 && stored == null)
+                    return new SwipeCardResponseMessage { Acknowledge = AcknowledgeType.Failure, Message = "No swipe card " + card.iTransId + "." };
+                if (string.IsNullOrEmpty(card.sDocNo))
+                    card.sDocNo = stored != null ? stored.sDocNo : new GeneralService().GetDocumentNo(0, 77443);
+                card.iSwipeType = stored != null ? stored.iSwipeType : model.TimecardEntryType();
+                List<SwipeCard_DetailsDS> rows = card.swipeCardDetailsList ?? new List<SwipeCard_DetailsDS>();
+                SwipeCardView view = new SwipeCardView
+                {
+                    swipeCardDS = card,
+                    SwipeCard_DetailsViewList = rows.Select(r => new SwipeCard_DetailsView
+                    {
+                        iBodyId = r.iBodyId,
+                        iEmpId = (r.iEmpId > 0 ? r.iEmpId : card.iEmpId).ToString(),
+                        iShiftId = r.iShiftId,
+                        dDateIn = r.dDateIn,
+                        dTimeIn = r.dTimeIn,
+                        dDateOut = r.dDateOut,
+                        dTimeOut = r.dTimeOut,
+                        iTagList = r.iTagList,
+                        isImportValidate = true
+                    }).ToList()
+                };
+                model.getSave(view);
+                for (int i = 0; i < rows.Count; i++)
+                {
+                    rows[i].iBodyId = view.SwipeCard_DetailsViewList[i].iBodyId;
+                    rows[i].iSwipeCardId = rows[i].iTransId = card.iTransId;
+                    CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                        @"update tPay_SwipeCard_Details set iHiddenStatus = @p1, sLeaveGroupName = @p2 where iBodyId = @p0;
+                          delete from tPay_SwipeCard_DailyInputs where iBodyId = @p0", rows[i].iBodyId, rows[i].iHiddenStatus, rows[i].sLeaveGroupName);
+                    foreach (KeyValuePair<int, decimal> input in rows[i].DailyInputs ?? new Dictionary<int, decimal>())
+                        CommonMethodsRepository.Query(Helper.LoginCompanyCode, "insert into tPay_SwipeCard_DailyInputs (iBodyId, iComponentId, fValue) values (@p0, @p1, @p2)",
+                            rows[i].iBodyId, input.Key, input.Value);
+                }
+                return new SwipeCardResponseMessage { Acknowledge = AcknowledgeType.Success };
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex);
+                return new SwipeCardResponseMessage { Acknowledge = AcknowledgeType.Failure, Message = ex.Message };
+            }
+        }
+
+        public int getShiftFromCTCMatrix(int iEmpId, List<IdValuePair<string>> lstTagValues, long iToDate)
+        {
+            Dictionary<int, string> values = new Dictionary<int, string>();
+            foreach (IdValuePair<string> tag in lstTagValues.Where(t => !string.IsNullOrEmpty(t.Value) && t.Value != "0"))
+                values[tag.ID] = tag.Value;
+            int iPayGroupId = new ImportModel().GetPayGroupIdUsingEmpId(iEmpId);
+            List<TagDetailsDS> tags = new DailyPayrollService().PagTagDetails(iPayGroupId);
+            List<string> own = new DailyPayrollService().LoadTagDetails(iEmpId, iToDate, iPayGroupId);
+            for (int i = 0; i < tags.Count && i < own.Count; i++)
+                if (!values.ContainsKey(tags[i].iERPModuleId))
+                    values[tags[i].iERPModuleId] = own[i];
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select m.iCtcMatrixShiftId, m.iERPModuleId, m.sTagValue from cPay_CtcMatrix m
+                  where exists (select 1 from cPay_CtcMatrixShift s where s.iCtcMatrixShiftId = m.iCtcMatrixShiftId and s.dDateofRevision <= @p0)
+                  order by m.iCtcMatrixShiftId", iToDate)
+                .GroupBy(r => Helper.GetIntValue(r["iCtcMatrixShiftId"]))
+                .Where(g => g.All(r => values.ContainsKey(Helper.GetIntValue(r["iERPModuleId"])) && values[Helper.GetIntValue(r["iERPModuleId"])] == Helper.GetStringValue(r["sTagValue"])))
+                .Select(g => g.Key).FirstOrDefault();
+        }
+
+        public Dictionary<int, List<int>> GetCtcMatrixShiftmaster(long dToDate)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select s.iCtcMatrixShiftId, s.iShiftId from cPay_CtcMatrixShift s
+                  where s.dDateofRevision = (select max(x.dDateofRevision) from cPay_CtcMatrixShift x where x.iCtcMatrixShiftId = s.iCtcMatrixShiftId and x.dDateofRevision <= @p0)
+                  order by s.iCtcMatrixShiftId, s.iShiftId", dToDate)
+                .GroupBy(r => Helper.GetIntValue(r["iCtcMatrixShiftId"]))
+                .ToDictionary(g => g.Key, g => g.Select(r => Helper.GetIntValue(r["iShiftId"])).ToList());
         }
     }
 }

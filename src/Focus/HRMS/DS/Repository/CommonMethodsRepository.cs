@@ -109,5 +109,10 @@ namespace Focus.HRMS.DS.Repository
                 throw;
             }
         }
+
+        public List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError, string sCompanyCode)
+        {
+            return GetRowValuesDirect(sQuery, sCompanyCode ?? Helper.LoginCompanyCode, ref sError);
+        }
     }
 }

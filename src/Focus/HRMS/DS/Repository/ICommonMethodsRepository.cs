@@ -36,5 +36,11 @@ namespace Focus.HRMS.DS.Repository
         /// (column to value); on failure sError holds the message and the failure is thrown on.
         /// </summary>
         object ExecuteToDictionary(string sQuery, ref string sError);
+
+        /// <summary>
+        /// Runs the query on the database of the company with the given code (null: the logged-in company's) and
+        /// returns its rows; on failure the list is empty and sError holds the message.
+        /// </summary>
+        List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError, string sCompanyCode);
     }
 }

@@ -39,5 +39,10 @@ namespace Focus.HRMS.DS.Repository
         /// iPayrollCalculationDetailsId and iLeaveTypeId do not narrow the list.
         /// </summary>
         List<long> getPublicHolidays(int iEmpId, long dFromDate, long dToDate, int iPayrollCalculationDetailsId, int iPayGroupId, int iLeaveTypeId, string sCompanyCode = null);
+
+        /// <summary>
+        /// The top-ups of the employees' timesheets (tPay_TimeSheetTopUp) from dFromDate through dToDate, by employee.
+        /// </summary>
+        Dictionary<int, List<TimeSheetDS>> GetLstTopUpList(List<int> lstEmpIds, long dFromDate, long dToDate);
     }
 }

@@ -13,5 +13,11 @@ namespace Focus.HRMS.DS.Repository
         /// none. Returns the number of rows written.
         /// </summary>
         int UpdateAndInsertSwipecardDetails(List<SwipeCardDS> lstSwipeCards);
+
+        /// <summary>
+        /// The employees (id → name) of the pay group in their latest revision, of the pay batch when iPayBatchId is
+        /// above 0, still working on dFromDate (no last working day, or one on or after it).
+        /// </summary>
+        Dictionary<int, string> GetEmployeeListUsingPayGroup(int iPayGroup, long dToDate, long dFromDate, int iPayBatchId);
     }
 }

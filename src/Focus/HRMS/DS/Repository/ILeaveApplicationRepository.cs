@@ -26,5 +26,11 @@ namespace Focus.HRMS.DS.Repository
         /// day (LastWorkingDate).
         /// </summary>
         List<Tuple<string, string, string>> GetEmployeeData(string sQuery);
+
+        /// <summary>
+        /// The pay-frequency periods of the query's rows: Item1 the id (PayFrequencyPeriodId), Item2 the name
+        /// (PeriodName), Item3 and Item4 the first and last day (FromDate, ToDate).
+        /// </summary>
+        List<Tuple<string, string, long, long>> GetPayFrequencyPeriods(string sQuery);
     }
 }

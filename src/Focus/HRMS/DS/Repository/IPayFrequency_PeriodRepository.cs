@@ -12,5 +12,10 @@ namespace Focus.HRMS.DS.Repository
         /// none.
         /// </summary>
         List<int> GetPayFrequencyID(int iPayFrequencyId, long dDate);
+
+        /// <summary>
+        /// The first and last day of the period; empty when there is no such period.
+        /// </summary>
+        List<int> GetPayFrequencyPeriod(int iPayFrequencyPeriodId);
     }
 }

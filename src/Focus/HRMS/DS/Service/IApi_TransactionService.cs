@@ -22,5 +22,12 @@ namespace Focus.HRMS.DS.Service
         /// The screens (modules) of the company.
         /// </summary>
         List<TransactionScreens> GetScreens();
+
+        /// <summary>
+        /// The timesheet of the employees (ids, comma-separated) from iFromDate through iToDate: one api_TimeSheetDS
+        /// whose lstTimeSheetAvrgs holds each employee's swipes with his weekly offs, public holidays and leaves, and
+        /// whose lstActualPunches is empty for the caller to fill.
+        /// </summary>
+        List<api_TimeSheetDS> GetEmployeeTimeSheet(string csvEmployeeIds, long iFromDate, long iToDate);
     }
 }

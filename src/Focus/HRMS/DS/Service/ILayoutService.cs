@@ -28,5 +28,17 @@ namespace Focus.HRMS.DS.Service
         /// The module's default layout with its header and grid fields, null when it has none.
         /// </summary>
         LayoutDS GetDefaultLayout(int iModuleId);
+
+        /// <summary>
+        /// The choices of a combo box: the sValueColumn and sTextColumn of the rows of sTableAndCondition (a table or
+        /// view, with a where clause when given).
+        /// </summary>
+        List<ComboBoxItems> GetCheckComboItems(string sValueColumn, string sTextColumn, string sTableAndCondition);
+
+        /// <summary>
+        /// The id of the field (vPay_Fields) named sFieldName of the type iTypeId, on the table sExternalTableName, in
+        /// the language; 0 when there is none.
+        /// </summary>
+        int GetFieldId(string sFieldName, int iTypeId, string sExternalTableName, int iLanguageId);
     }
 }

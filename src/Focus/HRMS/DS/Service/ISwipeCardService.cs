@@ -1,3 +1,4 @@
+using Focus.HRMS.DS.Messages;
 using System.Collections.Generic;
 
 namespace Focus.HRMS.DS.Service
@@ -17,5 +18,23 @@ namespace Focus.HRMS.DS.Service
         bool IsWeeklyOff(List<long> lstWeeklyOffs, long dDate);
 
         bool IsOptionalHoliday(List<long> lstOptionalHolidays, long dDate);
+
+        /// <summary>
+        /// Saves the card and its rows (a new card when iTransId is 0; a stored card keeps only the rows given), with
+        /// the rows' attendance status, leave group and daily inputs; answers a SwipeCardResponseMessage.
+        /// </summary>
+        IResponseMessage Save(SwipeCardRequestMessage request);
+
+        /// <summary>
+        /// The CTC-matrix shift (cPay_CtcMatrix) whose every tag condition the tag values (ID the ERP module, Value the
+        /// tag's value) meet, among those with a revision on or before iToDate; tags not given are the employee's own
+        /// at iToDate. 0 when none does.
+        /// </summary>
+        int getShiftFromCTCMatrix(int iEmpId, List<IdValuePair<string>> lstTagValues, long iToDate);
+
+        /// <summary>
+        /// The shifts of each CTC-matrix shift (cPay_CtcMatrixShift) in its latest revision on or before dToDate.
+        /// </summary>
+        Dictionary<int, List<int>> GetCtcMatrixShiftmaster(long dToDate);
     }
 }

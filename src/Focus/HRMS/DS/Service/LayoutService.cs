@@ -180,5 +180,18 @@ namespace Focus.HRMS.DS.Service
             }
             return layout;
         }
+
+        public List<ComboBoxItems> GetCheckComboItems(string sValueColumn, string sTextColumn, string sTableAndCondition)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode, "select " + sValueColumn + ", " + sTextColumn + " from " + sTableAndCondition)
+                .Select(r => new ComboBoxItems { Value = Helper.GetStringValue(r[sValueColumn]), Text = Helper.GetStringValue(r[sTextColumn]) }).ToList();
+        }
+
+        public int GetFieldId(string sFieldName, int iTypeId, string sExternalTableName, int iLanguageId)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                "select iFieldId from vPay_Fields where sFieldName = @p0 and iTypeId = @p1 and sTableName = @p2 and iLanguageId = @p3", sFieldName, iTypeId, sExternalTableName, iLanguageId)
+                .Select(r => Helper.GetIntValue(r["iFieldId"])).FirstOrDefault();
+        }
     }
 }

@@ -22,5 +22,22 @@ namespace Focus.HRMS.UI.Models
         /// Whether the import accepted the row; only accepted rows are saved.
         /// </summary>
         public bool isImportValidate { get; set; }
+
+        /// <summary>
+        /// The card of the row.
+        /// </summary>
+        public int iTransId { get; set; }
+
+        /// <summary>
+        /// The row's attendance status (cPay_AttendanceStatus), 0 for none.
+        /// </summary>
+        public int iHiddenStatus { get; set; }
+
+        public string sLeaveGroupName { get; set; }
+
+        /// <summary>
+        /// The row's values of daily-input components: component id → value.
+        /// </summary>
+        public Dictionary<int, decimal> DailyInputs { get; set; }
     }
 }

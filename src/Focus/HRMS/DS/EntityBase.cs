@@ -1,0 +1,10 @@
+namespace Focus.HRMS.DS
+{
+    /// <summary>
+    /// A stored record.
+    /// </summary>
+    public class EntityBase
+    {
+        public int iTransId { get; set; }
+    }
+}

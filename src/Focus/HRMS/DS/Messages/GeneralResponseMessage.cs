@@ -1,0 +1,10 @@
+namespace Focus.HRMS.DS.Messages
+{
+    /// <summary>
+    /// The general service's answer.
+    /// </summary>
+    public class GeneralResponseMessage : ResponseMessage
+    {
+        public object objReturn { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Focus.HRMS.DS.Messages
+{
+    /// <summary>
+    /// Asks for the message board.
+    /// </summary>
+    public class MessageBoardRequestMessage : RequestMessage
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace Focus.HRMS.DS.Messages
+{
+    /// <summary>
+    /// A shift-assignment document to save.
+    /// </summary>
+    public class ShiftAssignmentRequestMessage : RequestMessage
+    {
+        public ShiftAssignmentDS shiftassignmentDS { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Focus.HRMS.DS.Service
+{
+    /// <summary>
+    /// The import of swipes and timesheets from outside applications.
+    /// </summary>
+    public interface IImportService
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Focus.HRMS.DS.Service;
+
+namespace Focus.HRMS.Service
+{
+    public class ImportService : IImportService
+    {
+    }
+}
