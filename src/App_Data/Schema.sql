@@ -15,7 +15,9 @@ create table mPay_Employee (
     bLocked bit,
     dFirstLogin datetime,
     iStatus int,
-    bGroup bit
+    bGroup bit,
+    iDesignation int,
+    iPhoto varbinary(max)
 );
 
 create view vmPay_Employee as select * from mPay_Employee;
@@ -107,7 +109,8 @@ create table mCore_MasterFieldValues (
 create table cPay_Components (
     iComponentId int not null primary key,
     sName nvarchar(200),
-    iType int
+    iType int,
+    sAbbreviation nvarchar(50)
 );
 
 -- The columns of the employee-information report: the employee field, its data-type id, the source its filter
@@ -196,6 +199,7 @@ create table muPay_Employee (
     iDepartmentId int,
     iDesignationId int,
     iGradeId int,
+    iPayBatchId int,
     primary key (iMasterId, iRevisionId)
 );
 
@@ -244,6 +248,8 @@ create table cPay_PayGroup_Details (
     iPayFrequencyId int,
     iPayTagId int,
     iLeaveId int,
+    iDailyInputId int,
+    iPriorityId int,
     primary key (iPayGroupId, dDateofRevision)
 );
 
@@ -252,7 +258,9 @@ create table cuPay_PayFrequencyPeriod_Details (
     iPayFrequencyPeriodId int not null primary key,
     iPayFrequencyId int,
     dFromDate int,
-    dToDate int
+    dToDate int,
+    sPeriodName nvarchar(100),
+    iLock int
 );
 
 -- The pay tags of each tag set, in order, and the employees' values of them.
@@ -291,7 +299,9 @@ create table tPay_ShiftDailyAssignment_Details (
     iBodyId int identity(1,1) primary key,
     iEmpId int,
     iShiftId int,
-    dDateIn int
+    dDateIn int,
+    iShiftAssignmentId int,
+    dDateOut int
 );
 
 create table tPay_LeaveApplication (
@@ -341,7 +351,9 @@ create table tPay_SwipeCard_Details (
     dTimeIn int,
     dDateOut int,
     dTimeOut int,
-    iSwipeCodeId int
+    iSwipeCodeId int,
+    iHiddenStatus int,
+    sLeaveGroupName nvarchar(100)
 );
 
 -- The tags of each swipe, in order.
@@ -570,7 +582,9 @@ create table tPay_ListMaster (
     sName nvarchar(200),
     iListType int,
     iTypeId int,
-    iReferenceValue int
+    iReferenceValue int,
+    sCode nvarchar(50),
+    sDescription nvarchar(500)
 );
 
 -- Payroll results: the amount of each component of an employee's pay for a pay date (an integer date).
@@ -1018,4 +1032,236 @@ create table cCore_Resources (
     iLanguageId int not null,
     sValue nvarchar(max),
     primary key (sKey, iLanguageId)
+);
+
+-- Timesheets, overtime, pay frequencies, gross values, payroll components, shift assignment and reports.
+
+-- The values of daily-input components on a swipe.
+create table tPay_SwipeCard_DailyInputs (
+    iBodyId int not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iBodyId, iComponentId)
+);
+
+-- The program settings (one row).
+create table cPay_Settings (
+    iDailyPayrollEntryType int,
+    bIsMultiSwipe int,
+    bAllowFILO int
+);
+
+-- The shifts: start and end times as (hour << 16) | (minute << 8) | second.
+create table cPay_Shifts (
+    iShiftId int not null primary key,
+    sName nvarchar(100),
+    iTimeIn int,
+    iTimeOut int
+);
+
+-- The CTC-matrix shifts: the shifts of each revision, and the tag values (by ERP module) an employee needs for it.
+create table cPay_CtcMatrixShift (
+    iCtcMatrixShiftId int not null,
+    dDateofRevision int not null,
+    iShiftId int not null,
+    primary key (iCtcMatrixShiftId, dDateofRevision, iShiftId)
+);
+
+create table cPay_CtcMatrix (
+    iCtcMatrixShiftId int not null,
+    iERPModuleId int not null,
+    sTagValue nvarchar(100),
+    primary key (iCtcMatrixShiftId, iERPModuleId)
+);
+
+-- The payroll tags, in their order: the field of each (iModuleId) and its module in the ERP.
+create table cPay_PayrollTags (
+    iSequence int not null primary key,
+    iModuleId int,
+    iERPModuleId int
+);
+
+-- The overtime priorities of the pay groups: the kinds of overtime they pay, in order.
+create table cPay_Priority_OverTime (
+    iPriorityId int not null,
+    iSequence int not null,
+    sType nvarchar(50),
+    primary key (iPriorityId, iSequence)
+);
+
+-- Overtime forms (bCompOff 1: granting compensatory off) and timesheet top-ups of daily-input components.
+create table tPay_OTForm (
+    iTransId int identity(1,1) primary key,
+    iEmpId int,
+    dDate int,
+    fHours decimal(10,2),
+    bCompOff bit
+);
+
+create table tPay_TimeSheetTopUp (
+    iEmpId int not null,
+    dDate int not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iEmpId, dDate, iComponentId)
+);
+
+-- Daily payroll inputs made from the timesheets, a record per employee and pay period with a detail per day, and
+-- their roll-up into the monthly payroll of the period, a row per employee and tag combination (sTags).
+create table tPay_DailyPayroll (
+    iTransId int identity(1,1) primary key,
+    iEmpId int,
+    iPayGroupId int,
+    iPayFrequencyPeriodId int,
+    dFromDate int,
+    dToDate int,
+    iEntryType int,
+    sOTType nvarchar(50)
+);
+
+create table tPay_DailyPayroll_Details (
+    iBodyId int identity(1,1) primary key,
+    iTransId int,
+    dDate int,
+    iShiftId int,
+    fWorkedHours decimal(10,2),
+    fNormalHours decimal(10,2),
+    fOTHours decimal(10,2),
+    fHolidayOTHours decimal(10,2),
+    fPresent decimal(4,2),
+    fLeave decimal(4,2),
+    fCompOff decimal(10,2),
+    sTags nvarchar(500)
+);
+
+create table tPay_DailyPayroll_Inputs (
+    iBodyId int not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iBodyId, iComponentId)
+);
+
+create table tPay_MonthlyPayroll (
+    iEmpId int not null,
+    iPayFrequencyPeriodId int not null,
+    sTags nvarchar(500) not null,
+    iPayGroupId int,
+    fWorkedHours decimal(10,2),
+    fNormalHours decimal(10,2),
+    fOTHours decimal(10,2),
+    fHolidayOTHours decimal(10,2),
+    fPresentDays decimal(6,2),
+    fLeaveDays decimal(6,2),
+    fCompOff decimal(10,2),
+    sBatchCode nvarchar(50),
+    primary key (iEmpId, iPayFrequencyPeriodId, sTags)
+);
+
+create table tPay_MonthlyPayroll_Inputs (
+    iEmpId int not null,
+    iPayFrequencyPeriodId int not null,
+    sTags nvarchar(500) not null,
+    iComponentId int not null,
+    fValue decimal(18,4),
+    primary key (iEmpId, iPayFrequencyPeriodId, sTags, iComponentId)
+);
+
+-- The employees' salary: the value of each component from dDateofRevision on.
+create table tPay_EmployeeSalary (
+    iEmpId int not null,
+    iComponentId int not null,
+    dDateofRevision int not null,
+    fValue decimal(18,2),
+    primary key (iEmpId, iComponentId, dDateofRevision)
+);
+
+-- Shift-assignment documents (iType 1 a weekly plan) and their weekly plans (iWeekDay1 Sunday to iWeekDay7 Saturday).
+create table tPay_ShiftAssignment (
+    iTransId int identity(1,1) primary key,
+    sDocNo nvarchar(50),
+    iType int,
+    dFromDate int,
+    dToDate int
+);
+
+create table tPay_ShiftWeeklyAssignment_Details (
+    iBodyId int identity(1,1) primary key,
+    iShiftAssignmentId int,
+    iEmpId int,
+    iWeekDay1 int,
+    iWeekDay2 int,
+    iWeekDay3 int,
+    iWeekDay4 int,
+    iWeekDay5 int,
+    iWeekDay6 int,
+    iWeekDay7 int
+);
+
+-- The pay settings, by name.
+create table cPay_PaySettings (
+    sName nvarchar(100) not null primary key,
+    sValue nvarchar(200)
+);
+
+-- The system parameters (iType 1 PT, 2 PF, 3 ESI, 4 ETDS, 5 gratuity) and their revisions, each revision's
+-- details as XML.
+create table cPay_SystemParameters (
+    iSysParameterId int identity(1,1) primary key,
+    iType int,
+    sName nvarchar(100),
+    sDescription nvarchar(500)
+);
+
+create table cPay_SystemParameter_Revisions (
+    iRevisionId int identity(1,1) primary key,
+    iSysParameterId int,
+    dDateOfRevision int,
+    dDateOfApplicable int,
+    sData nvarchar(max)
+);
+
+-- The templates of the components by type (as cPay_Components.iType) and the revisions of their components, each
+-- revision's details as XML.
+create table cPay_Templates (
+    iTemplateId int identity(1,1) primary key,
+    iType int,
+    sName nvarchar(100),
+    sDescription nvarchar(500),
+    bDefault bit
+);
+
+create table cPay_Template_Details (
+    iDetailsId int identity(1,1) primary key,
+    iTemplateId int,
+    iComponentId int,
+    dDateOfRevision int,
+    dDateOfApplicable int,
+    sData nvarchar(max)
+);
+
+-- The pay frequencies and their revisions; their periods are in cuPay_PayFrequencyPeriod_Details.
+create table cPay_PayFrequency (
+    iPayFrequencyId int identity(1,1) primary key,
+    sName nvarchar(100),
+    bDefault bit
+);
+
+create table cPay_PayFrequency_Details (
+    iPayFrequencyDetailsId int identity(1,1) primary key,
+    iPayFrequencyId int,
+    dDateofApplicable int,
+    dDateofRevision int,
+    iFrequencies int
+);
+
+-- The options of the message board's polls, and the designations.
+create table tPay_MessageBoardPollOptions (
+    iOptionId int not null primary key,
+    iMessageId int,
+    sOption nvarchar(200)
+);
+
+create table mPay_Designation (
+    iMasterId int not null primary key,
+    sName nvarchar(200)
 );

@@ -25,3 +25,5 @@ namespace Focus.Templates.DataStructs { }
 namespace Focus.Company.DataStructs { }
 namespace Focus8W.Areas.Messages.Models.Templates { }
 namespace HrmsApi.Custom { }
+namespace Focus.Transactions.DataStructs { }
+namespace Focus.HRMS.DS.Request { }

@@ -37,6 +37,28 @@ namespace Focus.HRMS.Infrastructure
             { "LeavesPreferenceService", () => new LeavesPreferenceService() },
             { "CandidateService", () => new CandidateService() },
             { "InitiateTrainingEvaluationRepository", () => new InitiateTrainingEvaluationRepository() },
+            { "AuthorizationFlowService", () => new AuthorizationFlowService() },
+            { "TagDetailsRepository", () => new TagDetailsRepository() },
+            { "OTFormRepository", () => new OTFormRepository() },
+            { "ShiftDailyAssignment_DetailsRepository", () => new ShiftDailyAssignment_DetailsRepository() },
+            { "PayGroup_DetailsRepository", () => new PayGroup_DetailsRepository() },
+            { "Priority_OverTimeRepository", () => new Priority_OverTimeRepository() },
+            { "SwipeCard_DetailsRepository", () => new SwipeCard_DetailsRepository() },
+            { "EtdsMappingFieldsRepository", () => new EtdsMappingFieldsRepository() },
+            { "SwipeCardRepository", () => new SwipeCardRepository() },
+            { "ShiftAssignmentService", () => new ShiftAssignmentService() },
+            { "ShiftMastersService", () => new ShiftMastersService() },
+            { "SeetingsService", () => new SeetingsService() },
+            { "ListMasterService", () => new ListMasterService() },
+            { "ETDSService", () => new ETDSService() },
+            { "EmployeeService", () => new EmployeeService() },
+            { "ImportService", () => new ImportService() },
+            { "LoanService", () => new LoanService() },
+            { "SystemParametersService", () => new SystemParametersService() },
+            { "PayFrequencyService", () => new PayFrequencyService() },
+            { "MonthlyInputService", () => new MonthlyInputService() },
+            { "MessageBoardService", () => new MessageBoardService() },
+            { "EarningService", () => new EarningService() },
         };
 
         /// <summary>
@@ -67,11 +89,12 @@ namespace Focus.HRMS.Infrastructure
         }
 
         /// <summary>
-        /// Creates an object of the type itself.
+        /// Creates the object registered under the name of T (of an interface, without its leading I).
         /// </summary>
-        public static T GetObject<T>() where T : new()
+        public static T GetObject<T>()
         {
-            return new T();
+            string name = typeof(T).Name;
+            return GetObject<T>(typeof(T).IsInterface && name.StartsWith("I") ? name.Substring(1) : name);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Focus.HRMS.Repository
     /// table or view of a field's link master (cCore_MasterTypes) or pay tag (cPay_Tags), with its display
     /// and value columns.
     /// </summary>
-    public class LayoutRepository
+    public class LayoutRepository : ILayoutRepository
     {
         /// <summary>
         /// The table of the field's link master, with the field's own display and value members.
@@ -126,6 +126,24 @@ namespace Focus.HRMS.Repository
         {
             return CommonMethodsRepository.Query(Helper.GetCompanyCode, "select iMasterId, sName from mPay_AssessmentMaster order by iMasterId")
                 .ToDictionary(p => Helper.GetIntValue(p["iMasterId"]), p => Helper.GetStringValue(p["sName"]));
+        }
+
+        public List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid, string sDateFormat)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select iPayFrequencyPeriodId, dFromDate, dToDate from cuPay_PayFrequencyPeriod_Details
+                  where iPayFrequencyId = case when @p1 > 0 then @p1 else
+                      (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc) end
+                  order by dFromDate", iFieldid, iPayfrequencyid)
+                .Select(r => new SwipeCardDS
+                {
+                    iPayCode = iFieldid,
+                    iPayFrequencyPeriodId = Helper.GetIntValue(r["iPayFrequencyPeriodId"]),
+                    dFromDate = Helper.GetIntValue(r["dFromDate"]),
+                    dToDate = Helper.GetIntValue(r["dToDate"]),
+                    strFromDate = Helper.GetShortDateByFormat(Helper.GetIntValue(r["dFromDate"]), sDateFormat),
+                    strToDate = Helper.GetShortDateByFormat(Helper.GetIntValue(r["dToDate"]), sDateFormat)
+                }).ToList();
         }
     }
 }

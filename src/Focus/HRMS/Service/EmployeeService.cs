@@ -1,6 +1,7 @@
 using Focus.HRMS.DS;
 using Focus.HRMS.DS.Common;
 using Focus.HRMS.DS.Repository;
+using Focus.HRMS.DS.Service;
 using System;
 using System.Collections.Generic;
 using System.Linq;

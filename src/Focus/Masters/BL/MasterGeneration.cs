@@ -18,6 +18,7 @@ namespace Focus.Masters.BL
         public MasterGeneration(int iCompanyId)
         {
             this.iCompanyId = iCompanyId;
+            sCompanyCode = Helper.GetCompanyCodeById(iCompanyId);
         }
 
         /// <summary>
@@ -71,5 +72,10 @@ namespace Focus.Masters.BL
                 return null;
             }
         }
+
+        /// <summary>
+        /// The code of the company the masters are generated in.
+        /// </summary>
+        public string sCompanyCode { get; private set; }
     }
 }

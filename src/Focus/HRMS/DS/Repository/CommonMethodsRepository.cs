@@ -124,5 +124,10 @@ namespace Focus.HRMS.DS.Repository
                 return new List<RowValue>();
             }
         }
+
+        public List<RowValue> GetSQLQueryRowsValueList(string sQuery, ref string sError, string sCompanyCode)
+        {
+            return GetRowValuesDirect(sQuery, sCompanyCode ?? Helper.LoginCompanyCode, ref sError);
+        }
     }
 }

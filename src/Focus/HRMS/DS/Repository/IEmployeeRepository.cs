@@ -59,5 +59,10 @@ namespace Focus.HRMS.DS.Repository
         /// The ids among the given ones that are no payroll component.
         /// </summary>
         List<int> GetUnknownComponents(IEnumerable<int> componentIds);
+
+        /// <summary>
+        /// The top-ups of the employees' timesheets (tPay_TimeSheetTopUp) from dFromDate through dToDate, by employee.
+        /// </summary>
+        Dictionary<int, List<TimeSheetDS>> GetLstTopUpList(List<int> lstEmpIds, long dFromDate, long dToDate);
     }
 }
