@@ -22,11 +22,12 @@ create table mPay_Employee (
 
 create view vmPay_Employee as select * from mPay_Employee;
 
--- The ERP users (iPasswordPolicy the policy of mSec_PasswordPolicy, iGroupId the user's group).
+-- The ERP users (sPassword encrypted as Focus.Security.BL.Encryption does, iPasswordPolicy the policy of
+-- mSec_PasswordPolicy, iGroupId the user's group).
 create table mSec_Users (
     iUserId int not null primary key,
     sLoginName nvarchar(100) not null,
-    sPassword nvarchar(100),
+    sPassword nvarchar(500),
     iRoleId int,
     sEmail nvarchar(200),
     sMobile nvarchar(50),
@@ -165,10 +166,11 @@ create table cPay_Menus (
     iSequence int
 );
 
--- The menus a profile (iTransId) grants.
+-- The menus a profile (iTransId) grants, a row for each action (mSec_MenuActions) granted on a menu.
 create table tuPay_MenuRights (
     iTransId int not null,
-    iMenuId int not null
+    iMenuId int not null,
+    iActionId int
 );
 
 -- The profiles of a role (iTransId).
@@ -888,8 +890,8 @@ create table mSec_UserGroups (
     sName nvarchar(100) not null
 );
 
--- The roles (iModulePermission: 1 general options, 2 security), their profiles, their own menu additions and
--- exclusions, and the master trees and masters they are restricted to.
+-- The roles (iModulePermission: 1 general options, 2 security; their profiles in tuPay_Role_Profile), their own menu
+-- additions and exclusions, and the master trees and masters they are restricted to.
 create table mSec_Roles (
     iRoleId int not null primary key,
     sRoleName nvarchar(200) not null,
@@ -897,12 +899,6 @@ create table mSec_Roles (
     iModulePermission int,
     iRoleGroup int,
     iCreatedBy int
-);
-
-create table mSec_RoleProfiles (
-    iRoleId int not null,
-    iProfileId int not null,
-    primary key (iRoleId, iProfileId)
 );
 
 create table mSec_RoleMenus (
@@ -924,25 +920,13 @@ create table mSec_RoleMasterRestrictions (
     iMasterId int not null
 );
 
--- The profiles: the actions they grant on each menu.
+-- The profiles (the actions they grant on each menu in tuPay_MenuRights).
 create table mSec_Profiles (
     iProfileId int not null primary key,
     sProfileName nvarchar(200) not null
 );
 
-create table mSec_ProfileMenus (
-    iProfileId int not null,
-    iMenuId int not null,
-    iActionId int not null
-);
-
--- The menus (a tree by iParentId), their captions by language, and the actions a menu may grant.
-create table mSec_Menus (
-    iMenuId int not null primary key,
-    iParentId int,
-    sMenuName nvarchar(200)
-);
-
+-- The captions of the menus (cPay_Menus) by language, and the actions a menu may grant.
 create table mSec_MenuCaptions (
     iMenuId int not null,
     iLanguageId int not null,

@@ -13,13 +13,7 @@ namespace HrmsApi.Tests
 
         public AnalyticsTests(SiteFixture site) => this.site = site;
 
-        private HttpClient LoggedIn()
-        {
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 8003, 'analytics8003', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 8003)");
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "analytics8003", "pw", "010")["status"]);
-            return client;
-        }
+        private HttpClient LoggedIn() => site.ErpClient("010", 8003, "analytics8003", "pw", 1);
 
         private int Dashboard(string name) =>
             Convert.ToInt32(site.Sql("010", "insert into cCore_AnalyticsDashboards (sName) values (@p0); select scope_identity()", name));

@@ -15,13 +15,7 @@ namespace HrmsApi.Tests
 
         public CandidatesTests(SiteFixture site) => this.site = site;
 
-        private HttpClient LoggedIn()
-        {
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 15101, 'recruit15101', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 15101)");
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "recruit15101", "pw", "010")["status"]);
-            return client;
-        }
+        private HttpClient LoggedIn() => site.ErpClient("010", 15101, "recruit15101", "pw", 1);
 
         private static string Post(HttpClient client, string url, JObject body)
         {

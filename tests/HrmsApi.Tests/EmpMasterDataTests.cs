@@ -12,13 +12,7 @@ namespace HrmsApi.Tests
 
         public EmpMasterDataTests(SiteFixture site) => this.site = site;
 
-        private HttpClient LoggedIn()
-        {
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 8002, 'layout8002', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 8002)");
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "layout8002", "pw", "010")["status"]);
-            return client;
-        }
+        private HttpClient LoggedIn() => site.ErpClient("010", 8002, "layout8002", "pw", 1);
 
         private void Column(int id, string field, int dataType, string filterSource, int? masterType, bool hidden, string caption)
         {

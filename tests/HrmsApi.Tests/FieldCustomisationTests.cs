@@ -15,13 +15,7 @@ namespace HrmsApi.Tests
         public FieldCustomisationTests(SiteFixture site) => this.site = site;
 
         /// <summary>A client logged in to company 010 as a new ERP user of the given id.</summary>
-        private HttpClient Login(int userId)
-        {
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (@p0, @p1, 'pw', 4)", userId, "fields" + userId);
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "fields" + userId, "pw", "010")["status"]);
-            return client;
-        }
+        private HttpClient Login(int userId) => site.ErpClient("010", userId, "fields" + userId, "pw", 4);
 
         private static JObject Post(HttpClient client, string url) => SiteFixture.Json(client.PostAsync(url, null).Result);
 

@@ -15,13 +15,7 @@ namespace HrmsApi.Tests
 
         private static int Date(int year, int month, int day) => (year << 16) | (month << 8) | day;
 
-        private HttpClient LoggedIn()
-        {
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 15201, 'hr15201', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 15201)");
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "hr15201", "pw", "010")["status"]);
-            return client;
-        }
+        private HttpClient LoggedIn() => site.ErpClient("010", 15201, "hr15201", "pw", 1);
 
         /// <summary>An employee whose first revision, from 1 April 2024, has branch 1, department 2, designation 3, grade 4, and 20000 and 8000 of the components 15201 and 15202.</summary>
         private void Employee(int id)

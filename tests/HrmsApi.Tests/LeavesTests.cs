@@ -21,13 +21,7 @@ namespace HrmsApi.Tests
 
         private static int D(int month, int day) => (2025 << 16) | (month << 8) | day;
 
-        private HttpClient LoggedIn()
-        {
-            site.Sql(Company, "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 11000, 'leave11000', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 11000)");
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "leave11000", "pw", Company)["status"]);
-            return client;
-        }
+        private HttpClient LoggedIn() => site.ErpClient(Company, 11000, "leave11000", "pw", 1);
 
         /// <summary>
         /// Pay group id (pay frequency id + 5, leave template id) with Saturday and Sunday off, a holiday on the given

@@ -18,7 +18,7 @@ namespace HrmsApi.Tests
         [Fact]
         public void ErpUserLogsInToTheCompanyAndOutOfIt()
         {
-            site.Sql("011", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (@p0, @p1, @p2, @p3)", 801, "meera", "s3cret", 4);
+            site.Sql("011", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (@p0, @p1, @p2, @p3)", 801, "meera", site.Encrypt("s3cret"), 4);
             var client = site.Client();
 
             var login = SiteFixture.Authorize(client, "meera", "s3cret", "011");
@@ -52,7 +52,7 @@ namespace HrmsApi.Tests
         [Fact]
         public void WrongCredentialsAreRefusedWithoutALoggedInSession()
         {
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (@p0, @p1, @p2, @p3)", 802, "omar", "right", 4);
+            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (@p0, @p1, @p2, @p3)", 802, "omar", site.Encrypt("right"), 4);
             site.Sql("010", "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus, sLoginName, sPassword, iRoleId) values (@p0, @p1, @p2, @p3, @p4, @p5, 2)",
                 602, "Gone Away", "E602", 62, "gone", "pw602");
             var client = site.Client();

@@ -13,13 +13,7 @@ namespace HrmsApi.Tests
 
         public MastersTests(SiteFixture site) => this.site = site;
 
-        private HttpClient LoggedIn()
-        {
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 8001, 'masters8001', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 8001)");
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "masters8001", "pw", "010")["status"]);
-            return client;
-        }
+        private HttpClient LoggedIn() => site.ErpClient("010", 8001, "masters8001", "pw", 1);
 
         private void Record(int type, int id, int revision, params (string field, string value)[] fields)
         {

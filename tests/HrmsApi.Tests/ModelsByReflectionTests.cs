@@ -18,9 +18,7 @@ namespace HrmsApi.Tests
         public ModelsByReflectionTests(SiteFixture site)
         {
             this.site = site;
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select 15301, 'models15301', 'pw', 1 where not exists (select 1 from mSec_Users where iUserId = 15301)");
-            client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "models15301", "pw", "010")["status"]);
+            client = site.ErpClient("010", 15301, "models15301", "pw", 1);
         }
 
         private JToken Call(string className, string methodName, string csvParams = null)

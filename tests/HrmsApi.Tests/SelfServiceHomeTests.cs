@@ -139,7 +139,7 @@ namespace HrmsApi.Tests
         public void DashboardHasTheChartsOfTheDashletsOnTheDefaultDashboardOfTheUserOfTheLoginsRole()
         {
             Employee(7501, "Viewer", 0, roleId: 7511);
-            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (7521, 'dash7521', 'x', 7511)");
+            site.Sql("010", "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (7521, 'dash7521', @p0, 7511)", site.Encrypt("x"));
             site.Sql("010", "insert into cCore_DashBoard (iDashBoardId, sName, iUserId, bSetAsDefault) values (7531, 'Mine', 7521, 0), (7532, 'Team', 7521, 1)");
             site.Sql("010", "insert into cCore_DashBoardCustomization (iDashBoardId, iUserId, iDashletId, iSequence) values (7532, 7521, 7541, 1), (7531, 7521, 7542, 1)");
             site.Sql("010", "insert into cCore_Dashlets (iDashletId, iModuleId, iDashletType, sQuery) values (7541, 7551, 3, 'select sLoginName, iUserId from mSec_Users where iUserId = @p0'), (7542, 7551, 1, 'select 1 x, 2 y')");

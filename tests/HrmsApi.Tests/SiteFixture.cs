@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -78,6 +80,27 @@ namespace HrmsApi.Tests
         {
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             return JObject.Parse(response.Content.ReadAsStringAsync().Result);
+        }
+
+        /// <summary>
+        /// A password as the site keeps an ERP user's (Focus.Security.BL.Encryption): AES with the machineKey decryptionKey
+        /// of Web.config, a random IV before the cipher text, in base64.
+        /// </summary>
+        public string Encrypt(string password)
+        {
+            using var aes = Aes.Create();
+            aes.Key = Convert.FromHexString((string)WebConfig("machineKey").Attribute("decryptionKey"));
+            return Convert.ToBase64String(aes.IV.Concat(aes.EncryptCbc(Encoding.UTF8.GetBytes(password), aes.IV)).ToArray());
+        }
+
+        /// <summary>A client logged in to the company as its ERP user userId, put in with the given values when missing.</summary>
+        public HttpClient ErpClient(string companyCode, int userId, string loginName, string password, int roleId)
+        {
+            Sql(companyCode, "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) select @p0, @p1, @p2, @p3 where not exists (select 1 from mSec_Users where iUserId = @p0)",
+                userId, loginName, Encrypt(password), roleId);
+            var client = Client();
+            Assert.Equal(1, (int)Authorize(client, loginName, password, companyCode)["status"]);
+            return client;
         }
     }
 

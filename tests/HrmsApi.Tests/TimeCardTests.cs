@@ -22,11 +22,8 @@ namespace HrmsApi.Tests
         /// <summary>Logs in a client with the time-card entry type (preference 24/1) set.</summary>
         private HttpClient Login(int entryType)
         {
-            site.Sql(Company, "delete from mSec_Users where iUserId = 13000; insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (13000, 'timecards', 'pw', 4)");
             site.Sql(Company, "delete from cPay_PreferenceValue_Details where iCategoryId = 24 and iFieldId in (1, 8); insert into cPay_PreferenceValue_Details (iCategoryId, iFieldId, iValue) values (24, 1, @p0), (24, 8, 0)", entryType);
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "timecards", "pw", Company)["status"]);
-            return client;
+            return site.ErpClient(Company, 13000, "timecards", "pw", 4);
         }
 
         /// <summary>

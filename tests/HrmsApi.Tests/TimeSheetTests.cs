@@ -38,7 +38,6 @@ namespace HrmsApi.Tests
             {
                 foreach (string sql in new[]
                 {
-                    "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (14000, 'timesheets', 'pw', 4)",
                     "insert into cPay_Shifts (iShiftId, sName, iTimeIn, iTimeOut) values (14001, 'Day', 589824, 1114112)",
                     "insert into cPay_PayrollTags (iSequence, iModuleId, iERPModuleId) values (14001, 14201, 14301)",
                     "insert into cPay_FieldInfo (iFieldId, iTagId) values (14201, 14401)",
@@ -51,9 +50,7 @@ namespace HrmsApi.Tests
                 seeded = true;
             }
             Sql("delete from cPay_PreferenceValue_Details where iCategoryId = 24 and iFieldId in (1, 8, 12); insert into cPay_PreferenceValue_Details (iCategoryId, iFieldId, iValue) values (24, 1, 1), (24, 8, 0), (24, 12, @p0)", rollUp);
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "timesheets", "pw", Company)["status"]);
-            return client;
+            return site.ErpClient(Company, 14000, "timesheets", "pw", 4);
         }
 
         /// <summary>

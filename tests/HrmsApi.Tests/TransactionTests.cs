@@ -22,7 +22,6 @@ namespace HrmsApi.Tests
             {
                 foreach (string sql in new[]
                 {
-                    "insert into mSec_Users (iUserId, sLoginName, sPassword, iRoleId) values (9001, 'tina9', 'pw', 4)",
                     "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (9001, 'Tara Nair', 'E9001', 61)",
                     "insert into cPay_PreferenceValue_Details (iCategoryId, iFieldId, iValue) values (59, 7, 3)",
                     "insert into cPay_Modules (iModuleId, sModuleName, iScreenType) values (59001, 'Expense claim', 2)",
@@ -40,9 +39,7 @@ namespace HrmsApi.Tests
                     site.Sql("010", sql);
                 seeded = true;
             }
-            var client = site.Client();
-            Assert.Equal(1, (int)SiteFixture.Authorize(client, "tina9", "pw", "010")["status"]);
-            return client;
+            return site.ErpClient("010", 9001, "tina9", "pw", 4);
         }
 
         public static JObject Post(HttpClient client, string url, string json = "") =>

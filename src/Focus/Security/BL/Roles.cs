@@ -8,13 +8,13 @@ using System.Linq;
 namespace Focus.Security.BL
 {
     /// <summary>
-    /// The roles, profiles and menus of a company (mSec_Roles, mSec_Profiles, mSec_Menus and the tables linking them).
+    /// The roles, profiles and menus of a company (mSec_Roles, mSec_Profiles, cPay_Menus and the tables linking them).
     /// </summary>
     public class Roles
     {
         public MenuItems[] LoadMenuItemDetails(int iCompanyId)
         {
-            return CommonMethodsRepository.Query(Helper.GetCompanyCodeById(iCompanyId), "select iMenuId, iParentId, sMenuName from mSec_Menus order by iMenuId")
+            return CommonMethodsRepository.Query(Helper.GetCompanyCodeById(iCompanyId), "select iMenuId, iParentId, sMenuName from cPay_Menus order by iMenuId")
                 .Select(p => new MenuItems { MenuId = Helper.GetIntValue(p["iMenuId"]), ParentId = Helper.GetIntValue(p["iParentId"]), MenuName = Helper.GetStringValue(p["sMenuName"]) })
                 .ToArray();
         }
@@ -43,13 +43,13 @@ namespace Focus.Security.BL
                 return false;
             CommonMethodsRepository.Query(sCompanyCode,
                 @"update mSec_Roles set sRoleName = @p1, iPwdPolicyId = @p2, iModulePermission = @p3, iRoleGroup = @p4, iCreatedBy = @p5 where iRoleId = @p0;
-                delete from mSec_RoleProfiles where iRoleId = @p0;
+                delete from tuPay_Role_Profile where iTransId = @p0;
                 delete from mSec_RoleMenus where iRoleId = @p0;
                 delete from mSec_RoleMasterTrees where iRoleId = @p0;
                 delete from mSec_RoleMasterRestrictions where iRoleId = @p0",
                 iRoleId, role.RoleName, role.PwdPolicyId, (int)role.ModulePermission, iRoleGroup, role.CreatedBy);
             foreach (IdNamePair profile in role.Profiles ?? new IdNamePair[0])
-                CommonMethodsRepository.Query(sCompanyCode, "insert into mSec_RoleProfiles (iRoleId, iProfileId) values (@p0, @p1)", iRoleId, profile.ID);
+                CommonMethodsRepository.Query(sCompanyCode, "insert into tuPay_Role_Profile (iTransId, iProfileId) values (@p0, @p1)", iRoleId, profile.ID);
             SaveRoleMenus(sCompanyCode, iRoleId, role.MenuAddition, false);
             SaveRoleMenus(sCompanyCode, iRoleId, role.MenuExclusion, true);
             foreach (MastersTreesType tree in role.MasterTrees ?? new MastersTreesType[0])
@@ -96,10 +96,10 @@ namespace Focus.Security.BL
             else if (CommonMethodsRepository.Query(sCompanyCode, "update mSec_Profiles set sProfileName = @p1 where iProfileId = @p0; select iProfileId from mSec_Profiles where iProfileId = @p0",
                 iProfileId, profile.ProfileName).Count == 0)
                 return "Profile not found";
-            CommonMethodsRepository.Query(sCompanyCode, "delete from mSec_ProfileMenus where iProfileId = @p0", iProfileId);
+            CommonMethodsRepository.Query(sCompanyCode, "delete from tuPay_MenuRights where iTransId = @p0", iProfileId);
             foreach (MenuPermission menu in profile.MenuPermission ?? new MenuPermission[0])
                 foreach (IdNamePair action in menu.ActionData ?? new IdNamePair[0])
-                    CommonMethodsRepository.Query(sCompanyCode, "insert into mSec_ProfileMenus (iProfileId, iMenuId, iActionId) values (@p0, @p1, @p2)", iProfileId, menu.MenuId, action.ID);
+                    CommonMethodsRepository.Query(sCompanyCode, "insert into tuPay_MenuRights (iTransId, iMenuId, iActionId) values (@p0, @p1, @p2)", iProfileId, menu.MenuId, action.ID);
             return string.Empty;
         }
 
@@ -110,8 +110,8 @@ namespace Focus.Security.BL
         {
             string sCompanyCode = Helper.GetCompanyCodeById(iCompanyId);
             List<RowValue> actions = CommonMethodsRepository.Query(sCompanyCode,
-                @"select pm.iProfileId, pm.iMenuId, pm.iActionId, a.sActionName from mSec_ProfileMenus pm
-                left join mSec_MenuActions a on a.iActionId = pm.iActionId order by pm.iProfileId, pm.iMenuId, pm.iActionId");
+                @"select pm.iTransId iProfileId, pm.iMenuId, pm.iActionId, a.sActionName from tuPay_MenuRights pm
+                left join mSec_MenuActions a on a.iActionId = pm.iActionId order by pm.iTransId, pm.iMenuId, pm.iActionId");
             return CommonMethodsRepository.Query(sCompanyCode, "select iProfileId, sProfileName from mSec_Profiles order by iProfileId")
                 .Select(p => new Profile
                 {
@@ -184,7 +184,7 @@ namespace Focus.Security.BL
                 ModulePermission = (byte)Helper.GetIntValue(roles[0]["iModulePermission"]),
                 CreatedBy = Helper.GetIntValue(roles[0]["iCreatedBy"]),
                 Profiles = CommonMethodsRepository.Query(sCompanyCode,
-                    "select p.iProfileId, p.sProfileName from mSec_RoleProfiles rp inner join mSec_Profiles p on p.iProfileId = rp.iProfileId where rp.iRoleId = @p0 order by p.iProfileId", iRoleId)
+                    "select p.iProfileId, p.sProfileName from tuPay_Role_Profile rp inner join mSec_Profiles p on p.iProfileId = rp.iProfileId where rp.iTransId = @p0 order by p.iProfileId", iRoleId)
                     .Select(p => new IdNamePair { ID = Helper.GetIntValue(p["iProfileId"]), Name = Helper.GetStringValue(p["sProfileName"]) }).ToArray(),
                 MenuAddition = MenuPermissions(menus.Where(p => !Helper.GetBoolValue(p["bExclusion"]))),
                 MenuExclusion = MenuPermissions(menus.Where(p => Helper.GetBoolValue(p["bExclusion"]))),

@@ -15,8 +15,8 @@ namespace Focus.Security.BL
     public class Users
     {
         /// <summary>
-        /// Checks the login name and password against the company's users and, when they match, records the
-        /// login in the login log (tPay_LoginUserDetails, status 1).
+        /// Checks the login name and password against the company's users (passwords kept encrypted, an empty one as it is)
+        /// and, when they match, records the login in the login log (tPay_LoginUserDetails, status 1).
         /// </summary>
         public LoginStruct Login(string sLoginName, string sPassword, string sDomain, string sMachine, DateTime dLoginTime,
             object oSession, string sOutletCode, int iCompanyId, int iOutletId, int iCounterId, LoginFrom loginFrom)
@@ -27,7 +27,7 @@ namespace Focus.Security.BL
                 "select iUserId, sLoginName, sPassword from mSec_Users where sLoginName = @p0", sLoginName);
             if (users.Count == 0)
                 result.Status = LoginStatus.UserNotFound;
-            else if (Helper.GetStringValue(users[0]["sPassword"]) != (sPassword ?? string.Empty))
+            else if (Decrypt(Helper.GetStringValue(users[0]["sPassword"])) != (sPassword ?? string.Empty))
                 result.Status = LoginStatus.WrongPassword;
             else
             {
@@ -203,12 +203,12 @@ namespace Focus.Security.BL
         public IEnumerable<UserMenus> LoadMenus(int iUserId, int iLanguageId, int iCompanyId, bool bPermittedOnly)
         {
             List<UserMenus> menus = CommonMethodsRepository.Query(Helper.GetCompanyCodeById(iCompanyId),
-                @"select m.iMenuId, m.iParentId, isnull(c.sCaption, m.sMenuName) sMenuName from mSec_Menus m
+                @"select m.iMenuId, m.iParentId, isnull(c.sCaption, m.sMenuName) sMenuName from cPay_Menus m
                 left join mSec_MenuCaptions c on c.iMenuId = m.iMenuId and c.iLanguageId = @p0
                 where @p1 = 0 or (m.iMenuId in (
                     select pm.iMenuId from mSec_Users u
-                    inner join mSec_RoleProfiles rp on rp.iRoleId = u.iRoleId
-                    inner join mSec_ProfileMenus pm on pm.iProfileId = rp.iProfileId
+                    inner join tuPay_Role_Profile rp on rp.iTransId = u.iRoleId
+                    inner join tuPay_MenuRights pm on pm.iTransId = rp.iProfileId
                     where u.iUserId = @p2
                     union
                     select rm.iMenuId from mSec_Users u inner join mSec_RoleMenus rm on rm.iRoleId = u.iRoleId and rm.bExclusion = 0
@@ -222,6 +222,11 @@ namespace Focus.Security.BL
             if (lstUserMenus != null)
                 lstUserMenus.AddRange(menus);
             return menus;
+        }
+
+        private static string Decrypt(string sStored)
+        {
+            return sStored == string.Empty ? sStored : Encryption.Decrypt(sStored);
         }
 
         private static int NextId(string sCompanyCode, string sQuery)
