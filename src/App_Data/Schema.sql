@@ -1265,3 +1265,6 @@ create table mPay_Designation (
     iMasterId int not null primary key,
     sName nvarchar(200)
 );
+
+-- The time card's leave (payFrequencyEmp): a leave group marked as annual leave (1).
+alter table cPay_Leave_Details add iIsAnnualLeave int;

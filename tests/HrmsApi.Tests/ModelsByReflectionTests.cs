@@ -93,5 +93,17 @@ namespace HrmsApi.Tests
             Assert.Equal(new[] { "Cost centre 15341", "Project 15342" }, app["cutomizationscrrenlst"].Select(p => (string)p["sScreenName"]));
             Assert.Equal(36, (int)Call("ProfileModel", "GetCompanyId"));
         }
+
+        [Fact]
+        public void PayFrequencyEmpListsTheTimeCards()
+        {
+            Sql("insert into tPay_SwipeCard (sDocNo, iSwipeType, iEmpId, iPayCode, iPayFrequencyPeriodId, dFromDate, dToDate) values ('TC15501', 1, 15501, 15502, 15503, @p0, @p1)",
+                (2024 << 16) | (3 << 8) | 1, (2024 << 16) | (3 << 8) | 31);
+
+            var card = Call("payFrequencyEmp", "GetTimeCardList").Single(p => (string)p["sDocNo"] == "TC15501");
+
+            Assert.Equal(new object[] { 1, 15501, 15502, 15503, "01-03-2024", "31-03-2024" },
+                new object[] { (int)card["iSwipeType"], (int)card["iEmpId"], (int)card["iPayCode"], (int)card["iPayFrequencyPeriodId"], (string)card["strFromDate"], (string)card["strToDate"] });
+        }
     }
 }

@@ -46,5 +46,15 @@ namespace Focus.HRMS.DS
         /// Whether the application came from the spreadsheet import.
         /// </summary>
         public bool bIsExcelPlugIn { get; set; }
+
+        /// <summary>
+        /// 1 when the leave group is annual leave (ILeaveApplicationService.GetLOPGroupLeaves).
+        /// </summary>
+        public int iIsAnnualLeave { get; set; }
+
+        /// <summary>
+        /// The days of the leave group the employee can still take.
+        /// </summary>
+        public float fBalance { get; set; }
     }
 }

@@ -59,6 +59,7 @@ namespace Focus.HRMS.Infrastructure
             { "MonthlyInputService", () => new MonthlyInputService() },
             { "MessageBoardService", () => new MessageBoardService() },
             { "EarningService", () => new EarningService() },
+            { "DailyPayrollRepository", () => new DailyPayrollRepository() },
         };
 
         /// <summary>

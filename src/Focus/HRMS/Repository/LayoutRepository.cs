@@ -145,5 +145,64 @@ namespace Focus.HRMS.Repository
                     strToDate = Helper.GetShortDateByFormat(Helper.GetIntValue(r["dToDate"]), sDateFormat)
                 }).ToList();
         }
+
+        /// <summary>
+        /// The employees (id to name) whose latest revision is in the pay group iFieldid (any for 0) and whose pay
+        /// group's latest revision is of the pay frequency iPayfrequencyid (any for 0); deleted records and groups left
+        /// out.
+        /// </summary>
+        public Dictionary<string, string> getPaygroup_emplist(int iFieldid, int iPayfrequencyid)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select e.iMasterId, e.sName from mPay_Employee e
+                  inner join muPay_Employee r on r.iMasterId = e.iMasterId and r.iRevisionId = (select max(iRevisionId) from muPay_Employee where iMasterId = e.iMasterId)
+                  where isnull(e.iStatus, 0) <> 5 and isnull(e.bGroup, 0) = 0 and (@p0 = 0 or r.iPayGroup = @p0)
+                  and (@p1 = 0 or (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = r.iPayGroup order by dDateofRevision desc) = @p1)
+                  order by e.iMasterId", iFieldid, iPayfrequencyid)
+                .ToDictionary(r => Helper.GetStringValue(r["iMasterId"]), r => Helper.GetStringValue(r["sName"]));
+        }
+
+        public List<Tuple<string, string, string, string>> PayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid)
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                @"select iPayFrequencyPeriodId, sPeriodName, dFromDate, dToDate from cuPay_PayFrequencyPeriod_Details
+                  where iPayFrequencyId = case when @p1 > 0 then @p1 else
+                      (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc) end
+                  order by dFromDate", iFieldid, iPayfrequencyid)
+                .Select(r => Tuple.Create(Helper.GetStringValue(r["iPayFrequencyPeriodId"]), Helper.GetStringValue(r["sPeriodName"]),
+                    Helper.GetStringValue(r["dFromDate"]), Helper.GetStringValue(r["dToDate"]))).ToList();
+        }
+
+        public List<Focus.Common.DataStructs.IdNamePair> GetLeaveGroupsInTimeCard(string empId, long iDate)
+        {
+            return new Leave_DetailsRepository().FindBy_LeaveGrouping(null, Helper.GetIntValue(empId), 0, iDate)
+                .Select(g => new Focus.Common.DataStructs.IdNamePair(g.iGroupId, g.sComponentName, g.fBalance)).ToList();
+        }
+
+        public int GetLeavePendingStatus(ValueNamePair obj)
+        {
+            long dFromDate = Helper.GetIntValue(obj.Value2), dToDate = Helper.GetIntValue(obj.Value3);
+            return Helper.GetIntValue(CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                "select count(*) as iCount from tPay_LeaveApplication where iEmpId = @p0 and dFromDate <= @p2 and dToDate >= @p1",
+                Helper.GetIntValue(obj.Value), dFromDate, dToDate > 0 ? dToDate : dFromDate)[0]["iCount"]) > 0 ? 1 : 0;
+        }
+
+        public List<SwipeCardDS> GetTimeCardListDetails()
+        {
+            return CommonMethodsRepository.Query(Helper.LoginCompanyCode, "select * from tPay_SwipeCard order by iTransId")
+                .Select(r => new SwipeCardDS
+                {
+                    iTransId = Helper.GetIntValue(r["iTransId"]),
+                    sDocNo = Helper.GetStringValue(r["sDocNo"]),
+                    iSwipeType = Helper.GetIntValue(r["iSwipeType"]),
+                    iEmpId = Helper.GetIntValue(r["iEmpId"]),
+                    iPayCode = Helper.GetIntValue(r["iPayCode"]),
+                    iPayFrequencyPeriodId = Helper.GetIntValue(r["iPayFrequencyPeriodId"]),
+                    dFromDate = Helper.GetIntValue(r["dFromDate"]),
+                    dToDate = Helper.GetIntValue(r["dToDate"]),
+                    strFromDate = Helper.GetShortDateByFormat(Helper.GetIntValue(r["dFromDate"]), "dd-MM-yyyy"),
+                    strToDate = Helper.GetShortDateByFormat(Helper.GetIntValue(r["dToDate"]), "dd-MM-yyyy")
+                }).ToList();
+        }
     }
 }

@@ -119,5 +119,44 @@ namespace Focus.HRMS.Service
                 .GroupBy(r => Helper.GetIntValue(r["iCtcMatrixShiftId"]))
                 .ToDictionary(g => g.Key, g => g.Select(r => Helper.GetIntValue(r["iShiftId"])).ToList());
         }
+
+        public int SaveSwipeCardDetailsRow(SwipeCard_DetailsDS swipeCard_DetailsDS)
+        {
+            SwipeCard_DetailsDS row = swipeCard_DetailsDS;
+            int iSwipeCardId = row.iSwipeCardId > 0 ? row.iSwipeCardId : row.iTransId;
+            if (CommonMethodsRepository.Query(Helper.LoginCompanyCode, "select iTransId from tPay_SwipeCard where iTransId = @p0", iSwipeCardId).Count == 0)
+                return 0;
+            object[] values = { iSwipeCardId, row.iEmpId, row.iShiftId, row.dDateIn, row.dTimeIn, row.dDateOut, row.dTimeOut, row.iHiddenStatus, row.sLeaveGroupName, row.iBodyId };
+            if (row.iBodyId > 0)
+            {
+                if (CommonMethodsRepository.Query(Helper.LoginCompanyCode, @"update tPay_SwipeCard_Details set iEmpId = @p1, iShiftId = @p2, dDateIn = @p3, dTimeIn = @p4,
+                        dDateOut = @p5, dTimeOut = @p6, iHiddenStatus = @p7, sLeaveGroupName = @p8 where iBodyId = @p9 and iSwipeCardId = @p0;
+                        select iBodyId from tPay_SwipeCard_Details where iBodyId = @p9 and iSwipeCardId = @p0", values).Count == 0)
+                    return 0;
+            }
+            else
+                row.iBodyId = Helper.GetIntValue(CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                    @"insert into tPay_SwipeCard_Details (iSwipeCardId, iEmpId, iShiftId, dDateIn, dTimeIn, dDateOut, dTimeOut, iHiddenStatus, sLeaveGroupName)
+                      values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8); select scope_identity() as iBodyId", values)[0]["iBodyId"]);
+            row.iSwipeCardId = row.iTransId = iSwipeCardId;
+            CommonMethodsRepository.Query(Helper.LoginCompanyCode,
+                "delete from tPay_SwipeCard_Tags where iBodyId = @p0; delete from tPay_SwipeCard_DailyInputs where iBodyId = @p0", row.iBodyId);
+            List<string> tags = row.iTagList ?? new List<string>();
+            for (int i = 0; i < tags.Count; i++)
+                CommonMethodsRepository.Query(Helper.LoginCompanyCode, "insert into tPay_SwipeCard_Tags (iBodyId, iPosition, sValue) values (@p0, @p1, @p2)", row.iBodyId, i, tags[i]);
+            foreach (KeyValuePair<int, decimal> input in row.DailyInputs ?? new Dictionary<int, decimal>())
+                CommonMethodsRepository.Query(Helper.LoginCompanyCode, "insert into tPay_SwipeCard_DailyInputs (iBodyId, iComponentId, fValue) values (@p0, @p1, @p2)",
+                    row.iBodyId, input.Key, input.Value);
+            return row.iBodyId;
+        }
+
+        public int DeleteSwipeCardDetailsRow(SwipeCard_DetailsDS swipeCard_DetailsDS)
+        {
+            int iRows = CommonMethodsRepository.Query(Helper.LoginCompanyCode, "select iBodyId from tPay_SwipeCard_Details where iBodyId = @p0",
+                swipeCard_DetailsDS.iBodyId).Count;
+            CommonMethodsRepository.Query(Helper.LoginCompanyCode, @"delete from tPay_SwipeCard_Tags where iBodyId = @p0;
+                delete from tPay_SwipeCard_DailyInputs where iBodyId = @p0; delete from tPay_SwipeCard_Details where iBodyId = @p0", swipeCard_DetailsDS.iBodyId);
+            return iRows;
+        }
     }
 }

@@ -36,5 +36,17 @@ namespace Focus.HRMS.DS.Service
         /// The shifts of each CTC-matrix shift (cPay_CtcMatrixShift) in its latest revision on or before dToDate.
         /// </summary>
         Dictionary<int, List<int>> GetCtcMatrixShiftmaster(long dToDate);
+
+        /// <summary>
+        /// Saves one row of the card iSwipeCardId (iTransId when it is 0): updates the card's row iBodyId, or adds a
+        /// row when iBodyId is 0, with its tags, attendance status, leave group and daily inputs; answers the row's
+        /// iBodyId, or 0 when the card or the row is not there.
+        /// </summary>
+        int SaveSwipeCardDetailsRow(SwipeCard_DetailsDS swipeCard_DetailsDS);
+
+        /// <summary>
+        /// Deletes the row iBodyId with its tags and daily inputs; answers the rows deleted (0 or 1).
+        /// </summary>
+        int DeleteSwipeCardDetailsRow(SwipeCard_DetailsDS swipeCard_DetailsDS);
     }
 }
