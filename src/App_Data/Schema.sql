@@ -761,8 +761,8 @@ create table cPay_PayGroup (
 );
 
 -- The leave templates and their leave groups: each group (iLeaveDetailsId) grants iTotalLeaves days of a leave
--- component from dDateOfRevision on, may leave weekly offs and public holidays out of the days taken, and may be
--- encashed.
+-- component from dDateOfRevision on, may leave weekly offs and public holidays out of the days taken, may be
+-- encashed, and may be annual leave (iIsAnnualLeave 1, the time card's leave of payFrequencyEmp).
 create table cPay_Leave (
     iTemplateId int not null primary key
 );
@@ -775,7 +775,8 @@ create table cPay_Leave_Details (
     iExcludeWeeklyOffs int,
     iExcludePublicHolidays int,
     iTotalLeaves int,
-    bEncashable bit
+    bEncashable bit,
+    iIsAnnualLeave int
 );
 
 create table cPay_ComponentsLanguage (
@@ -1249,6 +1250,3 @@ create table mPay_Designation (
     iMasterId int not null primary key,
     sName nvarchar(200)
 );
-
--- The time card's leave (payFrequencyEmp): a leave group marked as annual leave (1).
-alter table cPay_Leave_Details add iIsAnnualLeave int;
