@@ -25,7 +25,7 @@ static class TSql
 {
     /// <summary>The rewrites applied, in order, to every statement before SQLite sees it.</summary>
     static readonly Action<List<Tok>>[] Rewrites =
-        [CreateProcedure, StripDbo, RenameWords, ObjectId, ConvertToCast, CastCharToText, DropMax, TopToLimit, Identity, InformationSchema];
+        [CreateProcedure, StripDbo, RenameWords, ObjectId, ConvertToCast, CastCharToText, DropMax, TopToLimit, Identity, InformationSchema, DatePartUnit];
 
     /// <summary>function name → SQLite function name (applies to "name(").</summary>
     static readonly Dictionary<string, string> FunctionRenames = new(StringComparer.OrdinalIgnoreCase)
@@ -47,6 +47,8 @@ static class TSql
         c.CreateFunction<object, object>("DateToInt", PackDate, isDeterministic: true);
         c.CreateFunction<object, object>("fCore_DateTimeToInt", PackDateTime, isDeterministic: true);
         c.CreateFunction<object, object>("IntToDate", UnpackDate, isDeterministic: true);
+        c.CreateFunction<string, object, object, object>("dateadd", DateAdd, isDeterministic: true);
+        c.CreateFunction<string, object, object, object>("datediff", DateDiff, isDeterministic: true);
     }
 
     /// <summary>How dates are stored: ISO text, milliseconds only when there are some.</summary>
@@ -64,6 +66,50 @@ static class TSql
         if (v is long) return v;
         var d = ParseDate(v);
         return (long)((d.Year << 16) | (d.Month << 8) | d.Day);
+    }
+
+    // ---- dateadd and datediff ----
+
+    /// <summary>A date as dateadd and datediff read it: a number counts days from 1900-01-01, as in SQL Server.</summary>
+    static DateTime SqlDate(object v) => v is long n ? new DateTime(1900, 1, 1).AddDays(n) : ParseDate(v);
+
+    static object DateAdd(string unit, object n, object v)
+    {
+        if (n is null or DBNull || v is null or DBNull) return null;
+        DateTime d = SqlDate(v);
+        long k = Convert.ToInt64(n, CultureInfo.InvariantCulture);
+        return FormatDate(unit.ToLowerInvariant() switch
+        {
+            "year" => d.AddYears((int)k), "quarter" => d.AddMonths(3 * (int)k), "month" => d.AddMonths((int)k),
+            "week" => d.AddDays(7 * k), "day" => d.AddDays(k), "hour" => d.AddHours(k), "minute" => d.AddMinutes(k), "second" => d.AddSeconds(k),
+            _ => throw new SqlError($"'{unit}' is not a recognized dateadd option."),
+        });
+    }
+
+    /// <summary>The boundaries of the unit crossed from a to b, as SQL Server counts them (weeks start on Sunday).</summary>
+    static object DateDiff(string unit, object a, object b)
+    {
+        if (a is null or DBNull || b is null or DBNull) return null;
+        DateTime x = SqlDate(a), y = SqlDate(b);
+        long Count(long ticks, long offset = 0) => (y.Ticks + offset) / ticks - (x.Ticks + offset) / ticks;
+        return unit.ToLowerInvariant() switch
+        {
+            "year" => (long)(y.Year - x.Year),
+            "quarter" => (long)(y.Year * 4 + (y.Month - 1) / 3 - x.Year * 4 - (x.Month - 1) / 3),
+            "month" => (long)(y.Year * 12 + y.Month - x.Year * 12 - x.Month),
+            "week" => Count(7 * TimeSpan.TicksPerDay, TimeSpan.TicksPerDay), // 0001-01-01 is a Monday
+            "day" => Count(TimeSpan.TicksPerDay), "hour" => Count(TimeSpan.TicksPerHour),
+            "minute" => Count(TimeSpan.TicksPerMinute), "second" => Count(TimeSpan.TicksPerSecond),
+            _ => throw new SqlError($"'{unit}' is not a recognized datediff option."),
+        };
+    }
+
+    /// <summary>dateadd(unit, …) and datediff(unit, …): the unit's word → a string, which the functions above read.</summary>
+    static void DatePartUnit(List<Tok> t)
+    {
+        for (int i = 0; i + 2 < t.Count; i++)
+            if ((IsCall(t, i, "dateadd") || IsCall(t, i, "datediff")) && t[i + 2].Kind == TokKind.Word)
+                t[i + 2] = new Tok(TokKind.Str, "'" + t[i + 2].Text + "'", t[i + 2].Gap);
     }
 
     static object UnpackDate(object v)

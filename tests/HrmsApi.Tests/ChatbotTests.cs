@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -153,6 +154,28 @@ namespace HrmsApi.Tests
             Assert.Equal(new[] { (61, 2), (62, 1) }, byStatus["data"].Select(r => ((int)r["Staff16401.iEmployeeStatus"], (int)r["Staff16401.count"])));
             Assert.Equal(new[] { "Ann", "Ben", "Dan" }, active["data"].Select(r => (string)r["Staff16401.sName"]));
             Assert.Equal("Unknown member Nowhere.count", (string)unknown["error"]);
+        }
+
+        [Fact]
+        public void TimeDimensionsGroupByTheirGranularityWithinTheirDateRange()
+        {
+            var client = LoggedIn(16411);
+            site.Sql("010", "insert into cPay_DynamicSchemaCube (iCubeId, sName, sSql, sMeasures, sDimensions) values (16411, 'Logins16411', 'select * from mPay_Employee where iMasterId between 16412 and 16419', @p0, @p1)",
+                "{\"count\":{\"type\":\"count\"}}", "{\"dFirstLogin\":{\"type\":\"time\"}}");
+            foreach (var (id, login) in new[] { (16412, "2023-12-31 23:00"), (16413, "2024-01-03 10:00"), (16414, "2024-01-20 08:30"), (16415, "2024-02-05 09:00") })
+                site.Sql("010", "insert into mPay_Employee (iMasterId, sName, dFirstLogin) values (@p0, 'E', @p1)", id, DateTime.Parse(login));
+            JToken Data(string granularity, JToken dateRange) => JObject.Parse((string)SiteFixture.Json(client.PostAsync("MobileDialogflow", JsonBody(new JObject
+            {
+                ["sIntentName"] = "logins", ["lstMeasures"] = new JArray("Logins16411.count"),
+                ["lstTimeDimensions"] = new JArray(new JObject { ["dimension"] = "Logins16411.dFirstLogin", ["granularity"] = granularity, ["dateRange"] = dateRange }),
+            })).Result)["records"]);
+            IEnumerable<(string, int)> Periods(JToken answer, string granularity) =>
+                answer["data"].Select(r => (((DateTime)r["Logins16411.dFirstLogin." + granularity]).ToString("yyyy-MM-dd HH:mm"), (int)r["Logins16411.count"]));
+
+            Assert.Equal(new[] { ("2024-01-01 00:00", 2), ("2024-02-01 00:00", 1) }, Periods(Data("month", new JArray("2024-01-01", "2024-02-29")), "month"));
+            Assert.Equal(new[] { ("2024-01-01 00:00", 1), ("2024-01-15 00:00", 1) }, Periods(Data("week", "from 2024-01-01 to 2024-01-31"), "week"));
+            Assert.Equal(new[] { ("2023-12-31 23:00", 1) }, Periods(Data("hour", "2023-12-31"), "hour"));
+            Assert.Equal("Unknown granularity fortnight", (string)Data("fortnight", null)["error"]);
         }
 
         [Fact]

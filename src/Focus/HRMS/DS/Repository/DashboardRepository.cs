@@ -77,14 +77,16 @@ namespace Focus.HRMS.DS.Repository
 
         /// <summary>
         /// A Cube.js query turned into SQL on the schema's cubes: the dimensions grouped, the measures aggregated, the
-        /// filters of measures in HAVING, the first cube used in FROM and the others joined to it by their joins.
+        /// filters of measures in HAVING, the first cube used in FROM and the others joined to it by their joins; the
+        /// rows in the order of the first time dimension with a granularity, else of the first measure (descending), else
+        /// of the first dimension.
         /// </summary>
         private class CubeQuery
         {
             private readonly Dictionary<string, DynamicSchemaCubeDS> cubes;
             private readonly List<string> used = new List<string>(), select = new List<string>(), groupBy = new List<string>(),
                 where = new List<string>(), having = new List<string>();
-            private string orderBy;
+            private string orderBy, timeOrderBy;
 
             public readonly List<object> Values = new List<object>();
 
@@ -148,12 +150,66 @@ namespace Focus.HRMS.DS.Repository
             public void AddTimeDimension(string sMember, object dateRange, string sGranularity)
             {
                 if (!string.IsNullOrEmpty(sGranularity))
-                    throw new NotSupportedException("Time dimensions filter by their date range; granularity " + sGranularity + " is not supported");
-                ArrayList range = dateRange as ArrayList;
+                {
+                    DynamicSchemaMemberDS member;
+                    string sql = Truncate(MemberSql(sMember, "dimensions", out member), sGranularity);
+                    select.Add(sql + " as [" + sMember + "." + sGranularity + "]");
+                    groupBy.Add(sql);
+                    timeOrderBy = timeOrderBy ?? "[" + sMember + "." + sGranularity + "]";
+                }
+                ArrayList range = dateRange is string ? RelativeRange((string)dateRange) : dateRange as ArrayList;
                 if (range != null && range.Count == 2)
                     AddFilter(sMember, "inDateRange", range);
                 else if (dateRange != null)
-                    throw new NotSupportedException("The date range of a time dimension must be [from, to]");
+                    throw new ArgumentException("Unknown date range " + Helper.GetStringValue(dateRange));
+            }
+
+            /// <summary>
+            /// The time's start of its second, minute, hour, day, week (Monday: 1900-01-01, day 0, is one), month,
+            /// quarter or year.
+            /// </summary>
+            private static string Truncate(string sql, string sGranularity)
+            {
+                switch (sGranularity)
+                {
+                    case "week": return "dateadd(day, datediff(day, 0, " + sql + ") / 7 * 7, 0)";
+                    case "second": return "dateadd(second, datediff(second, '20000101', " + sql + "), '20000101')";
+                    case "minute": case "hour": case "day": case "month": case "quarter": case "year":
+                        return "dateadd(" + sGranularity + ", datediff(" + sGranularity + ", 0, " + sql + "), 0)";
+                    default: throw new ArgumentException("Unknown granularity " + sGranularity);
+                }
+            }
+
+            /// <summary>
+            /// A date range given as text, as [from, to] with both days included: "from A to B", one date, "today",
+            /// "yesterday", or this or last week (from Monday), month, quarter or year; null for other text.
+            /// </summary>
+            private static ArrayList RelativeRange(string sRange)
+            {
+                string s = sRange.Trim().ToLowerInvariant();
+                Match match = Regex.Match(s, @"^from (.+) to (.+)$");
+                if (match.Success)
+                    return new ArrayList { match.Groups[1].Value, match.Groups[2].Value };
+                DateTime today = DateTime.Today, day;
+                if (s == "today" || s == "yesterday")
+                    return Days(today.AddDays(s == "today" ? 0 : -1), 1);
+                match = Regex.Match(s, @"^(this|last) (week|month|quarter|year)$");
+                if (match.Success)
+                {
+                    string sUnit = match.Groups[2].Value;
+                    int iMonths = sUnit == "month" ? 1 : sUnit == "quarter" ? 3 : 12;
+                    DateTime start = sUnit == "week" ? today.AddDays(-(((int)today.DayOfWeek + 6) % 7))
+                        : new DateTime(today.Year, sUnit == "year" ? 1 : (today.Month - 1) / iMonths * iMonths + 1, 1);
+                    int iSign = match.Groups[1].Value == "last" ? -1 : 0;
+                    return sUnit == "week" ? Days(start.AddDays(7 * iSign), 7)
+                        : Days(start.AddMonths(iMonths * iSign), (start.AddMonths(iMonths * (iSign + 1)) - start.AddMonths(iMonths * iSign)).Days);
+                }
+                return DateTime.TryParse(sRange, CultureInfo.InvariantCulture, DateTimeStyles.None, out day) ? Days(day, 1) : null;
+            }
+
+            private static ArrayList Days(DateTime from, int iDays)
+            {
+                return new ArrayList { from.ToString("yyyy-MM-dd"), from.AddDays(iDays - 1).ToString("yyyy-MM-dd") };
             }
 
             public string Sql()
@@ -182,7 +238,7 @@ namespace Focus.HRMS.DS.Repository
                     sql += " group by " + string.Join(", ", groupBy);
                 if (having.Count > 0)
                     sql += " having " + string.Join(" and ", having);
-                return sql + " order by " + orderBy;
+                return sql + " order by " + (timeOrderBy ?? orderBy);
             }
 
             private DynamicSchemaCubeDS Find(string sMember, string sKind, out DynamicSchemaMemberDS member)
