@@ -3,13 +3,13 @@ using System;
 namespace Focus.Common.DataStructs
 {
     /// <summary>
-    /// Dates packed into integers as (year &lt;&lt; 16) | (month &lt;&lt; 8) | day.
+    /// Dates packed into integers, as FPayDate packs them.
     /// </summary>
     public static class Date
     {
         public static int DateToInt(DateTime date)
         {
-            return (date.Year << 16) | (date.Month << 8) | date.Day;
+            return Focus.HRMS.DS.FPayDate.DateToInt(date);
         }
     }
 }

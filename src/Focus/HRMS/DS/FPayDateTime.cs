@@ -10,14 +10,12 @@ namespace Focus.HRMS.DS
     {
         public static long DateTimeToInt(DateTime dtDateTime)
         {
-            return ((long)((dtDateTime.Year << 16) | (dtDateTime.Month << 8) | dtDateTime.Day) << 32)
-                | (long)((dtDateTime.Hour << 16) | (dtDateTime.Minute << 8) | dtDateTime.Second);
+            return ((long)FPayDate.DateToInt(dtDateTime) << 32) | (long)FPayTime.TimeToInt(dtDateTime);
         }
 
         public static DateTime IntToDateTime(long iDateTime)
         {
-            int iDate = (int)(iDateTime >> 32), iTime = (int)(iDateTime & 0xFFFFFFFF);
-            return new DateTime(iDate >> 16, (iDate >> 8) & 0xFF, iDate & 0xFF, iTime >> 16, (iTime >> 8) & 0xFF, iTime & 0xFF);
+            return FPayDate.IntToDate(iDateTime >> 32, true).Value + FPayTime.IntToTime(iDateTime & 0xFFFFFFFF);
         }
     }
 }

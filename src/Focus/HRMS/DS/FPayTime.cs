@@ -5,8 +5,7 @@ namespace Focus.HRMS.DS
 {
     /// <summary>
     /// Times of day as the payroll stores them: integers packed as (hour &lt;&lt; 16) | (minute &lt;&lt; 8) | second,
-    /// the low
-    /// half of FPayDateTime's date-times.
+    /// the low half of FPayDateTime's date-times.
     /// </summary>
     public class FPayTime
     {

@@ -1,7 +1,5 @@
 using Focus.HRMS.DS;
-using Focus.HRMS.DS.Common;
 using Focus.HRMS.DS.Repository;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,27 +9,18 @@ namespace Focus.HRMS.Repository
     {
         public IEnumerable<PayGroup_DetailsDS> FindBy(PayGroup_DetailsDS oFilter, out string sError)
         {
-            sError = string.Empty;
-            try
-            {
-                return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
-                    "select * from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc", oFilter.iPayGroupId)
-                    .Select(r => new PayGroup_DetailsDS
-                    {
-                        iPayGroupId = Helper.GetIntValue(r["iPayGroupId"]),
-                        dDateofRevision = Helper.GetIntValue(r["dDateofRevision"]),
-                        iPayFrequencyId = Helper.GetIntValue(r["iPayFrequencyId"]),
-                        iPayTagId = Helper.GetIntValue(r["iPayTagId"]),
-                        iDailyInputID = Helper.GetIntValue(r["iDailyInputId"]),
-                        iPriorityId = Helper.GetIntValue(r["iPriorityId"])
-                    }).ToList();
-            }
-            catch (Exception ex)
-            {
-                sError = ex.Message;
-                Logger.Error(ex);
-                return new List<PayGroup_DetailsDS>();
-            }
+            return new CommonMethodsRepository().GetRowValuesDirect(
+                    "select * from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc",
+                    Helper.LoginCompanyCode, out sError, new object[] { oFilter.iPayGroupId })
+                .Select(r => new PayGroup_DetailsDS
+                {
+                    iPayGroupId = Helper.GetIntValue(r["iPayGroupId"]),
+                    dDateofRevision = Helper.GetIntValue(r["dDateofRevision"]),
+                    iPayFrequencyId = Helper.GetIntValue(r["iPayFrequencyId"]),
+                    iPayTagId = Helper.GetIntValue(r["iPayTagId"]),
+                    iDailyInputID = Helper.GetIntValue(r["iDailyInputId"]),
+                    iPriorityId = Helper.GetIntValue(r["iPriorityId"])
+                }).ToList();
         }
     }
 }
