@@ -333,6 +333,9 @@ create table cPay_DocumentNumber (
     primary key (iTypeId, iFieldId)
 );
 
+-- The time cards' numbers start at 1.
+insert into cPay_DocumentNumber (iTypeId, iFieldId, iNextNo) values (0, 77443, 1);
+
 create table tPay_SwipeCard (
     iTransId int identity(1,1) primary key,
     sDocNo nvarchar(50),

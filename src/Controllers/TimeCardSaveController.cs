@@ -92,7 +92,8 @@ namespace HrmsApi.Controllers
                     if (EmployeeList[i].iEmpId != 0)
                     {
 
-
+                        min_date = Convert.ToInt32(minDate);
+                        max_date = Convert.ToInt32(maxDate);
                         PayFrequencyPeriod = import.GetPayFrequencyPeriod(min_date, max_date, EmployeeList[i].PayCode);
                         var list = new PayFrequencyModel().GetPayFrequencyDates(PayFrequencyPeriod);
                         int frmdate = 0, todate = 0;
@@ -100,9 +101,8 @@ namespace HrmsApi.Controllers
                         {
                             frmdate = list[0];
                             todate = list[1];
-                            // The range is clipped to the pay frequency period. Example: import 1
-                            // to 40 and a period of 1 to 31 give 1 to 31. min_date and max_date
-                            // stay clipped for the employees that follow.
+                            // The import's range is clipped to the employee's pay frequency period.
+                            // Example: import 1 to 40 and a period of 1 to 31 give 1 to 31.
                             if (min_date < frmdate)
                                 min_date = frmdate;
                             if (max_date > todate)
@@ -224,7 +224,8 @@ namespace HrmsApi.Controllers
                 {
                     if (PayGroupList[pg].PayCode > 0)
                     {
-
+                        min_date = Convert.ToInt32(minDate);
+                        max_date = Convert.ToInt32(maxDate);
                         PayFrequencyPeriod = import.GetPayFrequencyPeriod(min_date, max_date, PayGroupList[pg].PayCode);
                         var list = new PayFrequencyModel().GetPayFrequencyDates(PayFrequencyPeriod);
                         int frmdate = 0, todate = 0;
@@ -399,7 +400,8 @@ namespace HrmsApi.Controllers
                 {
                     if (PayGroupList[pg].PayCode > 0)
                     {
-
+                        min_date = Convert.ToInt32(minDate);
+                        max_date = Convert.ToInt32(maxDate);
                         PayFrequencyPeriod = import.GetPayFrequencyPeriod(min_date, max_date, PayGroupList[pg].PayCode);
                         var list = new PayFrequencyModel().GetPayFrequencyDates(PayFrequencyPeriod);
                         int frmdate = 0, todate = 0;
@@ -607,7 +609,7 @@ namespace HrmsApi.Controllers
                             TempswipecardView[rowIndex].IsValidate = true;
                             n++;
                             
-                            TempEmployeeList = EmployeeList.Where(p => p.PayCode == PayGroupList[pg].PayCode && p.iPayFrequencyId == PayGroupList[pg].iPayFrequencyId).ToList();
+                            TempEmployeeList = importswipecardList.Where(p => p.PayCode == PayGroupList[pg].PayCode && p.iPayFrequencyId == PayGroupList[pg].iPayFrequencyId).GroupBy(p => p.iEmpId).Select(g => g.First()).ToList();
 
                             // The range is taken again from this group's own records and then
                             // clipped to its period, so each group's card has its own dates.
@@ -743,10 +745,9 @@ namespace HrmsApi.Controllers
 
                         for (int j = 0; j < deletebyPaycode.Count; j++)
                         {
-                            // A stored card is deleted only when this import has a card for the
-                            // same employee and from-date, so other employees' stored days are
-                            // kept.
-                            if (TempswipecardView.Where(p => p.iEmpId == deletebyPaycode[j].iEmpId && p.dFromDate == deletebyPaycode[j].dFromDate).ToList().Count > 0)
+                            // A stored card is deleted only when this import has a card with rows
+                            // for the same employee and from-date, so other stored days are kept.
+                            if (TempswipecardView.Where(p => p.iEmpId == deletebyPaycode[j].iEmpId && p.dFromDate == deletebyPaycode[j].dFromDate && p.SwipeCard_DetailsViewList.Count > 0).ToList().Count > 0)
                             {
                                 // The delete runs before any save, so type 0 replaces the stored
                                 // cards for the employee's dates instead of merging with them.
@@ -911,6 +912,8 @@ namespace HrmsApi.Controllers
                     }
                     for (var d = 0; d < swipecarviewlistsave.Count; d++)
                     {
+                        if (swipecarviewlistsave[d].SwipeCard_DetailsViewList.Count == 0)
+                            continue;
                         swipecarviewlistsave[d].SwipeCard_DetailsViewList = swipecarviewlistsave[d].SwipeCard_DetailsViewList.Where(p => p.isImportValidate).ToList();
                         swipecardmodel.getSave(swipecarviewlistsave[d]);
                         count++;

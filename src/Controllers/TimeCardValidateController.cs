@@ -107,9 +107,10 @@ namespace HrmsApi.Controllers
                     {
                         if (EmployeeList[empin].iEmpId != 0)
                         {
-                            // testDate and date1 are clipped in place to each employee's
-                            // pay-frequency window and never reset. Later employees see a window
-                            // that is already narrowed, and clipping can only shrink it.
+                            // testDate and date1 start from the import's own window for each
+                            // employee and are clipped to its pay-frequency window.
+                            testDate = Convert.ToInt32(minDate);
+                            date1 = Convert.ToInt32(max);
                             payfreqid = import.GetPayFrequencyPeriod(testDate, date1, EmployeeList[empin].PayCode);
                             List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
                             int startDate = 0;
@@ -297,6 +298,8 @@ namespace HrmsApi.Controllers
      {
       if (PayGroupList[pgroupcnt].PayCode > 0)
       {
+       testDate = Convert.ToInt32(minDate);
+       date1 = Convert.ToInt32(max);
        payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
        List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
        int startDate = 0;
@@ -521,6 +524,8 @@ namespace HrmsApi.Controllers
     {
      if (PayGroupList[pgroupcnt].PayCode > 0)
      {
+      testDate = Convert.ToInt32(minDate);
+      date1 = Convert.ToInt32(max);
       payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
       List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
       int startDate = 0;
@@ -752,6 +757,8 @@ namespace HrmsApi.Controllers
                     {
                         if (PayGroupList[pgroupcnt].PayCode > 0)
                         {
+                            testDate = Convert.ToInt32(minDate);
+                            date1 = Convert.ToInt32(max);
                             payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
                             List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
                             int startDate = 0;

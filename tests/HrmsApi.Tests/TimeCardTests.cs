@@ -20,34 +20,34 @@ namespace HrmsApi.Tests
         private static long D(int month, int day) => (2024 << 16) | (month << 8) | day;
 
         /// <summary>Logs in a client with the time-card entry type (preference 24/1) set.</summary>
-        private HttpClient Login(int entryType)
+        private HttpClient Login(int entryType, string company = Company)
         {
-            site.Sql(Company, "delete from cPay_PreferenceValue_Details where iCategoryId = 24 and iFieldId in (1, 8); insert into cPay_PreferenceValue_Details (iCategoryId, iFieldId, iValue) values (24, 1, @p0), (24, 8, 0)", entryType);
-            return site.ErpClient(Company, 13000, "timecards", "pw", 4);
+            site.Sql(company, "delete from cPay_PreferenceValue_Details where iCategoryId = 24 and iFieldId in (1, 8); insert into cPay_PreferenceValue_Details (iCategoryId, iFieldId, iValue) values (24, 1, @p0), (24, 8, 0)", entryType);
+            return site.ErpClient(company, 13000, "timecards", "pw", 4);
         }
 
         /// <summary>
         /// Pay group payGroup on pay frequency payGroup (periods March, id payGroup + 500, and April, + 501, unless
         /// withoutPeriods), its employees, and a shift for each of them on the given days.
         /// </summary>
-        private void PayGroup(int payGroup, int[] employees, long[] shiftDays, bool withoutPeriods = false)
+        private void PayGroup(int payGroup, int[] employees, long[] shiftDays, bool withoutPeriods = false, string company = Company)
         {
-            site.Sql(Company, "insert into cPay_PayGroup_Details (iPayGroupId, dDateofRevision, iPayFrequencyId, iPayTagId) values (@p0, 0, @p0, @p0)", payGroup);
+            site.Sql(company, "insert into cPay_PayGroup_Details (iPayGroupId, dDateofRevision, iPayFrequencyId, iPayTagId) values (@p0, 0, @p0, @p0)", payGroup);
             if (!withoutPeriods)
-                site.Sql(Company, "insert into cuPay_PayFrequencyPeriod_Details (iPayFrequencyPeriodId, iPayFrequencyId, dFromDate, dToDate) values (@p0, @p1, @p2, @p3), (@p4, @p1, @p5, @p6)",
+                site.Sql(company, "insert into cuPay_PayFrequencyPeriod_Details (iPayFrequencyPeriodId, iPayFrequencyId, dFromDate, dToDate) values (@p0, @p1, @p2, @p3), (@p4, @p1, @p5, @p6)",
                     payGroup + 500, payGroup, D(3, 1), D(3, 31), payGroup + 501, D(4, 1), D(4, 30));
             foreach (int employee in employees)
             {
-                site.Sql(Company, "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (@p0, @p1, @p1, 61)", employee, "E" + employee);
-                site.Sql(Company, "insert into muPay_Employee (iMasterId, iRevisionId, iPayGroup, dLastWorkingDate) values (@p0, 1, @p1, 0)", employee, payGroup);
-                Shift(employee, shiftDays);
+                site.Sql(company, "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (@p0, @p1, @p1, 61)", employee, "E" + employee);
+                site.Sql(company, "insert into muPay_Employee (iMasterId, iRevisionId, iPayGroup, dLastWorkingDate) values (@p0, 1, @p1, 0)", employee, payGroup);
+                Shift(employee, shiftDays, company);
             }
         }
 
-        private void Shift(int employee, params long[] days)
+        private void Shift(int employee, long[] days, string company = Company)
         {
             foreach (long day in days)
-                site.Sql(Company, "insert into tPay_ShiftDailyAssignment_Details (iEmpId, iShiftId, dDateIn) values (@p0, 5, @p1)", employee, day);
+                site.Sql(company, "insert into tPay_ShiftDailyAssignment_Details (iEmpId, iShiftId, dDateIn) values (@p0, 5, @p1)", employee, day);
         }
 
         private static JObject Row(int employee, long day, int timeOut = 1800, params string[] tags) => new JObject
@@ -124,6 +124,46 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void EachEmployeeIsClippedToItsPayPeriodFromTheWholeImport()
+        {
+            // 13191's pay group has a March period, 13196's only an April one.
+            PayGroup(13190, new[] { 13191 }, new[] { D(3, 31) });
+            PayGroup(13195, new[] { 13196 }, new[] { D(4, 1) }, withoutPeriods: true);
+            site.Sql(Company, "insert into cuPay_PayFrequencyPeriod_Details (iPayFrequencyPeriodId, iPayFrequencyId, dFromDate, dToDate) values (13696, 13195, @p0, @p1)", D(4, 1), D(4, 30));
+            var client = Login(0);
+
+            Assert.Equal(new[] { "", "" }, Messages(Post(client, "TimeCardValidate", Row(13191, D(3, 31)), Row(13196, D(4, 1)))));
+            Assert.Equal(2, (int)Post(client, "TimeCardSave", Row(13191, D(3, 31)), Row(13196, D(4, 1))));
+
+            Assert.Equal(D(4, 1), Value("select dFromDate from tPay_SwipeCard where iPayCode = 13195 and iPayFrequencyPeriodId = 13696"));
+        }
+
+        [Fact]
+        public void EmployeeDayCardsReplaceOnlyTheImportedDays()
+        {
+            PayGroup(13220, new[] { 13221, 13222 }, new[] { D(3, 5), D(3, 6) });
+            var client = Login(0);
+            Assert.Equal(2, (int)Post(client, "TimeCardSave", Row(13221, D(3, 6)), Row(13222, D(3, 5))));
+
+            Assert.Equal(2, (int)Post(client, "TimeCardSave", Row(13221, D(3, 5)), Row(13222, D(3, 6))));
+
+            Assert.Equal(4, Cards(13220));
+        }
+
+        [Fact]
+        public void ANewDatabaseNumbersItsCardsOneByOne()
+        {
+            const string company = "019";
+            PayGroup(13230, new[] { 13231 }, new[] { D(3, 1), D(3, 2), D(3, 3) }, company: company);
+            var client = Login(0, company);
+
+            Assert.Equal(2, (int)Post(client, "TimeCardSave", Row(13231, D(3, 1)), Row(13231, D(3, 2))));
+            Assert.Equal(1, (int)Post(client, "TimeCardSave", Row(13231, D(3, 3))));
+
+            Assert.Equal("3", (string)site.Sql(company, "select sDocNo from tPay_SwipeCard where dFromDate = @p0", D(3, 3)));
+        }
+
+        [Fact]
         public void EmployeeCardsOfAPayGroupMergeWithTheStoredOnesAndTakeTheDefaultTags()
         {
             PayGroup(13160, new[] { 13161, 13162 }, new[] { D(3, 1), D(3, 2), D(3, 3) });
@@ -152,8 +192,8 @@ namespace HrmsApi.Tests
         public void DayCardsOfAPayGroupHoldAllItsEmployeesAndCheckDaysWithoutSwipes()
         {
             PayGroup(13170, new[] { 13171, 13172, 13173 }, new[] { D(3, 1) });
-            Shift(13171, D(3, 2));
-            Shift(13173, D(3, 2));
+            Shift(13171, new[] { D(3, 2) });
+            Shift(13173, new[] { D(3, 2) });
             // 2 March 2024 is a Saturday.
             site.Sql(Company, "insert into cPay_WeeklyOff (iPayGroupId, iWeekDay) values (13170, 7)");
             var client = Login(2);
@@ -175,6 +215,19 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void DayCardsWithoutRowsAreNotSaved()
+        {
+            PayGroup(13210, new[] { 13211 }, new[] { D(3, 1), D(3, 3) });
+            PayGroup(13215, new[] { 13216 }, new[] { D(3, 1) }, withoutPeriods: true);
+            var client = Login(2);
+
+            Assert.Equal(2, (int)Post(client, "TimeCardSave", Row(13211, D(3, 1)), Row(13211, D(3, 3)), Row(13216, D(3, 1))));
+
+            Assert.Equal(2, Cards(13210));
+            Assert.Equal(0, Cards(13215));
+        }
+
+        [Fact]
         public void PeriodCardsOfAPayGroupCoverAllItsDaysAndMergeWithTheStoredOne()
         {
             PayGroup(13180, new[] { 13181, 13182 }, new[] { D(3, 1), D(3, 2) });
@@ -192,6 +245,18 @@ namespace HrmsApi.Tests
             Assert.Equal(1, Cards(13180));
             Assert.Equal(4, Value("select count(*) from tPay_SwipeCard_Details where iSwipeCardId = @p0", card));
             Assert.Equal(2200, Value("select dTimeOut from tPay_SwipeCard_Details where iSwipeCardId = @p0 and iEmpId = 13181 and dDateIn = @p1", card, D(3, 2)));
+        }
+
+        [Fact]
+        public void PeriodCardsTakeTheEmployeesOfEachPayPeriod()
+        {
+            PayGroup(13200, new[] { 13201, 13202 }, new[] { D(3, 30), D(4, 1) });
+            var client = Login(3);
+
+            Assert.Equal(2, (int)Post(client, "TimeCardSave", Row(13201, D(3, 30)), Row(13202, D(3, 30)), Row(13201, D(4, 1))));
+
+            Assert.Equal(2, Cards(13200));
+            Assert.Equal(1, Value("select count(*) from tPay_SwipeCard_Details d inner join tPay_SwipeCard c on c.iTransId = d.iSwipeCardId where c.iPayFrequencyPeriodId = 13701 and d.iEmpId = 13201"));
         }
     }
 }
