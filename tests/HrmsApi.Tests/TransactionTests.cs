@@ -134,6 +134,36 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void ALayoutFieldValueOfTheWrongTypeIsRefusedAndNothingChanges()
+        {
+            var client = ScreenData.LoggedIn(site);
+            ScreenData.InsertClaim(site, 59813, "WL-1", "Taxi");
+
+            var answer = ScreenData.Post(client, "Transaction", @"{""ScreenId"": 59001, ""iTransId"": 59813, ""iEmpId"": ""abc"", ""sRemarks"": ""changed"",
+                ""tPay_ExpenseClaimItems"": [[{""Name"": ""sItem"", ""Value"": ""Bus""}, {""Name"": ""fAmount"", ""Value"": ""lots""}]]}");
+
+            Assert.Equal(0, (int)answer["status"]);
+            Assert.Contains("iEmpId", (string)answer["Message"]);
+            Assert.Contains("fAmount", (string)answer["Message"]);
+            Assert.Equal("trip", site.Sql("010", "select sRemarks from tPay_ExpenseClaim where iTransId = 59813"));
+            Assert.Equal("Taxi", site.Sql("010", "select sItem from tPay_ExpenseClaimItems where iTransId = 59813"));
+            Assert.Equal(1, ScreenData.Count(site, "select count(*) from tPay_ExpenseClaimItems where iTransId = 59813"));
+        }
+
+        [Fact]
+        public void AnUpdateOfAMissingLayoutRecordIsRefused()
+        {
+            var client = ScreenData.LoggedIn(site);
+
+            var answer = ScreenData.Post(client, "Transaction", @"{""ScreenId"": 59001, ""iTransId"": 59839, ""sRemarks"": ""Ghost"",
+                ""tPay_ExpenseClaimItems"": [[{""Name"": ""sItem"", ""Value"": ""Bus""}]]}");
+
+            Assert.Equal(0, (int)answer["status"]);
+            Assert.Equal("Record 59839 not found", (string)answer["Message"]);
+            Assert.Equal(0, ScreenData.Count(site, "select count(*) from tPay_ExpenseClaimItems where iTransId = 59839"));
+        }
+
+        [Fact]
         public void FacialRecognitionRecordSavedWithFilesComesBackWithItsImageBytes()
         {
             var client = ScreenData.LoggedIn(site);
