@@ -53,7 +53,8 @@ namespace HrmsApi.Controllers
                                                         inner JOIN cPay_PayGroup_Details PGD on  PGD.iPayGroupId=PG.iPayGroupId  and  PGD.dDateofRevision = (SELECT MAX(dDateofRevision) FROM cPay_PayGroup_Details gd1 WHERE gd1.iPayGroupId = PGD.iPayGroupId  and gd1.dDateofRevision <= {1} ) 
                                                         INNER JOIN cPay_Leave L ON  L.iTemplateId =  PGD.iLeaveId                               
                                                         INNER JOIN cPay_Leave_Details LD ON LD.iComponentId in({2}) and LD.iTemplateId = L.iTemplateId  and LD.dDateOfRevision=(SELECT MAX(dDateOfRevision) FROM cPay_Leave_Details A WHERE A.iTemplateId = L.iTemplateId and A.iComponentId in ({2}) and dDateOfRevision <= {1} )								
-                                                                 where E.iMasterId={0}";
+                                                                 where E.iMasterId={0} and E.iRevisionId = isnull((SELECT MAX(iRevisionId) FROM muPay_Employee E1 WHERE E1.iMasterId = {0} and isnull(E1.iRevisionDate, 0) <= {1}),
+                                                                     (SELECT MIN(iRevisionId) FROM muPay_Employee E2 WHERE E2.iMasterId = {0}))";
 
             long empIdValue;
             long fromDateValue;

@@ -60,6 +60,32 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void ATransferCarriesOverThePayBatch()
+        {
+            Employee(15231);
+            site.Sql("010", "update muPay_Employee set iPayBatchId = 7, iPayGroup = 15231 where iMasterId = 15231");
+            var client = LoggedIn();
+
+            Assert.Equal(1, Post(client, new JObject { ["iEmployeeId"] = 15231, ["iType"] = 2, ["dEffectiveDate"] = Date(2025, 4, 1), ["iBranchId"] = 5 }));
+
+            Assert.Equal(5, Convert.ToInt32(Revision(15231, 2, "iBranchId")));
+            Assert.Equal(7, Convert.ToInt32(Revision(15231, 2, "iPayBatchId")));
+            Assert.Equal(15231, Convert.ToInt32(Revision(15231, 2, "iPayGroup")));
+        }
+
+        [Fact]
+        public void AChangeOfAnEmployeeWithoutRevisionsWritesTheFirst()
+        {
+            site.Sql("010", "insert into mPay_Employee (iMasterId, sName, sCode, iEmployeeStatus) values (15241, 'New 15241', 'E15241', 61)");
+            var client = LoggedIn();
+
+            Assert.Equal(1, Post(client, new JObject { ["iEmployeeId"] = 15241, ["iType"] = 3, ["dEffectiveDate"] = Date(2025, 4, 1), ["iGradeId"] = 6 }));
+
+            Assert.Equal(6, Convert.ToInt32(Revision(15241, 1, "iGradeId")));
+            Assert.Equal(Date(2025, 4, 1), Convert.ToInt32(Revision(15241, 1, "iRevisionDate")));
+        }
+
+        [Fact]
         public void ChangesThatCannotApplyAreAnswered0AndMakeNoRevision()
         {
             Employee(15221);
@@ -72,9 +98,11 @@ namespace HrmsApi.Tests
                 new JObject { ["iEmployeeId"] = 15221, ["iType"] = 2, ["dEffectiveDate"] = Date(2025, 4, 1) },
                 new JObject { ["iEmployeeId"] = 15221, ["iType"] = 1, ["dEffectiveDate"] = Date(2025, 4, 1), ["Components"] = new JObject { ["15999"] = 1 } },
                 new JObject { ["iEmployeeId"] = 15221, ["iType"] = 4, ["dEffectiveDate"] = Date(2025, 4, 1), ["iBranchId"] = 5 },
+                new JObject { ["iEmployeeId"] = 0, ["iType"] = 2, ["dEffectiveDate"] = Date(2025, 4, 1), ["iBranchId"] = 5 },
             })
                 Assert.Equal(0, Post(client, change));
             Assert.Equal(1, Convert.ToInt32(site.Sql("010", "select count(*) from muPay_Employee where iMasterId = 15221")));
+            Assert.Equal(0, Convert.ToInt32(site.Sql("010", "select count(*) from tPay_EmpTranPromoIncrement where iEmployeeId = 0")));
         }
     }
 }

@@ -103,6 +103,27 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void LeaveSaveTakesTheRevisionInForceOnTheFromDateOrTheFirstOne()
+        {
+            PayGroup(11130, D(3, 14));
+            Employee(11130, "Mira Sen", 11130);
+            site.Sql(Company, "insert into muPay_Employee (iMasterId, iRevisionId, iPayGroup, dLastWorkingDate, iRevisionDate, dDateofJoining) values (11130, 2, 11130, 0, @p0, @p1)", D(2, 1), D(1, 1));
+            site.Sql(Company, "insert into mPay_Employee (iMasterId, sName, iEmployeeStatus, iStatus, bGroup) values (11131, 'Joins 11131', 61, 1, 0)");
+            site.Sql(Company, "insert into muPay_Employee (iMasterId, iRevisionId, iPayGroup, dLastWorkingDate, iRevisionDate, dDateofJoining) values (11131, 1, 11130, 0, @p0, @p0), (11131, 2, 11130, 0, @p1, @p0)", D(3, 19), D(3, 25));
+            LeaveGroup(11130, 11130, "Sick Leave 11130", exclude: false, days: 10);
+            var client = LoggedIn();
+
+            Assert.Single(LeaveSave(client, 11130, D(3, 17), new JObject { ["11130"] = 1 }));
+            Assert.Single(LeaveSave(client, 11131, D(3, 17), new JObject { ["11130"] = 1 }));
+
+            Assert.Equal(1L, Applications(11130));
+            AssertApplied(11130, 11130, D(3, 17), D(3, 17));
+            // Before the first revision, the leave starts on the joining day of the first one.
+            Assert.Equal(1L, Applications(11131));
+            AssertApplied(11131, 11130, D(3, 19), D(3, 19));
+        }
+
+        [Fact]
         public void LeaveSaveStepsRangesOverAMonthEndInsideThePayPeriod()
         {
             PayGroup(11020, D(4, 2), calendarMonths: false);

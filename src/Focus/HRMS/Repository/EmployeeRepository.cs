@@ -108,9 +108,11 @@ namespace Focus.HRMS.Repository
         {
             CommonMethodsRepository.Query(Helper.GetCompanyCode,
                 @"insert into muPay_Employee (iMasterId, iRevisionId, iRevisionDate, iBranchId, iDepartmentId, iDesignationId, iGradeId,
-                    iReportingTo, iPayGroup, dLastWorkingDate, dDateofJoining)
-                select @p0, @p1, @p2, @p3, @p4, @p5, @p6, iReportingTo, iPayGroup, dLastWorkingDate, dDateofJoining from muPay_Employee
-                where iMasterId = @p0 and iRevisionId = (select max(iRevisionId) from muPay_Employee where iMasterId = @p0)",
+                    iReportingTo, iPayGroup, dLastWorkingDate, dDateofJoining, iPayBatchId)
+                select @p0, @p1, @p2, @p3, @p4, @p5, @p6, iReportingTo, iPayGroup, dLastWorkingDate, dDateofJoining, iPayBatchId from muPay_Employee
+                where iMasterId = @p0 and iRevisionId = (select max(iRevisionId) from muPay_Employee where iMasterId = @p0);
+                insert into muPay_Employee (iMasterId, iRevisionId, iRevisionDate, iBranchId, iDepartmentId, iDesignationId, iGradeId)
+                select @p0, @p1, @p2, @p3, @p4, @p5, @p6 where not exists (select 1 from muPay_Employee where iMasterId = @p0)",
                 revision.iMasterId, revision.iRevisionId, revision.iRevisionDate, revision.iBranchId, revision.iDepartmentId, revision.iDesignationId, revision.iGradeId);
             foreach (KeyValuePair<int, decimal> component in revision.Components)
                 CommonMethodsRepository.Query(Helper.GetCompanyCode,

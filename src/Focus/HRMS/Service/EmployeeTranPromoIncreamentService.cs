@@ -69,7 +69,7 @@ namespace Focus.HRMS.Service
                 return "No increment, transfer or promotion was given";
             if (change.iType < 1 || change.iType > Kinds.Length)
                 return "Unknown kind of change " + change.iType;
-            if (!new EmployeeService().LoadEmployee(null, change.iEmployeeId, ref sError).Any())
+            if (!new EmployeeService().LoadEmployee(null, change.iEmployeeId, ref sError).Any(p => p.iMasterId == change.iEmployeeId))
                 return sError != string.Empty ? sError : "No employee " + change.iEmployeeId;
             int iYear = change.dEffectiveDate >> 16, iMonth = (change.dEffectiveDate >> 8) & 0xFF, iDay = change.dEffectiveDate & 0xFF;
             if (iYear < 1 || iYear > 9999 || iMonth < 1 || iMonth > 12 || iDay < 1 || iDay > DateTime.DaysInMonth(iYear, iMonth))

@@ -46,7 +46,7 @@ namespace Focus.HRMS.DS.Repository
         EmployeeRevisionDS GetLatestRevision(int iEmployeeId);
 
         /// <summary>
-        /// Adds the revision with its salary components.
+        /// Adds the revision with its salary components; the columns it does not set carry over from the latest revision, if any.
         /// </summary>
         void SaveRevision(EmployeeRevisionDS revision);
 
