@@ -23,8 +23,8 @@ namespace HrmsApi.Models
         public int dToDate { get; set; }
 
         /// <summary>
-        /// Keys are dFromDate read as int, so two periods with the same start date but different
-        /// names make Dictionary.Add throw. An empty result gives an empty dictionary.
+        /// Keys are dFromDate read as int, one entry a start date: of two periods with the same start
+        /// date but different names, the name read last is kept. An empty result gives an empty dictionary.
         /// </summary>
         public static Dictionary<int, string> GetPayFrequencyPeriod() {
             Dictionary<int, string> PayFrequencyperiod = new Dictionary<int, string>();
@@ -38,11 +38,11 @@ namespace HrmsApi.Models
                 lstRowValues.ForEach(p => {
                    
                         // DISTINCT applies to the pair, not to dFromDate alone, so a repeated
-                        // start date can still reach this Add.
-                        PayFrequencyperiod.Add(Helper.GetIntValue(p["dFromDate"]),
+                        // start date replaces the name set before.
+                        PayFrequencyperiod[Helper.GetIntValue(p["dFromDate"])] =
                                                         Helper.GetStringValue(p["sPeriodName"])
                                                         
-                                                        ); 
+                                                        ; 
                 });
             }
             return PayFrequencyperiod;

@@ -103,5 +103,17 @@ namespace HrmsApi.Tests
             Assert.Equal(new object[] { 1, 15501, 15502, 15503, "01-03-2024", "31-03-2024" },
                 new object[] { (int)card["iSwipeType"], (int)card["iEmpId"], (int)card["iPayCode"], (int)card["iPayFrequencyPeriodId"], (string)card["strFromDate"], (string)card["strToDate"] });
         }
+
+        [Fact]
+        public void PayFrequencyPeriodsGiveOneNameAStartDate()
+        {
+            int start = (2026 << 16) | (7 << 8) | 1;
+            Sql("insert into cuPay_PayFrequencyPeriod_Details (iPayFrequencyPeriodId, iPayFrequencyId, dFromDate, dToDate, sPeriodName) values (15601, 15601, @p0, @p1, 'Jul 2026'), (15602, 15602, @p0, @p1, 'Jul 2026 B')",
+                start, start + 30);
+
+            var periods = (JObject)Call("PayFrequencypd", "GetPayFrequencyPeriod");
+
+            Assert.Contains((string)periods[start.ToString()], new[] { "Jul 2026", "Jul 2026 B" });
+        }
     }
 }
