@@ -28,7 +28,7 @@ namespace Focus.HRMS.UI.Models
             if (iTransId > 0 && CommonMethodsRepository.Query(Helper.GetCompanyCode, "select iTransId from " + layout.headerPageViewFieldDS[0].sTableName
                 + " where iTransId = @p0", iTransId).Count == 0)
                 yield return new ValidationResult("Record " + iTransId + " not found", new[] { "iTransId" });
-            Dictionary<int, PageViewFieldDS> headerFields = layout.headerPageViewFieldDS.GroupBy(f => f.iFieldId).ToDictionary(g => g.Key, g => g.First());
+            Dictionary<int, PageViewFieldDS> headerFields = HeaderFields(layout);
             foreach (HeaderExtraFieldsDS field in lstHeaderExtraFieldsDS ?? new List<HeaderExtraFieldsDS>())
                 if (!IsOfDataType(headerFields[field.FieldId].iDataTypeId, field.FieldValue))
                     yield return TypeError(headerFields[field.FieldId], field.FieldValue);
@@ -58,6 +58,11 @@ namespace Focus.HRMS.UI.Models
                 new[] { field.sFieldName });
         }
 
+        private static Dictionary<int, PageViewFieldDS> HeaderFields(LayoutDS layout)
+        {
+            return layout.headerPageViewFieldDS.GroupBy(f => f.iFieldId).ToDictionary(g => g.Key, g => g.First());
+        }
+
         private static string BodyTable(LayoutDS layout, string sGridKey)
         {
             return layout.bodyPageViewFieldDS.Select(f => f.sTableName).Distinct().Where(t => sGridKey.Contains(t)).OrderByDescending(t => t.Length).First();
@@ -69,7 +74,7 @@ namespace Focus.HRMS.UI.Models
             if (layout == null || layout.headerPageViewFieldDS.Count == 0)
                 throw new InvalidOperationException("Screen " + ScreenId + " has no layout with header fields");
             string sHeaderTable = layout.headerPageViewFieldDS[0].sTableName;
-            Dictionary<int, PageViewFieldDS> headerFields = layout.headerPageViewFieldDS.GroupBy(f => f.iFieldId).ToDictionary(g => g.Key, g => g.First());
+            Dictionary<int, PageViewFieldDS> headerFields = HeaderFields(layout);
             List<string> columns = new List<string>();
             List<object> values = new List<object>();
             foreach (HeaderExtraFieldsDS field in lstHeaderExtraFieldsDS ?? new List<HeaderExtraFieldsDS>())
