@@ -58,7 +58,8 @@ namespace HrmsApi.Controllers
             }
             catch (Exception ex)
             {
-
+                Focus.HRMS.DS.Common.Logger.Error(ex);
+                json = new LeaveEncashment();
             }
             return json;
         }

@@ -267,6 +267,8 @@ namespace HrmsApi.Controllers
             }
             catch(Exception ex)
             {
+                Focus.HRMS.DS.Common.Logger.Error(ex);
+                errorinsert.Add(new Tuple<int, string>(0, ex.Message));
             }
             return errorinsert;
         }

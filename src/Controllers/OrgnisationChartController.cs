@@ -20,7 +20,7 @@ namespace HrmsApi.Controllers
                 EmployeeController employeeController = new EmployeeController();
                 responseDS.count = 1;
                 var response= employeeController.EssEmpOrgChart();
-                responseDS.records = RenderViewToString("EmployeeController", "EssEmpOrgChart", ((ViewResult)response).Model);
+                responseDS.records = RenderViewToString("Employee", "EssEmpOrgChart", ((ViewResult)response).Model);
                 responseDS.status = 1;
 
             }

@@ -104,7 +104,8 @@ namespace HrmsApi.Controllers
             }
             catch (Exception ex)
             {
-
+                Focus.HRMS.DS.Common.Logger.Error(ex);
+                returnValues[returnValues.Count] = ex.Message;
             }
             return returnValues;
 

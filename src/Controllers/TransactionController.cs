@@ -431,9 +431,9 @@ namespace HrmsApi.Controllers
                             }
                         }
 
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-
+                            lstApiValidation.Add(new ApiValidation() { Field = item.bodyPageViewFieldDS[0].sTableName, Error = ex.Message });
                         }
 
                     }
@@ -905,6 +905,7 @@ namespace HrmsApi.Controllers
             return PayrollArray;
         }
 
+        [System.Web.Http.NonAction]
         public ResponseDS GetSQLQueryRowsValueList(string sSQL)
         {
             ResponseDS rptResponse = new ResponseDS();

@@ -288,7 +288,7 @@ namespace HrmsApi.Models
         /// <param name="model"></param>
         private void CreateTicket(LoginViewModel model)
         {
-            string data = model.LoginName + "|" + model.Password + "|" + model.CompanyCode + "|" + model.RememberMe.ToString();
+            string data = model.LoginName + "|" + model.CompanyCode + "|" + model.RememberMe.ToString();
             HttpCookie authCookie = FormsAuthentication.GetAuthCookie(model.LoginName, model.RememberMe);
             FormsAuthenticationTicket ticket1 = FormsAuthentication.Decrypt(authCookie.Value);
             FormsAuthenticationTicket ticket2 = new FormsAuthenticationTicket(ticket1.Version, ticket1.Name, ticket1.IssueDate, ticket1.Expiration, ticket1.IsPersistent, data);

@@ -103,12 +103,13 @@ namespace HrmsApi.Models
                 string sMessage = string.Empty;
                 BaseController bl = new BaseController();
                 var data = rdsProfile.LoadProfiles(CompanyId).Where(s => s.ProfileId == ProfileId).SingleOrDefault();
-                var roleName = rdsProfile.GetRoleIdNames(CompanyId).ToList().Where(s => s.Name == data.ProfileName).SingleOrDefault();
+                var roleName = rdsProfile.GetRoleIdNames(CompanyId).ToList().Where(s => data != null && s.Name == data.ProfileName).SingleOrDefault();
 
                 LayoutSecurityRepository layoutSecurityRepository = new LayoutSecurityRepository();
                 LayoutSecurityDS layoutSecurityDS = new LayoutSecurityDS();
                 layoutSecurityDS.securityList = new List<SecurityList>();
-                layoutSecurityDS = layoutSecurityRepository.FindBy(roleName.ID, out sMessage);
+                if (roleName != null)
+                    layoutSecurityDS = layoutSecurityRepository.FindBy(roleName.ID, out sMessage);
 
                 retData = new Tuple<Object, LayoutSecurityDS>(bl.Json(data, JsonRequestBehavior.AllowGet), layoutSecurityDS);
             }

@@ -250,7 +250,7 @@ namespace HrmsApi.Models
                         ID = Helper.GetStringValue(p["iMasterId"]),
                         Value = Helper.GetStringValue(p["sName"]),
                         Value1 = Helper.GetStringValue(p["Designation"]),
-                        Value2= Convert.ToBase64String((byte[])p["iPhoto"])
+                        Value2= p["iPhoto"] == null ? null : Convert.ToBase64String((byte[])p["iPhoto"])
                     });
                 });
             }

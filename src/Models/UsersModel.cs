@@ -256,9 +256,9 @@ namespace HrmsApi.Models
                 if (objUserData.UserID == 0)
                 {
 
-                    // The email comparison is exact and case-sensitive against Tag; after the null
-                    // check above, a blank email matches every user stored with a blank email.
-                    List<IdNamePair> strt = bluser.GetUserEmails(compId).ToList().Where(s => s.Tag.ToString() == objUserData.Email).ToList();
+                    // The email comparison is exact and case-sensitive against Tag; a blank email
+                    // is no duplicate of the users stored with a blank email.
+                    List<IdNamePair> strt = bluser.GetUserEmails(compId).ToList().Where(s => objUserData.Email != "" && s.Tag.ToString() == objUserData.Email).ToList();
                     if (strt.Count > 0)
                     {
                         for (int count = 0; count < strt.Count; count++)

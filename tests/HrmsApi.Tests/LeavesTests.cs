@@ -160,6 +160,12 @@ namespace HrmsApi.Tests
             Assert.Equal(11031, (int)applied.Single()["Item1"]);
             Assert.Equal("Employee has leaves on selected month so Leaves Import is Not Allowed For this month", (string)applied.Single()["Item2"]);
             Assert.Equal(1L, Applications(11031));
+
+            // A from date in no pay period of the employee fails, and says so.
+            var noPeriod = LeaveSave(client, 11030, D(6, 2), new JObject { ["11030"] = 1 });
+            Assert.Equal(0, (int)noPeriod.Single()["Item1"]);
+            Assert.NotEmpty((string)noPeriod.Single()["Item2"]);
+            Assert.Equal(0L, Applications(11030));
         }
 
         [Fact]
@@ -178,6 +184,10 @@ namespace HrmsApi.Tests
             Assert.Equal(new JObject { ["11040"] = "Earned Leave 11040" }, json["dictLeaveEncash_DetailsView"]);
             Assert.Equal(docNo.ToString(), (string)json["sDocNo"]);
             Assert.Equal(11040, (int)json["PaymentMonth"]);
+
+            // A date in no pay period answers nothing, not a document number without a pay period.
+            var noPeriod = Post(LoggedIn(), "LeaveEncash", new JObject { ["EmpId"] = "11040", ["Date"] = "2025-06-20", ["PaymentType"] = "1" });
+            Assert.Equal(JTokenType.Null, noPeriod["sDocNo"].Type);
         }
 
         [Fact]
@@ -196,6 +206,7 @@ namespace HrmsApi.Tests
             };
 
             var errors = Post(client, "SaveLeaveEncashment", Body("5", "-1"));
+            var malformed = Post(client, "SaveLeaveEncashment", Body("five", ""));
             var saved = Post(client, "SaveLeaveEncashment", Body("3", ""));
             var again = Post(client, "SaveLeaveEncashment", Body("1", ""));
 
@@ -204,6 +215,7 @@ namespace HrmsApi.Tests
                 ["0"] = "Earned Leave 11050: the days to encash can not be more than the balance of 4",
                 ["1"] = "Comp Off 11051: the days to encash can not be negative"
             }, errors);
+            Assert.NotEmpty((string)malformed["0"]);
             Assert.Equal(new JObject { ["1"] = "" }, saved);
             var id = site.Sql(Company, "select iTransId from tPay_LeaveEncashment where iEmpId = 11050 and iPayFrequencyPeriodId = 11050");
             Assert.Equal(3.0, Convert.ToDouble(site.Sql(Company, "select fEncash from tPay_LeaveEncashment_Details where iTransId = @p0 and iLeaveType = 11050", id)));

@@ -93,6 +93,17 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void FaceIdDetailsGiveTheEmployeeWithOrWithoutAPhoto()
+        {
+            Sql("insert into mPay_Designation (iMasterId, sName) values (15351, 'Clerk 15351')");
+            Sql("insert into mPay_Employee (iMasterId, sName, sCode, iDesignation, iPhoto) values (15352, 'Asha', 'E15352', 15351, null), (15353, 'Ravi', 'E15353', 15351, @p0)", new byte[] { 1, 2, 3 });
+
+            var without = Call("ReportModel", "GetFaceId_EmpDetails", "E15352").Single();
+            Assert.Equal(new object[] { "15352", "Asha", "Clerk 15351", null }, new object[] { (string)without["ID"], (string)without["Value"], (string)without["Value1"], (string)without["Value2"] });
+            Assert.Equal("AQID", (string)Call("ReportModel", "GetFaceId_EmpDetails", "E15353").Single()["Value2"]);
+        }
+
+        [Fact]
         public void PayFrequencyEmpListsTheTimeCards()
         {
             Sql("insert into tPay_SwipeCard (sDocNo, iSwipeType, iEmpId, iPayCode, iPayFrequencyPeriodId, dFromDate, dToDate) values ('TC15501', 1, 15501, 15502, 15503, @p0, @p1)",

@@ -128,6 +128,11 @@ namespace HrmsApi.Tests
             Assert.Equal("trip", site.Sql("010", "select sRemarks from tPay_ExpenseClaim where iTransId = 59811"));
             Assert.Equal("Taxi", site.Sql("010", "select sItem from tPay_ExpenseClaimItems where iTransId = 59811"));
 
+            answer = ScreenData.Post(client, "Transaction", @"{""ScreenId"": 59001, ""iTransId"": 59811, ""sRemarks"": ""changed"", ""tPay_ExpenseClaimItems"": ""Bus""}");
+            Assert.Equal(0, (int)answer["status"]);
+            Assert.Equal("tPay_ExpenseClaimItems", (string)answer["Validations"][0]["Field"]);
+            Assert.Equal("trip", site.Sql("010", "select sRemarks from tPay_ExpenseClaim where iTransId = 59811"));
+
             answer = ScreenData.Post(client, "Transaction", @"{""ScreenId"": 9440, ""sDocNo"": ""WT-2"", ""iEmpId"": ""abc""}");
             Assert.Equal("Int32", (string)answer["Validations"][0]["DataType"]);
             Assert.Equal(0, ScreenData.Count(site, "select count(*) from tPay_FacialRecognition where sDocNo = 'WT-2'"));
@@ -265,11 +270,9 @@ namespace HrmsApi.Tests
             Assert.Equal(2, (int)ScreenData.Get(client, "Transaction?iMenuId=59011")["records"]);
             Assert.Equal(2, (int)ScreenData.Get(client, "Transaction?iModuleId=59001")["records"]);
 
-            var rows = ScreenData.Get(client, "Transaction?sSQL=" + Uri.EscapeDataString("select sCode from mPay_Employee where iMasterId = 9001"));
-            Assert.Equal("E9001", (string)rows["records"][0]["sCode"]);
-            var failed = ScreenData.Get(client, "Transaction?sSQL=" + Uri.EscapeDataString("select x from tNoSuchTable"));
-            Assert.Equal(0, (int)failed["status"]);
-            Assert.Contains("tNoSuchTable", (string)failed["errors"][0]["message"]);
+            // The SQL text of a request is not run.
+            var sql = client.GetAsync("Transaction?sSQL=" + Uri.EscapeDataString("select sCode from mPay_Employee where iMasterId = 9001")).Result;
+            Assert.DoesNotContain("E9001", sql.Content.ReadAsStringAsync().Result);
         }
 
         [Fact]

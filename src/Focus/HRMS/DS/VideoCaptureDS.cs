@@ -29,6 +29,8 @@ namespace Focus.HRMS.DS
             string strQry = string.Format(@"select iMasterId,sName,sCode from vmPay_Employee where iEmployeeStatus in (61)");
             List<RowValue> employeeRowsList = Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository")
                               .GetRowValuesDirect(strQry, sCompanyCode, ref sError);
+            if (sError != string.Empty)
+                throw new InvalidOperationException(sError);
             if (employeeRowsList.Count > 0)
             {
                 employeeRowsList.ForEach(p =>
@@ -56,6 +58,8 @@ namespace Focus.HRMS.DS
             string strQry = string.Format(@"Select * from tPay_FacialRecognition");
             List<RowValue> employeeRowsList = Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository")
                               .GetRowValuesDirect(strQry, sCompanyCode, ref sError);
+            if (sError != string.Empty)
+                throw new InvalidOperationException(sError);
             if (employeeRowsList.Count > 0)
             {
                 employeeRowsList.ForEach(p =>
@@ -88,6 +92,8 @@ namespace Focus.HRMS.DS
                         objExpRequest.bIsMetaData = true;
                         response = fileSysDBService.FindAll(objExpRequest) as FileSystemDBResponse;
                     }
+                    else
+                        return;
                     if (response.ErrorObject == null)
                     {
                         q.fileUploadlist = new List<FileUploadDS>();
