@@ -96,87 +96,103 @@ namespace VelmeTra.Models
         /// </summary>
         public String SingleResultString(string query, int iCoId )
         {
-            SqlConnection conn = new SqlConnection(connetionString(iCoId));
-            conn.Open();
-
-            SqlCommand dbcmd = new SqlCommand(query, conn);
-            SqlDataReader reader = dbcmd.ExecuteReader();
-            string strName = "";
-            if (reader.Read())
+            using (SqlConnection conn = new SqlConnection(connetionString(iCoId)))
             {
+                conn.Open();
 
-                strName = (String)reader.GetValue(0);
+                using (SqlCommand dbcmd = new SqlCommand(query, conn))
+                {
+                    SqlDataReader reader = dbcmd.ExecuteReader();
+                    string strName = "";
+                    if (reader.Read())
+                    {
 
+                        strName = (String)reader.GetValue(0);
+
+                    }
+
+                    reader.Close();
+                    dbcmd.Dispose();
+                    conn.Close();
+
+                    return strName;
+
+                }
             }
-
-            reader.Close();
-            dbcmd.Dispose();
-            conn.Close();
-
-            return strName;
-
         }
         /// <summary>
         /// Returns null when the query yields no rows and DBNull when the first column is NULL.
         /// </summary>
         public Object SingleResultObject(string query, int iCoId )
         {
-            SqlConnection conn = new SqlConnection(connetionString(iCoId));
-            conn.Open();
-
-            SqlCommand dbcmd = new SqlCommand(query, conn);
-            SqlDataReader reader = dbcmd.ExecuteReader();
-            Object obj = null;
-            if (reader.Read())
+            using (SqlConnection conn = new SqlConnection(connetionString(iCoId)))
             {
+                conn.Open();
 
-                obj = reader.GetValue(0);
+                using (SqlCommand dbcmd = new SqlCommand(query, conn))
+                {
+                    SqlDataReader reader = dbcmd.ExecuteReader();
+                    Object obj = null;
+                    if (reader.Read())
+                    {
 
+                        obj = reader.GetValue(0);
+
+                    }
+
+                    reader.Close();
+                    dbcmd.Dispose();
+                    conn.Close();
+
+                    return obj;
+
+                }
             }
-
-            reader.Close();
-            dbcmd.Dispose();
-            conn.Close();
-
-            return obj;
-
         }
         public Double SingleResultDouble(string query, int iCoId )
         {
-            SqlConnection conn = new SqlConnection(connetionString(iCoId));
-
-            conn.Open();
-
-            SqlCommand dbcmd = new SqlCommand(query, conn);
-            SqlDataReader reader = dbcmd.ExecuteReader();
-            Object obj = null;
-            if (reader.Read())
+            using (SqlConnection conn = new SqlConnection(connetionString(iCoId)))
             {
-                obj = reader.GetValue(0);
+
+                conn.Open();
+
+                using (SqlCommand dbcmd = new SqlCommand(query, conn))
+                {
+                    SqlDataReader reader = dbcmd.ExecuteReader();
+                    Object obj = null;
+                    if (reader.Read())
+                    {
+                        obj = reader.GetValue(0);
+                    }
+
+                    reader.Close();
+                    dbcmd.Dispose();
+                    conn.Close();
+
+
+                    // Unboxing needs the column to be a SQL float; no rows gives null and throws here.
+                    return (Double)obj;
+
+                }
             }
-
-            reader.Close();
-            dbcmd.Dispose();
-            conn.Close();
-
-
-            // Unboxing needs the column to be a SQL float; no rows gives null and throws here.
-            return (Double)obj;
-
         }
 
         public int ExecuteQuery(string query, int iCoId )
         {
-            SqlConnection conn = new SqlConnection(connetionString(iCoId));
-            conn.Open();
+            using (SqlConnection conn = new SqlConnection(connetionString(iCoId)))
+            {
+                conn.Open();
 
-            SqlCommand dbcmd = new SqlCommand(query, conn);
-            int nAffectRows = dbcmd.ExecuteNonQuery();
+                using (SqlCommand dbcmd = new SqlCommand(query, conn))
+                {
+                    int nAffectRows = dbcmd.ExecuteNonQuery();
 
-            dbcmd.Dispose();
-            conn.Close();
+                    dbcmd.Dispose();
+                    conn.Close();
 
-            return nAffectRows;
+                    return nAffectRows;
+                }
+            }
         }
 
         /// <summary>
@@ -185,30 +201,34 @@ namespace VelmeTra.Models
         /// </summary>
         public int MultiResultString(string query, int nNoResults, object[] Results, int iCoId )
         {
-            SqlConnection conn = new SqlConnection(connetionString(iCoId));
-
-            conn.Open();
-
-            SqlCommand dbcmd = new SqlCommand(query, conn);
-            SqlDataReader reader = dbcmd.ExecuteReader();
-            int i, index = 0;
-
-            if (reader.Read())
+            using (SqlConnection conn = new SqlConnection(connetionString(iCoId)))
             {
-                index = 1;
-                for (i = 0; i < nNoResults; i++)
+
+                conn.Open();
+
+                using (SqlCommand dbcmd = new SqlCommand(query, conn))
                 {
-                    Results[i] = reader.GetValue(i);
+                    SqlDataReader reader = dbcmd.ExecuteReader();
+                    int i, index = 0;
+
+                    if (reader.Read())
+                    {
+                        index = 1;
+                        for (i = 0; i < nNoResults; i++)
+                        {
+                            Results[i] = reader.GetValue(i);
+                        }
+                    }
+
+                    reader.Close();
+
+                    dbcmd.Dispose();
+                    conn.Close();
+
+                    return index;
+
                 }
             }
-
-            reader.Close();
-
-            dbcmd.Dispose();
-            conn.Close();
-
-            return index;
-
         }
         public static Double GetAccountBalance(Int32 iCoid, Int32 iAccountId, int iTagId)
         {
@@ -224,8 +244,9 @@ namespace VelmeTra.Models
                         iAccountId, (iTagId == 0) ? "" : szTagSubQuery);
             
             FDatabase db = new FDatabase();
-            // With no matching rows SUM returns NULL, so this cast fails rather than returning 0.
-            return (Double)db.SingleResultObject(szQuery, iCoid);
+            // With no matching rows SUM returns NULL: the balance is 0.
+            Object objBalance = db.SingleResultObject(szQuery, iCoid);
+            return objBalance is DBNull ? 0 : (Double)objBalance;
 
 
         }

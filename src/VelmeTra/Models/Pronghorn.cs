@@ -145,12 +145,29 @@ namespace VelmeTra.Models
                     InitFlags objFlags = GetInitFlags(iCompId);
                     sh = InitializeSocket(iCompId, objFlags, ref bInit, false);
                 }
+                // A new handle whose engine could not be reached or initialised is not handed out.
+                if (!sh.USESOCKET)
+                {
+                    sh.m_Socket.Close();
+                    return null;
+                }
                 // Marked busy inside the lock so no other thread can pick the same handle before
                 // this request finishes; GetDataFromSocket clears the flag once the reply is read.
                 sh.InUse = true;
             }
 
             return sh;
+        }
+
+        /// <summary>
+        /// Closes the socket of a handle whose exchange broke off and takes the handle out of the pool, so that no
+        /// later request reads what is left of the broken exchange.
+        /// </summary>
+        private static void DropHandle(SocketHandle sh)
+        {
+            lock (m_Lock)
+                lstSoc.Remove(sh);
+            sh.m_Socket.Close();
         }
 
         private static byte[] GetDataFromSocket(SocketHandle sh, ref int iRetCode)
@@ -164,6 +181,8 @@ namespace VelmeTra.Models
             // a 30-byte buffer, so the header is assumed to fit in 30 bytes and to arrive in one
             // piece.
             size = sh.m_Socket.Receive(buffer, size, SocketFlags.None);
+            if (size == 0)
+                throw new SocketException((int)SocketError.ConnectionReset);
 
             IntPtr destPtr = IntPtr.Zero;
             destPtr = Marshal.AllocHGlobal(size);
@@ -197,7 +216,11 @@ namespace VelmeTra.Models
             // Size bytes have arrived.
             while (size_1 < objRetH.Size)
             {
-                size_1 += sh.m_Socket.Receive(buffer, size_1, size - size_1, SocketFlags.None);
+                int iReceived = sh.m_Socket.Receive(buffer, size_1, size - size_1, SocketFlags.None);
+                // 0 bytes: the engine closed the connection before the whole body arrived.
+                if (iReceived == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                size_1 += iReceived;
             }
 
             // The handle is released only after the whole body is read, so the next request on
@@ -282,6 +305,8 @@ namespace VelmeTra.Models
             Byte[] buffer = new Byte[30];
 
             size = s.Receive(buffer, size, SocketFlags.None);
+            if (size == 0)
+                throw new SocketException((int)SocketError.ConnectionReset);
 
             IntPtr destPtr_1 = IntPtr.Zero;
             destPtr_1 = Marshal.AllocHGlobal(size);
@@ -305,7 +330,11 @@ namespace VelmeTra.Models
                 int size_1 = s.Receive(buffer, size, SocketFlags.None);
                 while (size_1 < objRetH.Size)
                 {
-                    size_1 += s.Receive(buffer, size_1, objRetH.Size - size_1, SocketFlags.None);
+                    int iReceived = s.Receive(buffer, size_1, objRetH.Size - size_1, SocketFlags.None);
+                    // 0 bytes: the engine closed the connection before the whole body arrived.
+                    if (iReceived == 0)
+                        throw new SocketException((int)SocketError.ConnectionReset);
+                    size_1 += iReceived;
                 }
             }
             return true;
@@ -318,49 +347,61 @@ namespace VelmeTra.Models
             sh = GetHandle(iCompId);
             if (sh == null)
                 return null;
+            bool bReplyRead = false;
+            try
+            {
 
-            FocusMessageHeader h = new FocusMessageHeader();
-            h.Id = 285705760;
-            // Post-increment sends the current sequence number and advances the handle's counter
-            // for the next request.
-            h.Seq = sh.iSeq++;
-            h.CoId = (uint)iCompId;
-            h.Code = 63;
-            TagNamesParam tp = new TagNamesParam();
-            tp.iFlags = 0;
-            h.Size = Marshal.SizeOf(tp);
-            int size = Marshal.SizeOf(tp);
-            byte[] message = new Byte[size];
-            IntPtr destPtr = IntPtr.Zero;
-            destPtr = Marshal.AllocHGlobal(size);
-            Marshal.StructureToPtr(tp, destPtr, false);
-            Marshal.Copy(destPtr, message, 0, size);
-            Marshal.FreeHGlobal(destPtr);
+                FocusMessageHeader h = new FocusMessageHeader();
+                h.Id = 285705760;
+                // Post-increment sends the current sequence number and advances the handle's counter
+                // for the next request.
+                h.Seq = sh.iSeq++;
+                h.CoId = (uint)iCompId;
+                h.Code = 63;
+                TagNamesParam tp = new TagNamesParam();
+                tp.iFlags = 0;
+                h.Size = Marshal.SizeOf(tp);
+                int size = Marshal.SizeOf(tp);
+                byte[] message = new Byte[size];
+                IntPtr destPtr = IntPtr.Zero;
+                destPtr = Marshal.AllocHGlobal(size);
+                Marshal.StructureToPtr(tp, destPtr, false);
+                Marshal.Copy(destPtr, message, 0, size);
+                Marshal.FreeHGlobal(destPtr);
 
-            int sizeH = Marshal.SizeOf(h);
-            Byte[] messageH = new Byte[sizeH];
-            destPtr = Marshal.AllocHGlobal(sizeH);
-            Marshal.StructureToPtr(h, destPtr, false);
-            Marshal.Copy(destPtr, messageH, 0, sizeH);
-            Marshal.FreeHGlobal(destPtr);
+                int sizeH = Marshal.SizeOf(h);
+                Byte[] messageH = new Byte[sizeH];
+                destPtr = Marshal.AllocHGlobal(sizeH);
+                Marshal.StructureToPtr(h, destPtr, false);
+                Marshal.Copy(destPtr, messageH, 0, sizeH);
+                Marshal.FreeHGlobal(destPtr);
 
-            Byte[] cMes = new Byte[size + sizeH];
+                Byte[] cMes = new Byte[size + sizeH];
 
-            Array.Copy(messageH, 0, cMes, 0, messageH.Length);
-            Array.Copy(message, 0, cMes, sizeH, message.Length);
-            sh.m_Socket.Send(cMes);
+                Array.Copy(messageH, 0, cMes, 0, messageH.Length);
+                Array.Copy(message, 0, cMes, sizeH, message.Length);
+                sh.m_Socket.Send(cMes);
 
-            int iRetCode = 0;
-            byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
-            // An empty reply body comes back as an empty string, while a missing handle returns
-            // null.
-            if (byStatus == null)
-                return string.Empty;
+                int iRetCode = 0;
+                byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
+                bReplyRead = true;
+                // An empty reply body comes back as an empty string, while a missing handle returns
+                // null.
+                if (byStatus == null)
+                    return string.Empty;
 
-            byte[] strStatus = new Byte[byStatus.Length];
-            Array.Copy(byStatus, 0, strStatus, 0, byStatus.Length);
-            string szOutMessage = new string(Encoding.UTF8.GetChars(strStatus));
-            return szOutMessage;
+                byte[] strStatus = new Byte[byStatus.Length];
+                Array.Copy(byStatus, 0, strStatus, 0, byStatus.Length);
+                string szOutMessage = new string(Encoding.UTF8.GetChars(strStatus));
+                return szOutMessage;
+            }
+            catch
+            {
+                // Until its reply is read the handle is this request's: a request that breaks off drops it.
+                if (!bReplyRead)
+                    DropHandle(sh);
+                throw;
+            }
         }
 
         /* Method to get the child tags for a given tag */
@@ -370,55 +411,67 @@ namespace VelmeTra.Models
             sh = GetHandle(iCompId);
             if (sh == null)
                 return null;
+            bool bReplyRead = false;
+            try
+            {
 
-            FocusMessageHeader h = new FocusMessageHeader();
-            h.Id = 285705760;
-            h.Seq = sh.iSeq++;
-            h.CoId = (uint)iCompId;
-            h.Code = 64;                   //FOCUS_GetHeirarchy
-            GetHeirarchyParam tp = new GetHeirarchyParam();
-            tp.iTree = 0;
-            tp.iMasterType = iMasterTypeId;
-            tp.szName = new char[100];
-            // The name is copied into a fixed 100-char field; names longer than 100 characters
-            // make Array.Copy throw, and shorter ones are left zero-padded.
-            Array.Copy(sName.ToCharArray(), tp.szName, sName.Length);
+                FocusMessageHeader h = new FocusMessageHeader();
+                h.Id = 285705760;
+                h.Seq = sh.iSeq++;
+                h.CoId = (uint)iCompId;
+                h.Code = 64;                   //FOCUS_GetHeirarchy
+                GetHeirarchyParam tp = new GetHeirarchyParam();
+                tp.iTree = 0;
+                tp.iMasterType = iMasterTypeId;
+                tp.szName = new char[100];
+                // The name is copied into a fixed 100-char field; names longer than 100 characters
+                // make Array.Copy throw, and shorter ones are left zero-padded.
+                Array.Copy(sName.ToCharArray(), tp.szName, sName.Length);
 
-            h.Size = Marshal.SizeOf(tp);
-            int size = Marshal.SizeOf(tp);
-            byte[] message = new Byte[size];
-            IntPtr destPtr = IntPtr.Zero;
-            destPtr = Marshal.AllocHGlobal(size);
-            Marshal.StructureToPtr(tp, destPtr, false);
-            Marshal.Copy(destPtr, message, 0, size);
-            Marshal.FreeHGlobal(destPtr);
+                h.Size = Marshal.SizeOf(tp);
+                int size = Marshal.SizeOf(tp);
+                byte[] message = new Byte[size];
+                IntPtr destPtr = IntPtr.Zero;
+                destPtr = Marshal.AllocHGlobal(size);
+                Marshal.StructureToPtr(tp, destPtr, false);
+                Marshal.Copy(destPtr, message, 0, size);
+                Marshal.FreeHGlobal(destPtr);
 
-            int sizeH = Marshal.SizeOf(h);
-            Byte[] messageH = new Byte[sizeH];
-            destPtr = Marshal.AllocHGlobal(sizeH);
-            Marshal.StructureToPtr(h, destPtr, false);
-            Marshal.Copy(destPtr, messageH, 0, sizeH);
-            Marshal.FreeHGlobal(destPtr);
+                int sizeH = Marshal.SizeOf(h);
+                Byte[] messageH = new Byte[sizeH];
+                destPtr = Marshal.AllocHGlobal(sizeH);
+                Marshal.StructureToPtr(h, destPtr, false);
+                Marshal.Copy(destPtr, messageH, 0, sizeH);
+                Marshal.FreeHGlobal(destPtr);
 
-            Byte[] cMes = new Byte[size + sizeH];
+                Byte[] cMes = new Byte[size + sizeH];
 
-            Array.Copy(messageH, 0, cMes, 0, messageH.Length);
-            Array.Copy(message, 0, cMes, sizeH, message.Length);
+                Array.Copy(messageH, 0, cMes, 0, messageH.Length);
+                Array.Copy(message, 0, cMes, sizeH, message.Length);
 
 
-            sh.m_Socket.Send(cMes);
+                sh.m_Socket.Send(cMes);
 
-            int iRetCode = 0;
-            byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
-            // A reply is accepted only when bit 0x01000000 of the return code is set; otherwise an
-            // empty string is returned even when data arrived.
-            if (byStatus == null || ((iRetCode & 0x01000000) == 0))
-                return string.Empty;
+                int iRetCode = 0;
+                byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
+                bReplyRead = true;
+                // A reply is accepted only when bit 0x01000000 of the return code is set; otherwise an
+                // empty string is returned even when data arrived.
+                if (byStatus == null || ((iRetCode & 0x01000000) == 0))
+                    return string.Empty;
 
-            byte[] strStatus = new Byte[byStatus.Length];
-            Array.Copy(byStatus, 0, strStatus, 0, byStatus.Length);
-            string szOutMessage = new string(Encoding.UTF8.GetChars(strStatus));
-            return szOutMessage;
+                byte[] strStatus = new Byte[byStatus.Length];
+                Array.Copy(byStatus, 0, strStatus, 0, byStatus.Length);
+                string szOutMessage = new string(Encoding.UTF8.GetChars(strStatus));
+                return szOutMessage;
+            }
+            catch
+            {
+                // Until its reply is read the handle is this request's: a request that breaks off drops it.
+                if (!bReplyRead)
+                    DropHandle(sh);
+                throw;
+            }
         }
 
 
@@ -433,57 +486,69 @@ namespace VelmeTra.Models
             sh = GetHandle(iCompId);
             if (sh == null)
                 return null;
+            bool bReplyRead = false;
+            try
+            {
 
-            FocusMessageHeader h = new FocusMessageHeader();
-            h.Id = 285705760;
-            h.Seq = sh.iSeq++;
-            h.CoId = (uint)iCompId;
-            h.Code = 15;                   //FOCUS_MasterGet 
-            MastersGetMasterParam tp = new MastersGetMasterParam();
-            tp.iMasterType = iMasterTypeId;
-            tp.iMasterId = iMasterId;
-            h.Size = Marshal.SizeOf(tp);
-            int size = Marshal.SizeOf(tp);
-            byte[] message = new Byte[size];
-            IntPtr destPtr = IntPtr.Zero;
-            destPtr = Marshal.AllocHGlobal(size);
-            Marshal.StructureToPtr(tp, destPtr, false);
-            Marshal.Copy(destPtr, message, 0, size);
-            Marshal.FreeHGlobal(destPtr);
+                FocusMessageHeader h = new FocusMessageHeader();
+                h.Id = 285705760;
+                h.Seq = sh.iSeq++;
+                h.CoId = (uint)iCompId;
+                h.Code = 15;                   //FOCUS_MasterGet 
+                MastersGetMasterParam tp = new MastersGetMasterParam();
+                tp.iMasterType = iMasterTypeId;
+                tp.iMasterId = iMasterId;
+                h.Size = Marshal.SizeOf(tp);
+                int size = Marshal.SizeOf(tp);
+                byte[] message = new Byte[size];
+                IntPtr destPtr = IntPtr.Zero;
+                destPtr = Marshal.AllocHGlobal(size);
+                Marshal.StructureToPtr(tp, destPtr, false);
+                Marshal.Copy(destPtr, message, 0, size);
+                Marshal.FreeHGlobal(destPtr);
 
-            int sizeH = Marshal.SizeOf(h);
-            Byte[] messageH = new Byte[sizeH];
-            destPtr = Marshal.AllocHGlobal(sizeH);
-            Marshal.StructureToPtr(h, destPtr, false);
-            Marshal.Copy(destPtr, messageH, 0, sizeH);
-            Marshal.FreeHGlobal(destPtr);
+                int sizeH = Marshal.SizeOf(h);
+                Byte[] messageH = new Byte[sizeH];
+                destPtr = Marshal.AllocHGlobal(sizeH);
+                Marshal.StructureToPtr(h, destPtr, false);
+                Marshal.Copy(destPtr, messageH, 0, sizeH);
+                Marshal.FreeHGlobal(destPtr);
 
-            Byte[] cMes = new Byte[size + sizeH];
+                Byte[] cMes = new Byte[size + sizeH];
 
-            Array.Copy(messageH, 0, cMes, 0, messageH.Length);
-            Array.Copy(message, 0, cMes, sizeH, message.Length);
+                Array.Copy(messageH, 0, cMes, 0, messageH.Length);
+                Array.Copy(message, 0, cMes, sizeH, message.Length);
 
 
-            sh.m_Socket.Send(cMes);
+                sh.m_Socket.Send(cMes);
 
-            int iRetCode = 0;
-            byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
-            if (byStatus == null)
-                return null;
+                int iRetCode = 0;
+                byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
+                bReplyRead = true;
+                if (byStatus == null)
+                    return null;
 
-            MastersGetRetParam objRetP = new MastersGetRetParam();
+                MastersGetRetParam objRetP = new MastersGetRetParam();
 
-            size = Marshal.SizeOf(objRetP);
-            IntPtr res = IntPtr.Zero;
-            res = Marshal.AllocHGlobal(size);
-            // The reply must be at least as long as MastersGetRetParam, because exactly that many
-            // bytes are copied out of it.
-            Marshal.Copy(byStatus, 0, res, size);
+                size = Marshal.SizeOf(objRetP);
+                IntPtr res = IntPtr.Zero;
+                res = Marshal.AllocHGlobal(size);
+                // The reply must be at least as long as MastersGetRetParam, because exactly that many
+                // bytes are copied out of it.
+                Marshal.Copy(byStatus, 0, res, size);
 
-            Marshal.PtrToStructure(res, objRetP);
-            Marshal.FreeHGlobal(res);
+                Marshal.PtrToStructure(res, objRetP);
+                Marshal.FreeHGlobal(res);
 
-            return objRetP;
+                return objRetP;
+            }
+            catch
+            {
+                // Until its reply is read the handle is this request's: a request that breaks off drops it.
+                if (!bReplyRead)
+                    DropHandle(sh);
+                throw;
+            }
         }
 
         /* Method to get the PriceBook details for products, jobs, approval and vehicle */
@@ -494,68 +559,80 @@ namespace VelmeTra.Models
             sh = GetHandle(iCompId);
             if (sh == null)
                 return 0;
+            bool bReplyRead = false;
+            try
+            {
 
-            FocusMessageHeader h = new FocusMessageHeader();
-            h.Id = 285705760;
-            h.Seq = sh.iSeq++;
-            h.CoId = (uint)iCompId;
-            h.Code = 19;
-            PriceBookParam objParam = new PriceBookParam();
-            objParam.iProductId = iProd;
-            objParam.iAccountId = iAcc;
-            objParam.iLocationId = iLocationId;
-            objParam.iStartDate = iDate;
-            objParam.iCurrency = iCurrency;
-            objParam.iUnit = iUnit;
-            objParam.bPriceBookType = bPriceBookType == true ? 1 : 0;
-            objParam.iIndex = iIndex;
-            // The quantity is sent as a double, so decimal values beyond double precision are
-            // rounded.
-            objParam.dQty = Convert.ToDouble(dQty);
-            objParam.bExpandProduct = bExpandProd;
-            objParam.bExpandAccount = bExpandAcc;
-            objParam.bExpandTag = bExpandTag;
-            objParam.bConvertUnits = bConvertUnit;
-            h.Size = Marshal.SizeOf(objParam);
-            int size = Marshal.SizeOf(objParam);
-            byte[] message = new Byte[size];
-            IntPtr destPtr = IntPtr.Zero;
-            destPtr = Marshal.AllocHGlobal(size);
-            Marshal.StructureToPtr(objParam, destPtr, false);
-            Marshal.Copy(destPtr, message, 0, size);
-            Marshal.FreeHGlobal(destPtr);
+                FocusMessageHeader h = new FocusMessageHeader();
+                h.Id = 285705760;
+                h.Seq = sh.iSeq++;
+                h.CoId = (uint)iCompId;
+                h.Code = 19;
+                PriceBookParam objParam = new PriceBookParam();
+                objParam.iProductId = iProd;
+                objParam.iAccountId = iAcc;
+                objParam.iLocationId = iLocationId;
+                objParam.iStartDate = iDate;
+                objParam.iCurrency = iCurrency;
+                objParam.iUnit = iUnit;
+                objParam.bPriceBookType = bPriceBookType == true ? 1 : 0;
+                objParam.iIndex = iIndex;
+                // The quantity is sent as a double, so decimal values beyond double precision are
+                // rounded.
+                objParam.dQty = Convert.ToDouble(dQty);
+                objParam.bExpandProduct = bExpandProd;
+                objParam.bExpandAccount = bExpandAcc;
+                objParam.bExpandTag = bExpandTag;
+                objParam.bConvertUnits = bConvertUnit;
+                h.Size = Marshal.SizeOf(objParam);
+                int size = Marshal.SizeOf(objParam);
+                byte[] message = new Byte[size];
+                IntPtr destPtr = IntPtr.Zero;
+                destPtr = Marshal.AllocHGlobal(size);
+                Marshal.StructureToPtr(objParam, destPtr, false);
+                Marshal.Copy(destPtr, message, 0, size);
+                Marshal.FreeHGlobal(destPtr);
 
-            int sizeH = Marshal.SizeOf(h);
-            Byte[] messageH = new Byte[sizeH];
-            destPtr = Marshal.AllocHGlobal(sizeH);
-            Marshal.StructureToPtr(h, destPtr, false);
-            Marshal.Copy(destPtr, messageH, 0, sizeH);
-            Marshal.FreeHGlobal(destPtr);
+                int sizeH = Marshal.SizeOf(h);
+                Byte[] messageH = new Byte[sizeH];
+                destPtr = Marshal.AllocHGlobal(sizeH);
+                Marshal.StructureToPtr(h, destPtr, false);
+                Marshal.Copy(destPtr, messageH, 0, sizeH);
+                Marshal.FreeHGlobal(destPtr);
 
-            Byte[] cMes = new Byte[size + sizeH];
+                Byte[] cMes = new Byte[size + sizeH];
 
-            Array.Copy(messageH, 0, cMes, 0, messageH.Length);
-            Array.Copy(message, 0, cMes, sizeH, message.Length);
-            sh.m_Socket.Send(cMes);
+                Array.Copy(messageH, 0, cMes, 0, messageH.Length);
+                Array.Copy(message, 0, cMes, sizeH, message.Length);
+                sh.m_Socket.Send(cMes);
 
-            message = new Byte[100];
-            int iRetCode = 0;
-            message = GetDataFromSocket(sh, ref iRetCode);
-            // Both a missing handle and an empty reply yield a rate of 0, which cannot be told
-            // apart from a real zero rate.
-            if (message == null)
-                return 0;
+                message = new Byte[100];
+                int iRetCode = 0;
+                message = GetDataFromSocket(sh, ref iRetCode);
+                bReplyRead = true;
+                // Both a missing handle and an empty reply yield a rate of 0, which cannot be told
+                // apart from a real zero rate.
+                if (message == null)
+                    return 0;
 
-            PriceBookRetParam objRetP = new PriceBookRetParam();
-            size = Marshal.SizeOf(objRetP);
-            IntPtr res = IntPtr.Zero;
-            res = Marshal.AllocHGlobal(size);
-            Marshal.Copy(message, 0, res, size);
+                PriceBookRetParam objRetP = new PriceBookRetParam();
+                size = Marshal.SizeOf(objRetP);
+                IntPtr res = IntPtr.Zero;
+                res = Marshal.AllocHGlobal(size);
+                Marshal.Copy(message, 0, res, size);
 
-            Marshal.PtrToStructure(res, objRetP);
-            Marshal.FreeHGlobal(res);
+                Marshal.PtrToStructure(res, objRetP);
+                Marshal.FreeHGlobal(res);
 
-            return Convert.ToDecimal(objRetP.dRate);
+                return Convert.ToDecimal(objRetP.dRate);
+            }
+            catch
+            {
+                // Until its reply is read the handle is this request's: a request that breaks off drops it.
+                if (!bReplyRead)
+                    DropHandle(sh);
+                throw;
+            }
         }
 
         /* Method to get the Products, Accounts, Tags, Vehicle and Approval that matches with search string */
@@ -565,65 +642,77 @@ namespace VelmeTra.Models
             sh = GetHandle(iCompId);
             if (sh == null)
                 return null;
+            bool bReplyRead = false;
+            try
+            {
 
 
-            FocusMessageHeader h = new FocusMessageHeader();
-            h.Id = 285705760;
-            h.Seq = sh.iSeq++;
-            h.CoId = (uint)iCompId;
-            h.Code = 17;                   //FOCUS_MasterFindForward 
-            MasterSearchString objMaster = new MasterSearchString();
-            objMaster.iMasterTypeId = iMasterTypeId;
-            objMaster.iGroupId = iGroupId;
-            // Asks for at most 100 matches per search.
-            objMaster.nMaxPull = 100;
-            objMaster.szSearch = new char[100];
-            // Search text longer than the 100-char field makes Array.Copy throw.
-            Array.Copy(strSearchString.ToCharArray(), objMaster.szSearch, strSearchString.Length);
+                FocusMessageHeader h = new FocusMessageHeader();
+                h.Id = 285705760;
+                h.Seq = sh.iSeq++;
+                h.CoId = (uint)iCompId;
+                h.Code = 17;                   //FOCUS_MasterFindForward 
+                MasterSearchString objMaster = new MasterSearchString();
+                objMaster.iMasterTypeId = iMasterTypeId;
+                objMaster.iGroupId = iGroupId;
+                // Asks for at most 100 matches per search.
+                objMaster.nMaxPull = 100;
+                objMaster.szSearch = new char[100];
+                // Search text longer than the 100-char field makes Array.Copy throw.
+                Array.Copy(strSearchString.ToCharArray(), objMaster.szSearch, strSearchString.Length);
 
-            h.Size = Marshal.SizeOf(objMaster);
-            int size = Marshal.SizeOf(objMaster);
-            byte[] message = new Byte[size];
-            IntPtr destPtr = IntPtr.Zero;
-            destPtr = Marshal.AllocHGlobal(size);
-            Marshal.StructureToPtr(objMaster, destPtr, false);
-            Marshal.Copy(destPtr, message, 0, size);
-            Marshal.FreeHGlobal(destPtr);
+                h.Size = Marshal.SizeOf(objMaster);
+                int size = Marshal.SizeOf(objMaster);
+                byte[] message = new Byte[size];
+                IntPtr destPtr = IntPtr.Zero;
+                destPtr = Marshal.AllocHGlobal(size);
+                Marshal.StructureToPtr(objMaster, destPtr, false);
+                Marshal.Copy(destPtr, message, 0, size);
+                Marshal.FreeHGlobal(destPtr);
 
-            int sizeH = Marshal.SizeOf(h);
-            Byte[] messageH = new Byte[sizeH];
-            destPtr = Marshal.AllocHGlobal(sizeH);
-            Marshal.StructureToPtr(h, destPtr, false);
-            Marshal.Copy(destPtr, messageH, 0, sizeH);
-            Marshal.FreeHGlobal(destPtr);
+                int sizeH = Marshal.SizeOf(h);
+                Byte[] messageH = new Byte[sizeH];
+                destPtr = Marshal.AllocHGlobal(sizeH);
+                Marshal.StructureToPtr(h, destPtr, false);
+                Marshal.Copy(destPtr, messageH, 0, sizeH);
+                Marshal.FreeHGlobal(destPtr);
 
-            Byte[] cMes = new Byte[size + sizeH];
+                Byte[] cMes = new Byte[size + sizeH];
 
-            Array.Copy(messageH, 0, cMes, 0, messageH.Length);
-            Array.Copy(message, 0, cMes, sizeH, message.Length);
+                Array.Copy(messageH, 0, cMes, 0, messageH.Length);
+                Array.Copy(message, 0, cMes, sizeH, message.Length);
 
-            sh.m_Socket.Send(cMes);
+                sh.m_Socket.Send(cMes);
 
-            int iRetCode = 0;
-            byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
+                int iRetCode = 0;
+                byte[] byStatus = GetDataFromSocket(sh, ref iRetCode);
+                bReplyRead = true;
 
-            if (byStatus == null)
-                return null;
+                if (byStatus == null)
+                    return null;
 
-            string szOutMessage = new String(Encoding.UTF8.GetChars(byStatus));
-            // The text is cut at the first NUL; a NUL at position 0 is not cut, so that reply
-            // keeps its padding.
-            int iIndex = szOutMessage.IndexOf('\0');
-            if (iIndex > 0)
-                szOutMessage = szOutMessage.Remove(iIndex);
+                string szOutMessage = new String(Encoding.UTF8.GetChars(byStatus));
+                // The text is cut at the first NUL; a NUL at position 0 is not cut, so that reply
+                // keeps its padding.
+                int iIndex = szOutMessage.IndexOf('\0');
+                if (iIndex > 0)
+                    szOutMessage = szOutMessage.Remove(iIndex);
 
-            List<string> lstOutput = new List<string>();
-            // Matches are separated by backticks; an empty reply text still yields a single empty
-            // entry.
-            string[] szTemp = szOutMessage.Split('`');
-            lstOutput.AddRange(szTemp);
+                List<string> lstOutput = new List<string>();
+                // Matches are separated by backticks; an empty reply text still yields a single empty
+                // entry.
+                string[] szTemp = szOutMessage.Split('`');
+                lstOutput.AddRange(szTemp);
 
-            return lstOutput;
+                return lstOutput;
+            }
+            catch
+            {
+                // Until its reply is read the handle is this request's: a request that breaks off drops it.
+                if (!bReplyRead)
+                    DropHandle(sh);
+                throw;
+            }
         }
 
         public class SocketHandle
