@@ -152,9 +152,9 @@ namespace HrmsApi.Models
             
             TagDetailsRepository TagDetailsRepository = new TagDetailsRepository();
             List<TagDetailsDS> oTagDS = new List<TagDetailsDS>();
-            // Only when the flag equals 1 is daily payroll input rebuilt and rolled into monthly
-            // payroll; any other value leaves only the swipe data saved.
-            if(iAutomaticDurationFlag==1)
+            // Only when the swipe data was saved and the flag equals 1 is daily payroll input rebuilt
+            // and rolled into monthly payroll; any other value leaves only the swipe data saved.
+            if(iAutomaticDurationFlag==1 && SwipeAck == (int)AcknowledgeType.Success)
             {
                 PostFullAttendance objPostFullAttendance = new PostFullAttendance();
                 objPostFullAttendance.dFromDate = SwipeCardDS.dFromDate;

@@ -191,6 +191,20 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void ACardThatIsNotSavedIsNotRolledUp()
+        {
+            PayGroup(14180, 14181);
+            var client = Login();
+            var row = Row(14181, "03-03-2031", "09:00", "17:00", "14501");
+            row["iSwipeCardId"] = 14999;
+
+            Assert.Equal(0, (int)Post(client, "TimeSheetDetails", Card(14180, 14181, row)));
+
+            Assert.Equal(0, Value("select count(*) from tPay_DailyPayroll where iEmpId = 14181"));
+            Assert.Equal(0, Value("select count(*) from tPay_MonthlyPayroll where iEmpId = 14181"));
+        }
+
+        [Fact]
         public void RollUpKeepsNoOvertimeWithoutAnOvertimeTypeCountsLeaveDaysAndNeedsPreference24_12()
         {
             PayGroup(14140, 14141, otType: "");
