@@ -228,6 +228,7 @@ namespace HrmsApi.Models
                 catch (Exception ex)
                 {
                     LoggerDS.Error("External TimeSheet Save:   Daily Data save Error : " + ex.Message, "SaveTimeSheet", "HrmsApi/Models/TimeSheetModel.cs", 230);
+                    throw;
                 }
                 LoggerDS.Info("External TimeSheet Save:   Daily Data save: END");
 
