@@ -737,8 +737,7 @@ namespace HrmsApi.Controllers
    else if (EntryType == 3)
    {
     // Entry type 3 builds one view per pay group covering the clipped window, holding all
-    // employees and days. Any exception is swallowed and whatever messages were added so far are
-    // returned.
+    // employees and days. Any exception is thrown on, as in the other entry types.
     try
           {
                     dictionaryValidation = new Dictionary<int, string>();
@@ -919,6 +918,7 @@ namespace HrmsApi.Controllers
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
    }
    #endregion
