@@ -722,6 +722,7 @@ namespace HrmsApi.Controllers
                 }
                 catch (Exception e)
                 {
+                    throw;
                 }
             }
 
