@@ -66,15 +66,14 @@ namespace HrmsApi.Models
         public static ShiftAssignmentDS ShftWeeklytoDaily(ShiftAssignmentDS ShftAssgmntDS)
         {
             List<long> Dates = new List<long>();
-            // dfrom is declared outside the employee loop and is never reset, so the second and
-            // later employees continue from where the first one stopped, not from dFromDate. With
-            // a 7-day range and two employees, the second employee's rows start on day 8.
+            // dfrom is declared outside the employee loop and set back to dFromDate for each
+            // employee, so every employee's rows start on dFromDate.
             long dfrom = ShftAssgmntDS.dFromDate;
             for (int j = 0; j < ShftAssgmntDS.shiftweeklyassignmentdetailsDSList.Count; j++)
             {
-                // DateDiff is used as an exclusive day count: for a range of the 1st to the 7th it
-                // gives 6, so the loop covers the 1st through the 6th and the end date gets no
-                // row, assuming DateDiff counts whole days.
+                dfrom = ShftAssgmntDS.dFromDate;
+                // DateDiff counts both ends: for a range of the 1st to the 7th it gives 7, so the
+                // loop covers the 1st through the 7th.
                 float iDays = FPayDate.DateDiff(ShftAssgmntDS.dFromDate, ShftAssgmntDS.dToDate, DateInterval.Day);
                 for (int i = 0; i < iDays; i++)
                 {
@@ -184,8 +183,8 @@ namespace HrmsApi.Models
             return ShftAssgmntDS;
         }
         /// <summary>
-        /// Same body as ShftWeeklytoDaily, including the shared date cursor across employees and
-        /// the exclusive end date. Changes to one usually need to be made in the other as well.
+        /// Same body as ShftWeeklytoDaily, including the date cursor set back for each employee and
+        /// the end date counted. Changes to one usually need to be made in the other as well.
         /// </summary>
         public static ShiftAssignmentDS ShftDaily(ShiftAssignmentDS ShftAssgmntDS)
         {
@@ -193,6 +192,7 @@ namespace HrmsApi.Models
             long dfrom = ShftAssgmntDS.dFromDate;
             for (int j = 0; j < ShftAssgmntDS.shiftweeklyassignmentdetailsDSList.Count; j++)
             {
+                dfrom = ShftAssgmntDS.dFromDate;
                 float iDays = FPayDate.DateDiff(ShftAssgmntDS.dFromDate, ShftAssgmntDS.dToDate, DateInterval.Day);
                 for (int i = 0; i < iDays; i++)
                 {
@@ -383,7 +383,7 @@ namespace HrmsApi.Models
         }
         /// <summary>
         /// Builds column headers such as "5/3(Tue)" (day/month, no zero padding) using the same
-        /// exclusive day count as the expansion, so the header count matches the number of days per
+        /// day count as the expansion, so the header count matches the number of days per
         /// employee.
         /// </summary>
         public static List<string> GetDates_Daily(ShiftAssignmentDS ShftAssgmntDS)
