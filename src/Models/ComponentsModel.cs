@@ -995,7 +995,7 @@ namespace HrmsApi.Models
             try
             {
                 MonthlyInputResponseMessage response = GetMonthlyInput();
-                if (response.monthlyInputList.Count > 0)
+                if (response.monthlyInputList.Any(x => x.IsDefault == true))
                 {
                     defaultMonthlyInput = response.monthlyInputList.Where(x => x.IsDefault == true).ToList();
                     defaultMonthlyInput[0].monthlyInput_DetailsDSList = new List<MonthlyInput_DetailsDS>();
@@ -1877,7 +1877,7 @@ namespace HrmsApi.Models
             {
                 iComponentSeq += 1;
 
-                if (defaultMonthlyInputTemp.monthlyInput_DetailsDSList.Where(x => x.iComponentId == item.iComponentID).ToList().Count() == 0)
+                if (defaultMonthlyInputTemp == null || defaultMonthlyInputTemp.monthlyInput_DetailsDSList.Where(x => x.iComponentId == item.iComponentID).ToList().Count() == 0)
                 {
                     Logger.Info(item.sName + " (Monthly Input) Component not found in the default template.");
                     continue;

@@ -21,9 +21,9 @@ namespace HrmsApi.Tests
             client = site.ErpClient("010", 15301, "models15301", "pw", 1);
         }
 
-        private JToken Call(string className, string methodName, string csvParams = null)
+        private JToken Call(string className, string methodName, string csvParams = null, HttpClient caller = null)
         {
-            var json = SiteFixture.Json(client.GetAsync("Transaction?sNamespace=HrmsApi.Models&sAssemblyName=HrmsApi&sClassName=" + className
+            var json = SiteFixture.Json((caller ?? client).GetAsync("Transaction?sNamespace=HrmsApi.Models&sAssemblyName=HrmsApi&sClassName=" + className
                 + "&sMethodName=" + methodName + (csvParams == null ? "" : "&csvParams=" + csvParams)).Result);
             Assert.Equal(1, (int)json["status"]);
             return json["records"];
@@ -114,6 +114,18 @@ namespace HrmsApi.Tests
             var periods = (JObject)Call("PayFrequencypd", "GetPayFrequencyPeriod");
 
             Assert.Contains((string)periods[start.ToString()], new[] { "Jul 2026", "Jul 2026 B" });
+        }
+
+        [Fact]
+        public void ComponentsModelExportsTheComponentsWhenNoMonthlyInputTemplateIsTheDefault()
+        {
+            const string company = "0MI";
+            var caller = site.ErpClient(company, 15701, "models15701", "pw", 1);
+            site.Sql(company, "insert into cPay_Components (iComponentId, sName, iType) values (15702, 'Overtime 15702', 1)");
+            site.Sql(company, "insert into cPay_Templates (iType, sName, bDefault) values (1, 'Monthly 15703', 0)");
+
+            Assert.Empty(Call("ComponentsModel", "GetDefaultMonthlyInput", null, caller));
+            Assert.Equal(0, (int)Call("ComponentsModel", "SavePreferencesDataToTemplate", "Country15704", caller));
         }
     }
 }
