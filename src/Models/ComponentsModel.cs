@@ -1042,7 +1042,7 @@ namespace HrmsApi.Models
             try
             {
                 DailyInputResMsg response = GetDailyInput();
-                if (response.lstDailyInputDS.Count > 0)
+                if (response.lstDailyInputDS.Any(x => x.IsDefault == true))
                 {
                     defaultDailyInput = response.lstDailyInputDS.Where(x => x.IsDefault == true).ToList();
                     defaultDailyInput[0].list_dailyInput_DetailsDS = new List<DailyInput_DetailsDS>();
@@ -1922,7 +1922,7 @@ namespace HrmsApi.Models
             {
                 iComponentSeq += 1;
 
-                if (defaultDailyInputTemp.list_dailyInput_DetailsDS.Where(x => x.iComponentID == item.iComponentID).ToList().Count() == 0) {
+                if (defaultDailyInputTemp == null || defaultDailyInputTemp.list_dailyInput_DetailsDS.Where(x => x.iComponentID == item.iComponentID).ToList().Count() == 0) {
                     Logger.Info(item.sName + " (Daily Input) Component not found in the default template.");
                     continue;
                 }

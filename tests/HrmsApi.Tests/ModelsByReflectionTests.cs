@@ -117,14 +117,15 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
-        public void ComponentsModelExportsTheComponentsWhenNoMonthlyInputTemplateIsTheDefault()
+        public void ComponentsModelExportsTheComponentsWhenNoInputTemplateIsTheDefault()
         {
             const string company = "0MI";
             var caller = site.ErpClient(company, 15701, "models15701", "pw", 1);
-            site.Sql(company, "insert into cPay_Components (iComponentId, sName, iType) values (15702, 'Overtime 15702', 1)");
-            site.Sql(company, "insert into cPay_Templates (iType, sName, bDefault) values (1, 'Monthly 15703', 0)");
+            site.Sql(company, "insert into cPay_Components (iComponentId, sName, iType) values (15702, 'Overtime 15702', 1), (15705, 'Allowance 15705', 0)");
+            site.Sql(company, "insert into cPay_Templates (iType, sName, bDefault) values (1, 'Monthly 15703', 0), (0, 'Daily 15706', 0)");
 
             Assert.Empty(Call("ComponentsModel", "GetDefaultMonthlyInput", null, caller));
+            Assert.Empty(Call("ComponentsModel", "GetDefaultDailyInput", null, caller));
             Assert.Equal(0, (int)Call("ComponentsModel", "SavePreferencesDataToTemplate", "Country15704", caller));
         }
     }
