@@ -508,10 +508,10 @@ namespace HrmsApi.Controllers
     int recordCount = 0;
     bool bvalidate = true;
     string StrValidation = string.Empty;
-    // Groups by both frequency and PayCode, but employees are filtered by PayCode alone. Two
-    // frequencies under one PayCode therefore produce duplicate day views for the same employees.
+    // Groups by PayCode alone, as employees are filtered and the save groups its day cards, so
+    // records of one PayCode in two frequency periods give each day view once.
     List<ImportController.ImportSwipeCard> PayGroupList = importswipecardList
-       .GroupBy(i => new { i.iPayFrequencyId, i.PayCode })
+       .GroupBy(i => i.PayCode)
        .Select(g => g.First())
        .ToList();
 

@@ -215,6 +215,15 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void DayCardsOfAPayGroupWithRowsInTwoPayPeriodsGiveEachRecordOneMessage()
+        {
+            PayGroup(13250, new[] { 13251 }, new[] { D(4, 1) });
+            var client = Login(2);
+
+            Assert.Equal(new[] { ShiftMessage + ":13251|" + D(3, 31) }, Messages(Post(client, "TimeCardValidate", Row(13251, D(3, 31)), Row(13251, D(4, 1)))));
+        }
+
+        [Fact]
         public void DayCardsWithoutRowsAreNotSaved()
         {
             PayGroup(13210, new[] { 13211 }, new[] { D(3, 1), D(3, 3) });
