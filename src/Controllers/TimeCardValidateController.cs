@@ -473,14 +473,11 @@ namespace HrmsApi.Controllers
              lstSwipeCardview[iDictIndex].IsValidate = false;
             }
             temport[subcnt].validationMessage = StrValidation;
-
+            // One key per swipe, counted from 0, so every swipe of a day keeps its own message.
+            dictionaryValidation.Add(iterator, StrValidation);
+            iterator = iterator + 1;
 
            }
-           // The key increments once per day that has swipes, not once per swipe, and only the
-           // last swipe's message for that day is kept. Keys start at 1 because of the
-           // pre-increment.
-           iterator = iterator + 1;
-           dictionaryValidation.Add(iterator, StrValidation);
           }
           dDate = FPayDate.GetNextDay(dDate);
          }
@@ -922,8 +919,8 @@ namespace HrmsApi.Controllers
                 }
    }
    #endregion
-   // Keys are 0-based per record in types 0, 2 and 3, and 1-based per swipe-day in type 1. Any
-   // other entry type returns an empty dictionary.
+   // Keys are 0-based per record in every entry type. Any other entry type returns an empty
+   // dictionary.
    return dictionaryValidation;
   }
  }

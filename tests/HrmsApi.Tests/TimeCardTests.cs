@@ -189,6 +189,15 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void EmployeeCardsOfAPayGroupGiveEachSwipeAMessage()
+        {
+            PayGroup(13240, new[] { 13241 }, new[] { D(3, 1) });
+
+            // Two swipes on a day without a shift: a message each, keyed from 0 as in the other entry types.
+            Assert.Equal(new[] { "", ShiftMessage, ShiftMessage }, Messages(Post(Login(1), "TimeCardValidate", Row(13241, D(3, 1)), Row(13241, D(3, 2)), Row(13241, D(3, 2), 2000))));
+        }
+
+        [Fact]
         public void DayCardsOfAPayGroupHoldAllItsEmployeesAndCheckDaysWithoutSwipes()
         {
             PayGroup(13170, new[] { 13171, 13172, 13173 }, new[] { D(3, 1) });
