@@ -789,16 +789,16 @@ namespace HrmsApi.Controllers
                         // inserted as a new one.
                         int iSwipeCardId = Helper.GetIntValue(commonMethodsRepository.GetSqlSingleValueResult(queryString, ref exceptionMessage));
 
-                        if (iSwipeCardId > 0)
+                        if (iSwipeCardId > 0 && TempswipecardView[d].SwipeCard_DetailsViewList.Count > 0)
                         {
                             //For Save details
                             var savecarddetails = swipecardmodel.FindBy(iSwipeCardId, TempswipecardView[d].iEmpId, TempswipecardView[d].dFromDate, TempswipecardView[d].dToDate, swipecardViewByPayCode[k].iSwipeType, 0, 1);
                             var details = savecarddetails.SwipeCard_DetailsViewList;
                             var loopquery = new List<SwipeCard_DetailsView>();
                             loopquery = savecarddetails.SwipeCard_DetailsViewList.ToList();
-                            // Min and Max throw on an empty sequence, so this path expects the
-                            // stored card and the imported card to each have at least one detail
-                            // row.
+                            // Min and Max throw on an empty sequence, so this path is taken only
+                            // for an imported card with detail rows, and expects the stored card to
+                            // have at least one.
                             var detailsMinDate = details.Min(p => p.dDateIn);
                             var detailsMaxDate = details.Max(p => p.dDateOut);
                             var givenlist = TempswipecardView[d].SwipeCard_DetailsViewList;
@@ -938,7 +938,7 @@ namespace HrmsApi.Controllers
                         queryString = string.Format("select iTransId from tPay_SwipeCard where ipayCode={0} and iPayFrequencyPeriodId={1}", TempswipecardView[d].iPayCode, TempswipecardView[d].iPayFrequencyPeriodId);
                         int iSwipeCardId = Helper.GetIntValue(commonMethodsRepository.GetSqlSingleValueResult(queryString, ref exceptionMessage));
 
-                        if (iSwipeCardId > 0)
+                        if (iSwipeCardId > 0 && TempswipecardView[d].SwipeCard_DetailsViewList.Count > 0)
                         {
                             //For Save details
                             var savecarddetails = swipecardmodel.FindBy(iSwipeCardId, TempswipecardView[d].iEmpId, TempswipecardView[d].dFromDate, TempswipecardView[d].dToDate, swipecardViewByPayCode[k].iSwipeType, 0, 1);

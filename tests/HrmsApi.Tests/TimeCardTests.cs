@@ -265,6 +265,21 @@ namespace HrmsApi.Tests
             Assert.Equal(2200, Value("select dTimeOut from tPay_SwipeCard_Details where iSwipeCardId = @p0 and iEmpId = 13181 and dDateIn = @p1", card, D(3, 2)));
         }
 
+        [Theory]
+        [InlineData(1, 13260)]
+        [InlineData(3, 13265)]
+        public void AnEmployeeOrPeriodCardImportWithoutValidRowsKeepsTheStoredCard(int entryType, int payGroup)
+        {
+            PayGroup(payGroup, new[] { payGroup + 1 }, new[] { D(3, 1) });
+            var client = Login(entryType);
+            Assert.Equal(1, (int)Post(client, "TimeCardSave", Row(payGroup + 1, D(3, 1))));
+
+            // The 2nd of March has no shift.
+            Assert.Equal(0, (int)Post(client, "TimeCardSave", Row(payGroup + 1, D(3, 2))));
+
+            Assert.Equal(1, Value("select count(*) from tPay_SwipeCard_Details d inner join tPay_SwipeCard c on c.iTransId = d.iSwipeCardId where c.iPayCode = @p0", payGroup));
+        }
+
         [Fact]
         public void PeriodCardsTakeTheEmployeesOfEachPayPeriod()
         {
