@@ -473,14 +473,11 @@ namespace HrmsApi.Controllers
              lstSwipeCardview[iDictIndex].IsValidate = false;
             }
             temport[subcnt].validationMessage = StrValidation;
-
+            // One key per swipe, counted from 0, so every swipe of a day keeps its own message.
+            dictionaryValidation.Add(iterator, StrValidation);
+            iterator = iterator + 1;
 
            }
-           // The key increments once per day that has swipes, not once per swipe, and only the
-           // last swipe's message for that day is kept. Keys start at 1 because of the
-           // pre-increment.
-           iterator = iterator + 1;
-           dictionaryValidation.Add(iterator, StrValidation);
           }
           dDate = FPayDate.GetNextDay(dDate);
          }
@@ -508,10 +505,10 @@ namespace HrmsApi.Controllers
     int recordCount = 0;
     bool bvalidate = true;
     string StrValidation = string.Empty;
-    // Groups by both frequency and PayCode, but employees are filtered by PayCode alone. Two
-    // frequencies under one PayCode therefore produce duplicate day views for the same employees.
+    // Groups by PayCode alone, as employees are filtered and the save groups its day cards, so
+    // records of one PayCode in two frequency periods give each day view once.
     List<ImportController.ImportSwipeCard> PayGroupList = importswipecardList
-       .GroupBy(i => new { i.iPayFrequencyId, i.PayCode })
+       .GroupBy(i => i.PayCode)
        .Select(g => g.First())
        .ToList();
 
@@ -737,8 +734,7 @@ namespace HrmsApi.Controllers
    else if (EntryType == 3)
    {
     // Entry type 3 builds one view per pay group covering the clipped window, holding all
-    // employees and days. Any exception is swallowed and whatever messages were added so far are
-    // returned.
+    // employees and days. Any exception is thrown on, as in the other entry types.
     try
           {
                     dictionaryValidation = new Dictionary<int, string>();
@@ -919,11 +915,12 @@ namespace HrmsApi.Controllers
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
    }
    #endregion
-   // Keys are 0-based per record in types 0, 2 and 3, and 1-based per swipe-day in type 1. Any
-   // other entry type returns an empty dictionary.
+   // Keys are 0-based per record in every entry type. Any other entry type returns an empty
+   // dictionary.
    return dictionaryValidation;
   }
  }

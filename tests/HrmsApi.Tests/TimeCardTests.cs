@@ -189,6 +189,15 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void EmployeeCardsOfAPayGroupGiveEachSwipeAMessage()
+        {
+            PayGroup(13240, new[] { 13241 }, new[] { D(3, 1) });
+
+            // Two swipes on a day without a shift: a message each, keyed from 0 as in the other entry types.
+            Assert.Equal(new[] { "", ShiftMessage, ShiftMessage }, Messages(Post(Login(1), "TimeCardValidate", Row(13241, D(3, 1)), Row(13241, D(3, 2)), Row(13241, D(3, 2), 2000))));
+        }
+
+        [Fact]
         public void DayCardsOfAPayGroupHoldAllItsEmployeesAndCheckDaysWithoutSwipes()
         {
             PayGroup(13170, new[] { 13171, 13172, 13173 }, new[] { D(3, 1) });
@@ -212,6 +221,15 @@ namespace HrmsApi.Tests
             Assert.Equal(1, Cards(13170));
             Assert.Equal(3, Value("select count(*) from tPay_SwipeCard_Details where iSwipeCardId = @p0", card));
             Assert.Equal(2100, Value("select dTimeOut from tPay_SwipeCard_Details where iSwipeCardId = @p0 and iEmpId = 13172", card));
+        }
+
+        [Fact]
+        public void DayCardsOfAPayGroupWithRowsInTwoPayPeriodsGiveEachRecordOneMessage()
+        {
+            PayGroup(13250, new[] { 13251 }, new[] { D(4, 1) });
+            var client = Login(2);
+
+            Assert.Equal(new[] { ShiftMessage + ":13251|" + D(3, 31) }, Messages(Post(client, "TimeCardValidate", Row(13251, D(3, 31)), Row(13251, D(4, 1)))));
         }
 
         [Fact]
@@ -245,6 +263,21 @@ namespace HrmsApi.Tests
             Assert.Equal(1, Cards(13180));
             Assert.Equal(4, Value("select count(*) from tPay_SwipeCard_Details where iSwipeCardId = @p0", card));
             Assert.Equal(2200, Value("select dTimeOut from tPay_SwipeCard_Details where iSwipeCardId = @p0 and iEmpId = 13181 and dDateIn = @p1", card, D(3, 2)));
+        }
+
+        [Theory]
+        [InlineData(1, 13260)]
+        [InlineData(3, 13265)]
+        public void AnEmployeeOrPeriodCardImportWithoutValidRowsKeepsTheStoredCard(int entryType, int payGroup)
+        {
+            PayGroup(payGroup, new[] { payGroup + 1 }, new[] { D(3, 1) });
+            var client = Login(entryType);
+            Assert.Equal(1, (int)Post(client, "TimeCardSave", Row(payGroup + 1, D(3, 1))));
+
+            // The 2nd of March has no shift.
+            Assert.Equal(0, (int)Post(client, "TimeCardSave", Row(payGroup + 1, D(3, 2))));
+
+            Assert.Equal(1, Value("select count(*) from tPay_SwipeCard_Details d inner join tPay_SwipeCard c on c.iTransId = d.iSwipeCardId where c.iPayCode = @p0", payGroup));
         }
 
         [Fact]
