@@ -62,6 +62,13 @@ namespace HrmsApi.Tests
             site.Sql("010", "insert into tCore_Data_0 (iBodyId, iHeaderId, iType, iCode, iBookNo, mAmount1, mAmount2, bSuspendUpdateFA) values (@p0, @p0, 0, 16999, @p1, 0, @p2, 0)", id, account, amount);
         }
 
+        /// <summary>The Cube.js query that an employee question posted to the ERP server.</summary>
+        private JObject CubeJsQuery(string session, JObject parameters)
+        {
+            Assert.Equal("CubeJs Query  \n", Fulfil("VelmeTra", session, parameters));
+            return JObject.Parse(HttpUtility.UrlDecode((string)Posted(session)["DataRows"][0][0]));
+        }
+
         [Fact]
         public void ChatbotHistoryIsTheLoggedInEmployeesOrTheGivenOnes()
         {
@@ -195,6 +202,38 @@ namespace HrmsApi.Tests
             Assert.Equal(new[] { "MPay_Employee.sName", "VmCore_Department.sName" }, query["dimensions"].Select(d => (string)d));
             Assert.Contains(query["filters"], f => (string)f["dimension"] == "VmCore_Department.sName" && (string)f["operator"] == "equals" && (string)f["values"][0] == "Sales & Co");
             Assert.Equal("from 5 year ago to now", (string)query["timeDimensions"][0]["dateRange"]);
+        }
+
+        [Fact]
+        public void AnEmployeePeriodAppliesToADateColumn()
+        {
+            var period = new JObject { ["startDate"] = "2024-01-01T00:00:00", ["endDate"] = "2024-03-31T00:00:00" };
+
+            var count = CubeJsQuery("t28101", new JObject { ["DisplayValue"] = "are there", ["tagnames"] = "employee", ["date-period"] = period });
+            var passports = CubeJsQuery("t28102", new JObject
+            {
+                ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("department", "passport expire"), ["Department"] = "Sales", ["date-period"] = period,
+            });
+
+            Assert.Equal("MuPay_Employee.dDateofJoining", (string)count["timeDimensions"][0]["dimension"]);
+            Assert.Equal("MuPay_Employee_PersonalInformation.dPassportExpiryDt", (string)passports["timeDimensions"][0]["dimension"]);
+        }
+
+        [Fact]
+        public void EmployeeFiltersTakeTheirOwnValuesAndOperators()
+        {
+            var noEmployee = CubeJsQuery("t28111", new JObject { ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("department", "reporting to"), ["Department"] = "Sales" });
+            var plainId = CubeJsQuery("t28112", new JObject { ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("reporting to"), ["Employee"] = "42" });
+            var experience = CubeJsQuery("t28113", new JObject
+            {
+                ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("department", "experience"), ["Department"] = "Sales",
+                ["threshold"] = "less than", ["duration"] = new JObject { ["amount"] = 3, ["unit"] = "year" },
+            });
+
+            Assert.DoesNotContain(noEmployee["filters"], f => (string)f["dimension"] == "MuPay_Employee.iReportingTo");
+            Assert.Contains(plainId["filters"], f => (string)f["dimension"] == "MuPay_Employee.iReportingTo" && (string)f["values"][0] == "42");
+            var joined = Assert.Single(experience["filters"], f => (string)f["dimension"] == "MuPay_Employee.dDateofJoining");
+            Assert.Equal(("lte", "3"), ((string)joined["operator"], (string)joined["values"][0]));
         }
 
         [Fact]

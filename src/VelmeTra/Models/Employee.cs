@@ -146,9 +146,9 @@ namespace VelmeTra.Models
                 {
                     toDate = dateKeyValue["endDate"].Substring(0, dateKeyValue["endDate"].IndexOf('T'));
                 }
-                // A dimension must already exist here. When neither block above set
-                // QueryJSON.dimensions, it is null and this line throws.
-                timeDimensionList.Add(new TimeDimension { dateRange = new[] { fromDate, toDate }, dimension = QueryJSON.dimensions.Length > 1 ? QueryJSON.dimensions[1] : QueryJSON.dimensions[0] });
+                // The period applies to the first date column that a filter added (joining, passport or visa
+                // expiry), else to the joining date.
+                timeDimensionList.Add(new TimeDimension { dateRange = new[] { fromDate, toDate }, dimension = dimensionList.FirstOrDefault(d => d.Contains(".d")) ?? "MuPay_Employee.dDateofJoining" });
                 QueryJSON.timeDimensions = timeDimensionList.ToArray();
             }
           
@@ -229,12 +229,12 @@ namespace VelmeTra.Models
                     case "reporting to":
                         if (!string.IsNullOrEmpty(Employee))
                         {
-                            // Drops the first four characters of the employee entity. A value
-                            // shorter than four characters makes Substring throw. An empty value
-                            // leaves the value from the previous filter in place.
-                            value = Employee.Substring(4);
+                            // Drops the company code and its underscore from the front of the employee
+                            // entity; a value without them is the id itself. Without an employee there is
+                            // no reporting-to filter.
+                            value = Employee.Substring(Employee.IndexOf('_') + 1);
+                            filterList.Add(new filter { dimension = string.Format("MuPay_Employee.iReportingTo"), Operator = "equals", values = new string[] { value } });
                         }
-                        filterList.Add(new filter { dimension = string.Format("MuPay_Employee.iReportingTo"), Operator = "equals", values = new string[] { value } });
                         if (bAddFilterDimention)
                         {
                             dimensionList.Add("VmPay_Employee.iReportingToName");
@@ -246,7 +246,6 @@ namespace VelmeTra.Models
                             string sValue = string.Empty;
                             string sUnit = string.Empty;
                             string stringOperator = string.Empty;
-                            filterList.Add(new filter { dimension = string.Format("MuPay_Employee.dDateofJoining"), Operator = stringOperator, values = new string[] { value } });
 
                             if (duration.Count() > 0)
                             {
@@ -273,6 +272,7 @@ namespace VelmeTra.Models
                                         stringOperator = "set";
                                         break;
                                 }
+                                filterList.Add(new filter { dimension = string.Format("MuPay_Employee.dDateofJoining"), Operator = stringOperator, values = new string[] { sValue } });
 
                                 // Experience is expressed as a relative range on the joining date
                                 // that ends now.
