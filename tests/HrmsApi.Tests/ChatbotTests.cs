@@ -34,11 +34,11 @@ namespace HrmsApi.Tests
         }
 
         /// <summary>Posts a webhook request of the session to the fulfilment address and answers its reply text.</summary>
-        private string Fulfil(string address, string session, JObject parameters)
+        private string Fulfil(string address, string session, JObject parameters, string company = "010")
         {
             var request = new JObject
             {
-                ["session"] = "projects/hr-agent/agent/sessions/010^" + session,
+                ["session"] = "projects/hr-agent/agent/sessions/" + company + "^" + session,
                 ["queryResult"] = new JObject { ["queryText"] = "question " + session, ["parameters"] = parameters, ["intent"] = new JObject { ["displayName"] = "Ask" } },
             };
             var reply = SiteFixture.Json(site.Client().PostAsync(address, JsonBody(request)).Result);
@@ -56,10 +56,10 @@ namespace HrmsApi.Tests
         private static int FocusDate(int year, int month, int day) => (year << 16) | (month << 8) | day;
 
         /// <summary>A sales voucher of one line, posted to the account.</summary>
-        private void Sale(int id, string number, int date, int account, decimal amount)
+        private void Sale(int id, string number, int date, int account, decimal amount, string company = "010")
         {
-            site.Sql("010", "insert into tCore_Header_0 (iHeaderId, iVoucherType, sVoucherNo, iDate, bUpdateFA, bUpdateStocks, bSuspended) values (@p0, 3329, @p1, @p2, 1, 1, 0)", id, number, date);
-            site.Sql("010", "insert into tCore_Data_0 (iBodyId, iHeaderId, iType, iCode, iBookNo, mAmount1, mAmount2, bSuspendUpdateFA) values (@p0, @p0, 0, 16999, @p1, 0, @p2, 0)", id, account, amount);
+            site.Sql(company, "insert into tCore_Header_0 (iHeaderId, iVoucherType, sVoucherNo, iDate, bUpdateFA, bUpdateStocks, bSuspended) values (@p0, 3329, @p1, @p2, 1, 1, 0)", id, number, date);
+            site.Sql(company, "insert into tCore_Data_0 (iBodyId, iHeaderId, iType, iCode, iBookNo, mAmount1, mAmount2, bSuspendUpdateFA) values (@p0, @p0, 0, 16999, @p1, 0, @p2, 0)", id, account, amount);
         }
 
         /// <summary>The Cube.js query that an employee question posted to the ERP server.</summary>
@@ -283,6 +283,19 @@ namespace HrmsApi.Tests
             Assert.Equal("2  \n", accounts);
             Assert.StartsWith("SV16801 Dated 1-5-2024", documents);
             Assert.DoesNotContain("SV16802", documents);
+        }
+
+        [Fact]
+        public void ACompanyWithoutTagsIsAnsweredWithoutTags()
+        {
+            site.Sql("0CB", "drop table cCore_Tags");
+            Sale(28501, "S28501", FocusDate(2024, 7, 1), 1, 350m, "0CB");
+
+            string total = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", "t28501", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales" }, "0CB");
+            string documents = Fulfil("VelmeTra?bReceivable=true&iFlag=0", "t28502", new JObject { ["DataSet"] = "sales" }, "0CB");
+
+            Assert.Contains("350.00", total);
+            Assert.Equal("S28501 Dated 1-7-2024 Amount       350.00  \n", documents);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace VelmeTra.Models
         {
             int iCoId = FCommon.GetCoId(obj.Session.ToString());
             string strTagJson = Pronghorn.GetTagNamesPH(iCoId);
-            JObject TagJson = strTagJson == "" ? null : JObject.Parse(strTagJson);
+            JObject TagJson = JObject.Parse(strTagJson == "" ? "{\"FaTag\":0,\"InvTag\":0,\"NoTags\":0,\"TagData\":[]}" : strTagJson);
             int iFATag = (int)TagJson["FaTag"];
             int iInvTag = (int)TagJson["InvTag"];
             int iNoTags = (int)TagJson["NoTags"];

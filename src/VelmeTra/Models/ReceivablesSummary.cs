@@ -14,8 +14,8 @@ namespace VelmeTra.Models
         {
             int iCoId = FCommon.GetCoId(obj.Session.ToString());
             string tagList = Pronghorn.GetTagNamesPH(iCoId);
-            // An empty tag list leaves jsonText null, and the indexing below then throws.
-            JObject jsonText = tagList == "" ? null : JObject.Parse(tagList);
+            // An empty tag list is a company without tags.
+            JObject jsonText = JObject.Parse(tagList == "" ? "{\"FaTag\":0,\"InvTag\":0,\"NoTags\":0,\"TagData\":[]}" : tagList);
             int NoTags = (int)jsonText["NoTags"];
             int FaTag = (int)jsonText["FaTag"];
             int InvTag = (int)jsonText["InvTag"];
