@@ -286,6 +286,34 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void GroupsOfMastersAndGroupingsJoinEachTableOnceInBothHandlers()
+        {
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (28201, 'Region28201', 0), (28202, 'Cust28202', 28201), (28203, 'Cust28203', 28201), (28204, 'Cust28204', 0)");
+            site.Sql("010", "insert into mCore_Product (iMasterId, sName, iParentId) values (28201, 'Kit28201', 0), (28202, 'Pen28202', 28201), (28203, 'Ink28203', 28201)");
+            Sale(28201, "S28201", FocusDate(2024, 3, 1), 28202, 100m);
+            Sale(28202, "S28202", FocusDate(2024, 3, 2), 28203, 200m);
+            Sale(28203, "S28203", FocusDate(2024, 3, 3), 28202, 400m);
+            site.Sql("010", "insert into tCore_Indta_0 (iBodyId, iProduct, fQuantity) values (28201, 28202, 1), (28202, 28203, 2), (28203, 28202, 4)");
+            string Summary(string session, JObject parameters) => Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", session, parameters);
+            string Detailed(string session, JObject parameters) => Fulfil("VelmeTra?bReceivable=true&iFlag=0", session, parameters);
+
+            string bothGroups = Summary("t28201", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Account"] = "Region28201", ["Product"] = "Kit28201" });
+            string bothGroupsListed = Detailed("t28202", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Account"] = "Region28201", ["Product"] = "Kit28201" });
+            string byProduct = Summary("t28203", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Product"] = "Pen28202", ["GroupBy"] = "by product" });
+            string byProductListed = Detailed("t28204", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Product"] = "Pen28202", ["GroupBy"] = "by product" });
+            string documentsByAccount = Detailed("t28205", new JObject { ["DataSet"] = "sales", ["Account"] = "Region28201", ["GroupBy"] = "by account" });
+
+            Assert.Contains("700.00", bothGroups);
+            Assert.Equal(new[] { "100.00", "200.00", "400.00" }, bothGroupsListed.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).OrderBy(a => a));
+            Assert.StartsWith("Pen28202 ", byProduct);
+            Assert.Contains("500.00", byProduct);
+            Assert.Equal(new[] { "100.00", "400.00" }, byProductListed.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).OrderBy(a => a));
+            var documents = documentsByAccount.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(' ')[0]).ToList();
+            Assert.Equal(new[] { "S28201", "S28202", "S28203" }, documents.OrderBy(d => d));
+            Assert.Equal("S28202", documents.Last());
+        }
+
+        [Fact]
         public void ACompanyWithoutTagsIsAnsweredWithoutTags()
         {
             site.Sql("0CB", "drop table cCore_Tags");

@@ -531,6 +531,7 @@ namespace VelmeTra.Models
                             if (!fKeyTable)
                             {
                                 strQuery2 += " join tCore_Indta_0 i on d.iBodyId=i.iBodyId ";
+                                fProductJoin = true;
                             }
                         }
                         else if (iTagId == iFATag || iTagId == iInvTag )
@@ -545,7 +546,8 @@ namespace VelmeTra.Models
                     }
                     else
                     {
-                        strQueryVarDec = string.Format("DECLARE @XmlData{0} xml set @XmlData{1}= '" , iTagId , iTagId) + strChild.Replace("'", "''");
+                        // Each literal but the last is closed before the next DECLARE; the last is closed when the query is put together.
+                        strQueryVarDec += (strQueryVarDec == "" ? "" : "' ") + string.Format("DECLARE @XmlData{0} xml set @XmlData{1}= '" , iTagId , iTagId) + strChild.Replace("'", "''");
                         if (iTagId == 1)
                         {
                             strQuery2 += string.Format(" join @XmlData{1}.nodes('/H ') as XmlData{1} (Node) on XmlData{1}.Node.value('@I[1]', 'INT')={0} " , iFlagWhere>0?  "r.iCode" : "d.iBookNo", iTagId);
@@ -633,7 +635,7 @@ namespace VelmeTra.Models
                 }
                 else if (TagD.id == 2)
                 {
-                    if (!fKeyTable)
+                    if (!fKeyTable && !fProductJoin)
                     {
                         strQuery2 += " join tCore_Indta_0 i on d.iBodyId=i.iBodyId ";
                     }
@@ -666,8 +668,9 @@ namespace VelmeTra.Models
             strBuild.Append(strVarDec);
             strBuild.Append(strQuery2);
             strBuild.Append(strQuery1);
-            strBuild.Append(strGroupBy);
-            strBuild.Append(strOrderByD);
+            // A count is grouped; a list of rows has nothing to add up, so it is ordered by the group instead,
+            // after any sort.
+            strBuild.Append(DisplayValue == "are there" || strGroupBy == "" ? strGroupBy + strOrderByD : (strOrderByD == "" ? " order by" : strOrderByD + ",") + strGroupBy.Replace(" group by", ""));
             string C = strBuild.ToString();
             string strFinal = "";
             string strVoucherNo = "";

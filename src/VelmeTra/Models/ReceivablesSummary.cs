@@ -631,7 +631,10 @@ namespace VelmeTra.Models
                                 {
                                     StrCond += string.Format("  i.iProduct={0}", iTagVal);
                                     if (!IsIndta)
+                                    {
                                         StrJoin += $" join tCore_Indta_0 i on d.iBodyId=i.iBodyId ";
+                                        bIndtahAccess = true;
+                                    }
                                 }
                                 else if (iTagId == FaTag || iTagId == InvTag)
                                 {
@@ -646,9 +649,9 @@ namespace VelmeTra.Models
                             else
                             {
                                 // The XML is embedded in a SQL string literal, so single quotes
-                                // are doubled; the closing quote is appended later, when the query
-                                // is assembled.
-                                getxmlstr += $"DECLARE @XmlData{iTagId} xml set @XmlData{iTagId}= '" + TagVal.Replace("'", "''");
+                                // are doubled; a literal before it is closed here, and the last
+                                // closing quote is appended later, when the query is assembled.
+                                getxmlstr += (getxmlstr == "" ? "" : "' ") + $"DECLARE @XmlData{iTagId} xml set @XmlData{iTagId}= '" + TagVal.Replace("'", "''");
                                 if (iTagId == 1)// account
                                 {
 
@@ -767,7 +770,7 @@ namespace VelmeTra.Models
                     {
                         StrJoin += " join tCore_Header_0 h on d.iHeaderId=h.iHeaderId";
                     }
-                    // bIndtahAccess records that the product XML filter already joined
+                    // bIndtahAccess records that a product filter already joined
                     // tCore_Indta_0 as i, so i is not joined a second time here.
                     if (IsIndta && !bIndtahAccess)
                         StrJoin += " join tCore_Indta_0 i on d.iBodyId=i.iBodyId";
@@ -782,7 +785,7 @@ namespace VelmeTra.Models
                         }
                         else if (TagD.id == 2)
                         {
-                            if (!IsIndta)
+                            if (!IsIndta && !bIndtahAccess)
                                 StrJoin += $" join tCore_Indta_0 i on d.iBodyId=i.iBodyId ";
                             StrJoin += string.Format(" join mCore_{1} tg{0} on i.iProduct=tg{0}.iMasterId", TagD.id, TagD.name);
                         }
@@ -801,8 +804,8 @@ namespace VelmeTra.Models
                         }
                     }
                     StringBuilder strQuery = new StringBuilder();
-                    // The DECLARE text goes first and its literal is closed here, before the
-                    // select, so the whole batch runs as one command.
+                    // The DECLARE text goes first and its last literal is closed here, before
+                    // the select, so the whole batch runs as one command.
                     strQuery.Append(getxmlstr);
                     if (getxmlstr.Length > 0)
                     {
