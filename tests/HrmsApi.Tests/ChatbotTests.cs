@@ -314,6 +314,25 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void ACustomTagFiltersAndGroupsThroughOneJoin()
+        {
+            site.Sql("0CT", "create table mCore_Branch (iMasterId int not null primary key, sName nvarchar(200), iParentId int)");
+            site.Sql("0CT", "insert into mCore_Branch (iMasterId, sName, iParentId) values (28401, 'North28401', 0), (28402, 'South28402', 0)");
+            site.Sql("0CT", "insert into cCore_Tags (iTagId, sName, bFaTag, bInvTag) values (3, 'Branch', 0, 0)");
+            Sale(28401, "S28401", FocusDate(2024, 6, 1), 1, 150m, "0CT");
+            Sale(28402, "S28402", FocusDate(2024, 6, 2), 1, 250m, "0CT");
+            site.Sql("0CT", "insert into tCore_Data_Tags_0 (iBodyId, iTagId, iTagValue) values (28401, 3, 28401), (28402, 3, 28402)");
+            var question = new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Branch"] = "North28401", ["GroupBy"] = "by Branch" };
+
+            string total = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", "t28401", question, "0CT");
+            string listed = Fulfil("VelmeTra?bReceivable=true&iFlag=0", "t28402", question, "0CT");
+
+            Assert.StartsWith("North28401 ", total);
+            Assert.Contains("150.00", total);
+            Assert.Equal("150.00", listed.Trim());
+        }
+
+        [Fact]
         public void ACompanyWithoutTagsIsAnsweredWithoutTags()
         {
             site.Sql("0CB", "drop table cCore_Tags");

@@ -644,6 +644,7 @@ namespace VelmeTra.Models
                                 {
                                     StrJoin += string.Format(" join tCore_Data_Tags_0 tt{0} on tt{0}.iTagId={0} and d.iBodyId=tt{0}.iBodyId and tt{0}.iTagValue={1}",
                                         iTagId, iTagVal);
+                                    tagIds.Add(iTagId);
                                 }
                             }
                             else
