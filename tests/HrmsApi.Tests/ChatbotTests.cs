@@ -314,6 +314,36 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void TotalsSortedByDateOrAveragedByWeekGroupTheirRows()
+        {
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (28301, 'Region28301', 0), (28302, 'Cust28302', 28301), (28303, 'Cust28303', 28301), (28304, 'Cust28304', 0)");
+            Sale(28301, "S28301", FocusDate(2024, 3, 1), 28302, 100m);
+            Sale(28302, "S28302", FocusDate(2024, 3, 2), 28303, 200m);
+            Sale(28303, "S28303", FocusDate(2024, 3, 3), 28302, 400m);
+            Sale(28304, "S28304", FocusDate(2024, 4, 30), 28304, 100m);
+            Sale(28305, "S28305", FocusDate(2024, 5, 2), 28304, 300m);
+            JObject Total(string session, JObject parameters)
+            {
+                parameters["DisplayValue"] = "amount";
+                parameters["DataSet"] = "sales";
+                return new JObject { ["reply"] = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", session, parameters), ["query"] = Posted(session)["DataQuery"] };
+            }
+
+            var recent = Total("t28301", new JObject { ["Account"] = "Region28301", ["GroupBy"] = "by account", ["Sort"] = "recent", ["Threshold"] = "more than", ["number"] = "100" });
+            var oldest = Total("t28302", new JObject { ["Account"] = "Region28301", ["GroupBy"] = "by account", ["Sort"] = "oldest" });
+            var weekly = Total("t28303", new JObject { ["Account"] = "Cust28304", ["average"] = "weekly average" });
+            var quarterly = Total("t28304", new JObject { ["Account"] = "Cust28304", ["average"] = "quarterly average" });
+
+            Assert.StartsWith("Cust28302 ", (string)recent["reply"]);
+            Assert.Contains("Cust28303 ", (string)recent["reply"]);
+            Assert.StartsWith("Cust28302 ", (string)oldest["reply"]);
+            Assert.DoesNotMatch(@"sum\(|min\(", (string)oldest["query"]);
+            Assert.Contains("200.00", Assert.Single(((string)weekly["reply"]).Split('\n', StringSplitOptions.RemoveEmptyEntries)));
+            Assert.Contains("200.00", Assert.Single(((string)quarterly["reply"]).Split('\n', StringSplitOptions.RemoveEmptyEntries)));
+            Assert.DoesNotContain("Avg(", (string)weekly["query"]);
+        }
+
+        [Fact]
         public void ACustomTagFiltersAndGroupsThroughOneJoin()
         {
             site.Sql("0CT", "create table mCore_Branch (iMasterId int not null primary key, sName nvarchar(200), iParentId int)");

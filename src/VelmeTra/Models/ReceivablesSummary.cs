@@ -330,7 +330,8 @@ namespace VelmeTra.Models
                 // howmany was already checked as a signed decimal, so only a number or an empty
                 // string reaches this TOP clause.
                 SelQueryStr = string.Format("select top {0} ", howmany);
-                OrderStr = string.Format(" order by h.iDate {0}", Sort == "recent" ? "desc" : "asc");
+                // The rows are totals, so they are ordered by the latest or the earliest date of each.
+                OrderStr = string.Format(" order by {0}", Sort == "recent" ? "max(h.iDate) desc" : "min(h.iDate) asc");
                 bJoin = true;
             }
             else
@@ -758,7 +759,8 @@ namespace VelmeTra.Models
                                 GroupByStr += "((h.iDate&0xffff0000)+((h.iDate&0xff00)-256)/768)";
                                 break;
                             case "weekly average":
-                                GroupByStr +="(h.iDate/7)*7";
+                                // A week is the days since 1 January 1900, a Monday, divided by 7.
+                                GroupByStr +="(datediff(day, 0, dbo.IntToDate(h.iDate))/7)";
                                 break;
                             case "yearly average":
                                 GroupByStr += "(h.iDate&0xffff0000)";
@@ -971,11 +973,13 @@ namespace VelmeTra.Models
                     {
                         strQuery.Append("'");
                     }
-                    // The aggregates are taken out of the select, so the query gives the rows behind the summary.
+                    // The aggregates are taken out of the select and the order, so the query gives the rows behind the summary.
                     SelQueryStr = SelQueryStr.Replace("sum", "");
                     SelQueryStr = SelQueryStr.Replace("count", "");
                     SelQueryStr = SelQueryStr.Replace("max", "");
                     SelQueryStr = SelQueryStr.Replace("min", "");
+                    SelQueryStr = SelQueryStr.Replace("Avg", "");
+                    OrderStr = OrderStr.Replace("max", "").Replace("min", "");
                     strQuery.Append(SelQueryStr);
                     strQuery.Append(DataStr);
                     strQuery.Append(StrJoin);
