@@ -34,11 +34,11 @@ namespace HrmsApi.Tests
         }
 
         /// <summary>Posts a webhook request of the session to the fulfilment address and answers its reply text.</summary>
-        private string Fulfil(string address, string session, JObject parameters)
+        private string Fulfil(string address, string session, JObject parameters, string company = "010")
         {
             var request = new JObject
             {
-                ["session"] = "projects/hr-agent/agent/sessions/010^" + session,
+                ["session"] = "projects/hr-agent/agent/sessions/" + company + "^" + session,
                 ["queryResult"] = new JObject { ["queryText"] = "question " + session, ["parameters"] = parameters, ["intent"] = new JObject { ["displayName"] = "Ask" } },
             };
             var reply = SiteFixture.Json(site.Client().PostAsync(address, JsonBody(request)).Result);
@@ -56,10 +56,17 @@ namespace HrmsApi.Tests
         private static int FocusDate(int year, int month, int day) => (year << 16) | (month << 8) | day;
 
         /// <summary>A sales voucher of one line, posted to the account.</summary>
-        private void Sale(int id, string number, int date, int account, decimal amount)
+        private void Sale(int id, string number, int date, int account, decimal amount, string company = "010")
         {
-            site.Sql("010", "insert into tCore_Header_0 (iHeaderId, iVoucherType, sVoucherNo, iDate, bUpdateFA, bUpdateStocks, bSuspended) values (@p0, 3329, @p1, @p2, 1, 1, 0)", id, number, date);
-            site.Sql("010", "insert into tCore_Data_0 (iBodyId, iHeaderId, iType, iCode, iBookNo, mAmount1, mAmount2, bSuspendUpdateFA) values (@p0, @p0, 0, 16999, @p1, 0, @p2, 0)", id, account, amount);
+            site.Sql(company, "insert into tCore_Header_0 (iHeaderId, iVoucherType, sVoucherNo, iDate, bUpdateFA, bUpdateStocks, bSuspended) values (@p0, 3329, @p1, @p2, 1, 1, 0)", id, number, date);
+            site.Sql(company, "insert into tCore_Data_0 (iBodyId, iHeaderId, iType, iCode, iBookNo, mAmount1, mAmount2, bSuspendUpdateFA) values (@p0, @p0, 0, 16999, @p1, 0, @p2, 0)", id, account, amount);
+        }
+
+        /// <summary>The Cube.js query that an employee question posted to the ERP server.</summary>
+        private JObject CubeJsQuery(string session, JObject parameters)
+        {
+            Assert.Equal("CubeJs Query  \n", Fulfil("VelmeTra", session, parameters));
+            return JObject.Parse(HttpUtility.UrlDecode((string)Posted(session)["DataRows"][0][0]));
         }
 
         [Fact]
@@ -198,6 +205,38 @@ namespace HrmsApi.Tests
         }
 
         [Fact]
+        public void AnEmployeePeriodAppliesToADateColumn()
+        {
+            var period = new JObject { ["startDate"] = "2024-01-01T00:00:00", ["endDate"] = "2024-03-31T00:00:00" };
+
+            var count = CubeJsQuery("t28101", new JObject { ["DisplayValue"] = "are there", ["tagnames"] = "employee", ["date-period"] = period });
+            var passports = CubeJsQuery("t28102", new JObject
+            {
+                ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("department", "passport expire"), ["Department"] = "Sales", ["date-period"] = period,
+            });
+
+            Assert.Equal("MuPay_Employee.dDateofJoining", (string)count["timeDimensions"][0]["dimension"]);
+            Assert.Equal("MuPay_Employee_PersonalInformation.dPassportExpiryDt", (string)passports["timeDimensions"][0]["dimension"]);
+        }
+
+        [Fact]
+        public void EmployeeFiltersTakeTheirOwnValuesAndOperators()
+        {
+            var noEmployee = CubeJsQuery("t28111", new JObject { ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("department", "reporting to"), ["Department"] = "Sales" });
+            var plainId = CubeJsQuery("t28112", new JObject { ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("reporting to"), ["Employee"] = "42" });
+            var experience = CubeJsQuery("t28113", new JObject
+            {
+                ["command"] = "display", ["tagnames"] = "employee", ["filterby"] = new JArray("department", "experience"), ["Department"] = "Sales",
+                ["threshold"] = "less than", ["duration"] = new JObject { ["amount"] = 3, ["unit"] = "year" },
+            });
+
+            Assert.DoesNotContain(noEmployee["filters"], f => (string)f["dimension"] == "MuPay_Employee.iReportingTo");
+            Assert.Contains(plainId["filters"], f => (string)f["dimension"] == "MuPay_Employee.iReportingTo" && (string)f["values"][0] == "42");
+            var joined = Assert.Single(experience["filters"], f => (string)f["dimension"] == "MuPay_Employee.dDateofJoining");
+            Assert.Equal(("lte", "3"), ((string)joined["operator"], (string)joined["values"][0]));
+        }
+
+        [Fact]
         public void ReceivablesSummaryTotalsTheAccountsSales()
         {
             site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (16601, 'Cust16601', 0)");
@@ -244,6 +283,96 @@ namespace HrmsApi.Tests
             Assert.Equal("2  \n", accounts);
             Assert.StartsWith("SV16801 Dated 1-5-2024", documents);
             Assert.DoesNotContain("SV16802", documents);
+        }
+
+        [Fact]
+        public void GroupsOfMastersAndGroupingsJoinEachTableOnceInBothHandlers()
+        {
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (28201, 'Region28201', 0), (28202, 'Cust28202', 28201), (28203, 'Cust28203', 28201), (28204, 'Cust28204', 0)");
+            site.Sql("010", "insert into mCore_Product (iMasterId, sName, iParentId) values (28201, 'Kit28201', 0), (28202, 'Pen28202', 28201), (28203, 'Ink28203', 28201)");
+            Sale(28201, "S28201", FocusDate(2024, 3, 1), 28202, 100m);
+            Sale(28202, "S28202", FocusDate(2024, 3, 2), 28203, 200m);
+            Sale(28203, "S28203", FocusDate(2024, 3, 3), 28202, 400m);
+            site.Sql("010", "insert into tCore_Indta_0 (iBodyId, iProduct, fQuantity) values (28201, 28202, 1), (28202, 28203, 2), (28203, 28202, 4)");
+            string Summary(string session, JObject parameters) => Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", session, parameters);
+            string Detailed(string session, JObject parameters) => Fulfil("VelmeTra?bReceivable=true&iFlag=0", session, parameters);
+
+            string bothGroups = Summary("t28201", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Account"] = "Region28201", ["Product"] = "Kit28201" });
+            string bothGroupsListed = Detailed("t28202", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Account"] = "Region28201", ["Product"] = "Kit28201" });
+            string byProduct = Summary("t28203", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Product"] = "Pen28202", ["GroupBy"] = "by product" });
+            string byProductListed = Detailed("t28204", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Product"] = "Pen28202", ["GroupBy"] = "by product" });
+            string documentsByAccount = Detailed("t28205", new JObject { ["DataSet"] = "sales", ["Account"] = "Region28201", ["GroupBy"] = "by account" });
+
+            Assert.Contains("700.00", bothGroups);
+            Assert.Equal(new[] { "100.00", "200.00", "400.00" }, bothGroupsListed.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).OrderBy(a => a));
+            Assert.StartsWith("Pen28202 ", byProduct);
+            Assert.Contains("500.00", byProduct);
+            Assert.Equal(new[] { "100.00", "400.00" }, byProductListed.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).OrderBy(a => a));
+            var documents = documentsByAccount.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(' ')[0]).ToList();
+            Assert.Equal(new[] { "S28201", "S28202", "S28203" }, documents.OrderBy(d => d));
+            Assert.Equal("S28202", documents.Last());
+        }
+
+        [Fact]
+        public void TotalsSortedByDateOrAveragedByWeekGroupTheirRows()
+        {
+            site.Sql("010", "insert into mCore_Account (iMasterId, sName, iParentId) values (28301, 'Region28301', 0), (28302, 'Cust28302', 28301), (28303, 'Cust28303', 28301), (28304, 'Cust28304', 0)");
+            Sale(28301, "S28301", FocusDate(2024, 3, 1), 28302, 100m);
+            Sale(28302, "S28302", FocusDate(2024, 3, 2), 28303, 200m);
+            Sale(28303, "S28303", FocusDate(2024, 3, 3), 28302, 400m);
+            Sale(28304, "S28304", FocusDate(2024, 4, 30), 28304, 100m);
+            Sale(28305, "S28305", FocusDate(2024, 5, 2), 28304, 300m);
+            JObject Total(string session, JObject parameters)
+            {
+                parameters["DisplayValue"] = "amount";
+                parameters["DataSet"] = "sales";
+                return new JObject { ["reply"] = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", session, parameters), ["query"] = Posted(session)["DataQuery"] };
+            }
+
+            var recent = Total("t28301", new JObject { ["Account"] = "Region28301", ["GroupBy"] = "by account", ["Sort"] = "recent", ["Threshold"] = "more than", ["number"] = "100" });
+            var oldest = Total("t28302", new JObject { ["Account"] = "Region28301", ["GroupBy"] = "by account", ["Sort"] = "oldest" });
+            var weekly = Total("t28303", new JObject { ["Account"] = "Cust28304", ["average"] = "weekly average" });
+            var quarterly = Total("t28304", new JObject { ["Account"] = "Cust28304", ["average"] = "quarterly average" });
+
+            Assert.StartsWith("Cust28302 ", (string)recent["reply"]);
+            Assert.Contains("Cust28303 ", (string)recent["reply"]);
+            Assert.StartsWith("Cust28302 ", (string)oldest["reply"]);
+            Assert.DoesNotMatch(@"sum\(|min\(", (string)oldest["query"]);
+            Assert.Contains("200.00", Assert.Single(((string)weekly["reply"]).Split('\n', StringSplitOptions.RemoveEmptyEntries)));
+            Assert.Contains("200.00", Assert.Single(((string)quarterly["reply"]).Split('\n', StringSplitOptions.RemoveEmptyEntries)));
+            Assert.DoesNotContain("Avg(", (string)weekly["query"]);
+        }
+
+        [Fact]
+        public void ACustomTagFiltersAndGroupsThroughOneJoin()
+        {
+            site.Sql("0CT", "create table mCore_Branch (iMasterId int not null primary key, sName nvarchar(200), iParentId int)");
+            site.Sql("0CT", "insert into mCore_Branch (iMasterId, sName, iParentId) values (28401, 'North28401', 0), (28402, 'South28402', 0)");
+            site.Sql("0CT", "insert into cCore_Tags (iTagId, sName, bFaTag, bInvTag) values (3, 'Branch', 0, 0)");
+            Sale(28401, "S28401", FocusDate(2024, 6, 1), 1, 150m, "0CT");
+            Sale(28402, "S28402", FocusDate(2024, 6, 2), 1, 250m, "0CT");
+            site.Sql("0CT", "insert into tCore_Data_Tags_0 (iBodyId, iTagId, iTagValue) values (28401, 3, 28401), (28402, 3, 28402)");
+            var question = new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales", ["Branch"] = "North28401", ["GroupBy"] = "by Branch" };
+
+            string total = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", "t28401", question, "0CT");
+            string listed = Fulfil("VelmeTra?bReceivable=true&iFlag=0", "t28402", question, "0CT");
+
+            Assert.StartsWith("North28401 ", total);
+            Assert.Contains("150.00", total);
+            Assert.Equal("150.00", listed.Trim());
+        }
+
+        [Fact]
+        public void ACompanyWithoutTagsIsAnsweredWithoutTags()
+        {
+            site.Sql("0CB", "drop table cCore_Tags");
+            Sale(28501, "S28501", FocusDate(2024, 7, 1), 1, 350m, "0CB");
+
+            string total = Fulfil("VelmeTra?bReceivable=true&iStockBalances=0", "t28501", new JObject { ["DisplayValue"] = "amount", ["DataSet"] = "sales" }, "0CB");
+            string documents = Fulfil("VelmeTra?bReceivable=true&iFlag=0", "t28502", new JObject { ["DataSet"] = "sales" }, "0CB");
+
+            Assert.Contains("350.00", total);
+            Assert.Equal("S28501 Dated 1-7-2024 Amount       350.00  \n", documents);
         }
     }
 }

@@ -14,8 +14,8 @@ namespace VelmeTra.Models
         {
             int iCoId = FCommon.GetCoId(obj.Session.ToString());
             string tagList = Pronghorn.GetTagNamesPH(iCoId);
-            // An empty tag list leaves jsonText null, and the indexing below then throws.
-            JObject jsonText = tagList == "" ? null : JObject.Parse(tagList);
+            // An empty tag list is a company without tags.
+            JObject jsonText = JObject.Parse(tagList == "" ? "{\"FaTag\":0,\"InvTag\":0,\"NoTags\":0,\"TagData\":[]}" : tagList);
             int NoTags = (int)jsonText["NoTags"];
             int FaTag = (int)jsonText["FaTag"];
             int InvTag = (int)jsonText["InvTag"];
@@ -330,7 +330,8 @@ namespace VelmeTra.Models
                 // howmany was already checked as a signed decimal, so only a number or an empty
                 // string reaches this TOP clause.
                 SelQueryStr = string.Format("select top {0} ", howmany);
-                OrderStr = string.Format(" order by h.iDate {0}", Sort == "recent" ? "desc" : "asc");
+                // The rows are totals, so they are ordered by the latest or the earliest date of each.
+                OrderStr = string.Format(" order by {0}", Sort == "recent" ? "max(h.iDate) desc" : "min(h.iDate) asc");
                 bJoin = true;
             }
             else
@@ -631,7 +632,10 @@ namespace VelmeTra.Models
                                 {
                                     StrCond += string.Format("  i.iProduct={0}", iTagVal);
                                     if (!IsIndta)
+                                    {
                                         StrJoin += $" join tCore_Indta_0 i on d.iBodyId=i.iBodyId ";
+                                        bIndtahAccess = true;
+                                    }
                                 }
                                 else if (iTagId == FaTag || iTagId == InvTag)
                                 {
@@ -641,14 +645,15 @@ namespace VelmeTra.Models
                                 {
                                     StrJoin += string.Format(" join tCore_Data_Tags_0 tt{0} on tt{0}.iTagId={0} and d.iBodyId=tt{0}.iBodyId and tt{0}.iTagValue={1}",
                                         iTagId, iTagVal);
+                                    tagIds.Add(iTagId);
                                 }
                             }
                             else
                             {
                                 // The XML is embedded in a SQL string literal, so single quotes
-                                // are doubled; the closing quote is appended later, when the query
-                                // is assembled.
-                                getxmlstr += $"DECLARE @XmlData{iTagId} xml set @XmlData{iTagId}= '" + TagVal.Replace("'", "''");
+                                // are doubled; a literal before it is closed here, and the last
+                                // closing quote is appended later, when the query is assembled.
+                                getxmlstr += (getxmlstr == "" ? "" : "' ") + $"DECLARE @XmlData{iTagId} xml set @XmlData{iTagId}= '" + TagVal.Replace("'", "''");
                                 if (iTagId == 1)// account
                                 {
 
@@ -754,7 +759,8 @@ namespace VelmeTra.Models
                                 GroupByStr += "((h.iDate&0xffff0000)+((h.iDate&0xff00)-256)/768)";
                                 break;
                             case "weekly average":
-                                GroupByStr +="(h.iDate/7)*7";
+                                // A week is the days since 1 January 1900, a Monday, divided by 7.
+                                GroupByStr +="(datediff(day, 0, dbo.IntToDate(h.iDate))/7)";
                                 break;
                             case "yearly average":
                                 GroupByStr += "(h.iDate&0xffff0000)";
@@ -767,7 +773,7 @@ namespace VelmeTra.Models
                     {
                         StrJoin += " join tCore_Header_0 h on d.iHeaderId=h.iHeaderId";
                     }
-                    // bIndtahAccess records that the product XML filter already joined
+                    // bIndtahAccess records that a product filter already joined
                     // tCore_Indta_0 as i, so i is not joined a second time here.
                     if (IsIndta && !bIndtahAccess)
                         StrJoin += " join tCore_Indta_0 i on d.iBodyId=i.iBodyId";
@@ -782,7 +788,7 @@ namespace VelmeTra.Models
                         }
                         else if (TagD.id == 2)
                         {
-                            if (!IsIndta)
+                            if (!IsIndta && !bIndtahAccess)
                                 StrJoin += $" join tCore_Indta_0 i on d.iBodyId=i.iBodyId ";
                             StrJoin += string.Format(" join mCore_{1} tg{0} on i.iProduct=tg{0}.iMasterId", TagD.id, TagD.name);
                         }
@@ -801,8 +807,8 @@ namespace VelmeTra.Models
                         }
                     }
                     StringBuilder strQuery = new StringBuilder();
-                    // The DECLARE text goes first and its literal is closed here, before the
-                    // select, so the whole batch runs as one command.
+                    // The DECLARE text goes first and its last literal is closed here, before
+                    // the select, so the whole batch runs as one command.
                     strQuery.Append(getxmlstr);
                     if (getxmlstr.Length > 0)
                     {
@@ -967,11 +973,13 @@ namespace VelmeTra.Models
                     {
                         strQuery.Append("'");
                     }
-                    // The aggregates are taken out of the select, so the query gives the rows behind the summary.
+                    // The aggregates are taken out of the select and the order, so the query gives the rows behind the summary.
                     SelQueryStr = SelQueryStr.Replace("sum", "");
                     SelQueryStr = SelQueryStr.Replace("count", "");
                     SelQueryStr = SelQueryStr.Replace("max", "");
                     SelQueryStr = SelQueryStr.Replace("min", "");
+                    SelQueryStr = SelQueryStr.Replace("Avg", "");
+                    OrderStr = OrderStr.Replace("max", "").Replace("min", "");
                     strQuery.Append(SelQueryStr);
                     strQuery.Append(DataStr);
                     strQuery.Append(StrJoin);
