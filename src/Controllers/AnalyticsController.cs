@@ -34,8 +34,6 @@ namespace HrmsApi.Controllers
             ResponseDS responseDS = new ResponseDS();
             try
             {
-                AnalyticsDashboardModel analyticsDashboardModel = new AnalyticsDashboardModel();
-
                 responseDS.count = 1;
                 responseDS.records = new System.Collections.Generic.List<string>() { "GetLyteDashboards" + iDashboardId.ToString() };
                 responseDS.status = 1;

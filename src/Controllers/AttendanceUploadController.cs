@@ -17,7 +17,6 @@ namespace HrmsApi.Controllers
         {
             ResponseDS objRes = new ResponseDS();
             int result = 0;
-            string sResult=string.Empty;
             string deviceserial = string.Empty;
             string punchingdatetime = string.Empty;
 

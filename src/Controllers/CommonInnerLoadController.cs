@@ -12,7 +12,6 @@ namespace HrmsApi.Controllers
         [HttpPost]
         public ResponseDS Set()
         {
-            string sResult = string.Empty;
             ResponseDS objRes = new ResponseDS();
 
             try

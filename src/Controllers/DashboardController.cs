@@ -31,7 +31,6 @@ namespace HrmsApi.Controllers
             ResponseDS objApiDS = new ResponseDS();
             List<DashletInfo> lstDashLetInfo = new List<DashletInfo>();
             string oError = string.Empty;
-            string sMessage = string.Empty;
 
             DashboardInfo[] objDashboard = null;
             DashBoard dashBoard = new DashBoard(iCompanyID);

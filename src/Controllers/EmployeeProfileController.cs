@@ -44,7 +44,6 @@ namespace HrmsApi.Controllers
         {
             var lstData = new List<CommonDS>();
             int pageLayId = Helper.getPageLayoutId_LoginEmp((int)CustomModules.Employee);
-            string strWhere = string.Empty;
             var objCommon = Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository");
             string oError = string.Empty;
 

@@ -16,7 +16,6 @@ namespace HrmsApi.Controllers
             ILeave_DetailsRepository DL = Factory.GetObject<ILeave_DetailsRepository>("Leave_DetailsRepository");
             List<LeaveGroup_DetailsDs> leaveGroupDs = new List<LeaveGroup_DetailsDs>();
             Dictionary<string, string> result = new Dictionary<string, string>();
-            List<IdValuePair<string>> IdValues;
             leaveGroupDs=DL.FindBy_LeaveGrouping(null, Convert.ToInt32(leaveType.EmpId), Convert.ToInt32(leaveType.LeaveType), Convert.ToInt64(leaveType.FromDate));
             foreach (LeaveGroup_DetailsDs leave in leaveGroupDs)
             {

@@ -15,9 +15,7 @@ namespace HrmsApi.Controllers
         [HttpPost]
         public int Set(EmployeeTranPromoIncreamentRequestMessage employeeTranPromoIncreamentRequest)
         {
-            string status = string.Empty;
             IEmployeeTranPromoIncreamentService spEmployeeTranPromoIncreamentService = Factory.GetObject<IEmployeeTranPromoIncreamentService>("EmployeeTranPromoIncreamentService", new object[0]);
-            var employeeTranPromoIncreamentResponse = new EmployeeTranPromoIncreamentResponseMessage();
             var resData = spEmployeeTranPromoIncreamentService.Save(employeeTranPromoIncreamentRequest) as EmployeeTranPromoIncreamentResponseMessage;
             // A null response, or a result of another type, gives null here and throws on this
             // line.

@@ -29,8 +29,6 @@ namespace HrmsApi.Controllers
                 IGeneralService _generalService = Factory.GetObject<IGeneralService>("GeneralService");
                 ILeavesPreferenceService _LeavesPreferenceService = Focus.HRMS.Infrastructure.Factory.GetObject<ILeavesPreferenceService>(
                     "LeavesPreferenceService");
-                
-                List<LeaveGroup_DetailsDs> objLDs = new List<LeaveGroup_DetailsDs>();
 
                 int intpage = 0;
                 int EmpId = Convert.ToInt32(lvEncash.EmpId);

@@ -12,14 +12,12 @@ namespace HrmsApi.Controllers
         [HttpPost]
         public ResponseDS Set()
         {
-            string sResult = string.Empty;
             ResponseDS objRes = new ResponseDS();
 
             try
             {
                 DynamicScreenModel objdyn = new DynamicScreenModel();
                 objRes = objdyn.GetLeaveGroup(Request.Content.ReadAsStringAsync().Result);
-                objRes.records = objRes.records;
 
             }
             catch (Exception ex)

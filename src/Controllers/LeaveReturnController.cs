@@ -18,7 +18,6 @@ namespace HrmsApi.Controllers
             try
             {
                 LeaveReturnModel ReturnDetails = new LeaveReturnModel();
-                string oError = string.Empty;
                 apiDS.count = 1;
                 apiDS.records = ReturnDetails.GetLateDays(objLeave);
                 apiDS.status = 1;

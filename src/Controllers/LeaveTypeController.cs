@@ -15,7 +15,6 @@ namespace HrmsApi.Controllers
         public Dictionary<string, string> LeaveType()
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
-            List<ValueNamePair> ddlValueGender = new List<ValueNamePair>();
             ILeaveApplicationRepository _LeaveApplicationRepository = Factory.GetObject<ILeaveApplicationRepository>(
                                             "LeaveApplicationRepository");
             string strQuery = @"select c.iComponentId,c.sName from cPay_Components C

@@ -14,14 +14,10 @@ namespace HrmsApi.Controllers
         
         public List<Leaves> LoadEmployees(Leaves leave)
         {
-            List<System.Tuple<string, string, string>> result = new List<System.Tuple<string, string, string>>();
-            Dictionary<string, string> employeedetails = new Dictionary<string, string>();
-
             ILeaveApplicationRepository LARepository = Factory.GetObject<ILeaveApplicationRepository>("LeaveApplicationRepository");
             IEmployeeRepository objEmployeeRepository = Factory.GetObject<IEmployeeRepository>("EmployeeRepository");
             List<Leaves> objList = new List<Leaves>();
             object OnDate = string.Empty;
-            DateTime dtDate = leave.Date;
             OnDate = FPayDate.DateToInt(leave.Date);
             string oquery = string.Format( @"select el.sName Name,e.iMasterId Id,e.dLastWorkingDate LastWorkingDate 
                                         from vaPay_Employee e 

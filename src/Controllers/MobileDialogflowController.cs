@@ -26,7 +26,6 @@ namespace HrmsApi.Controllers
         public ResponseDS GetChatbotHistory(string iMasterId)
         {
             ResponseDS response = new ResponseDS();
-            string errors = string.Empty;
 
             IDashboardRepository DL = Factory.GetObject<IDashboardRepository>("DashboardRepository");
             string sModuleName = "";
@@ -104,7 +103,7 @@ namespace HrmsApi.Controllers
         {
             ResponseDS response = new ResponseDS();
             List<DynamicSchemaCubeDS> dynamicSchemaCubeDss;
-            IPayBatchRepository DL = Factory.GetObject<IPayBatchRepository>("PayBatchRepository"); ;
+            IPayBatchRepository DL = Factory.GetObject<IPayBatchRepository>("PayBatchRepository");
             
             dynamicSchemaCubeDss = DL.GetSchema(Helper.GetCompanyCode);
             response.records = dynamicSchemaCubeDss;
@@ -144,11 +143,6 @@ namespace HrmsApi.Controllers
                 {
                     lstDimensions = lstDimension.Cast<string>().ToList();                    
                 }
-                if(lstSegment != null && lstSegment.Count > 0)
-                {
-                    lstSegments = lstSegment.Cast<string>().ToList();
-                }
-
                 if (lstSegment != null && lstSegment.Count > 0)
                 {
                     lstSegments = lstSegment.Cast<string>().ToList();
@@ -163,7 +157,7 @@ namespace HrmsApi.Controllers
                 {
                     lstFilters = lstFilter.Cast<object>().ToList();
                 }
-                IDashboardRepository DL = Factory.GetObject<IDashboardRepository>("DashboardRepository"); ;
+                IDashboardRepository DL = Factory.GetObject<IDashboardRepository>("DashboardRepository");
                 errors = DL.GetQueryResultSet(lstMeasures, lstDimensions, lstSegments, sChartType, lstTimeDimensions, lstFilters, SIntentName);
                 responseDS.status = 1;
             }

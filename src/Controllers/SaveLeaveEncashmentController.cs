@@ -29,7 +29,6 @@ namespace HrmsApi.Controllers
             ILeavesPreferenceService _LeavesPreferenceService = Focus.HRMS.Infrastructure.Factory.GetObject<ILeavesPreferenceService>(
              "LeavesPreferenceService");
             List<ValidationResult> results = new List<ValidationResult>();
-            List<LeaveGroup_DetailsDs> objLDs = new List<LeaveGroup_DetailsDs>();
             List<ValueNamePair> vnpFormLoad = new List<ValueNamePair>();
             vnpFormLoad.Add(new ValueNamePair() { Name = "iEmpId", Value = leaveEncashment.EmpId });
             vnpFormLoad.Add(new ValueNamePair() { Name = "dDate", Value = leaveEncashment.Date  });

@@ -135,7 +135,7 @@ namespace HrmsApi.Controllers
 
         public byte[] GetYTDStatement(int iEmpId, int iYear, int iFileType = 4, string CompanyName = null)
         {
-            byte[] PayrollArray = null; ;
+            byte[] PayrollArray = null;
             try
             {
                 DynamicScreenModel dynamicScreenModel = new DynamicScreenModel();

@@ -21,7 +21,6 @@ namespace HrmsApi.Controllers
             try
             {
                  object outputData = null;
-                string sQueryType = string.Empty;
                 TransactionRenderModel objdyn = new TransactionRenderModel();
 
                 outputData = objdyn.GetTransactionModel(iModuleId, iRecordId );
@@ -77,7 +76,6 @@ namespace HrmsApi.Controllers
                 }
                 outputData = outpuList;
 
-                string sQueryType = string.Empty;
                 objRes.count = 1;
                 objRes.records = outputData;
                 objRes.status = (int)HelperMethods.StatusCodes.SUCCESS;
@@ -147,7 +145,6 @@ namespace HrmsApi.Controllers
                         ms.Close();
                     }
                 }
-                string sQueryType = string.Empty;
 
                 objRes.count = 1;
                 objRes.records = null;
