@@ -34,7 +34,7 @@ namespace HrmsApi.Controllers
                 int EmpId = Convert.ToInt32(lvEncash.EmpId);
                 DateTime dt = Convert.ToDateTime(lvEncash.Date);
                 string sql = string.Empty;
-                string sDocNO = _generalService.GetDocumentNo(0, 76869);
+                string sDocNO = _generalService.GetDocumentNo(0, LeaveEncashmentModel.DocumentNoFieldId);
                 int paymentMonth = Convert.ToInt32(lvEncash.PaymentType);
                 string FreqId = company.GetPayFRequencyId(EmpId, FPayDate.DateToInt(dt, false), intpage);
                 List<int> paydates = _service2.GetPayFrequencyID(Convert.ToInt32(FreqId), FPayDate.DateToInt(dt, false));

@@ -170,7 +170,7 @@ namespace HrmsApi.Controllers
             }
             for (int iLeaveIndex = 0; iLeaveIndex < lstLeavesDates.Count(); iLeaveIndex++)
             {
-                string sDocNo = _generalService.GetDocumentNo(0, 76868);
+                string sDocNo = _generalService.GetDocumentNo(0, LeaveApplicationModel.DocumentNoFieldId);
                 List<ValueNamePair> vNameFormLoad = new List<ValueNamePair>();
                 vNameFormLoad.Add(new ValueNamePair() { Name = "iEmpId", Value = leaves.EmpId });
                 vNameFormLoad.Add(new ValueNamePair() { Name = "dDate", Value = doa });

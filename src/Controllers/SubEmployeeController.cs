@@ -21,7 +21,7 @@ namespace HrmsApi.Controllers
             long.TryParse(subEmployee.FromDate, out fromDateValue);
             cond = "e.iMasterId != " + empIdValue + " and iRevisionDate<= " + fromDateValue;
             objCompo.cond = cond;
-            objCompo.moduleid = 2996; 
+            objCompo.moduleid = (int)CustomModules.Employee;
             Employee = new Focus.HRMS.UI.Models.MastersModel(objCompo).RenderMasters1();
             foreach (IdValuePair<string> employeeItem in Employee)
             {

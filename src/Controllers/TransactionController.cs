@@ -28,7 +28,7 @@ namespace HrmsApi.Controllers
             {
                 Object objReturnResult = null;
                 DynamicScreenModel dynamicScreenModel = new DynamicScreenModel();
-                if (ModuleType == 11 || ModuleType == 20)
+                if (ModuleType == (int)PayScreens.Employee || ModuleType == (int)PayScreens.AttendancePosting)
                 {
 
                     objReturnResult = dynamicScreenModel.GetStaticScreenData(ModuleType, RecordId, csvFields, where, orderBy);
