@@ -211,7 +211,7 @@ namespace HrmsApi.Controllers
 
             Dictionary<string, object> obj = Helper.JSONToObject<Dictionary<string, object>>(DataSource);
 
-            int iRecordId1 = Helper.GetIntValue(Helper.GetDictionaryValue(obj, "ScreenId"));
+            int iScreenId = Helper.GetIntValue(Helper.GetDictionaryValue(obj, "ScreenId"));
 
             int iIDValue = Helper.GetIntValue(Helper.GetDictionaryValue(obj, "iTransId"));
 
@@ -235,7 +235,7 @@ namespace HrmsApi.Controllers
                 }
             }
 
-            if (Helper.GetIntValue(iRecordId1) <= 0)
+            if (Helper.GetIntValue(iScreenId) <= 0)
             {
                 rptResponse.status = 0;
                 rptResponse.Message = "ScreenId not supplied";
@@ -245,7 +245,7 @@ namespace HrmsApi.Controllers
 
 
             RenderBase objRenderBase = null;
-            objRenderBase = (RenderBase)LayoutExtensions.GetScreenSpringObject(((PayScreens)iRecordId1));
+            objRenderBase = (RenderBase)LayoutExtensions.GetScreenSpringObject(((PayScreens)iScreenId));
             Object objmodel = Activator.CreateInstance(objRenderBase.modelType);
 
 
@@ -334,14 +334,14 @@ namespace HrmsApi.Controllers
             }
 
             Dictionary<string, object> keyValuePairs = new Dictionary<string, object>();
-            if (iRecordId1 >= 50000)
+            if (iScreenId >= 50000)
             {
                 Dictionary<string, object> temppara = new Dictionary<string, object>();
 
 
                 AppPageRender appPageRender = Focus.HRMS.Infrastructure.Factory.
                     GetObject<ILayoutService>("LayoutService").
-                    Api_TransactionPageRender(Helper.GetIntValue(iRecordId1), 0,
+                    Api_TransactionPageRender(Helper.GetIntValue(iScreenId), 0,
                     temppara);
 
                 {
@@ -377,21 +377,21 @@ namespace HrmsApi.Controllers
                                 foreach (KeyValuePair<string, object> grid in obj.Where(p => p.Key.Contains(item.bodyPageViewFieldDS[0].sTableName)).ToList())
                                 {
                                     lstvaluelistvaluenamepair = new List<List<ValueNamePair>>();
-                                    ArrayList obj2 = grid.Value as ArrayList;
-                                    if (obj2.ToArray().Count() > 0)
+                                    ArrayList gridRows = grid.Value as ArrayList;
+                                    if (gridRows.ToArray().Count() > 0)
                                     {
-                                        for (int i = 0; i < obj2.ToArray().Count(); i++)
+                                        for (int i = 0; i < gridRows.ToArray().Count(); i++)
                                         {
                                             List<ValueNamePair> lstvaluenamepair1 = new List<ValueNamePair>();
 
-                                            ArrayList obj1result = obj2.ToArray()[i] as ArrayList;
-                                            if (obj1result.ToArray().Count() > 0)
+                                            ArrayList rowFields = gridRows.ToArray()[i] as ArrayList;
+                                            if (rowFields.ToArray().Count() > 0)
                                             {
-                                                for (int j = 0; j < obj1result.ToArray().Count(); j++)
+                                                for (int j = 0; j < rowFields.ToArray().Count(); j++)
                                                 {
-                                                    Dictionary<string, object> obj3 = obj1result.ToArray()[j] as Dictionary<string, object>;
-                                                    string cName = Helper.GetStringValue(Helper.GetDictionaryValue(obj3, "Name"));
-                                                    string cValue = Helper.GetStringValue(Helper.GetDictionaryValue(obj3, "Value"));
+                                                    Dictionary<string, object> nameValue = rowFields.ToArray()[j] as Dictionary<string, object>;
+                                                    string cName = Helper.GetStringValue(Helper.GetDictionaryValue(nameValue, "Name"));
+                                                    string cValue = Helper.GetStringValue(Helper.GetDictionaryValue(nameValue, "Value"));
 
                                                     lstvaluenamepair1.Add(new ValueNamePair() { Name = cName, Value = cValue });
                                                 }
@@ -443,10 +443,10 @@ namespace HrmsApi.Controllers
                             objRenderBase.lstHeaderExtraFieldsDS;
                     formBase.lstBodyExtraFieldsDS = lstBodyExtraFieldsDS;
 
-                    if (keyValuePairs.Where(x => 1 == 1).Count() > 0)
+                    if (keyValuePairs.Count > 0)
                         formBase.lstGridData = keyValuePairs;
 
-                    formBase.ScreenId = iRecordId1;
+                    formBase.ScreenId = iScreenId;
                     formBase.RecordId = iIDValue;
                     objmodel = formBase;
                 }
@@ -612,7 +612,7 @@ namespace HrmsApi.Controllers
 
                                     if (objProperty.PropertyType.GenericTypeArguments[0].Name == "Double")
                                     {
-                                        List<decimal> i = (List<decimal>)list1.Cast<decimal>().ToList();
+                                        List<decimal> i = list1.Cast<decimal>().ToList();
 
                                         List<double> v1 = new List<double>();
 
@@ -623,7 +623,7 @@ namespace HrmsApi.Controllers
                                     }
                                     else if (objProperty.PropertyType.GenericTypeArguments[0].Name == "Int32")
                                     {
-                                        List<int> i = (List<int>)list1.Cast<int>().ToList();
+                                        List<int> i = list1.Cast<int>().ToList();
 
 
                                         objProperty.SetValue(objmodel,
@@ -632,7 +632,7 @@ namespace HrmsApi.Controllers
 
                                     else
                                     {
-                                        List<String> i = (List<String>)list1.Cast<String>().ToList();
+                                        List<String> i = list1.Cast<String>().ToList();
 
 
                                         objProperty.SetValue(objmodel,
