@@ -76,7 +76,6 @@ namespace HrmsApi.Controllers
             var min_date = Convert.ToInt32(minDate);
             var max_date = Convert.ToInt32(maxDate);
             dDate = min_date;
-            var noOfDays = FPayDate.DateDiff(min_date, max_date, DateInterval.Day);
             if (iAttenDerID == 0)
             {
                 var k = 0;
@@ -152,15 +151,6 @@ namespace HrmsApi.Controllers
                                             var swipecodeId = datarow[a].iSwipecodeId;
                                             if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                 TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
-                                            SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                            swipeDetail.iEmpId = Helper.GetStringValue(datarow[a].iEmpId);
-                                            swipeDetail.iShiftId = shiftid;
-                                            swipeDetail.dTimeIn = timein;
-                                            swipeDetail.dTimeOut = timeout;
-                                            swipeDetail.dDateIn = dateIn;
-                                            swipeDetail.dDateOut = dateOut;
-                                            swipeDetail.iTagList = datarow[a].TagList;
-                                            swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                             // The new detail row is marked import-valid; the save
                                             // step later keeps only these rows.
                                             TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
@@ -328,15 +318,6 @@ namespace HrmsApi.Controllers
 
                                                     if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                         TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
-                                                    SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                    swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                    swipeDetail.iShiftId = shiftid;
-                                                    swipeDetail.dTimeIn = timein;
-                                                    swipeDetail.dTimeOut = timeout;
-                                                    swipeDetail.dDateIn = dateIn;
-                                                    swipeDetail.dDateOut = dateOut;
-                                                    swipeDetail.iTagList = datarow[a].TagList;
-                                                    swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                     TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                     {
                                                         iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -474,15 +455,6 @@ namespace HrmsApi.Controllers
                                                             if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                                 TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
 
-                                                            SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                            swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                            swipeDetail.iShiftId = shiftid;
-                                                            swipeDetail.dTimeIn = timein;
-                                                            swipeDetail.dTimeOut = timeout;
-                                                            swipeDetail.dDateIn = dateIn;
-                                                            swipeDetail.dDateOut = dateOut;
-                                                            swipeDetail.iTagList = datarow[a].TagList;
-                                                            swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                             TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                             {
                                                                 iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -504,15 +476,6 @@ namespace HrmsApi.Controllers
 
                                                         if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                             TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
-                                                        SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                        swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                        swipeDetail.iShiftId = shiftid;
-                                                        swipeDetail.dTimeIn = timein;
-                                                        swipeDetail.dTimeOut = timeout;
-                                                        swipeDetail.dDateIn = dateIn;
-                                                        swipeDetail.dDateOut = dateOut;
-                                                        swipeDetail.iTagList = datarow[a].TagList;
-                                                        swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                         TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                         {
                                                             iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -661,15 +624,6 @@ namespace HrmsApi.Controllers
                                                         // empty one.
                                                         if (datarow[a].TagList == null)
                                                             datarow[a].TagList = new List<string>();
-                                                        SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                        swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                        swipeDetail.iShiftId = shiftid;
-                                                        swipeDetail.dTimeIn = timein;
-                                                        swipeDetail.dTimeOut = timeout;
-                                                        swipeDetail.dDateIn = dateIn;
-                                                        swipeDetail.dDateOut = dateOut;
-                                                        swipeDetail.iTagList = datarow[a].TagList;
-                                                        swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                         TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                         {
                                                             iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),

@@ -84,9 +84,6 @@ namespace HrmsApi.Controllers
    int testDate = Convert.ToInt32(minDate);
    int date1 = Convert.ToInt32(max);
    long dDate = testDate;
-   // daycount is the day span of the whole batch before any clipping; every branch loops over the
-   // clipped diff.
-   var daycount = FPayDate.DateDiff(testDate, date1, DateInterval.Day, false);
 
         // Entry type 0 builds one SwipeCardView per employee per day. The dictionary key is a
         // running record count starting at 0, with one entry per swipe record found.
@@ -211,15 +208,6 @@ namespace HrmsApi.Controllers
                                                             {
                                                                 lstSwipeCardview[dictionaryindex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
                                                             }
-                                                            SwipeCard_DetailsView NewSwipecarddetailsview = new SwipeCard_DetailsView();
-                                                            NewSwipecarddetailsview.iEmpId = Helper.GetStringValue(temport[subcnt].iEmpId);
-                                                            NewSwipecarddetailsview.iShiftId = iShiftId;
-                                                            NewSwipecarddetailsview.dTimeIn = iTimeIn;
-                                                            NewSwipecarddetailsview.dTimeOut = iTimeOut;
-                                                            NewSwipecarddetailsview.dDateIn = iDateIn;
-                                                            NewSwipecarddetailsview.dDateOut = iDateOut;
-                                                            NewSwipecarddetailsview.iTagList = temport[subcnt].TagList;
-                                                            NewSwipecarddetailsview.iSwipeCodeId = iSwipecode.ToString();
                                                             lstSwipeCardview[dictionaryindex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView
                                                             {
                                                                 iEmpId = Helper.GetStringValue(temport[subcnt].iEmpId),
@@ -415,15 +403,6 @@ namespace HrmsApi.Controllers
               {
                lstSwipeCardview[iDictIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
               }
-              SwipeCard_DetailsView NewSwipecarddetailsview = new SwipeCard_DetailsView();
-              NewSwipecarddetailsview.iEmpId = Helper.GetStringValue(TempEmployeeList[Empcnt].iEmpId);
-              NewSwipecarddetailsview.iShiftId = ShiftId;
-              NewSwipecarddetailsview.dTimeIn = iTimeIn;
-              NewSwipecarddetailsview.dTimeOut = iTimeOut;
-              NewSwipecarddetailsview.dDateIn = iDateIn;
-              NewSwipecarddetailsview.dDateOut = iDateOut;
-              NewSwipecarddetailsview.iTagList = temport[subcnt].TagList;
-              NewSwipecarddetailsview.iSwipeCodeId = iSwipecode.ToString();
               // Tag replacement mutates the imported record itself, so the detail added below
               // carries the replacement list.
               bool isTagvalue = true;
@@ -616,15 +595,6 @@ namespace HrmsApi.Controllers
              {
               lstSwipeCardview[recordCount - 1].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
              }
-             SwipeCard_DetailsView NewSwipecarddetailsview = new SwipeCard_DetailsView();
-             NewSwipecarddetailsview.iEmpId = Helper.GetStringValue(TempEmployeeList[Empcnt].iEmpId);
-             NewSwipecarddetailsview.iShiftId = ShiftId;
-             NewSwipecarddetailsview.dTimeIn = iTimeIn;
-             NewSwipecarddetailsview.dTimeOut = iTimeOut;
-             NewSwipecarddetailsview.dDateIn = iDateIn;
-             NewSwipecarddetailsview.dDateOut = iDateOut;
-             NewSwipecarddetailsview.iTagList = temport[subcnt].TagList;
-             NewSwipecarddetailsview.iSwipeCodeId = iSwipecode.ToString();
              lstSwipeCardview[recordCount - 1].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView
              {
               iEmpId = Helper.GetStringValue(TempEmployeeList[Empcnt].iEmpId),
@@ -846,15 +816,6 @@ namespace HrmsApi.Controllers
                                                                     break;
                                                                 }
                                                             }
-                                                            SwipeCard_DetailsView NewSwipecarddetailsview = new SwipeCard_DetailsView();
-                                                            NewSwipecarddetailsview.iEmpId = Helper.GetStringValue(TempEmployeeList[Empcnt].iEmpId);
-                                                            NewSwipecarddetailsview.iShiftId = ShiftId;
-                                                            NewSwipecarddetailsview.dTimeIn = iTimeIn;
-                                                            NewSwipecarddetailsview.dTimeOut = iTimeOut;
-                                                            NewSwipecarddetailsview.dDateIn = iDateIn;
-                                                            NewSwipecarddetailsview.dDateOut = iDateOut;
-                                                            NewSwipecarddetailsview.iTagList = temport[subcnt].TagList;
-                                                            NewSwipecarddetailsview.iSwipeCodeId = iSwipecode.ToString();
                                                             lstSwipeCardview[recordCount - 1].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView
                                                             {
                                                                 iEmpId = Helper.GetStringValue(TempEmployeeList[Empcnt].iEmpId),
