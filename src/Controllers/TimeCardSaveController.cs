@@ -49,7 +49,7 @@ namespace HrmsApi.Controllers
             // The entry type chooses how the import is grouped: 0 means one card per employee per
             // day, 1 one card per employee per pay group, 2 one card per pay group per day, and 3
             // one card per pay group and pay frequency period.
-            int iAttenDerID = swipecardmodel.TimecardEntryType();
+            int iEntryType = swipecardmodel.TimecardEntryType();
 
 
             List<SwipeCardView> TempswipecardView = new List<SwipeCardView>();
@@ -76,7 +76,7 @@ namespace HrmsApi.Controllers
             var min_date = Convert.ToInt32(minDate);
             var max_date = Convert.ToInt32(maxDate);
             dDate = min_date;
-            if (iAttenDerID == 0)
+            if (iEntryType == 0)
             {
                 var k = 0;
                 var isValidate = true;
@@ -189,7 +189,7 @@ namespace HrmsApi.Controllers
                             TempswipecardView[rowIndex].sDocNo = (Helper.GetIntValue(docNumber) + k).ToString();
                             TempswipecardView[rowIndex].dFromDate = dDate;
                             TempswipecardView[rowIndex].dToDate = dDate;
-                            TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                            TempswipecardView[rowIndex].iSwipeType = iEntryType;
                             TempswipecardView[rowIndex].iEmpId = EmployeeList[i].iEmpId;
                             TempswipecardView[rowIndex].iPayCode = dPayCode;
                             TempswipecardView[rowIndex].iPayFrequencyPeriodId = PayFrequencyPeriod;
@@ -201,7 +201,7 @@ namespace HrmsApi.Controllers
                 }
             }
 
-            else if (iAttenDerID == 1)
+            else if (iEntryType == 1)
             {
                 List<ImportController.ImportSwipeCard> TempEmployeeList;
                 var j = 0;
@@ -357,7 +357,7 @@ namespace HrmsApi.Controllers
                                 // not a single day.
                                 TempswipecardView[rowIndex].dFromDate = min_date;
                                 TempswipecardView[rowIndex].dToDate = max_date;
-                                TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                                TempswipecardView[rowIndex].iSwipeType = iEntryType;
                                 TempswipecardView[rowIndex].iEmpId = TempEmployeeList[i].iEmpId;
                                 TempswipecardView[rowIndex].iPayCode = PayGroupList[pg].PayCode;
                                 TempswipecardView[rowIndex].iPayFrequencyPeriodId = PayFrequencyPeriod;
@@ -367,7 +367,7 @@ namespace HrmsApi.Controllers
                     }
                 }
             }
-            else if (iAttenDerID == 2)
+            else if (iEntryType == 2)
             {
                 List<ImportController.ImportSwipeCard> TempEmployeeList;
                 var l = 0;
@@ -411,7 +411,7 @@ namespace HrmsApi.Controllers
                             TempEmployeeList = EmployeeList.Where(p => p.PayCode == PayGroupList[pg].PayCode).ToList();
                             for (var i = 0; i < TempEmployeeList.Count; i++)
                             {
-                                var repository1 = Factory.GetObject<IEmployeeRepository>("EmployeeRepository");
+                                var employeeRepository = Factory.GetObject<IEmployeeRepository>("EmployeeRepository");
                                 var datarow = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[i].iEmpId && p.iDateIn == dDate).ToList();
                                 if (TempEmployeeList[i].iEmpId != 0)
                                 {
@@ -446,7 +446,7 @@ namespace HrmsApi.Controllers
                                                     // With a last working date set, swipes after that
                                                     // date are left out. With no date (0 or below),
                                                     // every swipe is added.
-                                                    long terminationDate = repository1.LastWorkingDate(Convert.ToInt32(empId));
+                                                    long terminationDate = employeeRepository.LastWorkingDate(Convert.ToInt32(empId));
 
                                                     if (terminationDate > 0)
                                                     {
@@ -534,7 +534,7 @@ namespace HrmsApi.Controllers
                             TempswipecardView[rowIndex].sDocNo = (Helper.GetIntValue(docNumber) + l).ToString();
                             TempswipecardView[rowIndex].dFromDate = dDate;
                             TempswipecardView[rowIndex].dToDate = dDate;
-                            TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                            TempswipecardView[rowIndex].iSwipeType = iEntryType;
                             // A type 2 card has no employee id, since it holds the swipes of
                             // several employees.
                             TempswipecardView[rowIndex].iPayCode = PayGroupList[pg].PayCode;
@@ -546,7 +546,7 @@ namespace HrmsApi.Controllers
                     }
                 }
             }
-            else if (iAttenDerID == 3)
+            else if (iEntryType == 3)
             {
                 try
                 {
@@ -663,7 +663,7 @@ namespace HrmsApi.Controllers
                             TempswipecardView[rowIndex].sDocNo = (Helper.GetIntValue(docNumberCardEntry) + n).ToString();
                             TempswipecardView[rowIndex].dFromDate = min_date;
                             TempswipecardView[rowIndex].dToDate = max_date;
-                            TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                            TempswipecardView[rowIndex].iSwipeType = iEntryType;
                             TempswipecardView[rowIndex].iPayCode = PayGroupList[pg].PayCode;
                             TempswipecardView[rowIndex].iPayFrequencyPeriodId = PayFrequencyPeriod;
                             rowIndex++;

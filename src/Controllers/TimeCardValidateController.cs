@@ -80,9 +80,9 @@ namespace HrmsApi.Controllers
    // The batch date window runs from the earliest DateIn to the latest DateOut. Dates are integer
    // day values, narrowed to int here for the FPayDate helpers.
    long minDate = importswipecardList.Min(p => p.iDateIn);
-   long max = importswipecardList.Max(p => p.iDateOut);
+   long maxDate = importswipecardList.Max(p => p.iDateOut);
    int testDate = Convert.ToInt32(minDate);
-   int date1 = Convert.ToInt32(max);
+   int date1 = Convert.ToInt32(maxDate);
    long dDate = testDate;
 
         // Entry type 0 builds one SwipeCardView per employee per day. The dictionary key is a
@@ -97,7 +97,7 @@ namespace HrmsApi.Controllers
                 // The base document number comes from the same GetDocumentNo(0, 77443) call in
                 // every branch. Each view's number adds an offset to it, so the base must parse as
                 // an int through Helper.GetIntValue.
-                string dt = objGeneralservices.GetDocumentNo(0, 77443);
+                string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
                 lstSwipeCardview = new List<SwipeCardView>();
                 int dictionaryindex = 0;
                 for (int empin = 0; empin < EmployeeList.Count; empin++)
@@ -107,7 +107,7 @@ namespace HrmsApi.Controllers
                             // testDate and date1 start from the import's own window for each
                             // employee and are clipped to its pay-frequency window.
                             testDate = Convert.ToInt32(minDate);
-                            date1 = Convert.ToInt32(max);
+                            date1 = Convert.ToInt32(maxDate);
                             payfreqid = import.GetPayFrequencyPeriod(testDate, date1, EmployeeList[empin].PayCode);
                             List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
                             int startDate = 0;
@@ -248,7 +248,7 @@ namespace HrmsApi.Controllers
                                         // The document number is the base plus the view index, for
                                         // example a base of 1000 gives 1000, 1001, 1002 for the
                                         // first three employee-days.
-                                        lstSwipeCardview[dictionaryindex].sDocNo = (Helper.GetIntValue(dt) +  dictionaryindex ).ToString();
+                                        lstSwipeCardview[dictionaryindex].sDocNo = (Helper.GetIntValue(docNumber) +  dictionaryindex ).ToString();
                                    lstSwipeCardview[dictionaryindex].dFromDate = dDate;
                                    lstSwipeCardview[dictionaryindex].dToDate = dDate;
                                    lstSwipeCardview[dictionaryindex].iSwipeType = EntryType;
@@ -273,7 +273,7 @@ namespace HrmsApi.Controllers
     dictionaryValidation = new Dictionary<int, string>();
     int recordCount = 0;
     string StrValidation = string.Empty;
-    string dt = objGeneralservices.GetDocumentNo(0, 77443);
+    string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
     bool bvalidate = true;
     // One representative record per PayCode. Groups with PayCode 0 or below are skipped, so their
     // records get no message.
@@ -287,7 +287,7 @@ namespace HrmsApi.Controllers
       if (PayGroupList[pgroupcnt].PayCode > 0)
       {
        testDate = Convert.ToInt32(minDate);
-       date1 = Convert.ToInt32(max);
+       date1 = Convert.ToInt32(maxDate);
        payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
        List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
        int startDate = 0;
@@ -460,7 +460,7 @@ namespace HrmsApi.Controllers
           }
           dDate = FPayDate.GetNextDay(dDate);
          }
-                    lstSwipeCardview[iDictIndex].sDocNo = (Helper.GetIntValue(dt) + recordCount).ToString();
+                    lstSwipeCardview[iDictIndex].sDocNo = (Helper.GetIntValue(docNumber) + recordCount).ToString();
                     lstSwipeCardview[iDictIndex].dFromDate = testDate;
        lstSwipeCardview[iDictIndex].dToDate = date1;
        lstSwipeCardview[iDictIndex].iSwipeType = EntryType;
@@ -491,7 +491,7 @@ namespace HrmsApi.Controllers
        .Select(g => g.First())
        .ToList();
 
-    string dt = objGeneralservices.GetDocumentNo(0, 77443);
+    string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
     bool leave = false;
     // iterdate gives one dictionary key per swipe, and one per employee-day that has no swipe.
     int iterdate = 0;
@@ -501,7 +501,7 @@ namespace HrmsApi.Controllers
      if (PayGroupList[pgroupcnt].PayCode > 0)
      {
       testDate = Convert.ToInt32(minDate);
-      date1 = Convert.ToInt32(max);
+      date1 = Convert.ToInt32(maxDate);
       payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
       List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
       int startDate = 0;
@@ -685,7 +685,7 @@ namespace HrmsApi.Controllers
         }
        }
        // The base plus the count of views so far, so the first day view is base + 1.
-       lstSwipeCardview[recordCount - 1].sDocNo = (Helper.GetIntValue(dt) + recordCount).ToString();
+       lstSwipeCardview[recordCount - 1].sDocNo = (Helper.GetIntValue(docNumber) + recordCount).ToString();
        lstSwipeCardview[recordCount - 1].dFromDate = dDate;
        lstSwipeCardview[recordCount - 1].dToDate = dDate;
        lstSwipeCardview[recordCount - 1].iSwipeType = EntryType;
@@ -724,7 +724,7 @@ namespace HrmsApi.Controllers
                         if (PayGroupList[pgroupcnt].PayCode > 0)
                         {
                             testDate = Convert.ToInt32(minDate);
-                            date1 = Convert.ToInt32(max);
+                            date1 = Convert.ToInt32(maxDate);
                             payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
                             List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
                             int startDate = 0;
@@ -746,7 +746,7 @@ namespace HrmsApi.Controllers
                             int tagcount = objpayrollservice.PagTagDetails(PayGroupList[pgroupcnt].PayCode).Count;
                                 dDate = testDate;
                                 // Each pay group fetches the base document number again.
-                                string dt = objGeneralservices.GetDocumentNo(0, 77443);
+                                string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
                                 lstSwipeCardview.Add(new SwipeCardView());
                                 lstSwipeCardview[recordCount].IsValidate = true;
                                 recordCount = recordCount + 1;
@@ -861,7 +861,7 @@ namespace HrmsApi.Controllers
                                     }
                                 }
 
-                                lstSwipeCardview[recordCount - 1].sDocNo = (Helper.GetIntValue(dt) + recordCount).ToString();
+                                lstSwipeCardview[recordCount - 1].sDocNo = (Helper.GetIntValue(docNumber) + recordCount).ToString();
                                 lstSwipeCardview[recordCount - 1].dFromDate = testDate;
                                 lstSwipeCardview[recordCount - 1].dToDate = date1;
                                 lstSwipeCardview[recordCount - 1].iSwipeType = EntryType;
