@@ -49,7 +49,7 @@ namespace HrmsApi.Controllers
             // The entry type chooses how the import is grouped: 0 means one card per employee per
             // day, 1 one card per employee per pay group, 2 one card per pay group per day, and 3
             // one card per pay group and pay frequency period.
-            int iAttenDerID = swipecardmodel.TimecardEntryType();
+            int iEntryType = swipecardmodel.TimecardEntryType();
 
 
             List<SwipeCardView> TempswipecardView = new List<SwipeCardView>();
@@ -76,8 +76,7 @@ namespace HrmsApi.Controllers
             var min_date = Convert.ToInt32(minDate);
             var max_date = Convert.ToInt32(maxDate);
             dDate = min_date;
-            var noOfDays = FPayDate.DateDiff(min_date, max_date, DateInterval.Day);
-            if (iAttenDerID == 0)
+            if (iEntryType == 0)
             {
                 var k = 0;
                 var isValidate = true;
@@ -152,15 +151,6 @@ namespace HrmsApi.Controllers
                                             var swipecodeId = datarow[a].iSwipecodeId;
                                             if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                 TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
-                                            SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                            swipeDetail.iEmpId = Helper.GetStringValue(datarow[a].iEmpId);
-                                            swipeDetail.iShiftId = shiftid;
-                                            swipeDetail.dTimeIn = timein;
-                                            swipeDetail.dTimeOut = timeout;
-                                            swipeDetail.dDateIn = dateIn;
-                                            swipeDetail.dDateOut = dateOut;
-                                            swipeDetail.iTagList = datarow[a].TagList;
-                                            swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                             // The new detail row is marked import-valid; the save
                                             // step later keeps only these rows.
                                             TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
@@ -199,7 +189,7 @@ namespace HrmsApi.Controllers
                             TempswipecardView[rowIndex].sDocNo = (Helper.GetIntValue(docNumber) + k).ToString();
                             TempswipecardView[rowIndex].dFromDate = dDate;
                             TempswipecardView[rowIndex].dToDate = dDate;
-                            TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                            TempswipecardView[rowIndex].iSwipeType = iEntryType;
                             TempswipecardView[rowIndex].iEmpId = EmployeeList[i].iEmpId;
                             TempswipecardView[rowIndex].iPayCode = dPayCode;
                             TempswipecardView[rowIndex].iPayFrequencyPeriodId = PayFrequencyPeriod;
@@ -211,7 +201,7 @@ namespace HrmsApi.Controllers
                 }
             }
 
-            else if (iAttenDerID == 1)
+            else if (iEntryType == 1)
             {
                 List<ImportController.ImportSwipeCard> TempEmployeeList;
                 var j = 0;
@@ -328,15 +318,6 @@ namespace HrmsApi.Controllers
 
                                                     if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                         TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
-                                                    SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                    swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                    swipeDetail.iShiftId = shiftid;
-                                                    swipeDetail.dTimeIn = timein;
-                                                    swipeDetail.dTimeOut = timeout;
-                                                    swipeDetail.dDateIn = dateIn;
-                                                    swipeDetail.dDateOut = dateOut;
-                                                    swipeDetail.iTagList = datarow[a].TagList;
-                                                    swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                     TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                     {
                                                         iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -376,7 +357,7 @@ namespace HrmsApi.Controllers
                                 // not a single day.
                                 TempswipecardView[rowIndex].dFromDate = min_date;
                                 TempswipecardView[rowIndex].dToDate = max_date;
-                                TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                                TempswipecardView[rowIndex].iSwipeType = iEntryType;
                                 TempswipecardView[rowIndex].iEmpId = TempEmployeeList[i].iEmpId;
                                 TempswipecardView[rowIndex].iPayCode = PayGroupList[pg].PayCode;
                                 TempswipecardView[rowIndex].iPayFrequencyPeriodId = PayFrequencyPeriod;
@@ -386,7 +367,7 @@ namespace HrmsApi.Controllers
                     }
                 }
             }
-            else if (iAttenDerID == 2)
+            else if (iEntryType == 2)
             {
                 List<ImportController.ImportSwipeCard> TempEmployeeList;
                 var l = 0;
@@ -430,7 +411,7 @@ namespace HrmsApi.Controllers
                             TempEmployeeList = EmployeeList.Where(p => p.PayCode == PayGroupList[pg].PayCode).ToList();
                             for (var i = 0; i < TempEmployeeList.Count; i++)
                             {
-                                var repository1 = Factory.GetObject<IEmployeeRepository>("EmployeeRepository");
+                                var employeeRepository = Factory.GetObject<IEmployeeRepository>("EmployeeRepository");
                                 var datarow = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[i].iEmpId && p.iDateIn == dDate).ToList();
                                 if (TempEmployeeList[i].iEmpId != 0)
                                 {
@@ -465,7 +446,7 @@ namespace HrmsApi.Controllers
                                                     // With a last working date set, swipes after that
                                                     // date are left out. With no date (0 or below),
                                                     // every swipe is added.
-                                                    long terminationDate = repository1.LastWorkingDate(Convert.ToInt32(empId));
+                                                    long terminationDate = employeeRepository.LastWorkingDate(Convert.ToInt32(empId));
 
                                                     if (terminationDate > 0)
                                                     {
@@ -474,15 +455,6 @@ namespace HrmsApi.Controllers
                                                             if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                                 TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
 
-                                                            SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                            swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                            swipeDetail.iShiftId = shiftid;
-                                                            swipeDetail.dTimeIn = timein;
-                                                            swipeDetail.dTimeOut = timeout;
-                                                            swipeDetail.dDateIn = dateIn;
-                                                            swipeDetail.dDateOut = dateOut;
-                                                            swipeDetail.iTagList = datarow[a].TagList;
-                                                            swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                             TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                             {
                                                                 iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -504,15 +476,6 @@ namespace HrmsApi.Controllers
 
                                                         if (TempswipecardView[rowIndex].SwipeCard_DetailsViewList == null)
                                                             TempswipecardView[rowIndex].SwipeCard_DetailsViewList = new List<SwipeCard_DetailsView>();
-                                                        SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                        swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                        swipeDetail.iShiftId = shiftid;
-                                                        swipeDetail.dTimeIn = timein;
-                                                        swipeDetail.dTimeOut = timeout;
-                                                        swipeDetail.dDateIn = dateIn;
-                                                        swipeDetail.dDateOut = dateOut;
-                                                        swipeDetail.iTagList = datarow[a].TagList;
-                                                        swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                         TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                         {
                                                             iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -571,7 +534,7 @@ namespace HrmsApi.Controllers
                             TempswipecardView[rowIndex].sDocNo = (Helper.GetIntValue(docNumber) + l).ToString();
                             TempswipecardView[rowIndex].dFromDate = dDate;
                             TempswipecardView[rowIndex].dToDate = dDate;
-                            TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                            TempswipecardView[rowIndex].iSwipeType = iEntryType;
                             // A type 2 card has no employee id, since it holds the swipes of
                             // several employees.
                             TempswipecardView[rowIndex].iPayCode = PayGroupList[pg].PayCode;
@@ -583,7 +546,7 @@ namespace HrmsApi.Controllers
                     }
                 }
             }
-            else if (iAttenDerID == 3)
+            else if (iEntryType == 3)
             {
                 try
                 {
@@ -661,15 +624,6 @@ namespace HrmsApi.Controllers
                                                         // empty one.
                                                         if (datarow[a].TagList == null)
                                                             datarow[a].TagList = new List<string>();
-                                                        SwipeCard_DetailsView swipeDetail = new SwipeCard_DetailsView();
-                                                        swipeDetail.iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId);
-                                                        swipeDetail.iShiftId = shiftid;
-                                                        swipeDetail.dTimeIn = timein;
-                                                        swipeDetail.dTimeOut = timeout;
-                                                        swipeDetail.dDateIn = dateIn;
-                                                        swipeDetail.dDateOut = dateOut;
-                                                        swipeDetail.iTagList = datarow[a].TagList;
-                                                        swipeDetail.iSwipeCodeId = Convert.ToString(swipecodeId);
                                                         TempswipecardView[rowIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView()
                                                         {
                                                             iEmpId = Helper.GetStringValue(TempEmployeeList[i].iEmpId),
@@ -709,7 +663,7 @@ namespace HrmsApi.Controllers
                             TempswipecardView[rowIndex].sDocNo = (Helper.GetIntValue(docNumberCardEntry) + n).ToString();
                             TempswipecardView[rowIndex].dFromDate = min_date;
                             TempswipecardView[rowIndex].dToDate = max_date;
-                            TempswipecardView[rowIndex].iSwipeType = iAttenDerID;
+                            TempswipecardView[rowIndex].iSwipeType = iEntryType;
                             TempswipecardView[rowIndex].iPayCode = PayGroupList[pg].PayCode;
                             TempswipecardView[rowIndex].iPayFrequencyPeriodId = PayFrequencyPeriod;
                             rowIndex++;
