@@ -86,7 +86,6 @@ namespace HrmsApi.Models
         public object SetAuthirizationForm(Object data)
         {
             AuthorizationFlowService authorizationFlowService = new AuthorizationFlowService();
-            AuthorizationFlowResponseMessage authorizationFlowResponseMessage = new AuthorizationFlowResponseMessage();
 
             // The payload is passed as dynamic, so overload binding happens at run time against
             // its actual type.
@@ -122,7 +121,6 @@ namespace HrmsApi.Models
         internal bool SaveRole(Role objRole)
         {
             var objRolebl = new Roles();
-            var objUsers = new Users();
             // Menu ids passed to GetModulePermission to detect ERP and CRM access among the added
             // menus.
             int ptlerp = 60;

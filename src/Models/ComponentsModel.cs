@@ -24,8 +24,6 @@ namespace HrmsApi.Models
         public List<ComponentsDS> GetComponents()
         {
 
-            string sErrorMessage = string.Empty;
-
             IComponentsService serv = Factory.GetObject<ComponentsService>("ComponentsService");
 
             ComponentsResMessage res = (ComponentsResMessage)serv.FindAll(new RequestMessage());
@@ -134,7 +132,6 @@ namespace HrmsApi.Models
 
         public Loan_DetailsDS GetLoansDetails(int iComponentId = 0)
         {
-            string sErrorMessage = string.Empty;
             LoanService service = Factory.GetObject<LoanService>("LoanService");
             LoanRequestMessage msgRequest = new LoanRequestMessage();
             int iTemplateId = 0;
@@ -179,7 +176,6 @@ namespace HrmsApi.Models
         {
             try
             {
-                string sErrorMessage = string.Empty;
                 SystemParametersService service = Factory.GetObject<SystemParametersService>("SystemParametersService");
                 SystemParametersResponseMessage response = (SystemParametersResponseMessage)service.FindAll(new RequestMessage());
                 return response.lstData;
@@ -804,8 +800,6 @@ namespace HrmsApi.Models
         }
         public dynamic GetEtdsFields(int iType = 0, int iTransId = 0)
         {
-            ListMasterDS masterDS = new ListMasterDS();
-            List<ListMasterDS> masterDSList = new List<ListMasterDS>();
             IListMasterService serv = Factory.GetObject<IListMasterService>("ListMasterService");
             Object result;
             ListMasterRequestMessage req = new ListMasterRequestMessage();
@@ -833,8 +827,6 @@ namespace HrmsApi.Models
 
         public object GetPreferencesDataFromTemplate(string sCountry)
         {
-            EtdsDetailsView etdsDetailsView = new EtdsDetailsView();
-
             string sErrorMessage = string.Empty;
             IComponentsService serv = Factory.GetObject<ComponentsService>();
             serv.LoadPreferencesFromXML(sCountry, ref sErrorMessage); // returns null if executed successfully.
@@ -843,7 +835,6 @@ namespace HrmsApi.Models
 
         public object GetDeductionsDetails(int iComponentId = 0, bool bExporting = false)
         {
-            string sErrorMessage = string.Empty;
             DeductionService deductionService = new DeductionService();
             DeductionRequestMessage deductionreqMsg = new DeductionRequestMessage();
             int iTemplateId = 0;
@@ -898,10 +889,7 @@ namespace HrmsApi.Models
 
             SystemParametersService service = Factory.GetObject<SystemParametersService>();
             SystemParametersRequestMessage msgRequest = new SystemParametersRequestMessage();
-            SystemParametersResponseMessage msgResponse = new SystemParametersResponseMessage();
             List<SystemParameterDS> parameterDSList = ((SystemParametersResponseMessage)service.FindAll(msgRequest)).lstData;
-            APISystemParameterView modelView = new APISystemParameterView();
-            SystemParameterView modelViewWeb = new SystemParameterView();
 
             int iSystemParameterID = 0;
             var listSystemParam = parameterDSList.FindAll(x => x.iType == (int)Focus.HRMS.DS.SystemParameterTypes.ETDS);
@@ -940,7 +928,6 @@ namespace HrmsApi.Models
         }
         public List<PayFrequencyDS> GetPayFrequency()
         {
-            string sErrorMessage = string.Empty;
             PayFrequencyService service = Factory.GetObject<PayFrequencyService>("PayFrequencyService");
             PayFrequencyRequestMessage msgRequest = new PayFrequencyRequestMessage();
             PayFrequencyResponseMessage msgResponse = new PayFrequencyResponseMessage();
@@ -958,7 +945,6 @@ namespace HrmsApi.Models
             MonthlyInputResponseMessage response = new MonthlyInputResponseMessage();
             try
             {
-                string sErrorMessage = string.Empty;
                 MonthlyInputService service = Factory.GetObject<MonthlyInputService>("MonthlyInputService");
                 response = service.FindAll(request) as MonthlyInputResponseMessage;
             }
@@ -977,7 +963,6 @@ namespace HrmsApi.Models
             MessageBoardResponseMessage response = new MessageBoardResponseMessage();
             try
             {
-                string sErrorMessage = string.Empty;
                 MessageBoardService service = Factory.GetObject<MessageBoardService>("MessageBoardService");
                 response = service.FindAll(request) as MessageBoardResponseMessage;
             }
@@ -1069,7 +1054,6 @@ namespace HrmsApi.Models
             DailyInputResMsg response = new DailyInputResMsg();
             try
             {
-                string sErrorMessage = string.Empty;
                 DailyInputService service = new DailyInputService();
                 response = service.FindAll(request) as DailyInputResMsg;
             }
@@ -1083,10 +1067,8 @@ namespace HrmsApi.Models
         }
         public object SavePayFrequency(PayFrequencyDS payFrequencyDS)
         {
-            string sErrorMessage = string.Empty;
             PayFrequencyService service = Factory.GetObject<PayFrequencyService>("PayFrequencyService");
             PayFrequencyRequestMessage payFrequencyReqMsg = new PayFrequencyRequestMessage();
-            PayFrequencyResponseMessage payFrequencyResMsg = new PayFrequencyResponseMessage();
             if (payFrequencyDS.iPayFrequencyID > 0)
             {
                 payFrequencyReqMsg.iDetailsID = payFrequencyDS.payFrequencyDetailsList.FirstOrDefault().iPayFrequencyDetailsId;
@@ -1095,8 +1077,6 @@ namespace HrmsApi.Models
             {
                 payFrequencyDS.sName = "Default_PayFrequency";
                 DateTime dDATE = new DateTime(DateTime.Now.Year, 1, 1);
-                int iLoginDate = FPayDate.DateToInt(dDATE);
-                int iLoginTime = FPayDate.DateToInt(dDATE);
                 payFrequencyDS.IsDefault = true;
                 payFrequencyReqMsg.iDetailsID = 0;
                 foreach (var item in payFrequencyDS.payFrequencyDetailsList)
@@ -1114,7 +1094,6 @@ namespace HrmsApi.Models
 
         public object GetEarningsDetails(int iComponentId = 0, bool bExporting = false)
         {
-            string sErrorMessage = string.Empty;
             EarningService earningService = Factory.GetObject<EarningService>("EarningService");
             EarningReqMsg earningreqMsg = new EarningReqMsg();
             int iTemplateId = 0;
@@ -1163,9 +1142,6 @@ namespace HrmsApi.Models
 
         public dynamic GetGratuity()
         {
-            string sErrorMessage = string.Empty;
-            SystemParametersRequestMessage request = new SystemParametersRequestMessage();
-            SystemParametersResponseMessage response = new SystemParametersResponseMessage();
             try
             {
                 SystemParametersService service = Factory.GetObject<SystemParametersService>("SystemParametersService");
@@ -1211,10 +1187,6 @@ namespace HrmsApi.Models
         /* Below method to fetch PT preferences from db and send it to export to template */
         public dynamic GetPT()
         {
-            string sErrorMessage = string.Empty;
-            SystemParametersRequestMessage request = new SystemParametersRequestMessage();
-            SystemParametersResponseMessage response = new SystemParametersResponseMessage();
-
             try
             {
                 SystemParametersService service = Factory.GetObject<SystemParametersService>("SystemParametersService");
@@ -1254,10 +1226,6 @@ namespace HrmsApi.Models
         /* Below method to fetch PF preferences from db and send it to export to template */
         public dynamic GetPF()
         {
-            string sErrorMessage = string.Empty;
-            SystemParametersRequestMessage request = new SystemParametersRequestMessage();
-            SystemParametersResponseMessage response = new SystemParametersResponseMessage();
-
             try
             {
                 SystemParametersService service = Factory.GetObject<SystemParametersService>("SystemParametersService");
@@ -1300,10 +1268,6 @@ namespace HrmsApi.Models
         /* Below method to fetch ESI preferences from db and send it to export to template */
         public dynamic GetESI()
         {
-            string sErrorMessage = string.Empty;
-            SystemParametersRequestMessage request = new SystemParametersRequestMessage();
-            SystemParametersResponseMessage response = new SystemParametersResponseMessage();
-
             try
             {
                 SystemParametersService service = Factory.GetObject<SystemParametersService>("SystemParametersService");
@@ -1344,15 +1308,10 @@ namespace HrmsApi.Models
 
         public dynamic GetETDS()
         {
-            string sErrorMessage = string.Empty;
-            SystemParametersRequestMessage request = new SystemParametersRequestMessage();
-            SystemParametersResponseMessage response = new SystemParametersResponseMessage();
             try
             {
                 SystemParametersService service = Factory.GetObject<SystemParametersService>("SystemParametersService");
                 List<SystemParameterDS> parameterDSList = ((SystemParametersResponseMessage)service.FindAll(new SystemParametersRequestMessage())).lstData;
-                APISystemParameterView modelView = new APISystemParameterView();
-                SystemParameterView modelViewWeb = new SystemParameterView();
                 int iSystemParameterID = 0;
                 var listSystemParam = parameterDSList.FindAll(x => x.iType == (int)Focus.HRMS.DS.SystemParameterTypes.ETDS);
                 if (listSystemParam.Count() == 1)
@@ -1373,7 +1332,6 @@ namespace HrmsApi.Models
                     int iEtdsDetailsId = etdsModel.revisions.Count > 0 ? etdsModel.revisions.FirstOrDefault().iEtdsDetailsId : 0;
 
                     var LoadEtd = new EtdsDS();
-                    var etdsModelRevision = new ETDSModel();
                     LoadEtd.iTemplateId = iSystemParameterID;
                     LoadEtd.etds_DetailsDS.iEtdsDetailsId = iEtdsDetailsId;
                     req.etdsDS = LoadEtd;
@@ -1390,7 +1348,6 @@ namespace HrmsApi.Models
         {
             try
             {
-                string sError = string.Empty;
                 ComponentsService service = Factory.GetObject<ComponentsService>("ComponentsService");
                 return service.SetSystemParameters(SystemParameterType, data);
             }
@@ -1561,7 +1518,6 @@ namespace HrmsApi.Models
                     throw new ArgumentException("Country name is not valid for a file name.", "sCountry");
                 }
                 Uri uri = new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-                string applicationPath = System.Reflection.Assembly.GetExecutingAssembly().ToString();
                 string path = uri.AbsolutePath.Substring(0, uri.AbsolutePath.LastIndexOf('/') + 1);
 
                 System.IO.Directory.CreateDirectory(string.Format("{0}\\Resources", path));
@@ -1591,8 +1547,6 @@ namespace HrmsApi.Models
         public List<APIPreferencesDS> GetComponents_ToExport(string sCountry)
         {
             var lstComponents = GetComponents();
-
-            EarningService earningService = Factory.GetObject<EarningService>("EarningService");
 
             var lstComponents_Earnings = lstComponents.Where(x => x.iType == (int)ComponentType.Earning).ToList();
             var lstComponents_Deductions = lstComponents.Where(x => x.iType == (int)ComponentType.Deduction).ToList();

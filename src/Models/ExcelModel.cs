@@ -66,7 +66,6 @@ namespace HrmsApi.Models
         {
             try
             {
-                List<Row> editedRows = new List<Row>();
                 WorkbookPart workbookPart = spreadsheet.AddWorkbookPart();
                 workbookPart.Workbook = new Workbook();
                 // Create the Worksheet part and Sheet Data objects (pseudo equivalent to 'Sheet1').

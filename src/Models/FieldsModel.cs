@@ -535,9 +535,7 @@ namespace HrmsApi.Models
         /// <returns></returns>
         public List<IdValuePair<string>> GetModuleFieldsGroup(int iModuleId)
         {
-            string sErrorMessage = string.Empty;
             Focus.HRMS.UI.Models.MastersModel masterService = new Focus.HRMS.UI.Models.MastersModel();
-            var fieldsGroup = new Dictionary<string, int>();
             List<IdValuePair<string>> groupType = new List<IdValuePair<string>>();
             // Pass 0 and pass 1 load the two group kinds, and each item is tagged with the
             // FieldsGroupType name for 0 or 1 so callers can tell them apart.

@@ -20,8 +20,6 @@ namespace HrmsApi.Models
 
         public static System.Collections.Generic.Dictionary<string, string> getExternalDisplayandValueMembers(int iFieldid)
         {
-            Dictionary<string, Tuple<string, string>> values = new Dictionary<string, Tuple<string, string>>();
-
             Dictionary<string, string> valuelist = new Dictionary<string, string>();
 
             string sValue = string.Empty, sDisplay = string.Empty, sQuery = string.Empty;
@@ -80,8 +78,6 @@ namespace HrmsApi.Models
         /// </summary>
         public static System.Collections.Generic.Dictionary<string, string> getExternalDisplayandValueMembers2(int iLinkMasterid)
         {
-            Dictionary<string, Tuple<string, string>> values = new Dictionary<string, Tuple<string, string>>();
-
             Dictionary<string, string> valuelist = new Dictionary<string, string>();
 
             string sValue = string.Empty, sDisplay = string.Empty, sQuery = string.Empty;
@@ -122,8 +118,6 @@ namespace HrmsApi.Models
         /// </summary>
         public static System.Collections.Generic.Dictionary<string, string> getExternalMembers(int iFieldid)
         {
-            Dictionary<string, Tuple<string, string>> values = new Dictionary<string, Tuple<string, string>>();
-
             Dictionary<string, string> valuelist = new Dictionary<string, string>();
 
             string sValue = string.Empty, sDisplay = string.Empty, sQuery = string.Empty;
@@ -166,8 +160,6 @@ namespace HrmsApi.Models
         /// </summary>
         public static System.Collections.Generic.Dictionary<string, string> getPayTagsDisplayandValueMembers(int iFieldid)
         {
-            Dictionary<string, Tuple<string, string>> values = new Dictionary<string, Tuple<string, string>>();
-
             Dictionary<string, string> valuelist = new Dictionary<string, string>();
 
             string sValue = string.Empty, sDisplay = string.Empty, sQuery = string.Empty;
@@ -213,8 +205,6 @@ namespace HrmsApi.Models
         public static System.Collections.Generic.Dictionary<string, int> getMasterBodyData
             (string sTableName, string sField1, string sField2 = null, string sField3 = null, string sField4 = null)
         {
-            Dictionary<string, int> valuelist = new Dictionary<string, int>();
-
             Focus.HRMS.Repository.LayoutRepository _objLayoutRepository = Factory.GetObject<LayoutRepository>("LayoutRepository");
             return _objLayoutRepository.getMasterBodyData(sTableName, sField1, sField2, sField3, sField4);
         }

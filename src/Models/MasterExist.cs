@@ -64,9 +64,7 @@ namespace HrmsApi.Models
         {
             MasterGeneration generator = new MasterGeneration(Helper.GetCompanyID);
 
-            EmployeeService _objService = new EmployeeService();
             MasterAPI Generator = new MasterAPI();
-            HeaderTables tables = new HeaderTables();
 
             // Code to get Header Data based on passed Language ID
             Generator.HeaderData = new HeaderTables();

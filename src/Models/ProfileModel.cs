@@ -74,8 +74,6 @@ namespace HrmsApi.Models
                 p.ProfileId = Convert.ToInt32(ProfileId);
             }
 
-            Users rdsUser = new Users();
-            Focus.Security.DataStructs.ModulePermission modulePermission = new Focus.Security.DataStructs.ModulePermission();
             string msg = rdsProfile.SaveProfile(p, CompanyId);
 
 
@@ -118,7 +116,6 @@ namespace HrmsApi.Models
 
                 o.lstProfile = rdsProfile.GetProfileNames(CompanyId).ToList();
 
-                Users rdsUser = new Users();
                 o.lstmenuValues = rdsProfile.GetMenuValues(CompanyId).ToList();
                 for (int i = 0; i < o.lstmenuValues.Count; i++)
                 {
@@ -241,14 +238,12 @@ namespace HrmsApi.Models
         {
             int CreatedBy = 1;
             int languageid = Focus.HRMS.DS.Helper.GetLanguageId;
-            Global global = new Global();
 
             Int32 CompanyId = GetCompanyId();
             Roles rdsRole = new Roles();
             lstProfile = rdsRole.GetProfileIdNames(CompanyId);
             var roleName = lstProfile.FirstOrDefault(x => x.Name == sName);
 
-            Users rdsUser = new Users();
             int iGeneralId = 60;
             int iSecurityId = 135;
             bool GeneralOptions = false;
@@ -257,7 +252,6 @@ namespace HrmsApi.Models
             MenuItems[] lstMenuItems = rdsRole.LoadMenuItemDetails(CompanyId);
             Role p = new Role();
             PasswordPolicy rdsPasswordPolicy = new PasswordPolicy();
-            List<IdValuePair> drpPasswordPolicyData = new List<IdValuePair>();
             var passwordPolicyData = (rdsPasswordPolicy.LoadPasswordPolicy(CompanyId)).ToList().Where(s => s.PolicyName == "DEFAULT").SingleOrDefault();
 
             if (passwordPolicyData !=null)
@@ -334,8 +328,6 @@ namespace HrmsApi.Models
             if (roleName != null)
             {
 
-                LayoutSecurityDS layoutSecurityData = new LayoutSecurityDS();
-                List<SecurityList> lstSecurityList = new List<SecurityList>();
                 SecurityList securityList = new SecurityList();
                 securityList.iRoleId = roleName.Name+"|"+roleName.ID.ToString();
                 foreach (SecurityList securityListData in layoutSecurityDS.securityList)
@@ -406,7 +398,6 @@ namespace HrmsApi.Models
         {
             object retData = null;
             int languageid = Focus.HRMS.DS.Helper.GetLanguageId;
-            Global global = new Global();
 
             Int32 CompanyId = GetCompanyId();
             Roles rsdRole = new Roles();

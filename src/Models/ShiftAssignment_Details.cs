@@ -431,7 +431,6 @@ namespace HrmsApi.Models
         public static int GetIsMultipleSwipe()
         {
             int iIsMultipleSwipe;
-            ISeetingsService oISeetingsService = Factory.GetObject<ISeetingsService>("SeetingsService");
             SeetingsResponseMessage oSeetingsResponseMessage = new SeetingsResponseMessage();
             oSeetingsResponseMessage = (SeetingsResponseMessage)Helper.GetGlobalPreferencesSettings();
             iIsMultipleSwipe = oSeetingsResponseMessage.settingsDS.bIsMultiSwipe;
@@ -441,7 +440,6 @@ namespace HrmsApi.Models
         public static int GetTagWisePublicHolidays()
         {
             int iValue;
-            ISeetingsService oISeetingsService = Factory.GetObject<ISeetingsService>("SeetingsService");
             SeetingsResponseMessage oSeetingsResponseMessage = new SeetingsResponseMessage();
             oSeetingsResponseMessage = (SeetingsResponseMessage)Helper.GetGlobalPreferencesSettings();
             // Reads preference category 18, field 2; [0] throws if that row is absent.

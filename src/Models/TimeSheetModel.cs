@@ -25,7 +25,6 @@ namespace HrmsApi.Models
         public List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid, string sDateFormat)
         {
             {
-                var lstPeriod = new List<SwipeCardDS>();
                 ILayoutRepository Repo_IPayFrequency_DetailsRepository = Infrastructure.Factory.GetObject<ILayoutRepository>("LayoutRepository");
 
                 return Repo_IPayFrequency_DetailsRepository.GetPayFreqlist_PayGroupId(iFieldid, iPayfrequencyid, sDateFormat);
@@ -114,11 +113,8 @@ namespace HrmsApi.Models
             SettingsView oStSettings = new SettingsView();
             oStSettings = objCM.GetComponentSettings();
 
-            SeetingsRequestMessage objSettingsRequestMessage = new SeetingsRequestMessage();
             SeetingsResponseMessage objResponse1 = new SeetingsResponseMessage();
             objResponse1 = (SeetingsResponseMessage)Helper.GetGlobalPreferencesSettings();
-            SettingsDS SettingsDS = new SettingsDS();
-            SettingsDS = objResponse1.settingsDS;
             int iAutomaticDurationFlag = 0;
 
 
@@ -175,7 +171,6 @@ namespace HrmsApi.Models
                 {
                     sOTDetailsDSOTType = lstPriority_OverTime.ToList()[0].sType;
                 }
-                IImportService objIService = Infrastructure.Factory.GetObject<IImportService>("ImportService");
                 IResponseMessage objTrsetting = new PayTagsService().FindAll(new PayTagsRequestMessage());
                 bool blTimeEntry = false;
                 // Time entry is switched on only when pay tags exist with at least one tag detail.
@@ -233,22 +228,13 @@ namespace HrmsApi.Models
                 LoggerDS.Info("External TimeSheet Save:   Daily Data save: END");
 
                 LoggerDS.Info("External TimeSheet Save:   Daily to monthly save: START");
-                List<VacPayrollView> dSLAdjRecords = new List<VacPayrollView>();
-                List<EOSSalPayrollView> dSEOSRecords = new List<EOSSalPayrollView>();
                 IDailyPayrollService dailyPayrollService = Infrastructure.Factory.GetObject<IDailyPayrollService>("DailyPayrollService");
-                IComponentsService oCS = Infrastructure.Factory.GetObject<ComponentsService>("ComponentsService");
-                DailyInputService oDS = new DailyInputService();
                 DailyPayrollRequestMessage request = new DailyPayrollRequestMessage();
-                DailyPayrollResponseMessage responseMessage = new DailyPayrollResponseMessage();
-                List<DailyPayrollDS> dSTimeEntryRecords = new List<DailyPayrollDS>();
-                List<DailyPayroll_DetailsDS> dailyPayroll_DetailsDS = new List<DailyPayroll_DetailsDS>();
 
                 if (request.dailypayrollDSList == null)
                 {
                     request.dailypayrollDSList = new List<DailyPayrollDS>();
                 }
-                ISeetingsService oSS = Infrastructure.Factory.GetObject<ISeetingsService>("SeetingsService");
-                SeetingsRequestMessage oSeetingsRequestMessage = new SeetingsRequestMessage();
                 try
                 {
                     // If this load throws, dailypayrollDSList keeps the empty list set above, so
@@ -328,10 +314,7 @@ namespace HrmsApi.Models
             int iDailyInpuMasterID = 0;
             List<ComponentsDS> lstActiveComponents = Helper.GetAllPayrollComponents().ToList().FindAll(p => p.iType == 0);
 
-            List<ComponentsDS> lstActiveInputTemplates = new List<ComponentsDS>();
-
             PayGroupService objPayGroupService = new PayGroupService();
-            DailyInputService objDailyInputService = new DailyInputService();
 
             IResponseMessage objReponseMsg = objPayGroupService.FindBy(new PayGroupRequestMessage() { iPayGroupId = Helper.GetIntValue(Helper.GetIntValue(iPayGroupId)) });
             if (((PayGroupResponseMessage)objReponseMsg).PayGroupList.Count > 0)
@@ -358,7 +341,6 @@ namespace HrmsApi.Models
         /// <returns></returns>
         public Dictionary<string, string> GetAttendanceStatusTypes()
         {
-            Dictionary<string, string> Status = new Dictionary<string, string>();
             return Infrastructure.Factory.GetObject<ISwipeCard_DetailsRepository>("SwipeCard_DetailsRepository").GetAttendanceStatusTypes();
         }
         /// <summary>
@@ -382,7 +364,6 @@ namespace HrmsApi.Models
         /// <returns></returns>
         public Dictionary<int, List<int>> GetCtcMatrixShiftmaster(long dToDate)
         {
-            Dictionary<int, List<int>> lstShiftDetails = new Dictionary<int, List<int>>();
             ISwipeCardService objSwipeCardService = Infrastructure.Factory.GetObject<ISwipeCardService>("SwipeCardService");
             return objSwipeCardService.GetCtcMatrixShiftmaster( dToDate);
         }
@@ -399,7 +380,6 @@ namespace HrmsApi.Models
         /// <returns></returns>
         public Tuple<double, double, double, double, double, double> GetOTValues(int iEmpId, int iShiftId,string sFromDate, string sTimeIn, string sToDate, string sTimeOut, int iCTCMatrixShiftId, bool bIsWeekOffOrPH,bool bIsHalfDayHoliday)
         {
-            ISwipeCardService objSwipeCardService = Infrastructure.Factory.GetObject<ISwipeCardService>("SwipeCardService");
             long dFromdate = GetDateStringToInt(sFromDate);
             long dTodate = GetDateStringToInt(sToDate);
             long dTimein = GetTimeStringToInt(sTimeIn);

@@ -24,7 +24,6 @@ namespace HrmsApi.Models
         /// <returns></returns>
         public AppPageRender GetTransactionModel(int iModuleId, int iRecordId)
         {
-            AppPageRender appPageRender = new AppPageRender();
             ILayoutService _service = Factory.GetObject<ILayoutService>("LayoutService");
             
             return _service.Api_TransactionPageRender(iModuleId, iRecordId);
@@ -36,8 +35,6 @@ namespace HrmsApi.Models
         public void SaveFileUpLoad(List<FileUploadDS> lstFileUploadDS)
         {
             var objService = Factory.GetObject<IMongoDB>("FileSysDBService");
-            string values = string.Empty;
-            string GridValues = string.Empty;
             var contentType = string.Empty;
             if (lstFileUploadDS != null)
             {

@@ -105,14 +105,12 @@ namespace HrmsApi.Models
         }
 
         /// <summary>
-        /// Dates are ints and employee codes come from the request. The leave service fetched below
-        /// is not used for the result.
+        /// Dates are ints and employee codes come from the request.
         /// </summary>
         public List<AttendanceCount> GetAttendanceCount(AttendanceParams attendanceParams)
         {
             List<AttendanceCount> attendanceCounts = new List<AttendanceCount>();
             attendanceCounts = Factory.GetObject<IDailyPayrollRepository>("DailyPayrollRepository").GetAttendanceCount(attendanceParams.iFromDate, attendanceParams.iToDate, attendanceParams.arrEmpCodes);
-            ILeaveApplicationService leaveService = Factory.GetObject<ILeaveApplicationService>("LeaveApplicationService");
             return attendanceCounts;
 
 
