@@ -49,7 +49,7 @@ namespace HrmsApi.Models
 
                     // The key is always true, so a second matching row makes Add throw. Callers
                     // can only see none or one match.
-                    ismaster_exist.Add(Helper.GetBoolValue(true),
+                    ismaster_exist.Add(true,
                                  Helper.GetIntValue(p["iMasterId"]));
                                  
 

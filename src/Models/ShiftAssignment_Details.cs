@@ -176,7 +176,7 @@ namespace HrmsApi.Models
                     }
                     // Step from dWorkday rather than re-reading dFromDate, so the range advances
                     // one day per inner iteration.
-                    dfrom = (long)FPayDate.GetNextDay(dWorkday);
+                    dfrom = FPayDate.GetNextDay(dWorkday);
                 }
             }
 
@@ -289,7 +289,7 @@ namespace HrmsApi.Models
                             dDateOut = Dates[1]
                         });
                     }
-                    dfrom = (long)FPayDate.GetNextDay(dWorkday);
+                    dfrom = FPayDate.GetNextDay(dWorkday);
                 }
             }
 
@@ -400,7 +400,7 @@ namespace HrmsApi.Models
                 DateTime? Weekday = FPayDate.IntToDate(dWorkday);
 
                 string Datevalue = Weekday.Value.Day + "/" + Weekday.Value.Month + "(" + weekday[(int)Weekday.Value.DayOfWeek] + ")";
-                dWorkday = (long)FPayDate.GetNextDay(dWorkday);
+                dWorkday = FPayDate.GetNextDay(dWorkday);
                 Datevalues.Add(Datevalue);
             }
             return Datevalues;

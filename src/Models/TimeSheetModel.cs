@@ -316,7 +316,7 @@ namespace HrmsApi.Models
 
             PayGroupService objPayGroupService = new PayGroupService();
 
-            IResponseMessage objReponseMsg = objPayGroupService.FindBy(new PayGroupRequestMessage() { iPayGroupId = Helper.GetIntValue(Helper.GetIntValue(iPayGroupId)) });
+            IResponseMessage objReponseMsg = objPayGroupService.FindBy(new PayGroupRequestMessage() { iPayGroupId = iPayGroupId });
             if (((PayGroupResponseMessage)objReponseMsg).PayGroupList.Count > 0)
             {
                 // Reads only the first pay group's first detail; a pay group with no details

@@ -46,9 +46,9 @@ namespace HrmsApi.Models
         {
             ILeaveApplicationService iLeaveApplicationService = Factory.GetObject<ILeaveApplicationService>("LeaveApplicationService");
             LeaveApplicationDS LeaveApplicationDS = iLeaveApplicationService.GetEligibilityLeavesInTimeCard(obj);
-            // The result is cast to int and copied onto the eligibility data, so callers get both
+            // The result is copied onto the eligibility data, so callers get both
             // in one object.
-            int isAnnualLeave = (int)iLeaveApplicationService.GetLOPGroupLeaves(Helper.GetIntValue(obj.Value1));
+            int isAnnualLeave = iLeaveApplicationService.GetLOPGroupLeaves(Helper.GetIntValue(obj.Value1));
             LeaveApplicationDS.iIsAnnualLeave = isAnnualLeave;
             return LeaveApplicationDS;
         }
