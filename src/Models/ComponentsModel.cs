@@ -1850,7 +1850,6 @@ namespace HrmsApi.Models
                     item.iComponentID = 0;
 
                     APIPreferencesDS apiPreferencesDS = new APIPreferencesDS();
-                    apiPreferencesDS.MonthlyInput_DetailsDS = new MonthlyInput_DetailsDS();
                     apiPreferencesDS.MonthlyInput_DetailsDS = defaultMonthlyInput;
                     apiPreferencesDS.ComponentsDS = item;
 
@@ -1894,7 +1893,6 @@ namespace HrmsApi.Models
                     item.iComponentID = 0;
 
                     APIPreferencesDS apiPreferencesDS = new APIPreferencesDS();
-                    apiPreferencesDS.DailyInput_DetailsDS = new DailyInput_DetailsDS();
                     apiPreferencesDS.DailyInput_DetailsDS = defaultDailyInput;
                     apiPreferencesDS.ComponentsDS = item;
 

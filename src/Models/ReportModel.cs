@@ -97,7 +97,7 @@ namespace HrmsApi.Models
                     model.fInformed = p.fInformed;
                     model.fOnTour = p.fOnTour;
                     model.fOnField = p.fOnField;
-                    model.fHalfDay = p.fHalfDay; ;
+                    model.fHalfDay = p.fHalfDay;
                     model.fOnLeave = p.fOnLeave;
                     model.fLOPLeave = p.fLOPLeave;
                     model.fAbsent = p.fAbsent;
@@ -109,7 +109,6 @@ namespace HrmsApi.Models
                     model.fAverageTime = p.fAverageTime;
                     model.fTotalHrs = p.fTotalHrs;
                     model.fWorkingDayForAvg = p.fWorkingDayForAvg;
-                    model.fAverageHrs = p.fAverageHrs;
                     model.MonthList = p.MonthList;
                     model.DayPunches = p.DayPunches;
                     model.UserId = p.UserId;

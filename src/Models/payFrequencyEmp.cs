@@ -66,7 +66,6 @@ namespace HrmsApi.Models
         {
             Focus.HRMS.DS.Messages.CandidateRequestMessage candidateRequestMessage = new Focus.HRMS.DS.Messages.CandidateRequestMessage();
             Focus.HRMS.DS.Messages.CandidateResponseMessage candidateResponse = new Focus.HRMS.DS.Messages.CandidateResponseMessage();
-            candidateRequestMessage.candidateDS = new CandidateDS();
             var _service = Factory.GetObject<ICandidateService>("CandidateService");
             candidateRequestMessage.candidateDS = candidateDS;
 
