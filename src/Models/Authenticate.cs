@@ -85,8 +85,8 @@ namespace HrmsApi.Models
                 //Verify Login in Employee Master
                 Focus.Web.Focus8.Areas.ESS.Models.EssMenus objEssMenus = new EssMenus();
                 List<int> lstLogin = new List<int>();
-                string sResult = "";
-                string sResult1 = "";
+                string sUserNameError = "";
+                string sPasswordError = "";
                 int iLoginId = 0;
 
                 //Required Session for login command 
@@ -100,10 +100,10 @@ namespace HrmsApi.Models
                 System.Web.HttpContext.Current.Session[sSessionId] = sessiondto;
 
                 objEssMenus.CompanyCode = objLoginViewModel.CompanyCode;
-                sResult = objEssMenus.IsUserNameExists(objLoginViewModel.LoginName, true);
-                sResult1 = objEssMenus.IsPasswordCorrect(objLoginViewModel.LoginName, objLoginViewModel.Password, true);
+                sUserNameError = objEssMenus.IsUserNameExists(objLoginViewModel.LoginName, true);
+                sPasswordError = objEssMenus.IsPasswordCorrect(objLoginViewModel.LoginName, objLoginViewModel.Password, true);
                 
-                if (sResult.Length == 0 && sResult1.Length == 0)
+                if (sUserNameError.Length == 0 && sPasswordError.Length == 0)
                 {
                     lstLogin = objEssMenus.IsAuthorized(objLoginViewModel.LoginName, objLoginViewModel.Password, false, objLoginViewModel.CompanyCode, true);
                     if (Helper.UseESSCredentialsfromEmployeeMaster() == 1)
@@ -138,11 +138,11 @@ namespace HrmsApi.Models
                 }
                 else
                 {
-                    if (sResult1.Length > 0)
+                    if (sPasswordError.Length > 0)
                     {
                         loginStruct.Status = LoginStatus.WrongPassword;
                     }
-                    if (sResult.Length > 0)
+                    if (sUserNameError.Length > 0)
                     {
                         loginStruct.Status = LoginStatus.UserNotFound;
                     }

@@ -178,8 +178,7 @@ namespace HrmsApi.Models
             objRole.ModulePermission = (byte)per;
             // CreatedBy is fixed to 1 for roles saved through this path.
             objRole.CreatedBy = 1;
-            var ROLID = objRolebl.SaveRole(objRole, compid);
-            return ROLID;
+            return objRolebl.SaveRole(objRole, compid);
         }
 
         public List<AuthorizationDS> GetAuthorizationFlow(int iModuleId = 0)

@@ -287,13 +287,13 @@ namespace HrmsApi.Models
             // Only the module's default layout of type 2 is used; when more than one row matches,
             // the first is taken.
             string sSQLcmd = string.Format(@"select distinct iLayoutId,iLayoutType,iModuleId,sLayoutName,bIsDefault from cPay_Layout where iModuleId in(select iTypeId from vPay_Fields where iFieldId={0}) and bIsDefault=1 and iLayoutType=2 ", objPageViewField.iFieldId);
-            List<RowValue> RowValueListGet = commonMethods.GetSQLQueryRowsValueList(sSQLcmd, ref errorMessage);
-            if (RowValueListGet.Count > 0)
+            List<RowValue> layoutRows = commonMethods.GetSQLQueryRowsValueList(sSQLcmd, ref errorMessage);
+            if (layoutRows.Count > 0)
             {
-                objPageViewField.iLayoutId = Helper.GetIntValue(RowValueListGet[0]["iLayoutId"]);
-                layoutObj.iLayoutType = Helper.GetIntValue(RowValueListGet[0]["iLayoutType"]);
-                string Layoutname = Helper.GetStringValue(RowValueListGet[0]["sLayoutName"]);
-                bool bIsDefault = Helper.GetBoolValue(RowValueListGet[0]["bIsDefault"]);
+                objPageViewField.iLayoutId = Helper.GetIntValue(layoutRows[0]["iLayoutId"]);
+                layoutObj.iLayoutType = Helper.GetIntValue(layoutRows[0]["iLayoutType"]);
+                string Layoutname = Helper.GetStringValue(layoutRows[0]["sLayoutName"]);
+                bool bIsDefault = Helper.GetBoolValue(layoutRows[0]["bIsDefault"]);
                 string sSQLcmd1 = string.Format(@"select iTypeId,bTableType from vPay_Fields where iFieldId={0}", objPageViewField.iFieldId);
                 int bTableType = 0;
                 List<RowValue> rowValueList1 = commonMethods.GetSQLQueryRowsValueList(sSQLcmd1, ref errorMessage);

@@ -131,12 +131,12 @@ namespace HrmsApi.Models
             Dictionary<int, string> LanguagesList = new Dictionary<int, string>();
             string message = "";
 
-            List<RowValue> ob = Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository").GetRowValuesDirect("select iLanguageId, sDescription from cCore_LanguageSupported",Code, ref message);
+            List<RowValue> rows = Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository").GetRowValuesDirect("select iLanguageId, sDescription from cCore_LanguageSupported",Code, ref message);
 
             // Reads by index. An empty result gives an empty dictionary.
-            for (int i = 0; i < ob.Count(); i++)
+            for (int i = 0; i < rows.Count(); i++)
             {
-                LanguagesList.Add(Helper.GetIntValue(ob[i]["iLanguageId"]), Helper.GetStringValue(ob[i]["sDescription"]));
+                LanguagesList.Add(Helper.GetIntValue(rows[i]["iLanguageId"]), Helper.GetStringValue(rows[i]["sDescription"]));
             }
             return LanguagesList;
         }

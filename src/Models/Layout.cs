@@ -101,13 +101,13 @@ namespace HrmsApi.Models
             // pairs as a blank choice. Add throws if the loaded pairs already contain the key "0".
             if (iLinkMasterid == 2005)
             {
-                Dictionary<string, string> valuelist1 = new Dictionary<string, string>();
-                valuelist1.Add("0", "");
+                Dictionary<string, string> valuelistWithBlank = new Dictionary<string, string>();
+                valuelistWithBlank.Add("0", "");
                 foreach(var item in valuelist)
                 {
-                    valuelist1.Add(item.Key, item.Value);
+                    valuelistWithBlank.Add(item.Key, item.Value);
                 }
-                valuelist = valuelist1;
+                valuelist = valuelistWithBlank;
             }
             return valuelist;
         }

@@ -64,16 +64,16 @@ namespace HrmsApi.Models
         {
             MasterGeneration generator = new MasterGeneration(Helper.GetCompanyID);
 
-            MasterAPI Generator = new MasterAPI();
+            MasterAPI masterAPI = new MasterAPI();
 
             // Code to get Header Data based on passed Language ID
-            Generator.HeaderData = new HeaderTables();
+            masterAPI.HeaderData = new HeaderTables();
                string message = "";
-            // The language id is set to 0 before the call, and Generator is then replaced by the
+            // The language id is set to 0 before the call, and masterAPI is then replaced by the
             // call's result.
-            Generator.LanguageId = 0;
-            Generator = generator.GetMasterAPIData(masterdata.iMasterTypeId, masterdata.iMasterId, Generator.LanguageId, -1, 0, false, ref message,  Helper.GetCompanyID);
-            return Generator;
+            masterAPI.LanguageId = 0;
+            masterAPI = generator.GetMasterAPIData(masterdata.iMasterTypeId, masterdata.iMasterId, masterAPI.LanguageId, -1, 0, false, ref message,  Helper.GetCompanyID);
+            return masterAPI;
         }
     }
 }

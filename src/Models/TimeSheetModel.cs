@@ -25,9 +25,9 @@ namespace HrmsApi.Models
         public List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid, string sDateFormat)
         {
             {
-                ILayoutRepository Repo_IPayFrequency_DetailsRepository = Infrastructure.Factory.GetObject<ILayoutRepository>("LayoutRepository");
+                ILayoutRepository layoutRepository = Infrastructure.Factory.GetObject<ILayoutRepository>("LayoutRepository");
 
-                return Repo_IPayFrequency_DetailsRepository.GetPayFreqlist_PayGroupId(iFieldid, iPayfrequencyid, sDateFormat);
+                return layoutRepository.GetPayFreqlist_PayGroupId(iFieldid, iPayfrequencyid, sDateFormat);
             }
         }
         #endregion

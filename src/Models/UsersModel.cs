@@ -35,8 +35,8 @@ namespace HrmsApi.Models
         public object GetUsers(int iD)
         {
             var userDetails = new CreateUserData();
-            var companyid = new ProfileModel();
-            int companyId = companyid.GetCompanyId();
+            var profileModel = new ProfileModel();
+            int companyId = profileModel.GetCompanyId();
             Users objusers = new Users();
             var includeRole = true;
             // Loads groups and users together with roles; the result is also kept in the users
@@ -88,8 +88,8 @@ namespace HrmsApi.Models
         public UersAndRolesDS GetUsersAndRoles()
         {
 
-            var companyid = new ProfileModel();
-            int companyId = companyid.GetCompanyId();
+            var profileModel = new ProfileModel();
+            int companyId = profileModel.GetCompanyId();
             Users objusers = new Users();
             List<IdNamePair> UsersList = new List<IdNamePair>();
             var includeRole = true;
@@ -415,8 +415,8 @@ namespace HrmsApi.Models
         /// </summary>
         public static string PassowrdComplexity(string Password, int PasswordPolicy)
         {
-            var csession = new ProfileModel();
-            int compId = csession.GetCompanyId();
+            var profileModel = new ProfileModel();
+            int compId = profileModel.GetCompanyId();
             string strMessage = string.Empty;
             var obj = new PasswordPolicy();
             var lst = obj.LoadPasswordPolicy(compId).ToList().Where(s => s.PolicyID == PasswordPolicy).SingleOrDefault();
