@@ -1,15 +1,11 @@
 using System;
-using System;
-using System.Collections.Generic;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using System.Web.Mvc;
 using Focus8W.Areas.Security.Models;
 using Focus8W.Controllers;
 using Focus8W.Models;
-using System.Linq;
 using Focus.Common.DataStructs;
 using Focus.Export;
 using Focus.HRMS.DS;
@@ -25,20 +21,9 @@ using System.Web.Http;
 using HrmsApi.Models;
 using HrmsApi;
 using HrmsApi.Custom;
-using Focus.Common.DataStructs;
-using Focus.Export;
-using Focus.HRMS.DS;
-using Focus.HRMS.Infrastructure;
-using Focus.HRMS.Repository;
-using Focus.HRMS.Service;
-using Focus.HRMS.UI.Models;
-using Focus.Security.BL;
-using Focus.Security.DataStructs;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security;
-using System.Web;
-using System.Web;
 using System.Web.UI;
 
 namespace HrmsApi.Models
