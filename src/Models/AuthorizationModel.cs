@@ -86,7 +86,6 @@ namespace HrmsApi.Models
         public object SetAuthirizationForm(Object data)
         {
             AuthorizationFlowService authorizationFlowService = new AuthorizationFlowService();
-            AuthorizationFlowResponseMessage authorizationFlowResponseMessage = new AuthorizationFlowResponseMessage();
 
             // The payload is passed as dynamic, so overload binding happens at run time against
             // its actual type.
@@ -122,7 +121,6 @@ namespace HrmsApi.Models
         internal bool SaveRole(Role objRole)
         {
             var objRolebl = new Roles();
-            var objUsers = new Users();
             // Menu ids passed to GetModulePermission to detect ERP and CRM access among the added
             // menus.
             int ptlerp = 60;
@@ -180,8 +178,7 @@ namespace HrmsApi.Models
             objRole.ModulePermission = (byte)per;
             // CreatedBy is fixed to 1 for roles saved through this path.
             objRole.CreatedBy = 1;
-            var ROLID = objRolebl.SaveRole(objRole, compid);
-            return ROLID;
+            return objRolebl.SaveRole(objRole, compid);
         }
 
         public List<AuthorizationDS> GetAuthorizationFlow(int iModuleId = 0)

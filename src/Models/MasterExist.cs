@@ -49,7 +49,7 @@ namespace HrmsApi.Models
 
                     // The key is always true, so a second matching row makes Add throw. Callers
                     // can only see none or one match.
-                    ismaster_exist.Add(Helper.GetBoolValue(true),
+                    ismaster_exist.Add(true,
                                  Helper.GetIntValue(p["iMasterId"]));
                                  
 
@@ -64,18 +64,16 @@ namespace HrmsApi.Models
         {
             MasterGeneration generator = new MasterGeneration(Helper.GetCompanyID);
 
-            EmployeeService _objService = new EmployeeService();
-            MasterAPI Generator = new MasterAPI();
-            HeaderTables tables = new HeaderTables();
+            MasterAPI masterAPI = new MasterAPI();
 
             // Code to get Header Data based on passed Language ID
-            Generator.HeaderData = new HeaderTables();
+            masterAPI.HeaderData = new HeaderTables();
                string message = "";
-            // The language id is set to 0 before the call, and Generator is then replaced by the
+            // The language id is set to 0 before the call, and masterAPI is then replaced by the
             // call's result.
-            Generator.LanguageId = 0;
-            Generator = generator.GetMasterAPIData(masterdata.iMasterTypeId, masterdata.iMasterId, Generator.LanguageId, -1, 0, false, ref message,  Helper.GetCompanyID);
-            return Generator;
+            masterAPI.LanguageId = 0;
+            masterAPI = generator.GetMasterAPIData(masterdata.iMasterTypeId, masterdata.iMasterId, masterAPI.LanguageId, -1, 0, false, ref message,  Helper.GetCompanyID);
+            return masterAPI;
         }
     }
 }

@@ -1,15 +1,11 @@
 using System;
-using System;
-using System.Collections.Generic;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using System.Web.Mvc;
 using Focus8W.Areas.Security.Models;
 using Focus8W.Controllers;
 using Focus8W.Models;
-using System.Linq;
 using Focus.Common.DataStructs;
 using Focus.Export;
 using Focus.HRMS.DS;
@@ -25,20 +21,9 @@ using System.Web.Http;
 using HrmsApi.Models;
 using HrmsApi;
 using HrmsApi.Custom;
-using Focus.Common.DataStructs;
-using Focus.Export;
-using Focus.HRMS.DS;
-using Focus.HRMS.Infrastructure;
-using Focus.HRMS.Repository;
-using Focus.HRMS.Service;
-using Focus.HRMS.UI.Models;
-using Focus.Security.BL;
-using Focus.Security.DataStructs;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security;
-using System.Web;
-using System.Web;
 using System.Web.UI;
 
 namespace HrmsApi.Models
@@ -74,8 +59,6 @@ namespace HrmsApi.Models
                 p.ProfileId = Convert.ToInt32(ProfileId);
             }
 
-            Users rdsUser = new Users();
-            Focus.Security.DataStructs.ModulePermission modulePermission = new Focus.Security.DataStructs.ModulePermission();
             string msg = rdsProfile.SaveProfile(p, CompanyId);
 
 
@@ -118,7 +101,6 @@ namespace HrmsApi.Models
 
                 o.lstProfile = rdsProfile.GetProfileNames(CompanyId).ToList();
 
-                Users rdsUser = new Users();
                 o.lstmenuValues = rdsProfile.GetMenuValues(CompanyId).ToList();
                 for (int i = 0; i < o.lstmenuValues.Count; i++)
                 {
@@ -241,14 +223,12 @@ namespace HrmsApi.Models
         {
             int CreatedBy = 1;
             int languageid = Focus.HRMS.DS.Helper.GetLanguageId;
-            Global global = new Global();
 
             Int32 CompanyId = GetCompanyId();
             Roles rdsRole = new Roles();
             lstProfile = rdsRole.GetProfileIdNames(CompanyId);
             var roleName = lstProfile.FirstOrDefault(x => x.Name == sName);
 
-            Users rdsUser = new Users();
             int iGeneralId = 60;
             int iSecurityId = 135;
             bool GeneralOptions = false;
@@ -257,7 +237,6 @@ namespace HrmsApi.Models
             MenuItems[] lstMenuItems = rdsRole.LoadMenuItemDetails(CompanyId);
             Role p = new Role();
             PasswordPolicy rdsPasswordPolicy = new PasswordPolicy();
-            List<IdValuePair> drpPasswordPolicyData = new List<IdValuePair>();
             var passwordPolicyData = (rdsPasswordPolicy.LoadPasswordPolicy(CompanyId)).ToList().Where(s => s.PolicyName == "DEFAULT").SingleOrDefault();
 
             if (passwordPolicyData !=null)
@@ -334,8 +313,6 @@ namespace HrmsApi.Models
             if (roleName != null)
             {
 
-                LayoutSecurityDS layoutSecurityData = new LayoutSecurityDS();
-                List<SecurityList> lstSecurityList = new List<SecurityList>();
                 SecurityList securityList = new SecurityList();
                 securityList.iRoleId = roleName.Name+"|"+roleName.ID.ToString();
                 foreach (SecurityList securityListData in layoutSecurityDS.securityList)
@@ -406,7 +383,6 @@ namespace HrmsApi.Models
         {
             object retData = null;
             int languageid = Focus.HRMS.DS.Helper.GetLanguageId;
-            Global global = new Global();
 
             Int32 CompanyId = GetCompanyId();
             Roles rsdRole = new Roles();

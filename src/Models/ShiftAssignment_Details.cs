@@ -176,7 +176,7 @@ namespace HrmsApi.Models
                     }
                     // Step from dWorkday rather than re-reading dFromDate, so the range advances
                     // one day per inner iteration.
-                    dfrom = (long)FPayDate.GetNextDay(dWorkday);
+                    dfrom = FPayDate.GetNextDay(dWorkday);
                 }
             }
 
@@ -289,7 +289,7 @@ namespace HrmsApi.Models
                             dDateOut = Dates[1]
                         });
                     }
-                    dfrom = (long)FPayDate.GetNextDay(dWorkday);
+                    dfrom = FPayDate.GetNextDay(dWorkday);
                 }
             }
 
@@ -400,7 +400,7 @@ namespace HrmsApi.Models
                 DateTime? Weekday = FPayDate.IntToDate(dWorkday);
 
                 string Datevalue = Weekday.Value.Day + "/" + Weekday.Value.Month + "(" + weekday[(int)Weekday.Value.DayOfWeek] + ")";
-                dWorkday = (long)FPayDate.GetNextDay(dWorkday);
+                dWorkday = FPayDate.GetNextDay(dWorkday);
                 Datevalues.Add(Datevalue);
             }
             return Datevalues;
@@ -431,7 +431,6 @@ namespace HrmsApi.Models
         public static int GetIsMultipleSwipe()
         {
             int iIsMultipleSwipe;
-            ISeetingsService oISeetingsService = Factory.GetObject<ISeetingsService>("SeetingsService");
             SeetingsResponseMessage oSeetingsResponseMessage = new SeetingsResponseMessage();
             oSeetingsResponseMessage = (SeetingsResponseMessage)Helper.GetGlobalPreferencesSettings();
             iIsMultipleSwipe = oSeetingsResponseMessage.settingsDS.bIsMultiSwipe;
@@ -441,7 +440,6 @@ namespace HrmsApi.Models
         public static int GetTagWisePublicHolidays()
         {
             int iValue;
-            ISeetingsService oISeetingsService = Factory.GetObject<ISeetingsService>("SeetingsService");
             SeetingsResponseMessage oSeetingsResponseMessage = new SeetingsResponseMessage();
             oSeetingsResponseMessage = (SeetingsResponseMessage)Helper.GetGlobalPreferencesSettings();
             // Reads preference category 18, field 2; [0] throws if that row is absent.

@@ -46,9 +46,9 @@ namespace HrmsApi.Models
         {
             ILeaveApplicationService iLeaveApplicationService = Factory.GetObject<ILeaveApplicationService>("LeaveApplicationService");
             LeaveApplicationDS LeaveApplicationDS = iLeaveApplicationService.GetEligibilityLeavesInTimeCard(obj);
-            // The result is cast to int and copied onto the eligibility data, so callers get both
+            // The result is copied onto the eligibility data, so callers get both
             // in one object.
-            int isAnnualLeave = (int)iLeaveApplicationService.GetLOPGroupLeaves(Helper.GetIntValue(obj.Value1));
+            int isAnnualLeave = iLeaveApplicationService.GetLOPGroupLeaves(Helper.GetIntValue(obj.Value1));
             LeaveApplicationDS.iIsAnnualLeave = isAnnualLeave;
             return LeaveApplicationDS;
         }
@@ -66,7 +66,6 @@ namespace HrmsApi.Models
         {
             Focus.HRMS.DS.Messages.CandidateRequestMessage candidateRequestMessage = new Focus.HRMS.DS.Messages.CandidateRequestMessage();
             Focus.HRMS.DS.Messages.CandidateResponseMessage candidateResponse = new Focus.HRMS.DS.Messages.CandidateResponseMessage();
-            candidateRequestMessage.candidateDS = new CandidateDS();
             var _service = Factory.GetObject<ICandidateService>("CandidateService");
             candidateRequestMessage.candidateDS = candidateDS;
 
@@ -105,14 +104,12 @@ namespace HrmsApi.Models
         }
 
         /// <summary>
-        /// Dates are ints and employee codes come from the request. The leave service fetched below
-        /// is not used for the result.
+        /// Dates are ints and employee codes come from the request.
         /// </summary>
         public List<AttendanceCount> GetAttendanceCount(AttendanceParams attendanceParams)
         {
             List<AttendanceCount> attendanceCounts = new List<AttendanceCount>();
             attendanceCounts = Factory.GetObject<IDailyPayrollRepository>("DailyPayrollRepository").GetAttendanceCount(attendanceParams.iFromDate, attendanceParams.iToDate, attendanceParams.arrEmpCodes);
-            ILeaveApplicationService leaveService = Factory.GetObject<ILeaveApplicationService>("LeaveApplicationService");
             return attendanceCounts;
 
 
