@@ -211,16 +211,16 @@ namespace VelmeTra.Models
             }
 
             buffer = new Byte[size];
-            int size_1 = sh.m_Socket.Receive(buffer, size, SocketFlags.None);
+            int iTotalReceived = sh.m_Socket.Receive(buffer, size, SocketFlags.None);
             // TCP may deliver the body in pieces, so reading continues at the current offset until
             // Size bytes have arrived.
-            while (size_1 < objRetH.Size)
+            while (iTotalReceived < objRetH.Size)
             {
-                int iReceived = sh.m_Socket.Receive(buffer, size_1, size - size_1, SocketFlags.None);
+                int iReceived = sh.m_Socket.Receive(buffer, iTotalReceived, size - iTotalReceived, SocketFlags.None);
                 // 0 bytes: the engine closed the connection before the whole body arrived.
                 if (iReceived == 0)
                     throw new SocketException((int)SocketError.ConnectionReset);
-                size_1 += iReceived;
+                iTotalReceived += iReceived;
             }
 
             // The handle is released only after the whole body is read, so the next request on
@@ -308,12 +308,12 @@ namespace VelmeTra.Models
             if (size == 0)
                 throw new SocketException((int)SocketError.ConnectionReset);
 
-            IntPtr destPtr_1 = IntPtr.Zero;
-            destPtr_1 = Marshal.AllocHGlobal(size);
-            Marshal.Copy(buffer, 0, destPtr_1, size);
+            IntPtr retPtr = IntPtr.Zero;
+            retPtr = Marshal.AllocHGlobal(size);
+            Marshal.Copy(buffer, 0, retPtr, size);
 
-            Marshal.PtrToStructure(destPtr_1, objRetH);
-            Marshal.FreeHGlobal(destPtr_1);
+            Marshal.PtrToStructure(retPtr, objRetH);
+            Marshal.FreeHGlobal(retPtr);
 
             try
             {
@@ -327,14 +327,14 @@ namespace VelmeTra.Models
             if (size > 0)
             {
                 buffer = new Byte[size];
-                int size_1 = s.Receive(buffer, size, SocketFlags.None);
-                while (size_1 < objRetH.Size)
+                int iTotalReceived = s.Receive(buffer, size, SocketFlags.None);
+                while (iTotalReceived < objRetH.Size)
                 {
-                    int iReceived = s.Receive(buffer, size_1, objRetH.Size - size_1, SocketFlags.None);
+                    int iReceived = s.Receive(buffer, iTotalReceived, objRetH.Size - iTotalReceived, SocketFlags.None);
                     // 0 bytes: the engine closed the connection before the whole body arrived.
                     if (iReceived == 0)
                         throw new SocketException((int)SocketError.ConnectionReset);
-                    size_1 += iReceived;
+                    iTotalReceived += iReceived;
                 }
             }
             return true;
