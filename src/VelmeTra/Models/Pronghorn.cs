@@ -315,11 +315,6 @@ namespace VelmeTra.Models
             Marshal.PtrToStructure(retPtr, objRetH);
             Marshal.FreeHGlobal(retPtr);
 
-            try
-            {
-                int iRetCode = Convert.ToInt32(objRetH.Code);
-            }
-            catch (Exception e) { }
             size = objRetH.Size;
             // The init reply body is drained so it cannot be mistaken for the reply to the first
             // real request; its contents and return code are not checked, and true is returned
@@ -390,9 +385,7 @@ namespace VelmeTra.Models
                 if (byStatus == null)
                     return string.Empty;
 
-                byte[] strStatus = new Byte[byStatus.Length];
-                Array.Copy(byStatus, 0, strStatus, 0, byStatus.Length);
-                string szOutMessage = new string(Encoding.UTF8.GetChars(strStatus));
+                string szOutMessage = new string(Encoding.UTF8.GetChars(byStatus));
                 return szOutMessage;
             }
             catch
@@ -460,9 +453,7 @@ namespace VelmeTra.Models
                 if (byStatus == null || ((iRetCode & 0x01000000) == 0))
                     return string.Empty;
 
-                byte[] strStatus = new Byte[byStatus.Length];
-                Array.Copy(byStatus, 0, strStatus, 0, byStatus.Length);
-                string szOutMessage = new string(Encoding.UTF8.GetChars(strStatus));
+                string szOutMessage = new string(Encoding.UTF8.GetChars(byStatus));
                 return szOutMessage;
             }
             catch
@@ -606,7 +597,6 @@ namespace VelmeTra.Models
                 Array.Copy(message, 0, cMes, sizeH, message.Length);
                 sh.m_Socket.Send(cMes);
 
-                message = new Byte[100];
                 int iRetCode = 0;
                 message = GetDataFromSocket(sh, ref iRetCode);
                 bReplyRead = true;
