@@ -44,7 +44,6 @@ namespace VelmeTra.Models
     {
         public static int GetCoId(String sSessionid)
         {
-            String szSessData = string.Empty;
             String szCoid = string.Empty;
             String[] SessionTokens = null;
             int iCoId = 0;
@@ -88,9 +87,8 @@ namespace VelmeTra.Models
         public static int GetCompanyId(String sCompanyCode)
         {
             String chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
-            string reverse = sCompanyCode;
 
-            char[] charArray = reverse.ToCharArray();
+            char[] charArray = sCompanyCode.ToCharArray();
             Array.Reverse(charArray);
             Int32 val = 0;
 
@@ -98,8 +96,8 @@ namespace VelmeTra.Models
             {
                 // A character outside the alphabet, lower case included, gives -1 and so subtracts
                 // its place value instead of failing.
-                int n1 = chars.IndexOf(charArray[i]);
-                val += Convert.ToInt32(n1 * Math.Pow(36, i));
+                int iDigit = chars.IndexOf(charArray[i]);
+                val += Convert.ToInt32(iDigit * Math.Pow(36, i));
             }
 
             return val;
