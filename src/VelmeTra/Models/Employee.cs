@@ -180,7 +180,6 @@ namespace VelmeTra.Models
             result.DataRows[0][0] = AIResult.GetCubeJsQuery(QueryJSON);
 
             strNoResult = strNoResult + strResponse + "  \n";
-            var todayDate = FCommon.ConvertDateToFocus(DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year);
             // The response body and sError are ignored. Because strNoResult always holds the fixed
             // text, the "No result" reply is never returned.
             AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref sError);
@@ -249,7 +248,6 @@ namespace VelmeTra.Models
 
                             if (duration.Count() > 0)
                             {
-                                string dateRange = string.Empty;
                                 if (duration.ContainsKey("amount"))
                                 {
                                     sValue = duration["amount"];
