@@ -401,11 +401,11 @@ namespace VelmeTra.Models
                         default:
                             foreach (var Tags in jsonText["TagData"])
                             {
-                                var ByTag = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                                var ByTag = string.Format("by {0}", Tags["N"].ToString());
                                 if (GroupBy.Equals(ByTag, StringComparison.OrdinalIgnoreCase))
                                 {
                                     
-                                    result.ColumnInfo[0].strHeading = ((object)Tags["N"]).ToString();
+                                    result.ColumnInfo[0].strHeading = Tags["N"].ToString();
                                     SelQueryStr += string.Format(" tg{0}.sName,", (int)Tags["I"]);
                                     colCount = 1;
                                     break;
@@ -446,11 +446,11 @@ namespace VelmeTra.Models
                         default:
                             foreach (var Tags in jsonText["TagData"])
                             {
-                                var ByTag = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                                var ByTag = string.Format("by {0}", Tags["N"].ToString());
                                 if (GroupBy.Equals(ByTag, StringComparison.OrdinalIgnoreCase))
                                 {
                                     SelQueryStr += string.Format(" tg{0}.sName,", (int)Tags["I"]);
-                                    result.ColumnInfo[0].strHeading = ((object)Tags["N"]).ToString();
+                                    result.ColumnInfo[0].strHeading = Tags["N"].ToString();
                                     colCount = 1;
                                     break;
                                 }
@@ -467,11 +467,11 @@ namespace VelmeTra.Models
                     {
                         foreach (var Tags in jsonText["TagData"])
                         {
-                            if (((object)Tags["N"]).ToString().Equals(EntityTag, StringComparison.OrdinalIgnoreCase))
+                            if (Tags["N"].ToString().Equals(EntityTag, StringComparison.OrdinalIgnoreCase))
                             {
                                 if (!listData.Exists(x => x.id == (int)Tags["I"]))
                                 {
-                                    listData.Add(new CTagDetails(((object)Tags["N"]).ToString(), (int)Tags["I"]));
+                                    listData.Add(new CTagDetails(Tags["N"].ToString(), (int)Tags["I"]));
                                 }
                                 SelQueryStr += string.Format(" tg{0}.sName,", (int)Tags["I"]);
                                 colCount = 1;
@@ -514,11 +514,11 @@ namespace VelmeTra.Models
                     // amount or quantity; with no match, nothing is added to the select.
                     foreach (var Tags in jsonText["TagData"])
                     {
-                        if (((object)Tags["N"]).ToString().Equals(DisplayVal, StringComparison.OrdinalIgnoreCase))
+                        if (Tags["N"].ToString().Equals(DisplayVal, StringComparison.OrdinalIgnoreCase))
                         {
                             if (!listData.Exists(x => x.id == (int)Tags["I"]))
                             {
-                                listData.Add(new CTagDetails(((object)Tags["N"]).ToString(), (int)Tags["I"]));
+                                listData.Add(new CTagDetails(Tags["N"].ToString(), (int)Tags["I"]));
                             }
                             if (DisplayVal2 == "" || DisplayVal2 == "Amount")
                             {
@@ -535,9 +535,9 @@ namespace VelmeTra.Models
                                 
                                 result.ColumnInfo[1].strHeading = "Quantity";
                             }
-                            result.ColumnInfo[0].strHeading = ((object)Tags["N"]).ToString();
+                            result.ColumnInfo[0].strHeading = Tags["N"].ToString();
                             SelQueryStr += string.Format("tg{0}.sName,{1}", (int)Tags["I"], fieldStr);
-                            GroupBy = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                            GroupBy = string.Format("by {0}", Tags["N"].ToString());
                             queryInfo = 1;
                             colCount = 1;
                             result.Type = colCount > 0 ? AIResultType.MultipleRowsTextGraph : AIResultType.MultipleRowsTextResult2;
@@ -596,7 +596,7 @@ namespace VelmeTra.Models
                     List<int> tagIds = new List<int>();
                     foreach (var Tags in jsonText["TagData"])
                     {
-                        var TagValue = FCommon.ExtractEntity(ParamsD, ((object)Tags["N"]).ToString());
+                        var TagValue = FCommon.ExtractEntity(ParamsD, Tags["N"].ToString());
                         if (!TagValue.Equals(""))
                         {
                             int iTagId = (int)Tags["I"];
@@ -720,13 +720,13 @@ namespace VelmeTra.Models
                         default:
                             foreach (var Tags in jsonText["TagData"])
                             {
-                                var ByTag = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                                var ByTag = string.Format("by {0}", Tags["N"].ToString());
                                 if (GroupBy.Equals(ByTag, StringComparison.OrdinalIgnoreCase))
                                 {
-                                    GroupByStr = string.Format(" group by tg{0}.sName", ((object)Tags["I"]).ToString());
+                                    GroupByStr = string.Format(" group by tg{0}.sName", Tags["I"].ToString());
                                     if (!listData.Exists(x => x.id == (int)Tags["I"]))
                                     {
-                                        listData.Add(new CTagDetails(((object)Tags["N"]).ToString(), (int)Tags["I"]));
+                                        listData.Add(new CTagDetails(Tags["N"].ToString(), (int)Tags["I"]));
                                     }
                                     break;
                                 }
