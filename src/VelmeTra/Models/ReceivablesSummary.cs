@@ -69,7 +69,7 @@ namespace VelmeTra.Models
             bool bFaTag = false;
             // Today's date in the database's integer date format, used as the cut-off between due
             // and overdue references.
-            int cnt = FCommon.ConvertDateToFocus(DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year);
+            int iToday = FCommon.ConvertDateToFocus(DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year);
             int i = 0;
             bool bWhere = false;
             bool bJoin = false;
@@ -217,7 +217,7 @@ namespace VelmeTra.Models
                     {
                         // This assignment replaces StrCond instead of appending to it; StrCond is
                         // still empty at this point, so the result is the same.
-                        StrCond = $" where r.iDueDate>{cnt}";
+                        StrCond = $" where r.iDueDate>{iToday}";
                     }
                     dfillType = 2;
                     break;
@@ -247,7 +247,7 @@ namespace VelmeTra.Models
                     }
                     else
                     {
-                        StrCond = $" where r.iDueDate<={cnt}";
+                        StrCond = $" where r.iDueDate<={iToday}";
                     }
                     dfillType = 2;
                     break;
@@ -963,7 +963,7 @@ namespace VelmeTra.Models
                             result.Type = AIResultType.SingleValueResult;
                         }
                     }
-                    string strObj = string.Empty;
+                    string sError = string.Empty;
                     result.GraphType = (byte)((result.Type == AIResultType.MultipleRowsTextGraph) ? 2 : 0);
                     result.SessionId = obj.Session.ToString();
                     result.Followup = false;
@@ -992,7 +992,7 @@ namespace VelmeTra.Models
                     result.Question = obj.QueryResult.QueryText;
                     // The result is sent to the accounting server; the spoken reply below uses
                     // only the text gathered in resStr.
-                    AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref strObj);
+                    AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref sError);
                     // When resStr is empty, the reply is "No result".
                     return new GoogleCloudDialogflowV2WebhookResponse() { FulfillmentText = resStr == "" ? "No result" : resStr, Source = "Focus" };
             }
