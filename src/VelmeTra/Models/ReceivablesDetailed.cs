@@ -81,7 +81,7 @@ namespace VelmeTra.Models
             bool fAddWhere = false;
             bool fOverDebit = false;
             int iFlagWhere = 0;
-            AIResult obj2 = new AIResult();
+            AIResult result = new AIResult();
             bool fStock = false;
             bool fVarDec = false;
             string strProduct = FCommon.ExtractEntity(Parameters, "product");
@@ -322,23 +322,23 @@ namespace VelmeTra.Models
 
             // start of switch of displayvalue
             strDataRef = iFlagWhere == 1 ? "r.mAmount" : (iFlagWhere == 0 ? "(d.mAmount2)" : "p.pamt");
-            obj2.ColumnInfo = new AIDataColumnInfo[DisplayValue == "" ? 3 : 1];
-            obj2.ColumnInfo[0] = new AIDataColumnInfo();
+            result.ColumnInfo = new AIDataColumnInfo[DisplayValue == "" ? 3 : 1];
+            result.ColumnInfo[0] = new AIDataColumnInfo();
             if (DisplayValue == "")
             {
-                obj2.ColumnInfo[1] = new AIDataColumnInfo();
-                obj2.ColumnInfo[2] = new AIDataColumnInfo();
-                obj2.ColumnInfo[0].iSize = 33;
-                obj2.ColumnInfo[1].iSize = 33;
-                obj2.ColumnInfo[2].iSize = 34;
-                obj2.ColumnInfo[0].iAlignment = 0;
-                obj2.ColumnInfo[1].iAlignment = 0;
-                obj2.ColumnInfo[2].iAlignment = 1;
+                result.ColumnInfo[1] = new AIDataColumnInfo();
+                result.ColumnInfo[2] = new AIDataColumnInfo();
+                result.ColumnInfo[0].iSize = 33;
+                result.ColumnInfo[1].iSize = 33;
+                result.ColumnInfo[2].iSize = 34;
+                result.ColumnInfo[0].iAlignment = 0;
+                result.ColumnInfo[1].iAlignment = 0;
+                result.ColumnInfo[2].iAlignment = 1;
             }
             else
             {
-                obj2.ColumnInfo[0].iSize = 100;
-                obj2.ColumnInfo[0].iAlignment = 2;
+                result.ColumnInfo[0].iSize = 100;
+                result.ColumnInfo[0].iAlignment = 2;
             }
             if (fStock && DisplayValue == "")
             {
@@ -350,22 +350,22 @@ namespace VelmeTra.Models
             {
                 case "amount":
                     strVarDec += (strDataRef = iFlagWhere == 1 ? "r.mAmount" : (iFlagWhere == 0 ? "(d.mAmount2)" : "p.pamt"));
-                    obj2.ColumnInfo[0].strHeading = "Amount";
+                    result.ColumnInfo[0].strHeading = "Amount";
                     break;
                 case "quantity":
                     strVarDec += (strDataRef = "(i.fQuantity)");
                     fKeyTable = true;
-                    obj2.ColumnInfo[0].strHeading = "Quantity";
+                    result.ColumnInfo[0].strHeading = "Quantity";
                     break;
                 case "rate":
                     strVarDec += (strDataRef = "(i.mRate)");
                     fKeyTable = true;
-                    obj2.ColumnInfo[0].strHeading = "Rate";
+                    result.ColumnInfo[0].strHeading = "Rate";
                     break;
                 case "when":
                     strVarDec += (strDataRef = "h.iDate");
                     fHFCondition = true;
-                    obj2.ColumnInfo[0].strHeading = "Date";
+                    result.ColumnInfo[0].strHeading = "Date";
                     break;
                 case "are there":
                     if(iFlag>0)
@@ -380,13 +380,13 @@ namespace VelmeTra.Models
                     {
                         fKeyTable = true;
                         strVarDec += (strDataRef = "sum(i.fQuantity)");
-                        obj2.ColumnInfo[0].strHeading = "Quantity";
+                        result.ColumnInfo[0].strHeading = "Quantity";
                     }
                     else
                     {
                         strVarDec += (strDataRef = "count(distinct d.iHeaderId)");
                     }
-                    obj2.ColumnInfo[0].strHeading = "Count";
+                    result.ColumnInfo[0].strHeading = "Count";
                     break;
                 case "ageing":
                     strVarDec = "sum(*)";
@@ -402,9 +402,9 @@ namespace VelmeTra.Models
                         strVarDec += string.Format("h.sVoucherNo,{0},d.mAmount2 ", fOverDebit ? "d.iDueDate" : "h.iDate");
                     }
                     fHFCondition = true;
-                    obj2.ColumnInfo[0].strHeading = "Document No.";
-                    obj2.ColumnInfo[1].strHeading = fOverDebit? "Duedate" : "Date";
-                    obj2.ColumnInfo[2].strHeading = "Amount";
+                    result.ColumnInfo[0].strHeading = "Document No.";
+                    result.ColumnInfo[1].strHeading = fOverDebit? "Duedate" : "Date";
+                    result.ColumnInfo[2].strHeading = "Amount";
                     break;
                 case "how much more":
                 case "how much less":
@@ -429,7 +429,7 @@ namespace VelmeTra.Models
                                 strDataRef = "(i.fQuantity)";
                             }
                             iDayCountEntity = 1;
-                            obj2.ColumnInfo[0].strHeading = Tags["N"].ToString();
+                            result.ColumnInfo[0].strHeading = Tags["N"].ToString();
                             break;
                         }
                     }
@@ -680,11 +680,11 @@ namespace VelmeTra.Models
             con.Open();
             SqlCommand cmd = new SqlCommand(C, con);
             int iCount = 50;
-            obj2.DataRows = new object[iCount][];
+            result.DataRows = new object[iCount][];
 
             strVoucherNo = "No Result";
-                obj2.DataRows[0] = new object[3];
-                obj2.DataRows[0][0] = "No Result";
+                result.DataRows[0] = new object[3];
+                result.DataRows[0][0] = "No Result";
                 
                 
                 try
@@ -693,22 +693,22 @@ namespace VelmeTra.Models
                     int i = 0;
                     for (; i < iCount && rd.Read(); i++)
                     {
-                    obj2.DataRows[i] = new object[3];
+                    result.DataRows[i] = new object[3];
                         switch (DisplayValue)
                         {
 
                             case "rate":
                             case "amount":
-                                strVoucherNo = string.Format("{0,12:N2}", (obj2.DataRows[i][0] = (Math.Abs(FDatabase.GetDoubleResult(rd, 0)))));
+                                strVoucherNo = string.Format("{0,12:N2}", (result.DataRows[i][0] = (Math.Abs(FDatabase.GetDoubleResult(rd, 0)))));
                                 break;
                             case "quantity":
-                                strVoucherNo = string.Format("{0,12:N2}", (obj2.DataRows[i][0] = (Math.Abs(FDatabase.GetDoubleResult(rd, 0)))));
+                                strVoucherNo = string.Format("{0,12:N2}", (result.DataRows[i][0] = (Math.Abs(FDatabase.GetDoubleResult(rd, 0)))));
                                 break;
                             case "when":
-                                obj2.DataRows[i][0] = strVoucherNo = FCommon.FocusDateToString(FDatabase.GetIntResult(rd, 0));
+                                result.DataRows[i][0] = strVoucherNo = FCommon.FocusDateToString(FDatabase.GetIntResult(rd, 0));
                                 break;
                             case "are there":
-                                strVoucherNo = string.Format("There are {0} results", obj2.DataRows[i][0] = (!fKeyTable ? ((decimal)FDatabase.GetIntResult(rd, 0)) : ((decimal)FDatabase.GetDoubleResult(rd, 0))));
+                                strVoucherNo = string.Format("There are {0} results", result.DataRows[i][0] = (!fKeyTable ? ((decimal)FDatabase.GetIntResult(rd, 0)) : ((decimal)FDatabase.GetDoubleResult(rd, 0))));
                                 break;
                             case "ageing":
 
@@ -716,7 +716,7 @@ namespace VelmeTra.Models
                                 strVarDec = "sum(*)";
                                 break;
                             case "":
-                                strVoucherNo = string.Format("{0} Dated {1} Amount {2,12:N2}", obj2.DataRows[i][0] = FDatabase.GetStringResult(rd, 0), obj2.DataRows[i][1] = FCommon.FocusDateToString(FDatabase.GetIntResult(rd, 1)), obj2.DataRows[i][2] = Math.Abs(FDatabase.GetDoubleResult(rd, 2)));
+                                strVoucherNo = string.Format("{0} Dated {1} Amount {2,12:N2}", result.DataRows[i][0] = FDatabase.GetStringResult(rd, 0), result.DataRows[i][1] = FCommon.FocusDateToString(FDatabase.GetIntResult(rd, 1)), result.DataRows[i][2] = Math.Abs(FDatabase.GetDoubleResult(rd, 2)));
                                 break;
                             case "how much more":
                             case "how much less":
@@ -725,13 +725,13 @@ namespace VelmeTra.Models
                             default:
                                 if (iDayCountEntity >= 0)
                                 {
-                                    strVoucherNo = string.Format("{0}", (string)(obj2.DataRows[i][0] = FDatabase.GetStringResult(rd, 0)));
+                                    strVoucherNo = string.Format("{0}", (string)(result.DataRows[i][0] = FDatabase.GetStringResult(rd, 0)));
                                 }
                                 break;
                         }
                         strFinal += strVoucherNo + "  \n";
                     }
-                    obj2.Type = i <= 1 && obj2.DataRows[0][1] == null ? AIResultType.QuestionResult : AIResultType.SingleDocRefs;
+                    result.Type = i <= 1 && result.DataRows[0][1] == null ? AIResultType.QuestionResult : AIResultType.SingleDocRefs;
                     rd.Close();
                 }
                 catch
@@ -740,9 +740,9 @@ namespace VelmeTra.Models
             }
 
             string str1 = string.Empty;
-            obj2.GraphType = 0;
-            obj2.SessionId = obj.Session.ToString();
-            obj2.Followup = false;
+            result.GraphType = 0;
+            result.SessionId = obj.Session.ToString();
+            result.Followup = false;
             strBuild = new StringBuilder();
             strBuild.Append(strQueryVarDec);
             if (strQueryVarDec.Length > 0)
@@ -753,13 +753,13 @@ namespace VelmeTra.Models
             strBuild.Append(strQuery2);
             strBuild.Append(strQuery1);
             strBuild.Append(strOrderByD);
-            obj2.DataQuery = strBuild.ToString();
+            result.DataQuery = strBuild.ToString();
 
-            obj2.ParseInfo = "Display Valaues: " + DisplayValue + " " + DisplayValue1 + ", DataSets:" + DataSet + " " + DataSet1 + ", GroupBy:" + GroupBy + ",Sort:" + Sort + ", Threshold:" + strThreshold + ", howmany: " + strCount + ",dateperiod: " + strDateTime + ",EntityTagNames: " + strTagNames;
+            result.ParseInfo = "Display Valaues: " + DisplayValue + " " + DisplayValue1 + ", DataSets:" + DataSet + " " + DataSet1 + ", GroupBy:" + GroupBy + ",Sort:" + Sort + ", Threshold:" + strThreshold + ", howmany: " + strCount + ",dateperiod: " + strDateTime + ",EntityTagNames: " + strTagNames;
 
-            obj2.Question = obj.QueryResult.QueryText;
+            result.Question = obj.QueryResult.QueryText;
 
-            AIResult.ExecuteMethod(WebConfig.FocusServer, obj2, ref str1);
+            AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref str1);
 
 
 
