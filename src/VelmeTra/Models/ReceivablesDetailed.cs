@@ -672,13 +672,13 @@ namespace VelmeTra.Models
             // A count is grouped; a list of rows has nothing to add up, so it is ordered by the group instead,
             // after any sort.
             strBuild.Append(DisplayValue == "are there" || strGroupBy == "" ? strGroupBy + strOrderByD : (strOrderByD == "" ? " order by" : strOrderByD + ",") + strGroupBy.Replace(" group by", ""));
-            string C = strBuild.ToString();
+            string strSql = strBuild.ToString();
             string strFinal = "";
             string strVoucherNo = "";
-            FDatabase D = new FDatabase();
-            SqlConnection con = new SqlConnection(D.connetionString(iCoId));
+            FDatabase db = new FDatabase();
+            SqlConnection con = new SqlConnection(db.connetionString(iCoId));
             con.Open();
-            SqlCommand cmd = new SqlCommand(C, con);
+            SqlCommand cmd = new SqlCommand(strSql, con);
             int iCount = 50;
             result.DataRows = new object[iCount][];
 
@@ -739,7 +739,7 @@ namespace VelmeTra.Models
                     strFinal = "Error in SQL Query";
             }
 
-            string str1 = string.Empty;
+            string sError = string.Empty;
             result.GraphType = 0;
             result.SessionId = obj.Session.ToString();
             result.Followup = false;
@@ -759,7 +759,7 @@ namespace VelmeTra.Models
 
             result.Question = obj.QueryResult.QueryText;
 
-            AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref str1);
+            AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref sError);
 
 
 
