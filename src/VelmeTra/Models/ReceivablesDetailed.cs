@@ -708,7 +708,7 @@ namespace VelmeTra.Models
                                 result.DataRows[i][0] = strVoucherNo = FCommon.FocusDateToString(FDatabase.GetIntResult(rd, 0));
                                 break;
                             case "are there":
-                                strVoucherNo = string.Format("There are {0} results", result.DataRows[i][0] = (!fKeyTable ? ((decimal)FDatabase.GetIntResult(rd, 0)) : ((decimal)FDatabase.GetDoubleResult(rd, 0))));
+                                strVoucherNo = string.Format("There are {0} results", result.DataRows[i][0] = (!fKeyTable ? ((decimal)FDatabase.GetIntResult(rd, 0)) : FDatabase.GetDoubleResult(rd, 0)));
                                 break;
                             case "ageing":
 
@@ -725,7 +725,7 @@ namespace VelmeTra.Models
                             default:
                                 if (iDayCountEntity >= 0)
                                 {
-                                    strVoucherNo = string.Format("{0}", (string)(result.DataRows[i][0] = FDatabase.GetStringResult(rd, 0)));
+                                    strVoucherNo = string.Format("{0}", result.DataRows[i][0] = FDatabase.GetStringResult(rd, 0));
                                 }
                                 break;
                         }
