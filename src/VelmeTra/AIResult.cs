@@ -69,7 +69,7 @@ namespace VelmeTra
               {
                   sResponse = String.Format("[VelmeTra-AIResult-ExecuteMethod-Enter][URL-{0}][Question-{1}][Type-{2}][Session-{3}]",
                                              sURL, Convert.ToString(objData.Question), Convert.ToString(objData.Type), Convert.ToString(objData.SessionId));
-                  DialogFlowGlobal.LogFile("VelmeTra.txt", sResponse);
+                  DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, sResponse);
               }
 
               Http = (HttpWebRequest)WebRequest.Create(sURL);
@@ -101,7 +101,7 @@ namespace VelmeTra
               {
                   sLogMessage = String.Format("[VelmeTra-AIResult-ExecuteMethod-Exception][URL-{0}][Question-{1}][Type-{2}][Session-{3}][Exception-{4}]",
                                                sURL, Convert.ToString(objData.Question), Convert.ToString(objData.Type), Convert.ToString(objData.SessionId), ex.Message);
-                  DialogFlowGlobal.LogFile("VelmeTra.txt", sLogMessage);
+                  DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, sLogMessage);
               }
               return sResponse;
           }
@@ -110,7 +110,7 @@ namespace VelmeTra
           {
               sLogMessage = String.Format("[VelmeTra-AIResult-ExecuteMethod-Exit][URL-{0}][Question-{1}][Type-{2}][Session-{3}][Data-{4}]",
                                            sURL, Convert.ToString(objData.Question), Convert.ToString(objData.Type), Convert.ToString(objData.SessionId), Convert.ToString(sResponse));
-              DialogFlowGlobal.LogFile("VelmeTra.txt", sLogMessage);
+              DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, sLogMessage);
           }
 
           return sResponse;
@@ -159,7 +159,7 @@ namespace VelmeTra
               {
                   sResponse = String.Format("[VelmeTra-AIResult-ExecuteMethod-Enter][URL-{0}][Question-{1}][Type-{2}][Session-{3}]",
                                              sCubejsUrl, Convert.ToString(objData.Question), Convert.ToString(objData.Type), Convert.ToString(objData.SessionId));
-                  DialogFlowGlobal.LogFile("VelmeTra.txt", sResponse);
+                  DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, sResponse);
               }
 
               HttpWebRequest Http = (HttpWebRequest)WebRequest.Create(sCubejsUrl);
@@ -180,7 +180,7 @@ namespace VelmeTra
               {
                   sLogMessage = String.Format("[CubeJS-CubeJSResult-ExecuteMethod-Exception][URL-{0}][Question-{1}][Type-{2}][Session-{3}][Exception-{4}]",
                                                sCubejsUrl, Convert.ToString(objData.Question), Convert.ToString(objData.Type), Convert.ToString(objData.SessionId), ex.Message);
-                  DialogFlowGlobal.LogFile("VelmeTra.txt", sLogMessage);
+                  DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, sLogMessage);
               }
               return resp;
           }
@@ -189,7 +189,7 @@ namespace VelmeTra
           {
               sLogMessage = String.Format("[CubeJS-CubeJSResult-ExecuteMethod-Exit][URL-{0}][Question-{1}][Type-{2}][Session-{3}][Data-{4}]",
                                            sCubejsUrl, Convert.ToString(objData.Question), Convert.ToString(objData.Type), Convert.ToString(objData.SessionId), Convert.ToString(sResponse));
-              DialogFlowGlobal.LogFile("VelmeTra.txt", sLogMessage);
+              DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, sLogMessage);
           }
 
           return resp;

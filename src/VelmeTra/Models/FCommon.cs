@@ -74,7 +74,7 @@ namespace VelmeTra.Models
             {                if (WebConfig.WriteLog > 0)
                 {
                     szCoid = String.Format("[VelmeTra-AIResult-GetCoId-Exception][{0}]", ex.Message);
-                    DialogFlowGlobal.LogFile("VelmeTra.txt", szCoid, true);
+                    DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, szCoid, true);
                 }
             }
             return iCoId;

@@ -941,7 +941,7 @@ namespace VelmeTra.Models
                             {
                                 resStr = string.Format("[VelmeTra-AIResult-PostReceivablesSummary-Exception][Error in SQL Query-{0}]",
                                     ex.Message);
-                                DialogFlowGlobal.LogFile("VelmeTra.txt", resStr, true);
+                                DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, resStr, true);
                             }
                             resStr = "Error in SQL Query";
                         }
