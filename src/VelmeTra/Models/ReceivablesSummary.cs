@@ -69,7 +69,7 @@ namespace VelmeTra.Models
             bool bFaTag = false;
             // Today's date in the database's integer date format, used as the cut-off between due
             // and overdue references.
-            int cnt = FCommon.ConvertDateToFocus(DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year);
+            int iToday = FCommon.ConvertDateToFocus(DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year);
             int i = 0;
             bool bWhere = false;
             bool bJoin = false;
@@ -217,7 +217,7 @@ namespace VelmeTra.Models
                     {
                         // This assignment replaces StrCond instead of appending to it; StrCond is
                         // still empty at this point, so the result is the same.
-                        StrCond = $" where r.iDueDate>{cnt}";
+                        StrCond = $" where r.iDueDate>{iToday}";
                     }
                     dfillType = 2;
                     break;
@@ -247,7 +247,7 @@ namespace VelmeTra.Models
                     }
                     else
                     {
-                        StrCond = $" where r.iDueDate<={cnt}";
+                        StrCond = $" where r.iDueDate<={iToday}";
                     }
                     dfillType = 2;
                     break;
@@ -401,11 +401,11 @@ namespace VelmeTra.Models
                         default:
                             foreach (var Tags in jsonText["TagData"])
                             {
-                                var ByTag = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                                var ByTag = string.Format("by {0}", Tags["N"].ToString());
                                 if (GroupBy.Equals(ByTag, StringComparison.OrdinalIgnoreCase))
                                 {
                                     
-                                    result.ColumnInfo[0].strHeading = ((object)Tags["N"]).ToString();
+                                    result.ColumnInfo[0].strHeading = Tags["N"].ToString();
                                     SelQueryStr += string.Format(" tg{0}.sName,", (int)Tags["I"]);
                                     colCount = 1;
                                     break;
@@ -446,11 +446,11 @@ namespace VelmeTra.Models
                         default:
                             foreach (var Tags in jsonText["TagData"])
                             {
-                                var ByTag = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                                var ByTag = string.Format("by {0}", Tags["N"].ToString());
                                 if (GroupBy.Equals(ByTag, StringComparison.OrdinalIgnoreCase))
                                 {
                                     SelQueryStr += string.Format(" tg{0}.sName,", (int)Tags["I"]);
-                                    result.ColumnInfo[0].strHeading = ((object)Tags["N"]).ToString();
+                                    result.ColumnInfo[0].strHeading = Tags["N"].ToString();
                                     colCount = 1;
                                     break;
                                 }
@@ -467,11 +467,11 @@ namespace VelmeTra.Models
                     {
                         foreach (var Tags in jsonText["TagData"])
                         {
-                            if (((object)Tags["N"]).ToString().Equals(EntityTag, StringComparison.OrdinalIgnoreCase))
+                            if (Tags["N"].ToString().Equals(EntityTag, StringComparison.OrdinalIgnoreCase))
                             {
                                 if (!listData.Exists(x => x.id == (int)Tags["I"]))
                                 {
-                                    listData.Add(new CTagDetails(((object)Tags["N"]).ToString(), (int)Tags["I"]));
+                                    listData.Add(new CTagDetails(Tags["N"].ToString(), (int)Tags["I"]));
                                 }
                                 SelQueryStr += string.Format(" tg{0}.sName,", (int)Tags["I"]);
                                 colCount = 1;
@@ -514,11 +514,11 @@ namespace VelmeTra.Models
                     // amount or quantity; with no match, nothing is added to the select.
                     foreach (var Tags in jsonText["TagData"])
                     {
-                        if (((object)Tags["N"]).ToString().Equals(DisplayVal, StringComparison.OrdinalIgnoreCase))
+                        if (Tags["N"].ToString().Equals(DisplayVal, StringComparison.OrdinalIgnoreCase))
                         {
                             if (!listData.Exists(x => x.id == (int)Tags["I"]))
                             {
-                                listData.Add(new CTagDetails(((object)Tags["N"]).ToString(), (int)Tags["I"]));
+                                listData.Add(new CTagDetails(Tags["N"].ToString(), (int)Tags["I"]));
                             }
                             if (DisplayVal2 == "" || DisplayVal2 == "Amount")
                             {
@@ -535,9 +535,9 @@ namespace VelmeTra.Models
                                 
                                 result.ColumnInfo[1].strHeading = "Quantity";
                             }
-                            result.ColumnInfo[0].strHeading = ((object)Tags["N"]).ToString();
+                            result.ColumnInfo[0].strHeading = Tags["N"].ToString();
                             SelQueryStr += string.Format("tg{0}.sName,{1}", (int)Tags["I"], fieldStr);
-                            GroupBy = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                            GroupBy = string.Format("by {0}", Tags["N"].ToString());
                             queryInfo = 1;
                             colCount = 1;
                             result.Type = colCount > 0 ? AIResultType.MultipleRowsTextGraph : AIResultType.MultipleRowsTextResult2;
@@ -596,7 +596,7 @@ namespace VelmeTra.Models
                     List<int> tagIds = new List<int>();
                     foreach (var Tags in jsonText["TagData"])
                     {
-                        var TagValue = FCommon.ExtractEntity(ParamsD, ((object)Tags["N"]).ToString());
+                        var TagValue = FCommon.ExtractEntity(ParamsD, Tags["N"].ToString());
                         if (!TagValue.Equals(""))
                         {
                             int iTagId = (int)Tags["I"];
@@ -720,13 +720,13 @@ namespace VelmeTra.Models
                         default:
                             foreach (var Tags in jsonText["TagData"])
                             {
-                                var ByTag = string.Format("by {0}", ((object)Tags["N"]).ToString());
+                                var ByTag = string.Format("by {0}", Tags["N"].ToString());
                                 if (GroupBy.Equals(ByTag, StringComparison.OrdinalIgnoreCase))
                                 {
-                                    GroupByStr = string.Format(" group by tg{0}.sName", ((object)Tags["I"]).ToString());
+                                    GroupByStr = string.Format(" group by tg{0}.sName", Tags["I"].ToString());
                                     if (!listData.Exists(x => x.id == (int)Tags["I"]))
                                     {
-                                        listData.Add(new CTagDetails(((object)Tags["N"]).ToString(), (int)Tags["I"]));
+                                        listData.Add(new CTagDetails(Tags["N"].ToString(), (int)Tags["I"]));
                                     }
                                     break;
                                 }
@@ -941,7 +941,7 @@ namespace VelmeTra.Models
                             {
                                 resStr = string.Format("[VelmeTra-AIResult-PostReceivablesSummary-Exception][Error in SQL Query-{0}]",
                                     ex.Message);
-                                DialogFlowGlobal.LogFile("VelmeTra.txt", resStr, true);
+                                DialogFlowGlobal.LogFile(DialogFlowGlobal.AILogFileName, resStr, true);
                             }
                             resStr = "Error in SQL Query";
                         }
@@ -963,7 +963,7 @@ namespace VelmeTra.Models
                             result.Type = AIResultType.SingleValueResult;
                         }
                     }
-                    string strObj = string.Empty;
+                    string sError = string.Empty;
                     result.GraphType = (byte)((result.Type == AIResultType.MultipleRowsTextGraph) ? 2 : 0);
                     result.SessionId = obj.Session.ToString();
                     result.Followup = false;
@@ -992,7 +992,7 @@ namespace VelmeTra.Models
                     result.Question = obj.QueryResult.QueryText;
                     // The result is sent to the accounting server; the spoken reply below uses
                     // only the text gathered in resStr.
-                    AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref strObj);
+                    AIResult.ExecuteMethod(WebConfig.FocusServer, result, ref sError);
                     // When resStr is empty, the reply is "No result".
                     return new GoogleCloudDialogflowV2WebhookResponse() { FulfillmentText = resStr == "" ? "No result" : resStr, Source = "Focus" };
             }
