@@ -87,7 +87,7 @@ namespace Focus.HRMS.DS
                     if (iTransId > 0)
                     {
                         objExpRequest.Params["TransId"] = iTransId;
-                        objExpRequest.Params["iModuleId"] = 9440;
+                        objExpRequest.Params["iModuleId"] = (int)PayScreens.FacialRecognition;
                         objExpRequest.Params["iType"] = 0;
                         objExpRequest.bIsMetaData = true;
                         response = fileSysDBService.FindAll(objExpRequest) as FileSystemDBResponse;
