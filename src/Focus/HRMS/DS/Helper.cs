@@ -198,9 +198,9 @@ namespace Focus.HRMS.DS
         /// <summary>
         /// The rest of the stream as bytes.
         /// </summary>
-        public static byte[] StreamToByteArray(System.IO.Stream stream)
+        public static byte[] StreamToByteArray(Stream stream)
         {
-            using (System.IO.MemoryStream memory = new System.IO.MemoryStream())
+            using (MemoryStream memory = new MemoryStream())
             {
                 stream.CopyTo(memory);
                 return memory.ToArray();
@@ -242,7 +242,7 @@ namespace Focus.HRMS.DS
         /// </summary>
         public static int getPageLayoutId_LoginEmp(int iModuleId)
         {
-            System.Collections.Generic.List<RowValue> rows = CommonMethodsRepository.Query(GetCompanyCode,
+            List<RowValue> rows = CommonMethodsRepository.Query(GetCompanyCode,
                 "select iLayoutId from cPay_Layout where iModuleId = @p0 and iLayoutType = 2 and bIsDefault = 1 order by iLayoutId", iModuleId);
             return rows.Count > 0 ? GetIntValue(rows[0]["iLayoutId"]) : 0;
         }
@@ -260,7 +260,7 @@ namespace Focus.HRMS.DS
         /// </summary>
         public static int GetLoginUserId(int iEmpId)
         {
-            System.Collections.Generic.List<RowValue> rows = CommonMethodsRepository.Query(GetCompanyCode,
+            List<RowValue> rows = CommonMethodsRepository.Query(GetCompanyCode,
                 "select iUserId from mPay_Employee where iMasterId = @p0", iEmpId);
             return rows.Count > 0 ? GetIntValue(rows[0]["iUserId"]) : 0;
         }
@@ -270,8 +270,8 @@ namespace Focus.HRMS.DS
         /// </summary>
         public static Messages.SeetingsResponseMessage GetGlobalPreferencesSettings()
         {
-            var preferences = new System.Collections.Generic.List<PreferenceValue_DetailsDS>();
-            foreach (RowValue row in FAppContext.sessionDTO.lstPayPreferences ?? new System.Collections.Generic.List<RowValue>())
+            var preferences = new List<PreferenceValue_DetailsDS>();
+            foreach (RowValue row in FAppContext.sessionDTO.lstPayPreferences ?? new List<RowValue>())
                 preferences.Add(new PreferenceValue_DetailsDS
                 {
                     iCategoryId = GetIntValue(row["iCategoryId"]),
@@ -384,7 +384,7 @@ namespace Focus.HRMS.DS
         /// <summary>
         /// All payroll components of the login's company (cPay_Components).
         /// </summary>
-        public static System.Collections.Generic.IEnumerable<ComponentsDS> GetAllPayrollComponents()
+        public static IEnumerable<ComponentsDS> GetAllPayrollComponents()
         {
             return ((Messages.ComponentsResMessage)new HRMS.Service.ComponentsService().FindAll(new Messages.RequestMessage())).lstData;
         }
