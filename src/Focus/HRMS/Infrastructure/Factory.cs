@@ -20,7 +20,7 @@ namespace Focus.HRMS.Infrastructure
             { "EmployeeRepository", () => new EmployeeRepository() },
             { "ComponentsRepository", () => new ComponentsRepository() },
             { "DailyPayrollService", () => new DailyPayrollService() },
-            { "ImportRepository", () => new Repository.ImportRepository() },
+            { "ImportRepository", () => new ImportRepository() },
             { "LeaveApplicationService", () => new LeaveApplicationService() },
             { "SwipeCardService", () => new SwipeCardService() },
             { "Api_TransactionService", () => new Api_TransactionService() },
