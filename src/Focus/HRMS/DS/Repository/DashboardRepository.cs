@@ -125,18 +125,18 @@ namespace Focus.HRMS.DS.Repository
                 string sql = MemberSql(sMember, bMeasure ? "measures" : "dimensions", out member);
                 string sType = bMeasure ? "number" : member.type;
                 List<object> items = (values ?? new ArrayList()).Cast<object>().ToList();
-                Func<string, IEnumerable<string>> p = sPattern => items.Select(v => Parameter(string.Format(sPattern, Helper.GetStringValue(v)), sType));
+                Func<string, IEnumerable<string>> parameters = sPattern => items.Select(v => Parameter(string.Format(sPattern, Helper.GetStringValue(v)), sType));
                 string condition;
                 switch (sOperator)
                 {
-                    case "equals": condition = sql + " in (" + string.Join(", ", p("{0}")) + ")"; break;
-                    case "notEquals": condition = "(" + sql + " not in (" + string.Join(", ", p("{0}")) + ") or " + sql + " is null)"; break;
-                    case "contains": sType = "string"; condition = "(" + string.Join(" or ", p("%{0}%").Select(v => sql + " like " + v)) + ")"; break;
-                    case "notContains": sType = "string"; condition = "(" + string.Join(" and ", p("%{0}%").Select(v => sql + " not like " + v)) + ")"; break;
-                    case "gt": condition = sql + " > " + p("{0}").First(); break;
-                    case "gte": condition = sql + " >= " + p("{0}").First(); break;
-                    case "lt": condition = sql + " < " + p("{0}").First(); break;
-                    case "lte": condition = sql + " <= " + p("{0}").First(); break;
+                    case "equals": condition = sql + " in (" + string.Join(", ", parameters("{0}")) + ")"; break;
+                    case "notEquals": condition = "(" + sql + " not in (" + string.Join(", ", parameters("{0}")) + ") or " + sql + " is null)"; break;
+                    case "contains": sType = "string"; condition = "(" + string.Join(" or ", parameters("%{0}%").Select(v => sql + " like " + v)) + ")"; break;
+                    case "notContains": sType = "string"; condition = "(" + string.Join(" and ", parameters("%{0}%").Select(v => sql + " not like " + v)) + ")"; break;
+                    case "gt": condition = sql + " > " + parameters("{0}").First(); break;
+                    case "gte": condition = sql + " >= " + parameters("{0}").First(); break;
+                    case "lt": condition = sql + " < " + parameters("{0}").First(); break;
+                    case "lte": condition = sql + " <= " + parameters("{0}").First(); break;
                     case "set": condition = sql + " is not null"; break;
                     case "notSet": condition = sql + " is null"; break;
                     case "inDateRange": condition = sql + " >= " + Parameter(items[0], "time") + " and " + sql + " < " + Parameter(EndOfRange(items[1]), "time"); break;
