@@ -128,16 +128,16 @@ namespace Focus.HRMS.Repository
                 .ToDictionary(p => Helper.GetIntValue(p["iMasterId"]), p => Helper.GetStringValue(p["sName"]));
         }
 
-        public List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid, string sDateFormat)
+        public List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iPayGroupId, int iPayfrequencyid, string sDateFormat)
         {
             return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
                 @"select iPayFrequencyPeriodId, dFromDate, dToDate from cuPay_PayFrequencyPeriod_Details
                   where iPayFrequencyId = case when @p1 > 0 then @p1 else
                       (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc) end
-                  order by dFromDate", iFieldid, iPayfrequencyid)
+                  order by dFromDate", iPayGroupId, iPayfrequencyid)
                 .Select(r => new SwipeCardDS
                 {
-                    iPayCode = iFieldid,
+                    iPayCode = iPayGroupId,
                     iPayFrequencyPeriodId = Helper.GetIntValue(r["iPayFrequencyPeriodId"]),
                     dFromDate = Helper.GetIntValue(r["dFromDate"]),
                     dToDate = Helper.GetIntValue(r["dToDate"]),
@@ -147,28 +147,28 @@ namespace Focus.HRMS.Repository
         }
 
         /// <summary>
-        /// The employees (id to name) whose latest revision is in the pay group iFieldid (any for 0) and whose pay
+        /// The employees (id to name) whose latest revision is in the pay group iPayGroupId (any for 0) and whose pay
         /// group's latest revision is of the pay frequency iPayfrequencyid (any for 0); deleted records and groups left
         /// out.
         /// </summary>
-        public Dictionary<string, string> getPaygroup_emplist(int iFieldid, int iPayfrequencyid)
+        public Dictionary<string, string> getPaygroup_emplist(int iPayGroupId, int iPayfrequencyid)
         {
             return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
                 @"select e.iMasterId, e.sName from mPay_Employee e
                   inner join muPay_Employee r on r.iMasterId = e.iMasterId and r.iRevisionId = (select max(iRevisionId) from muPay_Employee where iMasterId = e.iMasterId)
                   where isnull(e.iStatus, 0) <> 5 and isnull(e.bGroup, 0) = 0 and (@p0 = 0 or r.iPayGroup = @p0)
                   and (@p1 = 0 or (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = r.iPayGroup order by dDateofRevision desc) = @p1)
-                  order by e.iMasterId", iFieldid, iPayfrequencyid)
+                  order by e.iMasterId", iPayGroupId, iPayfrequencyid)
                 .ToDictionary(r => Helper.GetStringValue(r["iMasterId"]), r => Helper.GetStringValue(r["sName"]));
         }
 
-        public List<Tuple<string, string, string, string>> PayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid)
+        public List<Tuple<string, string, string, string>> PayFreqlist_PayGroupId(int iPayGroupId, int iPayfrequencyid)
         {
             return CommonMethodsRepository.Query(Helper.LoginCompanyCode,
                 @"select iPayFrequencyPeriodId, sPeriodName, dFromDate, dToDate from cuPay_PayFrequencyPeriod_Details
                   where iPayFrequencyId = case when @p1 > 0 then @p1 else
                       (select top 1 iPayFrequencyId from cPay_PayGroup_Details where iPayGroupId = @p0 order by dDateofRevision desc) end
-                  order by dFromDate", iFieldid, iPayfrequencyid)
+                  order by dFromDate", iPayGroupId, iPayfrequencyid)
                 .Select(r => Tuple.Create(Helper.GetStringValue(r["iPayFrequencyPeriodId"]), Helper.GetStringValue(r["sPeriodName"]),
                     Helper.GetStringValue(r["dFromDate"]), Helper.GetStringValue(r["dToDate"]))).ToList();
         }

@@ -9,16 +9,16 @@ namespace Focus.HRMS.DS.Repository
     {
         /// <summary>
         /// The periods of the pay frequency iPayfrequencyid (0: the one of the latest revision of the pay group
-        /// iFieldid), in date order, as cards of the pay group: iPayFrequencyPeriodId, dFromDate and dToDate, and
+        /// iPayGroupId), in date order, as cards of the pay group: iPayFrequencyPeriodId, dFromDate and dToDate, and
         /// strFromDate and strToDate formatted with sDateFormat (Helper.GetShortDateByFormat).
         /// </summary>
-        List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid, string sDateFormat);
+        List<SwipeCardDS> GetPayFreqlist_PayGroupId(int iPayGroupId, int iPayfrequencyid, string sDateFormat);
 
         /// <summary>
         /// The periods as GetPayFreqlist_PayGroupId chooses them: Item1 the period (iPayFrequencyPeriodId), Item2 its
         /// name, Item3 and Item4 its first and last day (int dates).
         /// </summary>
-        List<System.Tuple<string, string, string, string>> PayFreqlist_PayGroupId(int iFieldid, int iPayfrequencyid);
+        List<System.Tuple<string, string, string, string>> PayFreqlist_PayGroupId(int iPayGroupId, int iPayfrequencyid);
 
         /// <summary>
         /// The leave groups of the employee's leave template at iDate: ID the group (cPay_Leave_Details.iLeaveDetailsId),
