@@ -30,7 +30,7 @@ namespace Focus.HRMS.DS.Service
                   select scope_identity() as iPositionId",
                 iEmpId, iDateTime, Latitude, Longitude, iFlag, iGeofencId, AdminArea, SubAdminArea, SubLocality, Thoroughfare,
                 CountryName, PostalCode, iPunchType, sRemarks);
-            return (long)Helper.GetIntValue(rows[0]["iPositionId"]);
+            return Helper.GetIntValue(rows[0]["iPositionId"]);
         }
 
         public List<TransactionScreens> GetScreens()
