@@ -179,12 +179,12 @@ namespace Focus.HRMS.Repository
                 .Select(g => new Focus.Common.DataStructs.IdNamePair(g.iGroupId, g.sComponentName, g.fBalance)).ToList();
         }
 
-        public int GetLeavePendingStatus(ValueNamePair obj)
+        public int GetLeavePendingStatus(ValueNamePair request)
         {
-            long dFromDate = Helper.GetIntValue(obj.Value2), dToDate = Helper.GetIntValue(obj.Value3);
+            long dFromDate = Helper.GetIntValue(request.Value2), dToDate = Helper.GetIntValue(request.Value3);
             return Helper.GetIntValue(CommonMethodsRepository.Query(Helper.LoginCompanyCode,
                 "select count(*) as iCount from tPay_LeaveApplication where iEmpId = @p0 and dFromDate <= @p2 and dToDate >= @p1",
-                Helper.GetIntValue(obj.Value), dFromDate, dToDate > 0 ? dToDate : dFromDate)[0]["iCount"]) > 0 ? 1 : 0;
+                Helper.GetIntValue(request.Value), dFromDate, dToDate > 0 ? dToDate : dFromDate)[0]["iCount"]) > 0 ? 1 : 0;
         }
 
         public List<SwipeCardDS> GetTimeCardListDetails()

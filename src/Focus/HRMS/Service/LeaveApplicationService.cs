@@ -43,15 +43,15 @@ namespace Focus.HRMS.Service
                 }).ToList();
         }
 
-        public LeaveApplicationDS GetEligibilityLeavesInTimeCard(ValueNamePair obj)
+        public LeaveApplicationDS GetEligibilityLeavesInTimeCard(ValueNamePair request)
         {
-            long dToDate = Helper.GetIntValue(obj.Value3);
+            long dToDate = Helper.GetIntValue(request.Value3);
             LeaveApplicationView view = (LeaveApplicationView)new LeaveApplicationModel().GetInnerLoad(new List<ValueNamePair>
             {
-                new ValueNamePair { Name = "iEmpId", Value = obj.Value },
-                new ValueNamePair { Name = "dFromDate", Value = obj.Value2 },
-                new ValueNamePair { Name = "dToDate", Value = dToDate > 0 ? obj.Value3 : obj.Value2 },
-                new ValueNamePair { Name = "iLeaveGroupType", Value = obj.Value1 }
+                new ValueNamePair { Name = "iEmpId", Value = request.Value },
+                new ValueNamePair { Name = "dFromDate", Value = request.Value2 },
+                new ValueNamePair { Name = "dToDate", Value = dToDate > 0 ? request.Value3 : request.Value2 },
+                new ValueNamePair { Name = "iLeaveGroupType", Value = request.Value1 }
             });
             view.leaveApplicationDS.fBalance = view.LeaveApplication_DetailsViewList[0].fUsedNow;
             return view.leaveApplicationDS;

@@ -30,7 +30,7 @@ namespace Focus.HRMS.DS.Repository
         /// 1 when a leave application of the employee (Value) covers a day from Value2 to Value3 (int dates; Value3 0
         /// for Value2 alone), else 0.
         /// </summary>
-        int GetLeavePendingStatus(ValueNamePair obj);
+        int GetLeavePendingStatus(ValueNamePair request);
 
         /// <summary>
         /// The swipe cards (tPay_SwipeCard, headers only) in the order they were made, their first and last day also as

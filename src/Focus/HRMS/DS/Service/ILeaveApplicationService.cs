@@ -22,7 +22,7 @@ namespace Focus.HRMS.DS.Service
         /// to Value3 (int dates; Value3 0 for Value2 alone): the leave component, the days the dates take (the weekly
         /// offs and public holidays the group leaves out not counted) and the balance.
         /// </summary>
-        LeaveApplicationDS GetEligibilityLeavesInTimeCard(ValueNamePair obj);
+        LeaveApplicationDS GetEligibilityLeavesInTimeCard(ValueNamePair request);
 
         /// <summary>
         /// 1 when the leave group (cPay_Leave_Details.iLeaveDetailsId) is annual leave, else 0.
