@@ -15,27 +15,27 @@ namespace HrmsApi
         /// <summary>
         /// Register Http Route
         /// </summary>
+        /// <param name="routes"></param>
         /// <param name="config"></param>
-        /// <param name="config1"></param>
-        public static void Register(RouteCollection config, HttpConfiguration config1)
+        public static void Register(RouteCollection routes, HttpConfiguration config)
         {
             AreaRegistration.RegisterAllAreas();
 
             // Routes take paths that name a folder of the site too: the site runs from its source folder, where the
             // folder VelmeTra (the code of VelmeTraController's handlers) would otherwise hide POST /VelmeTra.
-            config.RouteExistingFiles = true;
+            routes.RouteExistingFiles = true;
 
             // Create route
-            System.Web.Http.RouteCollectionExtensions.MapHttpRoute(config,
+            System.Web.Http.RouteCollectionExtensions.MapHttpRoute(routes,
                                                     "DefaultApi",
                                                     "{controller}/{id}",
                                                     new { id = RouteParameter.Optional }
                                                     ).RouteHandler = new MyHttpControllerRouteHandler();
 
             //This is used to initialize our custom  Controller Selector
-            config1.Services.Replace(typeof(IHttpControllerSelector), new CustomControllerSelector(config1));
+            config.Services.Replace(typeof(IHttpControllerSelector), new CustomControllerSelector(config));
 
-            config1.Formatters.JsonFormatter.SerializerSettings = new JsonSerializerSettings
+            config.Formatters.JsonFormatter.SerializerSettings = new JsonSerializerSettings
             {
                 Formatting = Newtonsoft.Json.Formatting.Indented
             };
