@@ -30,9 +30,9 @@ namespace HrmsApi.Common
                 csvParams.Split(',').ToList().ForEach(p => lstObject.Add(p));
             }
 
-            Type t1 = Type.GetType(sNamespace + "." + sClassName + "," + sAssemblyName);
-            var contoller = t1.InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance, null, null, null);
-            return t1.GetMethod(sMethodName).Invoke(contoller, BindingFlags.IgnoreCase | BindingFlags.IgnoreReturn, null, lstObject.ToArray(), null);
+            Type type = Type.GetType(sNamespace + "." + sClassName + "," + sAssemblyName);
+            var instance = type.InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance, null, null, null);
+            return type.GetMethod(sMethodName).Invoke(instance, BindingFlags.IgnoreCase | BindingFlags.IgnoreReturn, null, lstObject.ToArray(), null);
         }
     }
 
