@@ -83,7 +83,7 @@ namespace HrmsApi.Controllers
                 var exceptionMessage = string.Empty;
                 // One document number is fetched for the whole branch, and each card adds its own
                 // offset to it, so cards from one import get consecutive numbers.
-                string docNumber = generalService.GetDocumentNo(0, 77443);
+                string docNumber = generalService.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                 TempswipecardView = new List<SwipeCardView>();
                 for (int i = 0; i < EmployeeList.Count; i++)
                 {
@@ -207,7 +207,7 @@ namespace HrmsApi.Controllers
                 var j = 0;
                 var isValidate = true;
                 var exceptionMessage = string.Empty;
-                string docNumber = generalService.GetDocumentNo(0, 77443);
+                string docNumber = generalService.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                 // Keeps the first record of each pay group to stand for that group.
                 var PayGroupList = importswipecardList.Select(i1 => i1.PayCode).GroupBy(i1 => i1).Select(g => importswipecardList.First(p => p.PayCode == g.Key)).ToList();
                 for (var pg = 0; pg < PayGroupList.Count; pg++)
@@ -376,7 +376,7 @@ namespace HrmsApi.Controllers
                 // Keeps the first record of each pay group; type 2 then builds one card per group
                 // per day.
                 var PayGroupList = importswipecardList.Select(i => i.PayCode).GroupBy(i => i).Select(g => importswipecardList.First(p => p.PayCode == g.Key)).ToList();
-                string docNumber = generalService.GetDocumentNo(0, 77443);
+                string docNumber = generalService.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                 for (int pg = 0; pg < PayGroupList.Count; pg++)
                 {
                     if (PayGroupList[pg].PayCode > 0)
@@ -566,7 +566,7 @@ namespace HrmsApi.Controllers
                             var detailslist = dailypayService.PagTagDetails(PayGroupList[pg].PayCode);
                             var tagcount = detailslist.Count;
                             dDate = min_date;
-                            var docNumberCardEntry = generalService.GetDocumentNo(0, 77443);
+                            var docNumberCardEntry = generalService.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                             PayFrequencyPeriod = PayGroupList[pg].iPayFrequencyId;
                             TempswipecardView.Add(new SwipeCardView());
                             TempswipecardView[rowIndex].IsValidate = true;

@@ -94,10 +94,10 @@ namespace HrmsApi.Controllers
                 bool bvalidate = true;
                 string StrValidation = string.Empty;
                 bool weekoff = false;
-                // The base document number comes from the same GetDocumentNo(0, 77443) call in
-                // every branch. Each view's number adds an offset to it, so the base must parse as
-                // an int through Helper.GetIntValue.
-                string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
+                // The base document number comes from the same GetDocumentNo call in every branch.
+                // Each view's number adds an offset to it, so the base must parse as an int through
+                // Helper.GetIntValue.
+                string docNumber = objGeneralservices.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                 lstSwipeCardview = new List<SwipeCardView>();
                 int dictionaryindex = 0;
                 for (int empin = 0; empin < EmployeeList.Count; empin++)
@@ -273,7 +273,7 @@ namespace HrmsApi.Controllers
     dictionaryValidation = new Dictionary<int, string>();
     int recordCount = 0;
     string StrValidation = string.Empty;
-    string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
+    string docNumber = objGeneralservices.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
     bool bvalidate = true;
     // One representative record per PayCode. Groups with PayCode 0 or below are skipped, so their
     // records get no message.
@@ -491,7 +491,7 @@ namespace HrmsApi.Controllers
        .Select(g => g.First())
        .ToList();
 
-    string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
+    string docNumber = objGeneralservices.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
     bool leave = false;
     // iterdate gives one dictionary key per swipe, and one per employee-day that has no swipe.
     int iterdate = 0;
@@ -746,7 +746,7 @@ namespace HrmsApi.Controllers
                             int tagcount = objpayrollservice.PagTagDetails(PayGroupList[pgroupcnt].PayCode).Count;
                                 dDate = testDate;
                                 // Each pay group fetches the base document number again.
-                                string docNumber = objGeneralservices.GetDocumentNo(0, 77443);
+                                string docNumber = objGeneralservices.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                                 lstSwipeCardview.Add(new SwipeCardView());
                                 lstSwipeCardview[recordCount].IsValidate = true;
                                 recordCount = recordCount + 1;

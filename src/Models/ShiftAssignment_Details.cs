@@ -45,7 +45,7 @@ namespace HrmsApi.Models
             IShiftAssignmentService oShiftAssignmentService = Factory.GetObject<IShiftAssignmentService>("ShiftAssignmentService");
             // The document number is taken before saving, so every call uses up a number even when
             // Save later throws.
-            string sDocNo = GetDocumentNo(78643);
+            string sDocNo = GetDocumentNo(ShiftAssignmentService.DocumentNoFieldId);
             ShftAssgmntDS.sDocNo = sDocNo;
             // Only type 1 (weekly plan) is expanded into daily rows here; other types are saved
             // with whatever daily list the caller supplied.
@@ -327,8 +327,8 @@ namespace HrmsApi.Models
         }
         public static string GetDocumentNo(int FieldId)
         {
-            // 2006 is passed as a fixed first argument on every call; only the field id changes.
-            return Factory.GetObject<IGeneralService>("GeneralService").GetDocumentNo(2006, FieldId);
+            // The document type of the shift assignments is fixed on every call; only the field id changes.
+            return Factory.GetObject<IGeneralService>("GeneralService").GetDocumentNo(ShiftAssignmentService.DocumentNoTypeId, FieldId);
         }
         /// <summary>
         /// iType 0 loads daily detail rows; iType 1 loads weekly rows. Any other value returns a DS

@@ -13,7 +13,7 @@ namespace Focus.HRMS.Service
         /// <summary>
         /// The document-number setting of the shift assignments (cPay_DocumentNumber).
         /// </summary>
-        private const int DocumentNoTypeId = 2006, DocumentNoFieldId = 78643;
+        public const int DocumentNoTypeId = 2006, DocumentNoFieldId = 78643;
 
         private const string EmployeeFilter = @"(@p2 = 0 or (select top 1 r.iPayGroup from muPay_Employee r where r.iMasterId = e.iMasterId order by r.iRevisionId desc) = @p2)
             and lower(e.sName) like @p3";

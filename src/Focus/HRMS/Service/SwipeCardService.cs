@@ -50,7 +50,7 @@ namespace Focus.HRMS.Service
                 if (card.iTransId > 0 && stored == null)
                     return new SwipeCardResponseMessage { Acknowledge = AcknowledgeType.Failure, Message = "No swipe card " + card.iTransId + "." };
                 if (string.IsNullOrEmpty(card.sDocNo))
-                    card.sDocNo = stored != null ? stored.sDocNo : new GeneralService().GetDocumentNo(0, 77443);
+                    card.sDocNo = stored != null ? stored.sDocNo : new GeneralService().GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                 card.iSwipeType = stored != null ? stored.iSwipeType : model.TimecardEntryType();
                 List<SwipeCard_DetailsDS> rows = card.swipeCardDetailsList ?? new List<SwipeCard_DetailsDS>();
                 SwipeCardView view = new SwipeCardView
