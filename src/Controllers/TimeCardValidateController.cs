@@ -81,9 +81,9 @@ namespace HrmsApi.Controllers
    // day values, narrowed to int here for the FPayDate helpers.
    long minDate = importswipecardList.Min(p => p.iDateIn);
    long maxDate = importswipecardList.Max(p => p.iDateOut);
-   int testDate = Convert.ToInt32(minDate);
-   int date1 = Convert.ToInt32(maxDate);
-   long dDate = testDate;
+   int fromDate = Convert.ToInt32(minDate);
+   int toDate = Convert.ToInt32(maxDate);
+   long dDate = fromDate;
 
         // Entry type 0 builds one SwipeCardView per employee per day. The dictionary key is a
         // running record count starting at 0, with one entry per swipe record found.
@@ -104,11 +104,11 @@ namespace HrmsApi.Controllers
                     {
                         if (EmployeeList[empin].iEmpId != 0)
                         {
-                            // testDate and date1 start from the import's own window for each
+                            // fromDate and toDate start from the import's own window for each
                             // employee and are clipped to its pay-frequency window.
-                            testDate = Convert.ToInt32(minDate);
-                            date1 = Convert.ToInt32(maxDate);
-                            payfreqid = import.GetPayFrequencyPeriod(testDate, date1, EmployeeList[empin].PayCode);
+                            fromDate = Convert.ToInt32(minDate);
+                            toDate = Convert.ToInt32(maxDate);
+                            payfreqid = import.GetPayFrequencyPeriod(fromDate, toDate, EmployeeList[empin].PayCode);
                             List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
                             int startDate = 0;
                             int endDate = 0;
@@ -119,19 +119,19 @@ namespace HrmsApi.Controllers
                             {
                                 startDate = startendDate[0];
                                 endDate = startendDate[1];
-                                if (testDate < startDate)
+                                if (fromDate < startDate)
                                 {
-                                    testDate = startDate;
+                                    fromDate = startDate;
                                 }
-                                if (date1 > endDate)
+                                if (toDate > endDate)
                                 {
-                                    date1 = endDate;
+                                    toDate = endDate;
                                 }
                             }
-                            var diff = FPayDate.DateDiff(testDate, date1, Focus.HRMS.DS.DateInterval.Day, false);
+                            var diff = FPayDate.DateDiff(fromDate, toDate, Focus.HRMS.DS.DateInterval.Day, false);
                             int tagcount = objpayrollservice.PagTagDetails(EmployeeList[empin].PayCode).Count;
-                                dDate = testDate;
-                                List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(EmployeeList[empin].iEmpId, testDate, date1);
+                                dDate = fromDate;
+                                List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(EmployeeList[empin].iEmpId, fromDate, toDate);
                                 // Walks diff consecutive days from the clipped start. One view
                                 // is added per day even when the employee has no swipe that day,
                                 // so dictionaryindex stays in step with the list index.
@@ -142,22 +142,22 @@ namespace HrmsApi.Controllers
                                     // Swipes are matched by their DateIn only. A swipe whose
                                     // DateIn falls outside the walked days never gets a message
                                     // and never appears in the dictionary.
-                                    var temport = importswipecardList.Where(p => p.iEmpId == EmployeeList[empin].iEmpId && p.iDateIn == dDate).ToList();
+                                    var daySwipes = importswipecardList.Where(p => p.iEmpId == EmployeeList[empin].iEmpId && p.iDateIn == dDate).ToList();
                                     lstSwipeCardview.Add(new SwipeCardView());
                                     lstSwipeCardview[dictionaryindex].IsValidate = true;
                                     List<long> PhList = new List<long>();
                                     PhList = model.PublicHolidaysList(EmployeeList[empin].iEmpId, dDate, dDate, 0, EmployeeList[empin].PayCode, 0, null);
                                     List<long> wList = new List<long>();
                                     wList = model.WeeklyOffList(EmployeeList[empin].iEmpId, dDate, dDate, 0, EmployeeList[empin].PayCode, 0, null);
-                                    if (temport.Count > 0)
+                                    if (daySwipes.Count > 0)
                                     {
-                                      for (int subcnt = 0; subcnt < temport.Count; subcnt++)
+                                      for (int subcnt = 0; subcnt < daySwipes.Count; subcnt++)
                                       {
                                         StrValidation = string.Empty;
-                                        StrValidation += temport[subcnt].validationMessage;
+                                        StrValidation += daySwipes[subcnt].validationMessage;
                                         bvalidate = true;
-                                        PayPeriodId = temport[subcnt].PayCode;
-                                        int iShiftId = model.GetShiftId(temport[subcnt].iEmpId, dDate);
+                                        PayPeriodId = daySwipes[subcnt].PayCode;
+                                        int iShiftId = model.GetShiftId(daySwipes[subcnt].iEmpId, dDate);
                                         // The pay-frequency check comes first. When payfreqid is 0
                                         // the shift is never consulted, and the record gets only
                                         // the pay-frequency message.
@@ -165,11 +165,11 @@ namespace HrmsApi.Controllers
                                         {
                                           if (iShiftId != 0)
                                           {
-                                                        long iTimeIn = temport[subcnt].iTimeIn;
-                                                        long iTimeOut = temport[subcnt].iTimeOut;
-                                                        long iDateIn = temport[subcnt].iDateIn;
-                                                        long iDateOut = temport[subcnt].iDateOut;
-                                                        int iSwipecode = temport[subcnt].iSwipecodeId;
+                                                        long iTimeIn = daySwipes[subcnt].iTimeIn;
+                                                        long iTimeOut = daySwipes[subcnt].iTimeOut;
+                                                        long iDateIn = daySwipes[subcnt].iDateIn;
+                                                        long iDateOut = daySwipes[subcnt].iDateOut;
+                                                        int iSwipecode = daySwipes[subcnt].iSwipecodeId;
                                                         // Checks only the first leave that IsLeave reports
                                                         // for this day. Every branch sets bvalidate to true,
                                                         // so a leave day never marks the swipe invalid. For
@@ -210,13 +210,13 @@ namespace HrmsApi.Controllers
                                                             }
                                                             lstSwipeCardview[dictionaryindex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView
                                                             {
-                                                                iEmpId = Helper.GetStringValue(temport[subcnt].iEmpId),
+                                                                iEmpId = Helper.GetStringValue(daySwipes[subcnt].iEmpId),
                                                                 iShiftId = iShiftId,
                                                                 dTimeIn = iTimeIn,
                                                                 dTimeOut = iTimeOut,
                                                                 dDateIn = iDateIn,
                                                                 dDateOut = iDateOut,
-                                                                iTagList = temport[subcnt].TagList,
+                                                                iTagList = daySwipes[subcnt].TagList,
                                                                 isImportValidate = bvalidate,
                                                                 iSwipeCodeId = iSwipecode.ToString()
                                                             });
@@ -237,7 +237,7 @@ namespace HrmsApi.Controllers
                                                     StrValidation +="Pay frequency not availble or not assigned to the paygroup for respective employee";
                                                     lstSwipeCardview[dictionaryindex].IsValidate = false;
                                                 }
-                                                temport[subcnt].validationMessage = StrValidation;
+                                                daySwipes[subcnt].validationMessage = StrValidation;
                                                 // Dictionary.Add throws ArgumentException on a
                                                 // duplicate key. recordCount only increases inside
                                                 // this branch, so keys stay unique here.
@@ -286,9 +286,9 @@ namespace HrmsApi.Controllers
      {
       if (PayGroupList[pgroupcnt].PayCode > 0)
       {
-       testDate = Convert.ToInt32(minDate);
-       date1 = Convert.ToInt32(maxDate);
-       payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
+       fromDate = Convert.ToInt32(minDate);
+       toDate = Convert.ToInt32(maxDate);
+       payfreqid = import.GetPayFrequencyPeriod(fromDate, toDate, PayGroupList[pgroupcnt].PayCode);
        List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
        int startDate = 0;
        int endDate = 0;
@@ -296,16 +296,16 @@ namespace HrmsApi.Controllers
        {
         startDate = startendDate[0];
         endDate = startendDate[1];
-        if (testDate < startDate)
+        if (fromDate < startDate)
         {
-         testDate = startDate;
+         fromDate = startDate;
         }
-        if (date1 > endDate)
+        if (toDate > endDate)
         {
-         date1 = endDate;
+         toDate = endDate;
         }
        }
-       var diff = FPayDate.DateDiff(testDate, date1, Focus.HRMS.DS.DateInterval.Day, false);
+       var diff = FPayDate.DateDiff(fromDate, toDate, Focus.HRMS.DS.DateInterval.Day, false);
        int tagcount = objpayrollservice.PagTagDetails(PayGroupList[pgroupcnt].PayCode).Count;
        // recordCount counts pay groups, so every employee view in the same group shares one
        // document number (the base plus the group ordinal).
@@ -317,18 +317,18 @@ namespace HrmsApi.Controllers
         {
          // These are the default tags for the employee at the window end. They replace an imported
          // tag list that is null or contains "0".
-         List<string> tagList = objpayrollservice.LoadTagDetails(TempEmployeeList[Empcnt].iEmpId, date1, PayGroupList[pgroupcnt].PayCode);
+         List<string> tagList = objpayrollservice.LoadTagDetails(TempEmployeeList[Empcnt].iEmpId, toDate, PayGroupList[pgroupcnt].PayCode);
          Dictionary<long, int> listshift = new Dictionary<long, int>();
          lstSwipeCardview.Add(new SwipeCardView());
-         dDate = testDate;
+         dDate = fromDate;
          lstSwipeCardview[iDictIndex].IsValidate = true;
          List<long> PhList = new List<long>();
-         PhList = model.PublicHolidaysList(TempEmployeeList[Empcnt].iEmpId, testDate, date1, 0, PayGroupList[pgroupcnt].PayCode);
+         PhList = model.PublicHolidaysList(TempEmployeeList[Empcnt].iEmpId, fromDate, toDate, 0, PayGroupList[pgroupcnt].PayCode);
          List<long> wList = new List<long>();
-         wList = model.WeeklyOffList(TempEmployeeList[Empcnt].iEmpId, testDate, date1, 0, PayGroupList[pgroupcnt].PayCode);
+         wList = model.WeeklyOffList(TempEmployeeList[Empcnt].iEmpId, fromDate, toDate, 0, PayGroupList[pgroupcnt].PayCode);
          List<long> opList = new List<long>();
-         opList = model.OptionalHolidaysList(TempEmployeeList[Empcnt].iEmpId, testDate, date1, 0, PayGroupList[pgroupcnt].PayCode, 0);
-                    List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(TempEmployeeList[Empcnt].iEmpId, testDate, date1);
+         opList = model.OptionalHolidaysList(TempEmployeeList[Empcnt].iEmpId, fromDate, toDate, 0, PayGroupList[pgroupcnt].PayCode, 0);
+                    List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(TempEmployeeList[Empcnt].iEmpId, fromDate, toDate);
                     for (int dayscnt = 0; dayscnt < diff; dayscnt++)
          {
           //checking weekkoff availbilty
@@ -336,34 +336,34 @@ namespace HrmsApi.Controllers
           bool leave = false;
           bool publicholiday = false;
           bool optionalholiday = false;
-          var temport = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[Empcnt].iEmpId && p.iDateIn == dDate).ToList();
+          var daySwipes = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[Empcnt].iEmpId && p.iDateIn == dDate).ToList();
           StrValidation = string.Empty;
           SwipeCardModel objswipecardmodel = new SwipeCardModel();
           // The shift map is fetched for the whole window and fetched again whenever the current
           // day is missing from it. A day with no shift costs one service call per day.
           if (!listshift.ContainsKey(dDate))
           {
-           listshift = objswipecardmodel.GetShiftIdList(TempEmployeeList[Empcnt].iEmpId, testDate, (int)date1, iFullDayDuration);
+           listshift = objswipecardmodel.GetShiftIdList(TempEmployeeList[Empcnt].iEmpId, fromDate, (int)toDate, iFullDayDuration);
           }
           // A day missing from the map yields default(KeyValuePair).Value, which is 0, and that is
           // then reported as no shift assigned.
           int ShiftId = listshift.Where(x => x.Key == dDate).FirstOrDefault().Value;
-          if (temport.Count > 0)
+          if (daySwipes.Count > 0)
           {
-           for (int subcnt = 0; subcnt < temport.Count; subcnt++)
+           for (int subcnt = 0; subcnt < daySwipes.Count; subcnt++)
            {
             StrValidation = string.Empty;
-            StrValidation += temport[subcnt].validationMessage;
+            StrValidation += daySwipes[subcnt].validationMessage;
             bvalidate = true;
             if (payfreqid != 0)
             {
              if (ShiftId != 0)
              {
-              long iTimeIn = temport[subcnt].iTimeIn;
-              long iTimeOut = temport[subcnt].iTimeOut;
-              long iDateIn = temport[subcnt].iDateIn;
-              long iDateOut = temport[subcnt].iDateOut;
-              int iSwipecode = temport[subcnt].iSwipecodeId;
+              long iTimeIn = daySwipes[subcnt].iTimeIn;
+              long iTimeOut = daySwipes[subcnt].iTimeOut;
+              long iDateIn = daySwipes[subcnt].iDateIn;
+              long iDateOut = daySwipes[subcnt].iDateOut;
+              int iSwipecode = daySwipes[subcnt].iSwipecodeId;
               //cheking leave
               for (int dscnt = 0; dscnt < LeaveApplicationDSList.Count; dscnt++)
               {
@@ -406,9 +406,9 @@ namespace HrmsApi.Controllers
               // Tag replacement mutates the imported record itself, so the detail added below
               // carries the replacement list.
               bool isTagvalue = true;
-              if (temport[subcnt].TagList != null)
+              if (daySwipes[subcnt].TagList != null)
               {
-               temport[subcnt].TagList.ForEach(p =>
+               daySwipes[subcnt].TagList.ForEach(p =>
               {
                 if (p == "0")
                 {
@@ -423,7 +423,7 @@ namespace HrmsApi.Controllers
               }
               if (isTagvalue == false)
               {
-               temport[subcnt].TagList = tagList;
+               daySwipes[subcnt].TagList = tagList;
               }
               lstSwipeCardview[iDictIndex].SwipeCard_DetailsViewList.Add(new SwipeCard_DetailsView
               {
@@ -433,7 +433,7 @@ namespace HrmsApi.Controllers
                dTimeOut = iTimeOut,
                dDateIn = iDateIn,
                dDateOut = iDateOut,
-               iTagList = temport[subcnt].TagList,
+               iTagList = daySwipes[subcnt].TagList,
                isImportValidate = bvalidate,
                iSwipeCodeId = iSwipecode.ToString()
               });
@@ -451,7 +451,7 @@ namespace HrmsApi.Controllers
              StrValidation += "Pay frequency not availble or not assigned to the paygroup for respective employee";
              lstSwipeCardview[iDictIndex].IsValidate = false;
             }
-            temport[subcnt].validationMessage = StrValidation;
+            daySwipes[subcnt].validationMessage = StrValidation;
             // One key per swipe, counted from 0, so every swipe of a day keeps its own message.
             dictionaryValidation.Add(iterator, StrValidation);
             iterator = iterator + 1;
@@ -461,8 +461,8 @@ namespace HrmsApi.Controllers
           dDate = FPayDate.GetNextDay(dDate);
          }
                     lstSwipeCardview[iDictIndex].sDocNo = (Helper.GetIntValue(docNumber) + recordCount).ToString();
-                    lstSwipeCardview[iDictIndex].dFromDate = testDate;
-       lstSwipeCardview[iDictIndex].dToDate = date1;
+                    lstSwipeCardview[iDictIndex].dFromDate = fromDate;
+       lstSwipeCardview[iDictIndex].dToDate = toDate;
        lstSwipeCardview[iDictIndex].iSwipeType = EntryType;
        lstSwipeCardview[iDictIndex].iEmpId = TempEmployeeList[Empcnt].iEmpId;
        lstSwipeCardview[iDictIndex].iPayCode = PayGroupList[pgroupcnt].PayCode;
@@ -500,9 +500,9 @@ namespace HrmsApi.Controllers
     {
      if (PayGroupList[pgroupcnt].PayCode > 0)
      {
-      testDate = Convert.ToInt32(minDate);
-      date1 = Convert.ToInt32(maxDate);
-      payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
+      fromDate = Convert.ToInt32(minDate);
+      toDate = Convert.ToInt32(maxDate);
+      payfreqid = import.GetPayFrequencyPeriod(fromDate, toDate, PayGroupList[pgroupcnt].PayCode);
       List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
       int startDate = 0;
       int endDate = 0;
@@ -510,18 +510,18 @@ namespace HrmsApi.Controllers
       {
        startDate = startendDate[0];
        endDate = startendDate[1];
-       if (testDate < startDate)
+       if (fromDate < startDate)
        {
-        testDate = startDate;
+        fromDate = startDate;
        }
-       if (date1 > endDate)
+       if (toDate > endDate)
        {
-        date1 = endDate;
+        toDate = endDate;
        }
       }
-      var diff = FPayDate.DateDiff(testDate, date1, Focus.HRMS.DS.DateInterval.Day, false);
+      var diff = FPayDate.DateDiff(fromDate, toDate, Focus.HRMS.DS.DateInterval.Day, false);
       int tagcount = objpayrollservice.PagTagDetails(PayGroupList[pgroupcnt].PayCode).Count;
-                dDate = testDate;
+                dDate = fromDate;
                 var tempDate = FPayDate.IntToDate(dDate);
                 for (int dayscnt = 0; dayscnt < diff; dayscnt++)
       {
@@ -534,33 +534,33 @@ namespace HrmsApi.Controllers
        List<ImportController.ImportSwipeCard> TempEmployeeList = EmployeeList.Where(p => p.PayCode == PayGroupList[pgroupcnt].PayCode).ToList();
        for (int Empcnt = 0; Empcnt < TempEmployeeList.Count; Empcnt++)
        {
-        var temport = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[Empcnt].iEmpId && p.iDateIn == dDate).ToList();
+        var daySwipes = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[Empcnt].iEmpId && p.iDateIn == dDate).ToList();
         if (TempEmployeeList[Empcnt].iEmpId != 0)
         {
          //checking leave
-         List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(TempEmployeeList[Empcnt].iEmpId, testDate, date1);
+         List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(TempEmployeeList[Empcnt].iEmpId, fromDate, toDate);
          List<long> PhList = new List<long>();
          PhList = model.PublicHolidaysList(TempEmployeeList[Empcnt].iEmpId, dDate, dDate, 0, PayGroupList[pgroupcnt].PayCode);
          List<long> wList = new List<long>();
          wList = model.WeeklyOffList(TempEmployeeList[Empcnt].iEmpId, dDate, dDate, 0, PayGroupList[pgroupcnt].PayCode);
-         if (temport.Count > 0)
+         if (daySwipes.Count > 0)
          {
-          for (int subcnt = 0; subcnt < temport.Count; subcnt++)
+          for (int subcnt = 0; subcnt < daySwipes.Count; subcnt++)
           {
            StrValidation = string.Empty;
-           StrValidation += temport[subcnt].validationMessage;
+           StrValidation += daySwipes[subcnt].validationMessage;
            bvalidate = true;
            int ShiftId = model.GetShiftId(TempEmployeeList[Empcnt].iEmpId, dDate);
            if (payfreqid != 0)
            {
             if (ShiftId != 0)
             {
-             long iTimeIn = temport[subcnt].iTimeIn;
-             long iTimeOut = temport[subcnt].iTimeOut;
-             long iDateIn = temport[subcnt].iDateIn;
-             long iDateOut = temport[subcnt].iDateOut;
-             int iSwipecode = temport[subcnt].iSwipecodeId;
-             int iEmpId = temport[subcnt].iEmpId;
+             long iTimeIn = daySwipes[subcnt].iTimeIn;
+             long iTimeOut = daySwipes[subcnt].iTimeOut;
+             long iDateIn = daySwipes[subcnt].iDateIn;
+             long iDateOut = daySwipes[subcnt].iDateOut;
+             int iSwipecode = daySwipes[subcnt].iSwipecodeId;
+             int iEmpId = daySwipes[subcnt].iEmpId;
              //cheking leave
              for (int dscnt = 0; dscnt < LeaveApplicationDSList.Count; dscnt++)
              {
@@ -603,7 +603,7 @@ namespace HrmsApi.Controllers
               dTimeOut = iTimeOut,
               dDateIn = iDateIn,
               dDateOut = iDateOut,
-              iTagList = temport[subcnt].TagList,
+              iTagList = daySwipes[subcnt].TagList,
               isImportValidate = bvalidate,
               iSwipeCodeId = iSwipecode.ToString()
              });
@@ -620,12 +620,12 @@ namespace HrmsApi.Controllers
             StrValidation += "Pay frequency not availble or not assigned to the paygroup for respective employee";
             lstSwipeCardview[recordCount - 1].IsValidate = false;
            }
-           temport[subcnt].validationMessage = StrValidation;
+           daySwipes[subcnt].validationMessage = StrValidation;
            if (!string.IsNullOrEmpty(StrValidation))
            {
             // A non-empty message gets ":" plus the employee id, "|" and the DateIn appended, so
             // the caller can tie it back to the record. An empty message stays empty.
-            StrValidation = StrValidation + ":" + TempEmployeeList[Empcnt].iEmpId + "|" + temport[subcnt].iDateIn.ToString();
+            StrValidation = StrValidation + ":" + TempEmployeeList[Empcnt].iEmpId + "|" + daySwipes[subcnt].iDateIn.ToString();
            }
            dictionaryValidation.Add(iterdate, StrValidation);
            iterdate++;
@@ -723,9 +723,9 @@ namespace HrmsApi.Controllers
                     {
                         if (PayGroupList[pgroupcnt].PayCode > 0)
                         {
-                            testDate = Convert.ToInt32(minDate);
-                            date1 = Convert.ToInt32(maxDate);
-                            payfreqid = import.GetPayFrequencyPeriod(testDate, date1, PayGroupList[pgroupcnt].PayCode);
+                            fromDate = Convert.ToInt32(minDate);
+                            toDate = Convert.ToInt32(maxDate);
+                            payfreqid = import.GetPayFrequencyPeriod(fromDate, toDate, PayGroupList[pgroupcnt].PayCode);
                             List<int> startendDate = new PayFrequencyModel().GetPayFrequencyDates(payfreqid);
                             int startDate = 0;
                             int endDate = 0;
@@ -733,18 +733,18 @@ namespace HrmsApi.Controllers
                             {
                                 startDate = startendDate[0];
                                 endDate = startendDate[1];
-                                if (testDate < startDate)
+                                if (fromDate < startDate)
                                 {
-                                    testDate = startDate;
+                                    fromDate = startDate;
                                 }
-                                if (date1 > endDate)
+                                if (toDate > endDate)
                                 {
-                                    date1 = endDate;
+                                    toDate = endDate;
                                 }
                             }
-                            var diff = FPayDate.DateDiff(testDate, date1, Focus.HRMS.DS.DateInterval.Day, false);
+                            var diff = FPayDate.DateDiff(fromDate, toDate, Focus.HRMS.DS.DateInterval.Day, false);
                             int tagcount = objpayrollservice.PagTagDetails(PayGroupList[pgroupcnt].PayCode).Count;
-                                dDate = testDate;
+                                dDate = fromDate;
                                 // Each pay group fetches the base document number again.
                                 string docNumber = objGeneralservices.GetDocumentNo(0, SwipeCardModel.DocumentNoFieldId);
                                 lstSwipeCardview.Add(new SwipeCardView());
@@ -755,8 +755,8 @@ namespace HrmsApi.Controllers
                                 {
                                     if (TempEmployeeList[Empcnt].iEmpId != 0)
                                     {
-                                        dDate = testDate;
-                                        List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(TempEmployeeList[Empcnt].iEmpId, testDate, date1);
+                                        dDate = fromDate;
+                                        List<LeaveApplicationDS> LeaveApplicationDSList = objLeaveApplicationService.LeaveApplicationDetailsForDailyMultipleDays(TempEmployeeList[Empcnt].iEmpId, fromDate, toDate);
                                         for (int dayscnt = 0; dayscnt < diff; dayscnt++)
                                         {
                                             //checking leave
@@ -768,24 +768,24 @@ namespace HrmsApi.Controllers
                                             PhList = model.PublicHolidaysList(TempEmployeeList[Empcnt].iEmpId, dDate, dDate, 0, PayGroupList[pgroupcnt].PayCode);
                                             List<long> wList = new List<long>();
                                             wList = model.WeeklyOffList(TempEmployeeList[Empcnt].iEmpId, dDate, dDate, 0, PayGroupList[pgroupcnt].PayCode);
-                                            var temport = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[Empcnt].iEmpId && p.iDateIn == dDate).ToList();
-                                            if (temport.Count > 0)
+                                            var daySwipes = importswipecardList.Where(p => p.iEmpId == TempEmployeeList[Empcnt].iEmpId && p.iDateIn == dDate).ToList();
+                                            if (daySwipes.Count > 0)
                                             {
-                                                for (int subcnt = 0; subcnt < temport.Count; subcnt++)
+                                                for (int subcnt = 0; subcnt < daySwipes.Count; subcnt++)
                                                 {
                                                     StrValidation = string.Empty;
-                                                    StrValidation += temport[subcnt].validationMessage;
+                                                    StrValidation += daySwipes[subcnt].validationMessage;
                                                     bvalidate = true;
                                                     int ShiftId = model.GetShiftId(TempEmployeeList[Empcnt].iEmpId, dDate);
                                                     if (payfreqid != 0)
                                                     {
                                                         if (ShiftId != 0)
                                                         {
-                                                            long iTimeIn = temport[subcnt].iTimeIn;
-                                                            long iTimeOut = temport[subcnt].iTimeOut;
-                                                            long iDateIn = temport[subcnt].iDateIn;
-                                                            long iDateOut = temport[subcnt].iDateOut;
-                                                            int iSwipecode = temport[subcnt].iSwipecodeId;
+                                                            long iTimeIn = daySwipes[subcnt].iTimeIn;
+                                                            long iTimeOut = daySwipes[subcnt].iTimeOut;
+                                                            long iDateIn = daySwipes[subcnt].iDateIn;
+                                                            long iDateOut = daySwipes[subcnt].iDateOut;
+                                                            int iSwipecode = daySwipes[subcnt].iSwipecodeId;
                                                             //cheking leave
                                                             for (int dscnt = 0; dscnt < LeaveApplicationDSList.Count; dscnt++)
                                                             {
@@ -824,7 +824,7 @@ namespace HrmsApi.Controllers
                                                                 dTimeOut = iTimeOut,
                                                                 dDateIn = iDateIn,
                                                                 dDateOut = iDateOut,
-                                                                iTagList = temport[subcnt].TagList,
+                                                                iTagList = daySwipes[subcnt].TagList,
                                                                 isImportValidate = bvalidate,
                                                                 iSwipeCodeId = iSwipecode.ToString()
                                                             });
@@ -835,7 +835,7 @@ namespace HrmsApi.Controllers
                                                         {
                                                             // The date is converted only for this message,
                                                             // formatted as dd/MM/yyyy after the shift text.
-                                                            var tempDate = FPayDate.IntToDate(temport[subcnt].iDateIn);
+                                                            var tempDate = FPayDate.IntToDate(daySwipes[subcnt].iDateIn);
                                                             string day = string.Format("{0:dd/MM/yyyy}", tempDate);
                                                             StrValidation = StrValidation + Strings.HRMS.ValidationMessages.ShiftisnotAssignedforthisDate + "  " + day;
                                                             lstSwipeCardview[recordCount - 1].IsValidate = false;
@@ -846,11 +846,11 @@ namespace HrmsApi.Controllers
                                                         StrValidation += "Pay frequency not availble or not assigned to the paygroup for respective employee";
                                                         lstSwipeCardview[recordCount - 1].IsValidate = false;
                                                     }
-                                                    temport[subcnt].validationMessage = StrValidation;
+                                                    daySwipes[subcnt].validationMessage = StrValidation;
 
                                                     if (!string.IsNullOrEmpty(StrValidation))
                                                     {
-                                                        StrValidation = StrValidation + ":" + TempEmployeeList[Empcnt].iEmpId + "|" + temport[subcnt].iDateIn.ToString();
+                                                        StrValidation = StrValidation + ":" + TempEmployeeList[Empcnt].iEmpId + "|" + daySwipes[subcnt].iDateIn.ToString();
                                                     }
                                                     dictionaryValidation.Add(iterdate, StrValidation);
                                                     iterdate++;
@@ -862,8 +862,8 @@ namespace HrmsApi.Controllers
                                 }
 
                                 lstSwipeCardview[recordCount - 1].sDocNo = (Helper.GetIntValue(docNumber) + recordCount).ToString();
-                                lstSwipeCardview[recordCount - 1].dFromDate = testDate;
-                                lstSwipeCardview[recordCount - 1].dToDate = date1;
+                                lstSwipeCardview[recordCount - 1].dFromDate = fromDate;
+                                lstSwipeCardview[recordCount - 1].dToDate = toDate;
                                 lstSwipeCardview[recordCount - 1].iSwipeType = EntryType;
                                 lstSwipeCardview[recordCount - 1].iPayCode = PayGroupList[pgroupcnt].PayCode;
                                 lstSwipeCardview[recordCount - 1].iPayFrequencyPeriodId = payfreqid;
