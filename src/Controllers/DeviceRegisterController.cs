@@ -70,8 +70,8 @@ namespace HrmsApi.Controllers
             ResponseDS response = new ResponseDS();
             string errors = string.Empty;
             string strquery = string.Format(@"select TOP 1 sName from tPay_DeviceRegistration de left join vPay_Employee ve ON de.iEmpId=ve.iMasterId where LOWER(de.sMachineId)=LOWER('{0}')", (sDeviceId ?? string.Empty).Replace("'", "''"));
-            ICommonMethodsRepository objApi_AlertDRepository = Focus.HRMS.Infrastructure.Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository");
-            response.records = Helper.GetStringValue(objApi_AlertDRepository.GetSqlSingleValueResult(strquery, ref errors));
+            ICommonMethodsRepository commonMethodsRepository = Focus.HRMS.Infrastructure.Factory.GetObject<ICommonMethodsRepository>("CommonMethodsRepository");
+            response.records = Helper.GetStringValue(commonMethodsRepository.GetSqlSingleValueResult(strquery, ref errors));
             return response;
         }
 

@@ -25,7 +25,7 @@ namespace HrmsApi.Controllers
                 AirticketEncashController company = new AirticketEncashController();
                 LeaveEncashmentModel leaveEncashmentModel = new LeaveEncashmentModel();
                 LeaveEncashView leaveEncashView = new LeaveEncashView();
-                var _service2 = Factory.GetObject<IPayFrequency_PeriodRepository>("PayFrequency_PeriodRepository");
+                var payFrequencyPeriodRepository = Factory.GetObject<IPayFrequency_PeriodRepository>("PayFrequency_PeriodRepository");
                 IGeneralService _generalService = Factory.GetObject<IGeneralService>("GeneralService");
                 ILeavesPreferenceService _LeavesPreferenceService = Focus.HRMS.Infrastructure.Factory.GetObject<ILeavesPreferenceService>(
                     "LeavesPreferenceService");
@@ -37,7 +37,7 @@ namespace HrmsApi.Controllers
                 string sDocNO = _generalService.GetDocumentNo(0, LeaveEncashmentModel.DocumentNoFieldId);
                 int paymentMonth = Convert.ToInt32(lvEncash.PaymentType);
                 string FreqId = company.GetPayFRequencyId(EmpId, FPayDate.DateToInt(dt, false), intpage);
-                List<int> paydates = _service2.GetPayFrequencyID(Convert.ToInt32(FreqId), FPayDate.DateToInt(dt, false));
+                List<int> paydates = payFrequencyPeriodRepository.GetPayFrequencyID(Convert.ToInt32(FreqId), FPayDate.DateToInt(dt, false));
                 if (paydates.Count() > 0)
                 {
                     leaveEncashView = leaveEncashmentModel.GetLeaveEncahDetails(EmpId, FPayDate.DateToInt(dt, false), intpage, 15,

@@ -9,8 +9,8 @@ namespace HrmsApi.Controllers
     {
         public Dictionary<string, int> GetMasterTypes()
         {
-            MasterModel responses = new MasterModel();
-            Dictionary<string, int> masterTypes = responses.GetMasterTypes();
+            MasterModel masterModel = new MasterModel();
+            Dictionary<string, int> masterTypes = masterModel.GetMasterTypes();
             return masterTypes;
         }
 
