@@ -1572,24 +1572,24 @@ namespace HrmsApi.Models
             {
                 iComponentSeq += 1;
 
-                var lstEarnings = (Earning_DetailsDS)GetEarningsDetails(item.iComponentID, true);
+                var earningDetails = (Earning_DetailsDS)GetEarningsDetails(item.iComponentID, true);
 
-                if (lstEarnings != null)
+                if (earningDetails != null)
                 {
-                    if (lstEarnings.iCalculationType == (int)CalculationType.TDS && lstEarnings.iSysParameterID != 0)
+                    if (earningDetails.iCalculationType == (int)CalculationType.TDS && earningDetails.iSysParameterID != 0)
                     {
-                        lstEarnings.iSysParameterID = GetSystemParameterType(lstEarnings.iSysParameterID); // Setting PT/PF..
+                        earningDetails.iSysParameterID = GetSystemParameterType(earningDetails.iSysParameterID); // Setting PT/PF..
                     }
 
-                    lstEarnings.iTemplateId = 0;
-                    lstEarnings.iEarningDetailsID = 0;
-                    lstEarnings.iComponentId = 0;
-                    lstEarnings.dDateOfRevision = 0;
-                    lstEarnings.dDateOfApplicable = 0;
+                    earningDetails.iTemplateId = 0;
+                    earningDetails.iEarningDetailsID = 0;
+                    earningDetails.iComponentId = 0;
+                    earningDetails.dDateOfRevision = 0;
+                    earningDetails.dDateOfApplicable = 0;
 
-                    if (lstEarnings.earnings_EmpSatus_DetailsDS != null && lstEarnings.earnings_EmpSatus_DetailsDS.Count > 0)
+                    if (earningDetails.earnings_EmpSatus_DetailsDS != null && earningDetails.earnings_EmpSatus_DetailsDS.Count > 0)
                     {
-                        foreach (var itemE in lstEarnings.earnings_EmpSatus_DetailsDS)
+                        foreach (var itemE in earningDetails.earnings_EmpSatus_DetailsDS)
                         {
                             itemE.iEarningsId = 0;
                         }
@@ -1599,7 +1599,7 @@ namespace HrmsApi.Models
 
 
                     APIPreferencesDS apiPreferencesDS = new APIPreferencesDS();
-                    apiPreferencesDS.Earning_DetailsDS = lstEarnings;
+                    apiPreferencesDS.Earning_DetailsDS = earningDetails;
                     apiPreferencesDS.ComponentsDS = item;
 
                     componentsCreateLst.Add(apiPreferencesDS);
@@ -1623,30 +1623,30 @@ namespace HrmsApi.Models
             {
                 iComponentSeq += 1;
 
-                var lstDeductions = (Deduction_DetailsDS)GetDeductionsDetails(item.iComponentID, true);
+                var deductionDetails = (Deduction_DetailsDS)GetDeductionsDetails(item.iComponentID, true);
 
-                if (lstDeductions != null)
+                if (deductionDetails != null)
                 {
-                    if (lstDeductions.iCalculationType == (int)CalculationType.TDS && lstDeductions.iSysParameterID != 0)
+                    if (deductionDetails.iCalculationType == (int)CalculationType.TDS && deductionDetails.iSysParameterID != 0)
                     {
-                        lstDeductions.iSysParameterID = GetSystemParameterType(lstDeductions.iSysParameterID);  // Setting PT/PF..
+                        deductionDetails.iSysParameterID = GetSystemParameterType(deductionDetails.iSysParameterID);  // Setting PT/PF..
 
-                        if (lstDeductions.iSysParameterID == (int)CalculationTypeSysParam.ESI && sCountry.ToLower() != "india")
+                        if (deductionDetails.iSysParameterID == (int)CalculationTypeSysParam.ESI && sCountry.ToLower() != "india")
                         {
                             continue;
                         }
                     }
 
 
-                    lstDeductions.iTemplateID = 0;
-                    lstDeductions.iDeductionDetailsID = 0;
-                    lstDeductions.iComponentID = 0;
-                    lstDeductions.dDateOfRevision = 0;
-                    lstDeductions.dDateOfApplicable = 0;
+                    deductionDetails.iTemplateID = 0;
+                    deductionDetails.iDeductionDetailsID = 0;
+                    deductionDetails.iComponentID = 0;
+                    deductionDetails.dDateOfRevision = 0;
+                    deductionDetails.dDateOfApplicable = 0;
 
-                    if (lstDeductions.deductions_EmpSatus_DetailsDS != null && lstDeductions.deductions_EmpSatus_DetailsDS.Count > 0)
+                    if (deductionDetails.deductions_EmpSatus_DetailsDS != null && deductionDetails.deductions_EmpSatus_DetailsDS.Count > 0)
                     {
-                        foreach (var itemD in lstDeductions.deductions_EmpSatus_DetailsDS)
+                        foreach (var itemD in deductionDetails.deductions_EmpSatus_DetailsDS)
                         {
                             itemD.iDeductions = 0;
                         }
@@ -1655,7 +1655,7 @@ namespace HrmsApi.Models
                     item.iComponentID = 0;
 
                     APIPreferencesDS apiPreferencesDS = new APIPreferencesDS();
-                    apiPreferencesDS.Deduction_DetailsDS = lstDeductions;
+                    apiPreferencesDS.Deduction_DetailsDS = deductionDetails;
                     apiPreferencesDS.ComponentsDS = item;
 
                     componentsCreateLst.Add(apiPreferencesDS);
